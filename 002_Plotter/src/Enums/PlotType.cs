@@ -1,0 +1,16 @@
+namespace Plotter.Enums;
+
+/// <summary>
+/// Line is 0, so an unset plot type defaults to a line plot.
+/// </summary>
+public enum PlotType
+{
+    Line = 0,
+    HorizontalBarChart,
+    VerticalBarChart,
+    BigNumber,
+    Heatmap,
+    BoxChart,
+    DonutChart,
+    TimelineStripeChart
+}

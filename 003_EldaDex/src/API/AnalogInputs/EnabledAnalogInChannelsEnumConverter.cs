@@ -1,0 +1,25 @@
+using EldaDex.API.AnalogInputs;
+using IxdaVik.Enums;
+using System.Collections.Generic;
+
+using TrignoCentroEnum = SolmeLix.Utils.TrignoCentro.WiredAnalogInputSettings.NumberOfChannelsAndSampleRate;
+
+namespace EldaDex.API.AnalogInputs
+{
+    /// <summary>
+    /// Maps each enabled-channel choice to the device setting. AnalogIn_1 and AnalogIn_2 share a
+    /// setting, so the reverse mapping is ambiguous.
+    /// </summary>
+    internal class EnabledAnalogInChannelsEnumConverter : EnumHelper<EnabledAnalogInChannels, TrignoCentroEnum>
+    {
+        protected override Dictionary<EnabledAnalogInChannels, TrignoCentroEnum> Conversions { get; } = new()
+        {
+            { EnabledAnalogInChannels.None, TrignoCentroEnum.Channel_0_0_KHz_FrameSize_07 },
+            { EnabledAnalogInChannels.AnalogIn_1, TrignoCentroEnum.Channel_1_0222_KHz_FrameSize_08 },
+            { EnabledAnalogInChannels.AnalogIn_2, TrignoCentroEnum.Channel_1_0222_KHz_FrameSize_08 },
+            { EnabledAnalogInChannels.AnalogIn_1_2, TrignoCentroEnum.Channel_2_02222_KHz_FrameSize_09 },
+            { EnabledAnalogInChannels.AnalogIn_1_2_3_4, TrignoCentroEnum.Channel_4_02222_KHz_FrameSize_10 },
+            { EnabledAnalogInChannels.AnalogIn_1_2_3_4_5_6, TrignoCentroEnum.Channel_6_032222_KHz_FrameSize_11 }
+        };
+    }
+}

@@ -1,0 +1,22 @@
+using D = SolmeLix.Sensors.Specs.AnalogIn.InputGain;
+
+namespace EldaDex.API.AnalogInputs;
+
+/// <summary>
+/// Ordered from the smallest gain to the largest. Reordering the members changes their byte values.
+/// </summary>
+public enum InputGain : byte
+{
+    V1_16,
+    V1_8,
+    V1_4,
+    V1_2,
+    V1,
+    V2,
+    V4,
+    V8,
+    V16,
+    V32,
+    V64,
+    V128
+}

@@ -1,0 +1,13 @@
+using D = SolmeLix.Utils.TrignoCentro.WiredAnalogInputSettings.OutputGain;
+
+namespace EldaDex.API.AnalogInputs;
+
+/// <summary>
+/// V1_375 is declared before V1_25, so the byte values do not follow gain size.
+/// </summary>
+public enum OutputGain : byte
+{
+    V1,
+    V1_375,
+    V1_25
+}

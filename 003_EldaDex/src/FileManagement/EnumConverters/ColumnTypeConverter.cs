@@ -1,0 +1,35 @@
+using IxdaVik.Enums;
+using Evrelix.FileReader.MetricsTable.Enums;
+using Plotter.Enums;
+
+namespace EldaDex.FileManagement.EnumConverters;
+/// <summary>
+/// Maps plotter column types to file column types for metrics tables.
+/// </summary>
+public class ColumnTypeConverter : EnumHelper<global::Plotter.Enums.ColumnType, Evrelix.FileReader.MetricsTable.Enums.FileColumnType>
+{
+    /// <summary>
+    /// No default values are overridden here, so unlisted values take whatever EnumHelper does by
+    /// default.
+    /// </summary>
+    protected override Dictionary<global::Plotter.Enums.ColumnType, Evrelix.FileReader.MetricsTable.Enums.FileColumnType> Conversions { get; } = new()
+    {
+        { ColumnType.Description, FileColumnType.Description },
+        { ColumnType.StartTime, FileColumnType.StartTime },
+        { ColumnType.EndTime, FileColumnType.EndTime },
+        { ColumnType.MinAll, FileColumnType.MinAll },
+        { ColumnType.MaxAll, FileColumnType.MaxAll },
+        { ColumnType.MinX, FileColumnType.MinX },
+        { ColumnType.MaxX, FileColumnType.MaxX },
+        { ColumnType.MinY, FileColumnType.MinY },
+        { ColumnType.MaxY, FileColumnType.MaxY },
+        { ColumnType.MinZ, FileColumnType.MinZ },
+        { ColumnType.MaxZ, FileColumnType.MaxZ },
+        { ColumnType.Integration, FileColumnType.Integration },
+        { ColumnType.Distance, FileColumnType.Distance },
+        { ColumnType.Average, FileColumnType.Average },
+        { ColumnType.Peaks, FileColumnType.Peaks },
+        { ColumnType.Algorithm, FileColumnType.Algorithm },
+        { ColumnType.AlgorithmInputs, FileColumnType.AlgorithmInputs }
+    };
+}

@@ -1,0 +1,10 @@
+namespace EldaDex.Models.Enums;
+
+public enum StaticTransformType
+{
+    /// <summary>
+    /// The two kinds of static transform.
+    /// </summary>
+    RMS,
+    Normalization,
+}

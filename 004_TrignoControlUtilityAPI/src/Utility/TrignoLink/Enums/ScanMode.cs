@@ -1,0 +1,11 @@
+namespace TrignoControlUtility_API.Utility.TrignoLink.Enums
+{
+    public enum ScanMode
+    {
+        /// <summary>
+        /// Radio protocol a receiver scans with.
+        /// </summary>
+        ANT,
+        BLE
+    }
+}

@@ -1,0 +1,32 @@
+using TrignoControlUtility_API.Service.TrignoLink;
+using TrignoControlUtility_API.Utility.TrignoLink.Enums;
+using TrignoControlUtility_API.ViewModel.TrignoLink.Scanning.Abstract;
+
+namespace TrignoControlUtility_API.ViewModel.TrignoLink.Scanning
+{
+    /// <summary>
+    /// Scan type selector for ANT sensors, reading and writing the device's ANT scan types through
+    /// the service.
+    /// </summary>
+    internal class ANTSensorTypeSelectorViewModel : BaseLinkSensorTypeSelector<ANTType>
+    {
+        /// <summary>
+        /// Static, so one helper serves every instance for the mode name.
+        /// </summary>
+        private static readonly ScanModeHelper _scanModeHelper = new ScanModeHelper();
+
+        public ANTSensorTypeSelectorViewModel()
+            : base(_scanModeHelper.ToString(ScanMode.ANT), new ANTTypeHelper()) { }
+
+        public override void LoadInitialScanDeviceTypes(int deviceIndex, ITrignoLinkService service)
+        {
+            SetSelectedScanTypes(service.GetAntScanDeviceTypes(deviceIndex));
+        }
+
+        public override bool SetScanDeviceTypes(int deviceIndex, ITrignoLinkService service)
+        {
+            return service.SetScanDeviceTypes(deviceIndex, SelectedEnumTypes); 
+        }
+
+    }
+}

@@ -1,0 +1,14 @@
+using MigraDoc.DocumentObjectModel.Shapes;
+using MigraDoc.DocumentObjectModel.Tables;
+using MigraDoc.DocumentObjectModel;
+
+namespace Evrelix.FileUtility.File_Writers.Pdf;
+/// <summary>
+/// Lets the same PDF building code add content to different MigraDoc containers.
+/// </summary>
+internal interface IContainerAdapter<in T>
+{
+  void Add(T container, Paragraph paragraph);
+  void Add(T container, Table table);
+  void Add(T container, TextFrame textFrame);
+}

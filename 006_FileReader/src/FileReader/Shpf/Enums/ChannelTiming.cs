@@ -1,0 +1,20 @@
+namespace FileReader.Shpf.Enums;
+
+/// <summary>
+/// An enumeration indicating if a channel is Variable, Fixed, or Does not have Timing information.
+/// </summary>
+public enum ChannelTiming : byte
+{
+    /// <summary>
+    /// Channels which have a static number of samples per frame
+    /// </summary>
+    Fixed = 0x01,
+    /// <summary>
+    /// Channels which have a dynamic number of samples per frame
+    /// </summary>
+    Variable = 0x02,
+    /// <summary>
+    /// Channels with no timing information
+    /// </summary>
+    None = 0x00
+}

@@ -1,0 +1,13 @@
+using BrariRel.Model;
+using System.Linq;
+
+namespace BrariRel.Utility.StreamMetrics
+{
+    internal class MaximumStreamMetricCalculator : StreamMetricCalculator<double>
+    {
+        /// <summary>
+        /// Throws InvalidOperationException when no samples were collected.
+        /// </summary>
+        protected override double CalculateResult(double[] samples) => samples.Max();
+    }
+}

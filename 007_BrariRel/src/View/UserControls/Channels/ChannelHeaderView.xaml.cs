@@ -1,0 +1,19 @@
+using BrariRel.Consolidated.Helper;
+using BrariRel.Consolidated.Helper.Converter;
+using System.Windows.Controls;
+
+namespace BrariRel.View.UserControls.Channels
+{
+    public partial class ChannelHeaderView : UserControl
+    {
+        #region Constructor
+
+        public ChannelHeaderView()
+        {
+            // Code-behind only loads the XAML; the header content comes from bindings.
+            this.InitializeComponent();
+        }
+
+        #endregion Constructor
+    }
+}

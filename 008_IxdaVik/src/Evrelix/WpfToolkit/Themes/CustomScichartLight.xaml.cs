@@ -1,0 +1,15 @@
+using System.Windows;
+using System.Windows.Controls;
+
+namespace Evrelix.WpfToolkit.Themes;
+
+public partial class CustomScichartLight : ResourceDictionary
+{
+    /// <summary>
+    /// Loads the resources declared in the matching XAML, which currently holds no entries.
+    /// </summary>
+    public CustomScichartLight()
+    {
+        InitializeComponent();
+    }
+}

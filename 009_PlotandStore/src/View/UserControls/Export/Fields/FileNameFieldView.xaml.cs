@@ -1,0 +1,23 @@
+using System.Windows;
+using System.Windows.Controls;
+using Plot_and_Store.Properties;
+using Plot_and_Store.View.Dialog.Export;
+using Plot_and_Store.ViewModel.FieldViewModel.Export;
+using TrignoFileControl.MesFile;
+
+namespace Plot_and_Store.View.UserControls.Export.Fields
+{
+    /// <summary>
+    /// Interaction logic for FileNameFieldView.xaml
+    /// </summary>
+    public partial class FileNameFieldView : UserControl
+    {
+        /// <summary>
+        /// Loads the XAML only; file name entry and checks come from the DataContext.
+        /// </summary>
+        public FileNameFieldView()
+        {
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,16 @@
+using System.Windows.Controls;
+using Plot_and_Store.ViewModel.UserControls.Filters;
+
+namespace Plot_and_Store.View.UserControls.Filters
+{
+    public partial class DateRangeFilter : UserControl
+    {
+        /// <summary>
+        /// Loads the XAML; the date range values come from bindings.
+        /// </summary>
+        public DateRangeFilter()
+        {
+            InitializeComponent();
+        }
+    }
+}

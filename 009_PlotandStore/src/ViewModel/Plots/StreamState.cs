@@ -1,0 +1,14 @@
+namespace Plot_and_Store.ViewModel.Plots
+{
+    /// <summary>
+    /// StartingStream and StoppingStream are the in-between states while a stream is starting or
+    /// stopping.
+    /// </summary>
+    internal enum StreamState
+    {
+        Idle,
+        StartingStream,
+        Streaming,
+        StoppingStream
+    }
+}

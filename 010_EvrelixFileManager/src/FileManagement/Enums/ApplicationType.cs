@@ -1,0 +1,9 @@
+namespace Evrelix.FileManager.FileManagement.Enums {
+  /// <summary>
+  /// Any is the first member, so it is the default value.
+  /// </summary>
+  public enum ApplicationType {
+    Any,
+    Discover,
+  }
+}
