@@ -21,7 +21,10 @@ namespace Signals
             NutallBlackmanHarris,
             Rectangular,
             Triangular,
-            Parzen
+            Parzen,
+            // How a windowed transform treats the start of the data: padded, or no output before the first full window
+            Padded,
+            NoDataStart
         }
 
         public enum PassType
