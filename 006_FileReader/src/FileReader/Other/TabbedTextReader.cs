@@ -1,4 +1,3 @@
-using Evrelix.FileReader.Common;
 using FileReader.Other.Files;
 using FileReader.Shpf.Builder.Interfaces;
 namespace FileReader.Other;

@@ -11,5 +11,8 @@ public enum EvrelixApplication : long
     /// Backed by long to match the 8-byte field; any other stored value casts to an unnamed member
     /// rather than failing.
     /// </summary>
-    TrignoDiscover = 16
+    TrignoDiscover = 16,
+    Trigno = 17,
+    TrignoMasterBridge = 18,
+    DBSM_2_5 = 19
 }

@@ -13,5 +13,7 @@ public enum ProcessorType : byte
     Intel = (byte)'6', // 0x36
     DEC = (byte)'U',   // 0x55
     MIPS = (byte)'V',  // 0x56
-    Android = (byte)'W'// 0x57
+    Android = (byte)'W',// 0x57
+    Nucleus = (byte)'X',// 0x58
+    BaseStation = (byte)'Y'// 0x59
 }

@@ -22,7 +22,7 @@ namespace Evrelix.FileReader.ReportLayout.Input.TimeFilters
             // including an unknown discriminator, throws.
             return (modelVersion, (TimeFilterType)discriminator) switch
             {
-                (1, TimeFilterType.TimeSpan) => JsonSerializer.Deserialize<TimeSpanFilterV1>(ref reader, options),
+                (1, TimeFilterType.TimeSpanFilter) => JsonSerializer.Deserialize<TimeSpanFilterV1>(ref reader, options),
                 (1, TimeFilterType.RepsFilter) => JsonSerializer.Deserialize<RepsFilterV1>(ref reader, options),
                 _ => throw GetUnknownVersionException(modelVersion, discriminator)
             };

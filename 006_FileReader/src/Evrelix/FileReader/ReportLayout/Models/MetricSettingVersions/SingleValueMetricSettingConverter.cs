@@ -1,5 +1,4 @@
 using Evrelix.FileReader.ReportLayout.Enums;
-using Evrelix.FileReader.ReportLayout.Models.MetricSetting;
 using Evrelix.FileReader.ReportLayout.Models.MetricSourceBindingVersions;
 using Evrelix.FileReader.ReportLayout.Models.MetricSourceVersions.AggregateVersions;
 using FileReader.Json;

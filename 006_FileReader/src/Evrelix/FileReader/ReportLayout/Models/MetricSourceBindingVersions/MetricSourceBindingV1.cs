@@ -7,7 +7,7 @@ namespace Evrelix.FileReader.ReportLayout.Models.MetricSourceBindingVersions
     /// </summary>
     public class MetricSourceBindingV1 : VersionedJsonModel<MetricSourceBinding>
     {
-        public MetricSourceBindingV1() : base(modelVersion: 1)
+        public MetricSourceBindingV1() : base(version: 1)
         { }
 
         public Guid MetricSourceId { get; set; }

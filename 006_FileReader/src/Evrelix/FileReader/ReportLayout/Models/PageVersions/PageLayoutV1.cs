@@ -11,7 +11,7 @@ namespace Evrelix.FileReader.ReportLayout.Models.PageVersions
     /// </summary>
     internal class PageLayoutV1 : VersionedJsonModel<PageLayout>
     {
-        public PageLayoutV1() : base(modelVersion: 1)
+        public PageLayoutV1() : base(version: 1)
         { }
 
         public string Name { get; set; }

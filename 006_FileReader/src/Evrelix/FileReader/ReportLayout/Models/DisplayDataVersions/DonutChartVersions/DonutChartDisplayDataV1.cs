@@ -1,5 +1,4 @@
 using Evrelix.FileReader.ReportLayout.Metrics;
-using Evrelix.FileReader.ReportLayout.Models.MetricSetting;
 using FileReader.Json;
 using System.Collections.Generic;
 

@@ -7,7 +7,7 @@ namespace Evrelix.FileReader.ReportLayout.Models.TableColumnVersions.CalculatedC
     /// </summary>
     public class CalculatedTableColumnV1 : VersionedPolymorphicJsonModel<ITableColumn>
     {
-        public CalculatedTableColumnV1() : base(modelVersion: 1, discriminator: (int)TableColumnType.Calculated)
+        public CalculatedTableColumnV1() : base(version: 1, discriminator: (int)TableColumnType.Calculated)
         { }
 
         public DisplayNameTitle Label { get; set; }

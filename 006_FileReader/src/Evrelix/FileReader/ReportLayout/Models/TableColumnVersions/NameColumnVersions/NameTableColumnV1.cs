@@ -8,7 +8,7 @@ namespace Evrelix.FileReader.ReportLayout.Models.TableColumnVersions.NameColumnV
     /// </summary>
     public class NameTableColumnV1 : VersionedPolymorphicJsonModel<ITableColumn>
     {
-        public NameTableColumnV1() : base(modelVersion: 1, discriminator: (int)TableColumnType.Name)
+        public NameTableColumnV1() : base(version: 1, discriminator: (int)TableColumnType.Name)
         { }
 
         public string Label { get; set; }

@@ -1,0 +1,79 @@
+using FileReader.EventMarker;
+using FileReader.MetricsTable;
+using FileReader.PlotConfiguration;
+using Evrelix.FileReader.MetricsTable.Enums;
+using static FileReader.Tests.TestFiles;
+
+namespace FileReader.Tests;
+
+public class JsonSideFileTests
+{
+    private static readonly Guid Marker = Guid.NewGuid();
+    private static readonly Guid Pair = Guid.NewGuid();
+
+    private static string WriteJson(string json, string path = null)
+    {
+        path ??= TempPath(".json");
+        File.WriteAllText(path, json);
+        return path;
+    }
+
+    [Fact]
+    public void ReadsOldEventMarkerFileAndUpgradesMarkersToTimeStamps()
+    {
+        var path = WriteJson($$"""
+            {"Version":3,"EventMarkers":[{"Version":3,"EventId":"{{Marker}}","FrameNumber":10,"Offset":500,"Name":"Step","Label":"S","Type":1,"Channels":["{{FixedChannel}}"]}],
+             "EventMarkerPairs":[{"Version":1,"EventMarkerPairGuid":"{{Pair}}","Name":"Rep","StartMarkerGuid":"{{Marker}}"}],"EventMarkerTags":[]}
+            """);
+
+        var file = new EventMarkerFileReader().ReadFile(path);
+
+        Assert.True(file.CurrentVersion);
+        var marker = Assert.Single(file.Value.EventMarkers);
+        Assert.Equal((Marker, "Step", "S", FixedChannel), (marker.EventId, marker.Name, marker.Label, marker.Channels.Single()));
+        Assert.Equal(0.1355, marker.TimeStamp, 9);
+        Assert.Equal(Marker, Assert.Single(file.Value.EventMarkerPairs).StartMarkerGuid);
+    }
+
+    [Fact]
+    public void PrefersCurrentEventMarkerFileAndFallsBackWhenItCannotBeParsed()
+    {
+        var path = WriteJson("""{"FileVersion":1,"EventMarkers":[]}""");
+        var currentPath = Path.Combine(Path.GetDirectoryName(path), "2" + Path.GetFileName(path));
+        WriteJson($$"""
+            {"Version":6,"EventMarkers":[{"Version":5,"EventId":"{{Marker}}","TimeStamp":1.5}],"EventMarkerPairs":[],
+             "EventMarkerGroups":[{"Version":1,"Name":"G","MarkerIds":["{{Marker}}"]}],"EventMarkerTreeStructure":["{{Marker}}"]}
+            """, currentPath);
+
+        var current = new EventMarkerFileReader().ReadFile(path);
+        Assert.True(current.CurrentVersion);
+        Assert.Equal(1.5, Assert.Single(current.Value.EventMarkers).TimeStamp);
+        Assert.Equal(Marker, Assert.Single(current.Value.EventMarkerGroups).MarkerIds.Single());
+
+        WriteJson("""{"Version":7,"EventMarkers":[]}""", currentPath);
+        var fallback = new EventMarkerFileReader().ReadFile(path);
+        Assert.False(fallback.CurrentVersion);
+        Assert.Empty(fallback.Value.EventMarkers);
+    }
+
+    [Fact]
+    public void ReadsMetricsTableAndPlotConfigurationFiles()
+    {
+        var metrics = WriteJson($$"""
+            {"Version":1,"MetricsTableColumns":[{"Version":1,"ColumnId":"{{Marker}}","IsSelected":true,"Name":"RMS","Label":"RMS","Index":2}],
+             "MetricsTableRows":[{"Version":1,"RowId":"{{Pair}}","ChannelId":"{{FixedChannel}}","Values":{} }]}
+            """);
+        var plots = WriteJson($$"""
+            {"Version":1,"Plots":[{"Version":1,"PlotId":"{{Pair}}","PlotTitle":"EMG","ChannelGuidVisibility":{"{{FixedChannel}}":true} }],"StackedPlots":[],"IsAutoScale":true}
+            """);
+
+        var column = Assert.Single(new MetricsTableFileReader().ReadFile(metrics).Value.MetricsTableColumns);
+        var plotFile = new PlotConfigurationFileReader().ReadFile(plots).Value;
+
+        Assert.Equal((FileColumnType.RMS, 2), (column.Type, column.Index));
+        var plot = Assert.Single(plotFile.Plots);
+        Assert.Equal(("EMG", true), (plot.PlotTitle, plot.MarkerNamesVisibility));
+        Assert.True(plot.ChannelGuidVisibility[FixedChannel]);
+        Assert.True(plotFile.IsAutoScale);
+    }
+}
