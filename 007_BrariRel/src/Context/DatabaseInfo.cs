@@ -1,4 +1,5 @@
 using BrariRel.Migrations;
+using Microsoft.Data.Sqlite;
 using Microsoft.EntityFrameworkCore;
 using System;
 using System.IO;
@@ -102,6 +103,8 @@ namespace BrariRel.Context
                     while (File.Exists(newPath));
                 }
 
+                // Pooled connections would keep the old file open (and reopen it) after the move.
+                SqliteConnection.ClearPool((SqliteConnection)context.Database.GetDbConnection());
                 // The moved file is kept, not deleted, so a newer version can still find its data
                 // under the new name.
                 File.Move(CalibrationDatabasePath, newPath);

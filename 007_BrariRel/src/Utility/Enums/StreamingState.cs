@@ -10,5 +10,9 @@ namespace BrariRel.Utility.Enums
         Startup,
         Streaming,
         Cancelled,
+        /// <summary>
+        /// The idle state once more, named for the behaviours that react to a stream being over.
+        /// </summary>
+        Ready = Stopped,
     }
 }

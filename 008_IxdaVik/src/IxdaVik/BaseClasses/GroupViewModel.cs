@@ -67,7 +67,8 @@ public class GeneralFieldViewModel : PropertyChangedBase
     {
         DateTime,
         String,
-        Dropdown
+        Dropdown,
+        Boolean
     }
     public GeneralFieldViewModel(string title, FieldType icon)
     {

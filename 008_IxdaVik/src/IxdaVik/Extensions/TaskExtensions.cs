@@ -7,10 +7,10 @@ namespace IxdaVik.Extensions
     public static class TaskExtensions
     {
         /// <summary>
-        /// async void returns to the caller at the first await. With a null handler, a fault is
-        /// swallowed.
+        /// Returns to the caller at the first await. With a null handler, a fault is swallowed; a
+        /// fault thrown by the handler faults the returned task.
         /// </summary>
-        public static async void ExecuteSafeAsync(this Task task, Action<Exception>? exceptionHandler)
+        public static async Task ExecuteSafeAsync(this Task task, Action<Exception>? onError)
         {
             try
             {
@@ -18,7 +18,7 @@ namespace IxdaVik.Extensions
             }
             catch (Exception e)
             {
-                exceptionHandler?.Invoke(e);
+                onError?.Invoke(e);
             }
         }
 

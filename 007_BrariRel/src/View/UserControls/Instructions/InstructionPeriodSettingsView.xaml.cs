@@ -1,4 +1,3 @@
-using BrariRel.Consolidated.Helper;
 using System.Windows;
 using System.Windows.Controls;
 

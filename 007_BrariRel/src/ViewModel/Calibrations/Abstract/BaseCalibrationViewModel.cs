@@ -17,8 +17,6 @@ using System.Windows;
 using System.Windows.Input;
 using Evrelix.CalibrationModule.Utility.EventArguments;
 using BrariRel.Utility.Enums;
-using BrariRel.Utility.Rules;
-using BrariRel.ViewModel.Validation;
 using IxdaVik.Extensions;
 
 namespace BrariRel.ViewModel.Calibrations.Abstract

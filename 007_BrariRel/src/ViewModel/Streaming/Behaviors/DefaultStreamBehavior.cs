@@ -60,6 +60,7 @@ namespace BrariRel.ViewModel.Streaming.Behaviors
         /// Stream length in seconds; also the progress bar maximum.
         /// </summary>
         public int StreamLength => 5;
+        public bool CanSaveChanges => CalculatedValue.HasValue;
         public string CalibrationResults => $"{RESULTS_LABEL}: " +
             $"{(CalculatedValue.HasValue
                 ? $"{CalculatedValue.Value.Round(3)} {_dataPointViewModel.InputUnit}"

@@ -13,7 +13,7 @@ using System.Windows.Controls;
 using BrariRel.Utility.Enums;
 using System.ComponentModel;
 using ChannelTypeExtended = System.ValueTuple<BrariRel.Utility.Enums.ChannelType, int>;
-using InstructionRegion = BrariRel.Utility.Instructions.InstructionRegion<BrariRel.Utility.Enums.MVCInstructionType>;
+using InstructionRegion = BrariRel.Utility.Instructions.InstructionRegion;
 
 namespace BrariRel.ViewModel.Streaming.Behaviors
 {

@@ -1,5 +1,5 @@
 using IxdaVik.BaseClasses;
-using Evrelix.WpfToolkit.Exceptions;
+using TrignoControlUtility_API.Utility.Exceptions;
 using Microsoft.Xaml.Behaviors;
 using System;
 using System.Collections;
@@ -43,10 +43,10 @@ public class ThemeManager : PropertyChangedBase
     public ThemeManager()
     {
         DefaultDarkTheme = new ResourceDictionary();
-        DefaultDarkTheme.Source = new Uri("pack://application:,,,/IxdaVik;component/themes/darktheme.xaml", UriKind.RelativeOrAbsolute);
+        DefaultDarkTheme.Source = new Uri("pack://application:,,,/Evrelix.WpfToolkit;component/themes/darktheme.xaml", UriKind.RelativeOrAbsolute);
 
         DefaultLightTheme = new ResourceDictionary();
-        DefaultLightTheme.Source = new Uri("pack://application:,,,/IxdaVik;component/themes/lighttheme.xaml", UriKind.RelativeOrAbsolute);
+        DefaultLightTheme.Source = new Uri("pack://application:,,,/Evrelix.WpfToolkit;component/themes/lighttheme.xaml", UriKind.RelativeOrAbsolute);
 
         // A later construction replaces the instance that the static helpers forward to.
         _instance = this;
@@ -64,7 +64,7 @@ public class ThemeManager : PropertyChangedBase
         get 
         { 
             // Each read builds a new dictionary, so two reads are never the same reference.
-            return new ResourceDictionary() { Source = new Uri("pack://application:,,,/IxdaVik;component/themes/darktheme.xaml", UriKind.RelativeOrAbsolute) };
+            return new ResourceDictionary() { Source = new Uri("pack://application:,,,/Evrelix.WpfToolkit;component/themes/darktheme.xaml", UriKind.RelativeOrAbsolute) };
         } 
     }
 
@@ -73,7 +73,7 @@ public class ThemeManager : PropertyChangedBase
     { 
         get 
         { 
-            return new ResourceDictionary() { Source = new Uri("pack://application:,,,/IxdaVik;component/themes/lighttheme.xaml", UriKind.RelativeOrAbsolute) };
+            return new ResourceDictionary() { Source = new Uri("pack://application:,,,/Evrelix.WpfToolkit;component/themes/lighttheme.xaml", UriKind.RelativeOrAbsolute) };
         } 
     }
 

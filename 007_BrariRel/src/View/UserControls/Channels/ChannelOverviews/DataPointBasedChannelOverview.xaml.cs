@@ -1,5 +1,3 @@
-using BrariRel.Consolidated.Helper.Converter;
-using BrariRel.Model.Calibrations;
 using System.Windows.Controls;
 
 namespace BrariRel.View.UserControls.Channels.ChannelOverviews

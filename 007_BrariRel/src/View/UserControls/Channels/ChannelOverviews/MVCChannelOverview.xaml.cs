@@ -1,4 +1,3 @@
-using BrariRel.Consolidated.Helper.Converter;
 using System.Windows.Controls;
 
 namespace BrariRel.View.UserControls.Channels.ChannelOverviews
