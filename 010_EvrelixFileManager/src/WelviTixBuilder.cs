@@ -135,13 +135,13 @@ namespace Evrelix.FileManager
         #region Helpers
 
         /// <summary>
-        /// Returns the text after the last backslash, e.g. "C:\data\x.db" gives "x.db"; a path with
-        /// no backslash comes back whole.
+        /// Returns the text after the last directory separator, e.g. "C:\data\x.db" gives "x.db"; a
+        /// path with no separator comes back whole.
         /// </summary>
         private static string GetDbName(string path)
         {
             var dbName = path;
-            var index = path.LastIndexOf('\\') + 1;
+            var index = path.LastIndexOfAny(['\\', Path.DirectorySeparatorChar]) + 1;
             return dbName[index..];
         }
 

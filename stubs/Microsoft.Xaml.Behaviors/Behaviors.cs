@@ -120,6 +120,34 @@ namespace Microsoft.Xaml.Behaviors
         protected T Target => base.AssociatedObject as T;
     }
 
+    /// <summary>Runs its Command with its CommandParameter when the command can execute.</summary>
+    public class InvokeCommandAction : TriggerAction<DependencyObject>
+    {
+        public static readonly DependencyProperty CommandProperty = DependencyProperty.Register(
+            nameof(Command), typeof(System.Windows.Input.ICommand), typeof(InvokeCommandAction));
+
+        public static readonly DependencyProperty CommandParameterProperty = DependencyProperty.Register(
+            nameof(CommandParameter), typeof(object), typeof(InvokeCommandAction));
+
+        public System.Windows.Input.ICommand Command
+        {
+            get => (System.Windows.Input.ICommand)GetValue(CommandProperty);
+            set => SetValue(CommandProperty, value);
+        }
+
+        public object CommandParameter
+        {
+            get => GetValue(CommandParameterProperty);
+            set => SetValue(CommandParameterProperty, value);
+        }
+
+        protected override void Invoke(object parameter)
+        {
+            if (Command?.CanExecute(CommandParameter) == true)
+                Command.Execute(CommandParameter);
+        }
+    }
+
     /// <summary>Runs its actions when something happens on the element it is attached to.</summary>
     [ContentProperty(nameof(Actions))]
     public abstract class TriggerBase : Animatable, IAttachedObject

@@ -45,9 +45,8 @@ namespace FileUtility
             _data = BuilderUtility.ReadAllFrames(FileTrial);
             
             
-            // OpenOrCreate does not truncate. If an existing file is longer than the new output,
-            // its trailing bytes remain.
-            _fileWritingStream = new FileStream(filePath, FileMode.OpenOrCreate);
+            // Create truncates an existing file, so no old bytes remain past the new output.
+            _fileWritingStream = new FileStream(filePath, FileMode.Create);
             // Order matters here. The header values feed the trigger times, the parameters need
             // the frame and channel counts, and the data must follow the parameter blocks in the
             // stream.

@@ -181,7 +181,7 @@ public class DotEvrelixFileReader : IFileReader, IDisposable
         return ParseTrials(ReadDatabaseContext(), metadataOnly);
     }
 
-    public TrialFileType FileType => TrialFileType.Evrelix;
+    public TrialFileType FileType => TrialFileType.EVRELIX;
 
     public async Task<IEnumerable<IShpfInformer<IShpfTrialBuilder>>> ReadFileAsync(bool metadataOnly)
     {

@@ -17,8 +17,8 @@ public class EvrelixFileReader : IDisposable
 {
     public string FilePath { get; } = string.Empty;
 
-    public EvrelixFileReader(string filePath, bool metadataOnly = false)
-        : this(GetReaderFromExtension(filePath), metadataOnly)
+    public EvrelixFileReader(string filePath, bool debug = false)
+        : this(GetReaderFromExtension(filePath), debug)
     {
         FilePath = filePath;
     }

@@ -238,7 +238,7 @@ namespace TrignoControlUtility_API.Model.TrignoRf
         {
             if (calibrationId == -1)
             {
-                return new CalibrationDTO(CalibrationType.DEFAULT, calibrationId, "Default Calibration", new List<ChannelCalibrationDTO>());
+                return new CalibrationDTO(default(CalibrationType), calibrationId, "Default Calibration", new List<ChannelCalibrationDTO>());
             }
 
             // SingleOrDefault throws if two calibrations share the id; an unknown id gives null,
@@ -274,7 +274,7 @@ namespace TrignoControlUtility_API.Model.TrignoRf
 
         private void OnSelectedSensorsPropertyChanged(object sender, PropertyChangedEventArgs e)
         {
-            if (e.PropertyName == nameof(SelectedSensors.Sensors))
+            if (e.PropertyName == nameof(SelectedSensorsModel.Sensors))
             {
                 RaisePropertyChanged(nameof(CanSelect));
             }

@@ -7,15 +7,12 @@ using System.Windows;
 
 using TrignoControlUtility_API.Bridge.TrignoLink;
 using TrignoControlUtility_API.Bridge.TrignoLink.EventArguments;
-using TrignoControlUtility_API.Bridge.TrignoLink.Interfaces;
 using TrignoControlUtility_API.Model;
 using TrignoControlUtility_API.Model.TrignoLink;
-using TrignoControlUtility_API.Model.TrignoLink.Comparers;
 using TrignoControlUtility_API.Utility;
 using TrignoControlUtility_API.Utility.Dispatcher;
 using TrignoControlUtility_API.Utility.Enums;
 using TrignoControlUtility_API.Utility.Exceptions;
-using TrignoControlUtility_API.Utility.Extensions;
 using TrignoControlUtility_API.Utility.TrignoLink.Enums;
 using TrignoControlUtility_API.ViewModel.TrignoLink;
 

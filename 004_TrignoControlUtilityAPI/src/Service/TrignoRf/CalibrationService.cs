@@ -36,10 +36,10 @@ namespace TrignoControlUtility_API.Service.TrignoRf {
 
 		#region Methods
 		public Task<CalibrationWindow> OpenCalibrationAsync(TrignoRfSensorModel sensorModel)
-			=> OpenCalibrationAsync(new(_calibrationBridge, new CalibrationSensorModel(sensorModel)));
+			=> OpenCalibrationAsync(new BrariRel.ViewModel.CalibrationModuleViewModel(_calibrationBridge, new CalibrationSensorModel(sensorModel)));
 
 		public Task<CalibrationWindow> OpenCalibrationAsync(ICollection<TrignoRfSensorViewModel> trignoRfSensors)
-			=> OpenCalibrationAsync(new(_calibrationBridge, GetSensors(trignoRfSensors)));
+			=> OpenCalibrationAsync(new BrariRel.ViewModel.CalibrationModuleViewModel(_calibrationBridge, GetSensors(trignoRfSensors)));
 
 		/// <summary>
 		/// Every public open path funnels here so no window is created before the database task has

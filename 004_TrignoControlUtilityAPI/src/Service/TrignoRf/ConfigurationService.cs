@@ -144,7 +144,7 @@ namespace TrignoControlUtility_API.Service.TrignoRf {
 		public void ConfigureToSavedMode()
 		{
 			// update mode only if not waiting on the device to report the current mode
-			if (_applicationState.State == ApplicationStateModel.ApplicationStateEnum.ReadyToApply)
+			if (_applicationState.State == Utility.Enums.ApplicationState.CONFIGURING)
 			{
 				SetSelectedMode(_configurationModel.SavedMode, true);
 			}
@@ -216,7 +216,7 @@ namespace TrignoControlUtility_API.Service.TrignoRf {
 			switch (_sensorModel.SensorType)
 			{
 				case TrignoSensorType.Avanti:
-					if (_selectedConfigurationSource == ConfigurationSource.AnalogOut)
+					if (_selectedConfigurationSource == ConfigurationSource.ANALOG_OUT)
 						return GetSampleModeByModeString(modes, AvantiSpecialModes.AnalogOutAccMode)!;
 					break;
 				case TrignoSensorType.Maize:
@@ -321,7 +321,7 @@ namespace TrignoControlUtility_API.Service.TrignoRf {
 
 		private void OnSelectedSensorsPropertyChanged(object? sender, PropertyChangedEventArgs e)
 		{
-			if (e.PropertyName == nameof(ApplicationStateModel.Sensors))
+			if (e.PropertyName == nameof(SelectedSensorsModel.Sensors))
 				RaisePropertyChanged(nameof(CanSaveConfiguration));
 		}
 		#endregion

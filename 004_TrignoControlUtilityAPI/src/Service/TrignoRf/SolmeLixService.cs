@@ -225,7 +225,7 @@ namespace TrignoControlUtility_API.Service.TrignoRf
             // the default 40.44 rule.
             switch (sensorBridge.SensorType)
             {
-                case Evrelix.TrignoRF.Sensor.SensorTypes.Trigno_Avanti:
+                case (int)Utility.TrignoRf.Enums.TrignoSensorType.Avanti:
                     /////backwards compatibility checking for 60.29.xx or earlier Avanti firmware////
                     hasValidSensorFirmware = !isBelowMinimumFirmware(sensorAppFirmwareVersion, 60, 29);
                     break;

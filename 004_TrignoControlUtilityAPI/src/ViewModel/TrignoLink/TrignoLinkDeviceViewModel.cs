@@ -107,7 +107,7 @@ namespace TrignoControlUtility_API.ViewModel.TrignoLink
         /// </summary>
         public int NumberOfColumns => ListWidth > MAX_COLUMN_WIDTH ? 2 : 1;
 
-        private bool IsValidStateToUpdateSensorSelection => _appState.State is ApplicationState.INITIALIZED or ApplicationState.IDLE;
+        private bool IsValidStateToUpdateSensorSelection => _appState.State is ApplicationState.IDLE;
 
         protected override bool CanChangeSensorSelectionState(ILinkSensorModel sensor) => base.CanChangeSensorSelectionState(sensor) && IsValidStateToUpdateSensorSelection;
 

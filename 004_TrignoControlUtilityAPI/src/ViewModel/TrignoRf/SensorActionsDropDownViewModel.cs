@@ -81,6 +81,7 @@ namespace TrignoControlUtility_API.ViewModel.TrignoRf
 
             AddDropDownButton(Properties.Resources.Name, NameSortCommand);
             AddDropDownButton(Properties.Resources.Number, NumberSortCommand);
+            AddDropDownButton(Properties.Resources.PowerOffSensors, _verifyPowerOffCommand);
 
         }
         public System.Windows.Input.ICommand NameSortCommand => _nameSortCommand;

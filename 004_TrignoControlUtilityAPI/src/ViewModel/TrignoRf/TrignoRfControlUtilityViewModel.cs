@@ -83,6 +83,7 @@ namespace TrignoControlUtility_API.ViewModel.TrignoRf
 
             _pairCommand = new DelegateCommand(OnPair, CanPair);
             _scanCommand = new DelegateCommand(OnScanAsync, CanScan);
+            _sortByNameCommand = new DelegateCommand(_ => OnSortSensorsByName(this, EventArgs.Empty));
 
             TrignoRfSensors.CollectionChanged += OnTrignoRfSensorsCollectionChanged;
 

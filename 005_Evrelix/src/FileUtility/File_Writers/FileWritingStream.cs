@@ -7,9 +7,8 @@ public class FileWritingStream : IFileWritingStream
 	private readonly FileStream _fileStream;
 	public FileWritingStream(string filePath)
 	{
-		// OpenOrCreate does not truncate, so an existing longer file keeps its trailing bytes past
-		// what is written.
-		_fileStream = new FileStream(filePath, FileMode.OpenOrCreate);
+		// Create truncates an existing file, so no old bytes stay past what is written.
+		_fileStream = new FileStream(filePath, FileMode.Create);
 	}
 
 	public void Write(byte[] dataIn)

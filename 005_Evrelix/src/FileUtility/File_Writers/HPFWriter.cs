@@ -67,7 +67,7 @@ namespace FileUtility.File_Writers
 		{
 			_logger = logger;
 			//Create HPF file for writing
-			_fileWritingStream = new FileStream(filePath, FileMode.OpenOrCreate);
+			_fileWritingStream = new FileStream(filePath, FileMode.Create);
 
 			//Read all frames
 			_data = BuilderUtility.ReadAllFrames(file.Trial);
@@ -165,7 +165,7 @@ namespace FileUtility.File_Writers
 			{
 				foreach (var channel in component.FileChannels)
 				{
-					if (channel.ChannelTiming == ChannelTiming.LinkTiming)
+					if (channel.ChannelTiming == ChannelTiming.LinkTiming && linkSampling != LinkResampling.LegacyMaintainSampleRates)
 					{
 						switch (linkSampling)
 						{
@@ -211,7 +211,7 @@ namespace FileUtility.File_Writers
 				// current maximum.
 				if (_data.SelectMany(channels => channels[chan.Guid].data).Count() > maxLength)
 				{
-					if (chan.ChannelTiming == ChannelTiming.LinkTiming)
+					if (chan.ChannelTiming == ChannelTiming.LinkTiming && linkSampling != LinkResampling.LegacyMaintainSampleRates)
 					{
 						switch (linkSampling)
 						{
@@ -269,7 +269,7 @@ namespace FileUtility.File_Writers
 			foreach (var component in file.FileComponents)
 				foreach (var channel in component.FileChannels)
 				{
-					if (channel.ChannelTiming == ChannelTiming.LinkTiming)
+					if (channel.ChannelTiming == ChannelTiming.LinkTiming && linkSampling != LinkResampling.LegacyMaintainSampleRates)
 					{
 						switch (linkSampling)
 						{
@@ -587,6 +587,9 @@ namespace FileUtility.File_Writers
 				case LinkResampling.Linear_Custom:
 					linkSampleRate += linkFreq; // Custom frequency
 					break;
+				case LinkResampling.LegacyMaintainSampleRates:
+					linkSampleRate = chan.SampleRate; // The channel's own rate
+					break;
 			}
 
 			return "<ChannelInformation>"
@@ -788,6 +791,10 @@ namespace FileUtility.File_Writers
 			PCHIP_Custom = 2,
 			Linear_Trigno_Frame = 3,
 			Linear_Custom = 4,
+			/// <summary>
+			/// Link channels keep their own sample rates and samples, like the other channels.
+			/// </summary>
+			LegacyMaintainSampleRates = 5,
 		}
 	}
 }

@@ -41,8 +41,8 @@ public class FileManagementContext : DbContext
             .ApplyConfiguration(new ShpfFileConfiguration())
             .ApplyConfiguration(new TransformConfiguration())
             .ApplyConfiguration(new TransformParameterConfiguration())
-            .ApplyConfiguration(new TrialConfiguration())
-            .ApplyConfiguration(new TagConfiguration());
+            .ApplyConfiguration(new TagConfiguration())
+            .ApplyConfiguration(new TrialConfiguration());
         base.OnModelCreating(modelBuilder);
     }
 }

@@ -4,6 +4,9 @@ namespace Evrelix.FileManager.FileManagement.Enums {
   /// </summary>
   public enum ApplicationType {
     Any,
-    Discover,
+    TrignoDiscover,
+    TrignoAnalytics,
+    TrignoDaq,
+    TrignoAvanti,
   }
 }

@@ -2,8 +2,6 @@ using Microsoft.EntityFrameworkCore;
 using Evrelix.FileManager.FileManagement.Model;
 using FileReader.Other.Tags;
 using FileReader.Shpf.Models.FileData;
-using FileReader.Shpf.Models.Metadata.Component;
-using FileReader.Shpf.Models.Outputs;
 using Evrelix.FileManager.FileManagement.Enums;
 using Evrelix.FileManager.FileManagement.Context;
 

@@ -9,7 +9,6 @@ using FileReader.Shpf.Builder.ModelBuilders.Utility;
 using FileReader.Shpf.Models;
 using FileReader.Shpf.Models.FileData;
 using static FileReader.Shpf.Models.FileData.ShpfTrialData;
-using FileReader.Shpf.Models.Shpf;
 using Evrelix.FileManager.FileManagement.Importers.Abstract;
 using Evrelix.FileManager.RepoManagement;
 using Evrelix.FileManager.Reader;
@@ -33,7 +32,7 @@ namespace Evrelix.FileManager.FileManagement.Importers
 
         public override async Task<IEnumerable<Trial>> ExecuteAsync()
         {
-            EvrelixFileReader reader = new(_shpfFilePath, validate: true);
+            EvrelixFileReader reader = new(_shpfFilePath, debug: false);
             var data = reader.FileInformer;
 
             // Every trial's file gets this same fixed name inside its own directory.

@@ -1,6 +1,6 @@
 using FileReader.Shpf.Builder.Interfaces;
 using FileReader.Shpf.Builder.ModelBuilders.Utility;
-using FileReader.Shpf.Models.FileData.ShpfComponentData;
+using static FileReader.Shpf.Models.FileData.ShpfComponentData;
 using Microsoft.EntityFrameworkCore;
 using System;
 using System.Collections.Generic;

@@ -1,7 +1,7 @@
 using Evrelix.FileManager.FileManagement.Enums;
 using FileReader.Shpf.Builder.Interfaces;
 using FileReader.Shpf.Enums;
-using FileReader.Shpf.Models.FileData.ShpfComponentData;
+using static FileReader.Shpf.Models.FileData.ShpfComponentData;
 using Microsoft.EntityFrameworkCore;
 using System;
 using System.Collections.Generic;
@@ -15,7 +15,7 @@ namespace Evrelix.FileManager.FileManagement.Model
     public class Tag : Evrelix.FileManager.Model.EfModelBase
     {
         public int TagId { get; private set; }
-        public FileReader.Other.Tags.TagType Type { get; set; }
+        public global::FileReader.Other.Tags.TagType Type { get; set; }
         public string Name { get; private set; }
         public DateTime? LastUsedDate { get; set; }
 
@@ -25,7 +25,7 @@ namespace Evrelix.FileManager.FileManagement.Model
 
         private Tag() { }
 
-        public Tag(FileReader.Other.Tags.TagType type, string name, bool useCurrentTime = true)
+        public Tag(global::FileReader.Other.Tags.TagType type, string name, bool useCurrentTime = true)
         {
             this.Type = type;
             this.Name = name;

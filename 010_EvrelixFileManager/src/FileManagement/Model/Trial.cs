@@ -232,7 +232,7 @@ public class Trial : EfModelBase, IShpfInformer<IShpfTrialBuilder>
         value.TagFile = new global::FileReader.Other.Tags.TagFile(Tags.Select(t => new global::FileReader.Other.Tags.TrialTag(t.Type, t.Name)).ToList());
 
         // Components from all data files are merged and grouped by id before going to the builder.
-        value.SetComponents(_shpfFiles.SelectMany(file => file.Components).GroupById());
+        value.SetComponents(GuidComponentMerger.GroupById(_shpfFiles.SelectMany(file => file.Components)));
     }
 
     public DbTrialInformer GetReaderAndFileInformer(string trialDirectoryPath, bool metaDataOnly = true)

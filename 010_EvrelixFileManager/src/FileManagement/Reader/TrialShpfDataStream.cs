@@ -82,13 +82,13 @@ public class TrialShpfDataStream : IDataStream, IDisposable
     /// </summary>
     public int FrameConcatenationLength { get; }
 
-    public Dictionary<Guid, (ushort samplesPerChannel, List<double> data)>[] GetData(int frameIndex, int numConcatenatedFrames)
+    public Dictionary<Guid, (ushort type, List<double> samples)>[] GetData(int frameIndex, int numConcatenatedFrames)
         => GetData(frameIndex, numConcatenatedFrames, null);
 
     /// <summary>
     /// Channel GUIDs must be unique across streams; Add throws on a duplicate key.
     /// </summary>
-    public Dictionary<Guid, (ushort samplesPerChannel, List<double> data)>[] GetData(
+    public Dictionary<Guid, (ushort type, List<double> samples)>[] GetData(
         int frameIndex,
         int numConcatenatedFrames,
         IEnumerable<Guid>? channelGuids)
@@ -176,7 +176,7 @@ public class TrialShpfDataStream : IDataStream, IDisposable
             {
                 // Channels missing from the first frame throw KeyNotFoundException; the first
                 // frame's lists are changed in place.
-                concatenated[entry.Key].data.AddRange(entry.Value.data);
+                concatenated[entry.Key].samples.AddRange(entry.Value.samples);
             }
         }
 

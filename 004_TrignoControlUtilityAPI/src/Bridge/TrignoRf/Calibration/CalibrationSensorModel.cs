@@ -30,7 +30,7 @@ namespace TrignoControlUtility_API.Bridge.TrignoRf.Calibration
         /// </summary>
         public string SensorName => $"{_model.SensorName} - {_sensorTypeHelper.ToString(_model.SensorType)} ({SensorNumber})";
 
-        public SensorType Type => _model.SensorType;
+        public SensorType Type => (SensorType)_model.SensorType;
         public int SensorNumber => _model.SensorNumber;
         public ChannelCollection Channels { get; }
 

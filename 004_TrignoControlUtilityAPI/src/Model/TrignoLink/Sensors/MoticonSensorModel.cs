@@ -1,7 +1,6 @@
 using System.Windows.Input;
 
 using IxdaVik.Commands;
-using IxdaVik.Dialog;
 
 using Microsoft.Extensions.Logging;
 

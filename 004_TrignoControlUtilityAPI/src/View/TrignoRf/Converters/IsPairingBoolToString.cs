@@ -2,7 +2,7 @@ using System;
 using System.Globalization;
 using System.Windows.Data;
 using TrignoControlUtility_API.Properties;
-using TrignoControlUtility_API.Utility;
+using Enums = TrignoControlUtility_API.Utility.Enums;
 
 namespace TrignoControlUtility_API.View.TrignoRf.Converters
 {

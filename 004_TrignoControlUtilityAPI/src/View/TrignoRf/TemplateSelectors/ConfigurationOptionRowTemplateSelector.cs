@@ -2,7 +2,6 @@ using System.Windows;
 using System.Windows.Controls;
 using TrignoControlUtility_API.ViewModel.TrignoRf.Configuration;
 using TrignoControlUtility_API.ViewModel;
-using TrignoControlUtility_API.Bridge.TrignoRf.Main;
 
 namespace TrignoControlUtility_API.View.TrignoRf.TemplateSelectors
 {

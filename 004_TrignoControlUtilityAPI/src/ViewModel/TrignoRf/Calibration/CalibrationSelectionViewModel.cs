@@ -29,7 +29,7 @@ namespace TrignoControlUtility_API.ViewModel.TrignoRf.Calibration
     /// A ViewModel that is bound to the CalibrationSelectionView, which provides options for selecting and opening CalibrationWindows.
     /// </summary>
     internal class CalibrationSelectionViewModel
-        : PropertyChangedBase
+        : PropertyChangedBase, ICalibrationSelectionViewModel
     {
         /// <summary>
         /// An event invoked when a CalibrationWindow is opened and then closed for this view model.

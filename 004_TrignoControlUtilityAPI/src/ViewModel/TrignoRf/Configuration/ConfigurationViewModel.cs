@@ -39,7 +39,7 @@ namespace TrignoControlUtility_API.ViewModel.TrignoRf.Configuration
         /// <param name="sensorType">The type of the sensor.</param>
         /// <param name="configurationService">The service handling configuring the sensor.</param>
         /// <param name="calibrationViewModel">The view model for the calibration panel.</param>
-        public ConfigurationViewModel(ApplicationStateModel applicationState, string sensorName, int sensorNumber, TrignoSensorType sensorType, ConfigurationService configurationService, CalibrationSelectionViewModel calibrationViewModel)
+        public ConfigurationViewModel(ApplicationStateModel applicationState, string sensorName, int sensorNumber, TrignoSensorType sensorType, ConfigurationService configurationService, ICalibrationSelectionViewModel calibrationViewModel)
         {
             this._applicationState = applicationState;
             // Opening the panel moves the shared state to CONFIGURING, which disables configuring
@@ -99,7 +99,7 @@ namespace TrignoControlUtility_API.ViewModel.TrignoRf.Configuration
         public bool CanSaveConfiguration => this._configurationService.CanSaveConfiguration;
 
         /// <summary>Gets the view-model for the calibration panel, which is to be concatenated within the configuration panel.</summary>
-        public CalibrationSelectionViewModel CalibrationViewModel { get; }
+        public ICalibrationSelectionViewModel CalibrationViewModel { get; }
 
         /// <summary>Gets the collection of configuration option rows, which accomodate a list of configration-option view-models.</summary>
         public ICollection<ConfigurationOptionRowViewModel> ConfigurationOptionRows

@@ -24,7 +24,7 @@ public class CsvWriter
     private readonly Dictionary<string, IFileComponent> _components = [];
     private readonly Dictionary<Guid, List<(double time, double value)>> _data = [];
     private readonly EventMarkerCollection _eventMarkers = [];
-    private readonly CsvMetricsTable _metricsTable = [];
+    private readonly CsvMetricsTable _metricsTable = new();
     private Func<Unit, string> _unitToNameConverter;
 
     public CsvWriter(ProjectInformation projectInformation, Func<Unit, string> converter)
@@ -148,7 +148,7 @@ public class CsvWriter
         foreach (IFileMetricsTableColumn metricsColumn in metricsTableColumns)
         {
             // DeltaT columns take the localized DeltaT label and keep the source ColumnId.
-            if (metricsColumn.Type == FileColumnType.DateDeltaT)
+            if (metricsColumn.Type == FileColumnType.DeltaT)
             {
                 // We do not want the parameter name as a column header.
                 // Replace it with a string value of DeltaT
@@ -346,7 +346,7 @@ public class CsvWriter
                 channelNames += $"{c.Name} ({_unitToNameConverter(c.Units)})";
 
                 // Channels without a fixed sample rate have no rate to show.
-                if (c.ChannelTiming != ChannelTiming.FixedSampleRate)
+                if (c.ChannelTiming != ChannelTiming.Fixed)
                 {
                     sampleRates += Resources.NA;
                     sampleTimes += Resources.NA;

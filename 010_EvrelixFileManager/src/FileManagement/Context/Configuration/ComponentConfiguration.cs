@@ -17,7 +17,7 @@ namespace Evrelix.FileManager.FileManagement.Context.Configuration {
         .WithMany(c => c.ChildComponents);
       // The join table and its key columns are named here, so renaming either lambda changes the
       // database schema.
-      componentMap.UsingEntity(
+      componentMap.UsingEntity<Dictionary<string, object>>(
           "ParentChildComponentMap",
           r => r.HasOne<Component>().WithMany().HasForeignKey("ParentComponentId"),
           l => l.HasOne<Component>().WithMany().HasForeignKey("ChildComponentId")

@@ -16,7 +16,7 @@ namespace Evrelix.FileManager.FileManagement.Context.Configuration {
       // Join rows hold TrialId and TagId; deleting a tag or trial removes only join rows.
       builder.HasMany(t => t.Trials)
         .WithMany(t => t.Tags)
-        .UsingEntity(
+        .UsingEntity<Dictionary<string, object>>(
           "TrialTagMap",
           r => r.HasOne<Trial>().WithMany().HasForeignKey("TrialId"),
           l => l.HasOne<Tag>().WithMany().HasForeignKey("TagId")

@@ -21,7 +21,7 @@ namespace Evrelix.FileManager.FileManagement.Context.Configuration {
       // table is named TransformInputChannelMap.
       builder.HasMany(t => t.InputChannels)
         .WithMany(c => c.DependentTransforms)
-        .UsingEntity(
+        .UsingEntity<Dictionary<string, object>>(
           "TransformInputChannelMap",
           r => r.HasOne<Channel>().WithMany().HasForeignKey("InputChannelId"),
           l => l.HasOne<Transform>().WithMany().HasForeignKey("TransformId")

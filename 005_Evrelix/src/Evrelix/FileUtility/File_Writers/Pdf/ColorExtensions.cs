@@ -1,6 +1,6 @@
 #region
 
-using MigraDoc.DocumentObjectModel;
+using MigraDocCore.DocumentObjectModel;
 
 #endregion
 
@@ -11,6 +11,6 @@ internal static class ColorExtensions
   public static Color ToPdfSharpColor(this System.Drawing.Color color)
   {
     // Copies alpha too, so transparency in the model color carries through.
-    return Color.FromArgb(color.A, color.R, color.G, color.B);
+    return new Color(color.A, color.R, color.G, color.B);
   }
 }

@@ -1,5 +1,5 @@
-using MigraDoc.DocumentObjectModel;
-using PdfSharp.Drawing;
+using MigraDocCore.DocumentObjectModel;
+using PdfSharpCore.Drawing;
 
 namespace Evrelix.FileUtility.File_Writers.Pdf;
 
@@ -8,7 +8,7 @@ namespace Evrelix.FileUtility.File_Writers.Pdf;
 /// </summary>
 internal class ContentArea
 {
-    public ContentArea(XUnitPt x, XUnitPt y, XUnitPt height, XUnitPt width)
+    public ContentArea(XUnit x, XUnit y, XUnit height, XUnit width)
     {
         X = x;
         Y = y;
@@ -16,17 +16,17 @@ internal class ContentArea
         Width = width;
     }
 
-    public XUnitPt X { get; }
+    public XUnit X { get; }
 
-    public XUnitPt Y { get; }
+    public XUnit Y { get; }
 
-    public XUnitPt Height { get; }
+    public XUnit Height { get; }
 
-    public XUnitPt Width { get; }
+    public XUnit Width { get; }
 
     /// <summary>
     /// Converts through inches so MigraDoc units of any kind map to the same point value.
     /// </summary>
-    public static XUnitPt ToPtUnit(Unit u) =>
-        XUnitPt.FromInch(u.Inch);
+    public static XUnit ToPtUnit(Unit u) =>
+        XUnit.FromInch(u.Inch);
 }

@@ -1,9 +1,9 @@
 #region
 
 using Evrelix.FileUtility.File_Writers.Pdf.PageRenderers;
-using MigraDoc.DocumentObjectModel;
-using PdfSharp.Fonts;
-using PdfSharp.Pdf;
+using MigraDocCore.DocumentObjectModel;
+using PdfSharpCore.Fonts;
+using PdfSharpCore.Pdf;
 using Evrelix.FileUtility.File_Writers.Pdf.Utility;
 using static System.Net.Mime.MediaTypeNames;
 
@@ -26,7 +26,7 @@ public class PdfWriter
         // would share whichever resolver was set last.
         GlobalFontSettings.FontResolver = new NotoSansFontResolver(languageCode);
 
-        var pdfSharpDocument = new PdfSharp.Pdf.PdfDocument();
+        var pdfSharpDocument = new PdfSharpCore.Pdf.PdfDocument();
         SetDocumentMetadata(pdfSharpDocument, docModel);
 
         // Pages are appended in model order. Each renderer adds its own PdfSharp pages to the
@@ -51,7 +51,7 @@ public class PdfWriter
         pdfSharpDocument.Save(filePath.FullName);
     }
 
-    private static void SetDocumentMetadata(PdfSharp.Pdf.PdfDocument document, IPdfDocument docModel)
+    private static void SetDocumentMetadata(PdfSharpCore.Pdf.PdfDocument document, IPdfDocument docModel)
     {
         // Null metadata fields become empty strings rather than being left unset.
         document.Info.Title = docModel.Title ?? string.Empty;

@@ -4,15 +4,14 @@ using System.Drawing;
 using System.Text.RegularExpressions;
 using Evrelix.FileUtility.File_Writers.Pdf.Model;
 using Evrelix.FileUtility.File_Writers.Pdf.PageRenderers;
-using MigraDoc.DocumentObjectModel;
-using MigraDoc.DocumentObjectModel.Shapes;
-using MigraDoc.DocumentObjectModel.Tables;
-using MigraDoc.Rendering;
-using MigraDoc.Rendering.Extensions;
-using PdfSharp.Drawing;
-using PdfSharp.Pdf;
-using PageSetup = MigraDoc.DocumentObjectModel.PageSetup;
-using Table = MigraDoc.DocumentObjectModel.Tables.Table;
+using MigraDocCore.DocumentObjectModel;
+using MigraDocCore.DocumentObjectModel.Shapes;
+using MigraDocCore.DocumentObjectModel.Tables;
+using MigraDocCore.Rendering;
+using PdfSharpCore.Drawing;
+using PdfSharpCore.Pdf;
+using PageSetup = MigraDocCore.DocumentObjectModel.PageSetup;
+using Table = MigraDocCore.DocumentObjectModel.Tables.Table;
 
 #endregion
 
@@ -41,7 +40,7 @@ internal class PdfWriterUtils
     /// Counts pages before and after rendering so header images go only onto the pages this layout
     /// produced.
     /// </summary>
-    public static void RenderPages(PdfSharp.Pdf.PdfDocument pdfSharpDocument, MigraDoc.DocumentObjectModel.PageSetup pageSetup, IPageLayout pageModel, Action renderContent)
+    public static void RenderPages(PdfSharpCore.Pdf.PdfDocument pdfSharpDocument, MigraDocCore.DocumentObjectModel.PageSetup pageSetup, IPageLayout pageModel, Action renderContent)
     {
         var originalPageCount = pdfSharpDocument.PageCount;
         renderContent();  // Render content for this page
@@ -49,10 +48,10 @@ internal class PdfWriterUtils
         HeaderGenerator.RenderHeaderImages(pdfSharpDocument, originalPageCount, updatedPageCount, pageSetup, pageModel.HeaderContentInfo);
     }
 
-    public static (Unit width, Unit height) GetContentAreaSize(MigraDoc.DocumentObjectModel.PageSetup pageSetup)
+    public static (Unit width, Unit height) GetContentAreaSize(MigraDocCore.DocumentObjectModel.PageSetup pageSetup)
     {
-        var height = pageSetup.EffectivePageHeight - (pageSetup.TopMargin + pageSetup.BottomMargin);
-        var width = pageSetup.EffectivePageWidth - (pageSetup.LeftMargin + pageSetup.RightMargin);
+        var height = pageSetup.PageHeight - (pageSetup.TopMargin + pageSetup.BottomMargin);
+        var width = pageSetup.PageWidth - (pageSetup.LeftMargin + pageSetup.RightMargin);
 
         return (height, width);
     }
@@ -82,7 +81,7 @@ internal class PdfWriterUtils
         return renderInfos[0].LayoutInfo.ContentArea;
     }
 
-    private static void SetPageMargins(MigraDoc.DocumentObjectModel.PageSetup pageSetup, MarginsModel margins)
+    private static void SetPageMargins(MigraDocCore.DocumentObjectModel.PageSetup pageSetup, MarginsModel margins)
     {
         pageSetup.TopMargin = margins.Top;
         pageSetup.BottomMargin = margins.Bottom;
@@ -179,7 +178,7 @@ internal class PdfWriterUtils
         }
 
         //Must set the height to ensure bottom borders render correctly.
-        textFrame.Height = GetTableContentArea(table).Height.ToUnit();
+        textFrame.Height = Unit.FromPoint(GetTableContentArea(table).Height.Point);
         return textFrame;
     }
 
@@ -253,14 +252,14 @@ internal class PdfWriterUtils
     /// </summary>
     public static void GenerateImage(ImageModel imageModel, XGraphics gfx, ContentArea area)
     {
-        var imageWidth = area.Width - (imageModel.Margins.LeftPt + imageModel.Margins.RightPt);
-        var imageHeight = area.Height - (imageModel.Margins.TopPt + imageModel.Margins.BottomPt);
+        XUnit imageWidth = area.Width - (imageModel.Margins.LeftPt + imageModel.Margins.RightPt);
+        XUnit imageHeight = area.Height - (imageModel.Margins.TopPt + imageModel.Margins.BottomPt);
         var xPos = area.X + imageModel.Margins.LeftPt;
         var yPos = area.Y + imageModel.Margins.TopPt;
 
         using (var imageStream = imageModel.ImageSource.GetImageStream(imageWidth.Inch, imageHeight.Inch))
         {
-            var xImage = XImage.FromStream(imageStream);
+            var xImage = XImage.FromStream(() => imageStream);
             gfx.DrawImage(xImage, new XPoint(xPos, yPos));
         }
     }
@@ -290,7 +289,7 @@ internal class PdfWriterUtils
         }
     }
 
-    public static void SetBorders(MigraDoc.DocumentObjectModel.Borders borders, BorderModel borderConfig)
+    public static void SetBorders(MigraDocCore.DocumentObjectModel.Borders borders, BorderModel borderConfig)
     {
         borders.Width = Unit.FromPoint(borderConfig.Width);
         borders.Color = borderConfig.Color.ToPdfSharpColor();

@@ -1,5 +1,5 @@
 using System;
-using MigraDoc.DocumentObjectModel;
+using MigraDocCore.DocumentObjectModel;
 
 namespace Evrelix.FileUtility.File_Writers.Pdf.Model
 {

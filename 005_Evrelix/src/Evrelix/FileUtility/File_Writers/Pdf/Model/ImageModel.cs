@@ -1,8 +1,8 @@
 using System.Text.Json.Serialization;
 
-using MigraDoc.DocumentObjectModel;
+using MigraDocCore.DocumentObjectModel;
 
-using PdfSharp.Drawing;
+using PdfSharpCore.Drawing;
 
 namespace Evrelix.FileUtility.File_Writers.Pdf.Model;
 

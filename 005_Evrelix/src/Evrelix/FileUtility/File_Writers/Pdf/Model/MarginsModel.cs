@@ -1,7 +1,7 @@
 namespace Evrelix.FileUtility.File_Writers.Pdf.Model;
 
 /// <summary>
-/// All margins are in points; the Unit and XUnitPt views are converted from them each time they are
+/// All margins are in points; the Unit and XUnit views are converted from them each time they are
 /// read.
 /// </summary>
 public class MarginsModel
@@ -11,14 +11,14 @@ public class MarginsModel
 	public double LeftPoints { get; set; }
 	public double RightPoints { get; set; }
 
-	internal MigraDoc.DocumentObjectModel.Unit Top => MigraDoc.DocumentObjectModel.Unit.FromPoint(TopPoints);
-	internal MigraDoc.DocumentObjectModel.Unit Bottom => MigraDoc.DocumentObjectModel.Unit.FromPoint(BottomPoints);
-	internal MigraDoc.DocumentObjectModel.Unit Left => MigraDoc.DocumentObjectModel.Unit.FromPoint(LeftPoints);
-	internal MigraDoc.DocumentObjectModel.Unit Right => MigraDoc.DocumentObjectModel.Unit.FromPoint(RightPoints);
-	internal PdfSharp.Drawing.XUnitPt TopPt => PdfSharp.Drawing.XUnitPt.FromPoint(TopPoints);
-	internal PdfSharp.Drawing.XUnitPt BottomPt => PdfSharp.Drawing.XUnitPt.FromPoint(BottomPoints);
-	internal PdfSharp.Drawing.XUnitPt LeftPt => PdfSharp.Drawing.XUnitPt.FromPoint(LeftPoints);
-	internal PdfSharp.Drawing.XUnitPt RightPt => PdfSharp.Drawing.XUnitPt.FromPoint(RightPoints);
+	internal MigraDocCore.DocumentObjectModel.Unit Top => MigraDocCore.DocumentObjectModel.Unit.FromPoint(TopPoints);
+	internal MigraDocCore.DocumentObjectModel.Unit Bottom => MigraDocCore.DocumentObjectModel.Unit.FromPoint(BottomPoints);
+	internal MigraDocCore.DocumentObjectModel.Unit Left => MigraDocCore.DocumentObjectModel.Unit.FromPoint(LeftPoints);
+	internal MigraDocCore.DocumentObjectModel.Unit Right => MigraDocCore.DocumentObjectModel.Unit.FromPoint(RightPoints);
+	internal PdfSharpCore.Drawing.XUnit TopPt => PdfSharpCore.Drawing.XUnit.FromPoint(TopPoints);
+	internal PdfSharpCore.Drawing.XUnit BottomPt => PdfSharpCore.Drawing.XUnit.FromPoint(BottomPoints);
+	internal PdfSharpCore.Drawing.XUnit LeftPt => PdfSharpCore.Drawing.XUnit.FromPoint(LeftPoints);
+	internal PdfSharpCore.Drawing.XUnit RightPt => PdfSharpCore.Drawing.XUnit.FromPoint(RightPoints);
 
 	public void Set(double topPoints, double bottomPoints, double leftPoints, double rightPoints)
 	{

@@ -1,15 +1,14 @@
 #region
 
 using Evrelix.FileUtility.File_Writers.Pdf.Model;
-using MigraDoc.DocumentObjectModel;
-using MigraDoc.DocumentObjectModel.Shapes;
-using MigraDoc.DocumentObjectModel.Tables;
-using MigraDoc.Rendering;
-using MigraDoc.Rendering.Extensions;
-using PdfSharp.Drawing;
-using PdfSharp.Pdf;
-using PageSetup = MigraDoc.DocumentObjectModel.PageSetup;
-using Table = MigraDoc.DocumentObjectModel.Tables.Table;
+using MigraDocCore.DocumentObjectModel;
+using MigraDocCore.DocumentObjectModel.Shapes;
+using MigraDocCore.DocumentObjectModel.Tables;
+using MigraDocCore.Rendering;
+using PdfSharpCore.Drawing;
+using PdfSharpCore.Pdf;
+using PageSetup = MigraDocCore.DocumentObjectModel.PageSetup;
+using Table = MigraDocCore.DocumentObjectModel.Tables.Table;
 
 #endregion
 
@@ -21,9 +20,9 @@ internal class FreeformPageRenderer
     /// Builds a separate MigraDoc document for this layout, then renders its pages into the shared
     /// PdfSharp document with header images added afterwards.
     /// </summary>
-    public void Render(IPdfDocument docModel, PdfSharp.Pdf.PdfDocument pdfSharpDocument, IFreeformPageLayout pageModel)
+    public void Render(IPdfDocument docModel, PdfSharpCore.Pdf.PdfDocument pdfSharpDocument, IFreeformPageLayout pageModel)
     {
-        var freeformDocument = new MigraDoc.DocumentObjectModel.Document();
+        var freeformDocument = new MigraDocCore.DocumentObjectModel.Document();
         var section = PdfWriterUtils.InitializeSection(freeformDocument, docModel, pageModel);
         InsertContent(section, pageModel);
         PdfWriterUtils.RenderPages(pdfSharpDocument, section.PageSetup, pageModel, () => RenderFreeformDocument(pdfSharpDocument, freeformDocument));
@@ -38,7 +37,7 @@ internal class FreeformPageRenderer
         }
     }
 
-    private static void RenderFreeformDocument(PdfSharp.Pdf.PdfDocument pdfSharpDocument, MigraDoc.DocumentObjectModel.Document migraDocument)
+    private static void RenderFreeformDocument(PdfSharpCore.Pdf.PdfDocument pdfSharpDocument, MigraDocCore.DocumentObjectModel.Document migraDocument)
     {
         var freeformRenderer = new DocumentRenderer(migraDocument);
         // Content must be laid out first so the page count and page sizes are known before any

@@ -1,9 +1,9 @@
 using Evrelix.FileUtility.File_Writers.Pdf.Model;
 
-using MigraDoc.DocumentObjectModel;
-using MigraDoc.DocumentObjectModel.Tables;
+using MigraDocCore.DocumentObjectModel;
+using MigraDocCore.DocumentObjectModel.Tables;
 
-using PdfSharp.Pdf;
+using PdfSharpCore.Pdf;
 
 
 namespace Evrelix.FileUtility.File_Writers.Pdf.PageRenderers;
@@ -70,9 +70,9 @@ internal static class HeaderGenerator
 	{
 		for (int i = startingPageCount; i < endingPageCount; i++)
 		{
-			using var gfx = PdfSharp.Drawing.XGraphics.FromPdfPage(pdfSharpDocument.Pages[i]);
+			using var gfx = PdfSharpCore.Drawing.XGraphics.FromPdfPage(pdfSharpDocument.Pages[i]);
 			using var stream = headerInfo.Logo.ImageSource.GetImageStream(LOGO_WIDTH, LOGO_HEIGHT);
-			var image = PdfSharp.Drawing.XImage.FromStream(stream);
+			var image = PdfSharpCore.Drawing.XImage.FromStream(() => stream);
 
 			// Scales the logo to the header height and keeps its aspect ratio. For example, an
 			// image 120pt high and 300pt wide in a 2cm (about 56.7pt) header gives a ratio of

@@ -1,12 +1,12 @@
 using Evrelix.FileUtility.File_Writers.Pdf.Model;
 
-using MigraDoc.DocumentObjectModel;
-using MigraDoc.DocumentObjectModel.Shapes;
-using MigraDoc.DocumentObjectModel.Tables;
-using MigraDoc.Rendering;
+using MigraDocCore.DocumentObjectModel;
+using MigraDocCore.DocumentObjectModel.Shapes;
+using MigraDocCore.DocumentObjectModel.Tables;
+using MigraDocCore.Rendering;
 
-using PDFSharpFigure = PdfSharp.Pdf;
-using PdfSharp.Drawing;
+using PDFSharpFigure = PdfSharpCore.Pdf;
+using PdfSharpCore.Drawing;
 
 using System;
 using System.Collections.Generic;
@@ -209,16 +209,15 @@ internal class StructuredPageRenderer
 				return new ContentArea(area.X, area.Y, area.Height, area.Width);
 			}
 
-			if (info is TableRenderInfo tableInfo)
+			if (info.DocumentObject is Table parentTable)
 			{
-				if (tableInfo.FormatInfo is TableFormatInfo tableFormatInfo)
+				foreach (Row tableRow in parentTable.Rows)
 				{
-					foreach ((Cell cell, FormattedCell formattedCell) in tableFormatInfo.FormattedCells)
+					foreach (Cell cell in tableRow.Cells)
 					{
 						if (cell.Tag is CellAreaLocator locator && locator.Equals(tag))
 						{
-							var parentTable = tableInfo.DocumentObject as Table;
-							Area area = tableInfo.LayoutInfo.ContentArea;
+							Area area = info.LayoutInfo.ContentArea;
 
 							return locator.GetContentArea(cell, parentTable, area);
 						}
@@ -228,7 +227,7 @@ internal class StructuredPageRenderer
 
 			// MigraDoc will incorrectly set the dimensions of a table inside of a TextFrame (for the headers of the document) to the
 			// ones of the parent TextFrame (it acts as if the border around the table doesn't exist). We need to handle this case as well.
-			if (info is TextFrameRenderInfo textFrameInfo && textFrameInfo.DocumentObject is TextFrame textFrame)
+			if (info.DocumentObject is TextFrame textFrame)
 			{
 				if (textFrame.Elements.Count == 1 && textFrame.Elements[0] is Table table)
 				{
@@ -242,7 +241,7 @@ internal class StructuredPageRenderer
 
 							if (cell.Tag is CellAreaLocator locator && locator.Equals(tag))
 							{
-								Area textFrameArea = textFrameInfo.LayoutInfo.ContentArea;
+								Area textFrameArea = info.LayoutInfo.ContentArea;
 								// Adds the border that the text-frame area leaves out: twice in
 								// height, once in width.
 								var heightWithMargin = textFrameArea.Height + 2 * ContentArea.ToPtUnit(table.Borders.Width);
@@ -296,7 +295,7 @@ internal class StructuredPageRenderer
 		/// example, a table 100pt high with 2 rows and 1pt borders gives rows (100 - 3) / 2 =
 		/// 48.5pt, and row 1 starts 50.5pt below the table top.
 		/// </summary>
-		public ContentArea GetContentArea(Cell cell, Table table, XUnitPt tableHeight, XUnitPt tableWidth, XUnitPt tableX, XUnitPt tableY)
+		public ContentArea GetContentArea(Cell cell, Table table, XUnit tableHeight, XUnit tableWidth, XUnit tableX, XUnit tableY)
 		{
 			int numCols = table.Columns.Count;
 			if (_hasExtraColumn)
@@ -305,17 +304,17 @@ internal class StructuredPageRenderer
 			}
 			int numRows = table.Rows.Count;
 
-			XUnitPt borderWidth = ContentArea.ToPtUnit(table.Borders.Width);
-			XUnitPt height = (tableHeight - (numRows + 1) * borderWidth) / numRows;
-			XUnitPt width = (tableWidth - (numCols + 1) * borderWidth) / numCols;
+			XUnit borderWidth = ContentArea.ToPtUnit(table.Borders.Width);
+			XUnit height = (tableHeight - (numRows + 1) * borderWidth) / numRows;
+			XUnit width = (tableWidth - (numCols + 1) * borderWidth) / numCols;
 
-			XUnitPt cellX = (width + borderWidth) * _columnIndex + borderWidth;
-			XUnitPt cellY = (height + borderWidth) * _rowIndex + borderWidth;
-			XUnitPt cellHeight = height * (cell.MergeDown + 1) + cell.MergeDown * borderWidth;
-			XUnitPt cellWidth = width * (cell.MergeRight + 1) + cell.MergeRight * borderWidth;
+			XUnit cellX = (width + borderWidth) * _columnIndex + borderWidth;
+			XUnit cellY = (height + borderWidth) * _rowIndex + borderWidth;
+			XUnit cellHeight = height * (cell.MergeDown + 1) + cell.MergeDown * borderWidth;
+			XUnit cellWidth = width * (cell.MergeRight + 1) + cell.MergeRight * borderWidth;
 
-			XUnitPt x = cellX + tableX;
-			XUnitPt y = cellY + tableY;
+			XUnit x = cellX + tableX;
+			XUnit y = cellY + tableY;
 
 			return new ContentArea(x, y, cellHeight, cellWidth);
 		}

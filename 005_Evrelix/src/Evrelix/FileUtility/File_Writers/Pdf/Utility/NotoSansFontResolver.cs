@@ -2,7 +2,7 @@
 
 using System.Text.Json;
 using System.Text.Json.Serialization;
-using PdfSharp.Fonts;
+using PdfSharpCore.Fonts;
 
 #endregion
 
@@ -45,7 +45,10 @@ public class NotoSansFontResolver : IFontResolver
     /// </summary>
     public static int CharWrapCount { get; private set; }
     
-    private static readonly string FontDirectory = "Resources\\Font\\";
+    // The program's own Resources/Font folder under the working directory; where it has none (Linux),
+    // Debian's fonts-noto-core folder.
+    private static readonly string FontDirectory = Directory.Exists(Path.Combine("Resources", "Font"))
+        ? Path.Combine("Resources", "Font") : "/usr/share/fonts/truetype/noto";
     private static readonly string FontName = "NotoSans";
     private static readonly string FontFile = "-Regular.ttf";
     private static readonly string BoldFontFile = "-Bold.ttf";
@@ -54,11 +57,12 @@ public class NotoSansFontResolver : IFontResolver
     private const string BOLD = "NotoBold";
 
     private readonly string _file;
+
+    public string DefaultFontName => FontName;
     
     public byte[] GetFont(string faceName)
     {
-        // Face names other than the two this resolver hands out get null. Paths are relative to
-        // the working directory.
+        // Face names other than the two this resolver hands out get null.
         return faceName switch
         {
             REGULAR => File.ReadAllBytes(Path.Join(FontDirectory, _file + FontFile)),
