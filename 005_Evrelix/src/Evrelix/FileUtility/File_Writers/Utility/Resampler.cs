@@ -322,7 +322,7 @@ namespace Evrelix.FileUtility.File_Writers.Utility
                                 {
                                     // Function need 4 points, so 0th point is not possible, unless 0th is half
                                     // the next data point before it, making it continuous
-                                    double pt0 = 2 * channelList[j][1] - channelList[j][2];
+                                    double pt0 = 2 * channelList[j][0] - channelList[j][1];
                                     upsampledData[j].AddRange(Cubic(pt0, channelList[j][i], channelList[j][i + 1], channelList[j][i + 2], holdValue));
                                 }
                                 else if (i == channelList[0].Count - 2)
@@ -486,6 +486,8 @@ namespace Evrelix.FileUtility.File_Writers.Utility
 
         private async Task<bool> ResampleData(Interpolation type)
         {
+            // The array resamplers read the trial's frames from _originalData.
+            _originalData = _baseFile.DataStream.GetData(0, _baseFile.DataStream.TotalNumConcatenatedFrames);
             double upsampleRate = FindMaxUpSampleRate();
 
             // need to recalculate round due to adding a 6th onto the return rate
