@@ -16,6 +16,7 @@ using Evrelix.FileManager.RepoManagement;
 using Microsoft.EntityFrameworkCore;
 using Microsoft.Extensions.Logging;
 using Plot_and_Store.Utility;
+using Plot_and_Store.Utility.Factories;
 using Plot_and_Store.Utility.Logging;
 using Plot_and_Store.View;
 using Plot_and_Store.View.TemplateSelectors;
@@ -77,7 +78,7 @@ namespace Plot_and_Store
 
             // The window is built on the dispatcher because the code after the await may resume
             // off the UI thread.
-            var mainWindow = await Application.Current.Dispatcher.InvokeAsync(() => new MainWindow(new Plot_and_Store.ViewModel.MainWindowViewModel(application, loggerFactory, dataContextFactory, repoManager)));
+            var mainWindow = await await Application.Current.Dispatcher.InvokeAsync(() => new MainWindowFactory(loggerFactory, application, dataContextFactory, repoManager, MasterBridge.Instance, _logDirectoryPath, _overlayViewModel).CreateMainWindow());
             mainWindow.Show();
         }
 

@@ -1,6 +1,5 @@
 using IxdaVik.MVVM.Overlay;
 using Plot_and_Store.ViewModel.Overlay;
-using WPFToolkit.Properties;
 
 namespace Plot_and_Store.Service
 {

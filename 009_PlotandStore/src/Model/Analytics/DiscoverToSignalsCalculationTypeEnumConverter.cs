@@ -18,7 +18,7 @@ namespace Plot_and_Store.Model.Analytics
             { CalculationType.Max, SignalsCalculationType.Max },
             { CalculationType.Average, SignalsCalculationType.Average },
             { CalculationType.StandardDeviation, SignalsCalculationType.StandardDeviation },
-            { CalculationType.PeakValueIndex, SignalsCalculationType.PeakValueIndex },
+            { CalculationType.PeakValueIndex, SignalsCalculationType.PeakPoint },
             { CalculationType.Integral, SignalsCalculationType.Integral },
             { CalculationType.Sum, SignalsCalculationType.Sum },
         };

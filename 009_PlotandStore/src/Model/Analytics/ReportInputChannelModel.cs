@@ -1,7 +1,7 @@
 using Plot_and_Store.Utility;
 using Plot_and_Store.ViewModel.Analytics;
 using Signals;
-using Signals.Features.CyclicDomain;
+using static Signals.Features.CyclicDomain;
 using System;
 using System.Collections.Concurrent;
 

@@ -1,8 +1,8 @@
 using SolmeLix.Utils;
 using Plot_and_Store.Model.Analytics;
 using Plot_and_Store.Utility.Analytics;
-using Signals.Features.CyclicDomain;
-using Signals.Utilities;
+using static Signals.Features.CyclicDomain;
+using static Signals.Utilities;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -110,7 +110,7 @@ public class MetricCalculator : IMetricCalculator
             {
                 throw new InvalidOperationException("Threshold must be set to calculate co-activation metric");
             }
-            (pointMetrics, unitsOut) = await _service.CalculateCyclePointMetric(uniformCycles.Cycles, Signals.Features.CyclicDomain.CalculationType.Mean, chan.LinkedChannel.SelectedChannel.Units);
+            (pointMetrics, unitsOut) = await _service.CalculateCyclePointMetric(uniformCycles.Cycles, Signals.Features.CyclicDomain.CalculationType.Average, chan.LinkedChannel.SelectedChannel.Units);
             pointMetrics = await _service.CalculateStaticTransform(new SolmeLix.Transforms.TransformOnOffThreshold((double)chan.LinkedChannel.Threshold.Value, 0.0), chan.LinkedChannel.SelectedChannel.SampleRate, pointMetrics);
         }
         return new CalculatedChannel(pointMetrics,unitsOut);

@@ -1,7 +1,7 @@
 using SolmeLix.Transforms;
 using SolmeLix.Utils;
-using Signals.Features.CyclicDomain;
-using Signals.Utilities;
+using static Signals.Features.CyclicDomain;
+using static Signals.Utilities;
 
 
 namespace Plot_and_Store.Service.Analytics;

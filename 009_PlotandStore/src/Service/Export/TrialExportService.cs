@@ -3,7 +3,6 @@ using Evrelix.FileManager.FileManagement.Context;
 using Evrelix.FileManager.FileManagement.Enums;
 using Evrelix.FileManager.FileManagement.Exporters;
 using Evrelix.FileManager.RepoManagement;
-using SolmeLix.Utilities;
 using EldaDex.FileManagement;
 using EldaDex.FileManagement.Shpf;
 using EldaDex.FileManagement.Utility;

@@ -1,5 +1,4 @@
 using System.Threading.Tasks;
-using SolmeLix.Utilities;
 using Evrelix.FileManager.FileManagement.Model;
 using Evrelix.FileManager.RepoManagement;
 using Microsoft.EntityFrameworkCore;

@@ -65,7 +65,7 @@ namespace Plot_and_Store.Service.FirmwareUpdate
                 // never read, so the retry happens whatever the user answers.
                 Application.Current.Dispatcher.Invoke(() =>
                 {
-                    return CustomMessageBox.Show(Resources.EnterFirmwareUpdateMode, Resources.PromptDongleForLiteDfuMode, MessageBoxType.YesNo);
+                    return CustomMessageBox.Show(Resources.EnterFirmwareUpdateMode, Resources.PromptDongleForLiteDfuMode, MessageBoxButton.YesNo);
                 });
 
                 // A second NoDFUModeException or any other failure from this retry is not caught

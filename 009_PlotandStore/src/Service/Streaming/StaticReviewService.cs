@@ -13,7 +13,6 @@ using System.Windows.Controls;
 using Evrelix.FileManager.Context;
 using Evrelix.FileManager.FileManagement.Context;
 using Evrelix.FileManager.RepoManagement;
-using SolmeLix.Pipelines.Exceptions.Validation;
 using Evrelix.Plotter;
 using EldaDex.API.Transforms;
 using EldaDex.API.Transforms.StaticTransformHelper;

@@ -11,7 +11,6 @@ using DevExpress.Xpf.Data;
 using Microsoft.EntityFrameworkCore;
 using Plot_and_Store.Model.Tags;
 using Plot_and_Store.Model.TrialSelection;
-using Plot_and_Store.Provider.TrialSelection;
 using Plot_and_Store.Utility.Filters.TrialSelection;
 
 namespace Plot_and_Store.Service.TrialSelection

@@ -2,7 +2,6 @@ using Evrelix.FileManager.Context;
 using Evrelix.FileManager.FileManagement.Context;
 using Microsoft.EntityFrameworkCore;
 using Plot_and_Store.Model.Tags;
-using Plot_and_Store.Provider.TrialSelection;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -21,7 +21,6 @@ using Plot_and_Store.ViewModel.MainViewTab;
 using Plot_and_Store.ViewModel.MainViewTab.TrialSettings;
 using Plot_and_Store.ViewModel.Tags;
 using Plot_and_Store.ViewModel.TrialSelection;
-using Trigno.Plotter;
 
 namespace Plot_and_Store.Utility.Factories
 {

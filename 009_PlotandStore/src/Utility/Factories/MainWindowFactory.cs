@@ -66,7 +66,7 @@ namespace Plot_and_Store.Utility.Factories
             // read.
             var settings = new SettingsViewModel(new SettingsDependencyFactory(_loggerFactory, _repoManager, _logDirectoryPath, _overlayViewModel), _bridge);
 
-            var keyBindingTabViewModel = settings.InsertTabs().KeyBindingTabViewModel;
+            var keyBindingTabViewModel = settings.InsertTabs().Item5;
             var mainTabsViewModel = new MainTabsViewModel(_applicationState, _bridge, _toastOverlayViewModel, _overlayViewModel, _mainTabsDependencyFactory, _trialExportService, settings);
             var mainWindow = new MainWindow(new MainWindowViewModel(_loggerFactory.CreateLogger<MainWindowViewModel>(), _application, _toastOverlayViewModel, _overlayViewModel, mainTabsViewModel, GetAutoFileSystemMigrationViewModel(), settings));
             // The plotter key handler is taken from the static bridge instance rather than the

@@ -7,7 +7,6 @@ using Plot_and_Store.Model.Tags;
 using Plot_and_Store.Model.TrialSelection;
 using Plot_and_Store.Service.Tags;
 using Plot_and_Store.Service.TrialMetaData;
-using Plot_and_Store.Utility.Filters.Tags;
 using Plot_and_Store.ViewModel.Tags;
 using Plot_and_Store.ViewModel.TrialMetaData;
 using System.Collections.Generic;
@@ -61,7 +60,7 @@ namespace Plot_and_Store.Utility.Factories
         /// Both single-trial and multi-trial tag managers come through here with the flag set to
         /// false, unlike the filter tag manager.
         /// </summary>
-        private TagManagerViewModel GetTagManager(ITrialTagService service)
+        private TagManagerViewModel GetTagManager(ITagService service)
         {
             var logger = _loggerFactory.CreateLogger<TagManagerViewModel>();
             var tagsDeps = new TagsCRUDViewModelDependencyFactory(_loggerFactory, _contextFactory);

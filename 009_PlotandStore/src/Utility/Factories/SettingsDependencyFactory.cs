@@ -26,9 +26,6 @@ using Plot_and_Store.Service.TrialSelection;
 using Plot_and_Store.Service.Streaming;
 using Plot_and_Store.ViewModel.Settings.Repository;
 using NLog;
-using SolmeLix.DataSources.Rf;
-using Plot_and_Store.ViewModel.Player.FileSelection;
-using Plot_and_Store.ViewModel.Player.LargeStreaming;
 using Plot_and_Store.ViewModel.Settings.TrignoSystems;
 using Fields = Plot_and_Store.ViewModel.Settings.Fields;
 

@@ -2,15 +2,12 @@ using System.Collections.Generic;
 using Evrelix.FileManager.Context;
 using Evrelix.FileManager.FileManagement.Context;
 using Evrelix.FileManager.RepoManagement;
-using Evrelix.FileManager.RepoManagement.Tagging;
 using IxdaVik.MVVM.Overlay;
 using FileReader.Other.Tags;
 using Microsoft.Extensions.Logging;
 using Plot_and_Store.Model.Tags;
 using Plot_and_Store.Model.TrialSelection;
 using Plot_and_Store.Service.TrialSelection;
-using Plot_and_Store.ViewModel.Params.RepositorySelect.FilterList;
-using Plot_and_Store.ViewModel.Params.RepositorySelect.FilterList.Filters;
 using Plot_and_Store.ViewModel.TrialSelection;
 using Plot_and_Store.ViewModel.TrialSelection.Overview;
 

@@ -1,6 +1,5 @@
 using System.Collections.ObjectModel;
 using Evrelix.FileManager.Context;
-using Evrelix.FileManager.RepoManagement.Tagging;
 using IxdaVik.MVVM.Overlay;
 using FileReader.Other.Tags;
 using Microsoft.Extensions.Logging;

@@ -7,7 +7,6 @@ using Microsoft.Extensions.Logging;
 using Plot_and_Store.Utility.Logging;
 using Plot_and_Store.ViewModel.Export;
 using Plot_and_Store.ViewModel.Overlay;
-using Plot_and_Store.ViewModel.Signals;
 using Plot_and_Store.ViewModel.Tags;
 using Plot_and_Store.ViewModel.Overlay.Abstract;
 using Plot_and_Store.ViewModel.TrialMetaData;
@@ -16,7 +15,6 @@ using Plot_and_Store.ViewModel.SignalTransform;
 using Plot_and_Store.ViewModel.Settings;
 using TrignoControlUtility_API.ViewModel;
 using TrignoControlUtility_API.ViewModel.TrignoRf.Pairing;
-using Plot_and_Store.Utility.Enums.ViewModel;
 
 namespace Plot_and_Store.View.TemplateSelectors
 {

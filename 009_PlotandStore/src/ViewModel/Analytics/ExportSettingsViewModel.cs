@@ -1,6 +1,5 @@
 using SolmeLix.Bridge;
 using IxdaVik.BaseClasses;
-using Plot_and_Store.Model.Analytics.Report;
 using Plot_and_Store.ViewModel.Export.Fields;
 using System;
 using System.Collections.Generic;

@@ -9,7 +9,6 @@ using System.ComponentModel;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
-using Plot_and_Store.Messages;
 using Plot_and_Store.Model.Analytics;
 using Plot_and_Store.Service;
 using Plot_and_Store.Utility;

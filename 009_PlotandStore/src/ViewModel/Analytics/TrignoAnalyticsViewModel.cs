@@ -441,7 +441,7 @@ public class TrignoAnalyticsViewModel : PropertyChangedBase, ICustomWindowViewMo
         var result = CustomMessageBox.Show(
             Properties.Resources.FileAlreadyExists,
             message: string.Format(Properties.Resources._0AlreadyExistsWouldYouLikeToOverwriteThisFile, file.Name),
-            MessageBoxType.YesNo);
+            MessageBoxButton.YesNo);
 
         return result == System.Windows.MessageBoxResult.Yes;
     }
@@ -451,7 +451,7 @@ public class TrignoAnalyticsViewModel : PropertyChangedBase, ICustomWindowViewMo
         var result = CustomMessageBox.Show(
             Properties.Resources.DirectoryAlreadyExists,
             message: string.Format(Properties.Resources._0AlreadyExistsWouldYouLikeToOverwriteThisDirectory, directory.Name),
-            MessageBoxType.YesNo);
+            MessageBoxButton.YesNo);
 
         return result == System.Windows.MessageBoxResult.Yes;
     }

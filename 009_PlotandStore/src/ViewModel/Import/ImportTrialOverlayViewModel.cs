@@ -2,8 +2,6 @@ using IxdaVik.MVVM;
 using Microsoft.Extensions.Logging;
 using Plot_and_Store.Properties;
 using Plot_and_Store.Utility.Factories;
-using Plot_and_Store.Domain;
-using Plot_and_Store.Repository.FileManager;
 using Plot_and_Store.Service.Export;
 using Plot_and_Store.Service.Import;
 using Plot_and_Store.ViewModel.Overlay;

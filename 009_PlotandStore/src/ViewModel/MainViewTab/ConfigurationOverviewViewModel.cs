@@ -1,6 +1,5 @@
 namespace Plot_and_Store.ViewModel.MainViewTab
 {
-    using SolmeLix.Sensors;
     using EldaDex.Plotter;
     using EldaDex.TCU;
     using EldaDex.TCU.Configuration;
@@ -11,7 +10,6 @@ namespace Plot_and_Store.ViewModel.MainViewTab
     using Plot_and_Store.Service;
     using IxdaVik.BaseClasses;
     using IxdaVik.MVVM.Overlay;
-    using Plot_and_Store.Utility.Helpers.Comparers;
     using TrignoControlUtility_API.Bridge.TrignoLink.EventArguments;
     using TrignoControlUtility_API.Bridge.TrignoRf.EventArguments;
     using System;

@@ -1,7 +1,6 @@
 namespace Plot_and_Store.ViewModel.MainViewTab
 {
     using Plot_and_Store.Properties;
-    using Plot_and_Store.Utility.Tools;
     using Plot_and_Store.ViewModel.MainViewTab.Abstract;
     using SolmeLix.Utils;
     using IxdaVik.Commands;

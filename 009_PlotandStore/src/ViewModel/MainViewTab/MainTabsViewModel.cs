@@ -11,7 +11,6 @@ using IxdaVik.BaseClasses;
 using IxdaVik.MVVM;
 using IxdaVik.MVVM.EventArguments;
 using IxdaVik.MVVM.Overlay;
-using Plot_and_Store.Asset.Image;
 using Plot_and_Store.Properties;
 using Plot_and_Store.Utility;
 using Plot_and_Store.Utility.Factories;

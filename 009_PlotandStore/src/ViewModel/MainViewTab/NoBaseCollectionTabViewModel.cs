@@ -10,7 +10,6 @@ using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Input;
 using SolmeLix.Utils;
-using Plot_and_Store.Asset.Image;
 
 
 namespace Plot_and_Store.ViewModel.MainViewTab

@@ -11,7 +11,6 @@ using Plot_and_Store.Service.Analytics;
 using Plot_and_Store.Service.Export;
 using Plot_and_Store.Service.Streaming;
 using Plot_and_Store.Utility.Factories;
-using Plot_and_Store.View.MVVM;
 using Plot_and_Store.View.UserControls.Plots;
 using Plot_and_Store.ViewModel.Export;
 using Plot_and_Store.ViewModel.Overlay;

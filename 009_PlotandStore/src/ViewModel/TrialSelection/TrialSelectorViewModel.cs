@@ -13,7 +13,6 @@ using Plot_and_Store.Utility.Factories;
 using Plot_and_Store.Utility.Filters.TrialSelection;
 using Plot_and_Store.ViewModel.Overlay;
 using Plot_and_Store.ViewModel.TrialSelection.Overview;
-using Plot_and_Store.Wrappers;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -198,8 +198,8 @@ namespace Plot_and_Store.Model.Analytics.Metric
         {
             var value = comparisonType switch
             {
-                ComparisonType.PearsonCoActivation => await MetricCalculatorService.CalculateCoactivationTransform(values1, values2, Signals.Features.CyclicDomain.CalculationType.Pearson),
-                ComparisonType.AucCoActivation => await MetricCalculatorService.CalculateCoactivationTransform(values1, values2, Signals.Features.CyclicDomain.CalculationType.AUC),
+                ComparisonType.PearsonCoActivation => await MetricCalculatorService.CalculateCoactivationTransform(values1, values2, Signals.Features.CyclicDomain.CalculationType.PearsonCoActivation),
+                ComparisonType.AucCoActivation => await MetricCalculatorService.CalculateCoactivationTransform(values1, values2, Signals.Features.CyclicDomain.CalculationType.AUCCoActivation),
                 ComparisonType.CoActivationRatio => await MetricCalculatorService.RunCoactivationRatio(values1, values2),
                 _ => throw new NotImplementedException($"Unknown co-activation type: {comparisonType}"),
             };

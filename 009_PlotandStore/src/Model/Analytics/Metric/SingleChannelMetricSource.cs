@@ -1,7 +1,7 @@
 using Plot_and_Store.Model.Analytics;
 using Plot_and_Store.Service.Analytics;
 using Signals;
-using Signals.Features.CyclicDomain;
+using static Signals.Features.CyclicDomain;
 using System;
 using System.Threading.Tasks;
 using System.Windows.Media;

@@ -1,5 +1,4 @@
 using System.Windows.Controls;
-using Plot_and_Store.ViewModel.FilterDefinitions;
 
 namespace Plot_and_Store.View.UserControls.Filters
 {

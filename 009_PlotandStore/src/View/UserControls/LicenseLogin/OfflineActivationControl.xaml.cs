@@ -1,6 +1,5 @@
 using System.Windows.Controls;
 using System.Windows;
-using Plot_and_Store.ViewModel.UserControls.LicenseLogin;
 
 namespace Plot_and_Store.View.UserControls.LicenseLogin
 {

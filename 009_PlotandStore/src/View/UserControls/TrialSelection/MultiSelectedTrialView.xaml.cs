@@ -1,4 +1,3 @@
-using Plot_and_Store.Common.TrignoDiscover.Database;
 using System.Windows;
 using System.Windows.Controls;
 

@@ -1,5 +1,3 @@
-using Plot_and_Store.Common.TrignoDiscover.Database;
-using Plot_and_Store.ViewModel.MainWindow;
 using System.Windows;
 using System.Windows.Automation.Host;
 using System.Windows.Controls;

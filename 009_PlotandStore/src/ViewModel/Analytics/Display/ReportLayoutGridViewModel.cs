@@ -1,25 +1,14 @@
-using Evrelix.Extensions.CsvGrid;
 using Evrelix.FileUtility.File_Writers.Pdf.Model;
-using Evrelix.Trigno.Analytics.Utilities;
-using Evrelix.TrignoDiscover.Utility;
 using FileUtility.File_Writers.Csv.Csv_Grid;
 using Plot_and_Store.Model.Analytics;
 using Plot_and_Store.Service.Analytics;
-using Plot_and_Store.ViewModel.Analytics.Display.ChannelViewModel;
-using Plot_and_Store.ViewModel.Analytics.Display.ChannelViewModel.Emg.BandFrequency;
-using Plot_and_Store.ViewModel.Analytics.Display.ChannelViewModel.Emg.ForceVsEmg;
-using Plot_and_Store.ViewModel.Analytics.Display.ChannelViewModel.Emg.Activation;
 using Plot_and_Store.ViewModel.Analytics.Reports;
-using Plot_and_Store.ViewModel.Analytics.Display.Report;
 using System.Collections.ObjectModel;
 using Action = System.Action;
 using Plot_and_Store.Properties;
 using Configuration = Plot_and_Store.ViewModel.Analytics.Display.Report.Configuration;
 using Plot_and_Store.Utility.Analytics;
-using Plot_and_Store.Service.Analytics.Emg;
 using Joint = Plot_and_Store.Service.Analytics.Joint;
-using Plot_and_Store.ViewModel.Analytics.Display.ChannelViewModel.Imu;
-using Evrelix.TrignoControlUtility;
 
 namespace Plot_and_Store.ViewModel.Analytics.Display
 {

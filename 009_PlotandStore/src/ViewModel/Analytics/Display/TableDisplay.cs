@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Threading.Tasks;
-using Evrelix.FileUtility.File_Writers.Csv.Csv_Grid;
+using FileUtility.File_Writers.Csv.Csv_Grid;
 using Evrelix.FileUtility.File_Writers.Pdf.Model;
 using SolmeLix.Utils;
 using Plot_and_Store.Model.Analytics;

@@ -4,7 +4,7 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Media;
-using Evrelix.FileUtility.File_Writers.Csv.Csv_Grid;
+using FileUtility.File_Writers.Csv.Csv_Grid;
 using Evrelix.FileUtility.File_Writers.Pdf.Model;
 using SolmeLix.Channels;
 using SolmeLix.Utils;

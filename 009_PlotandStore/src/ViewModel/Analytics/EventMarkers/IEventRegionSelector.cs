@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Plot_and_Store.ViewModel.GraphMarkers;
 using Evrelix.FileReader.ReportLayout.Input;
 using System.ComponentModel;
 

@@ -1,5 +1,4 @@
-using Evrelix.FileUtility.File_Writers.Csv.Csv_Grid;
-using Evrelix.FileUtility.File_Writers.Csv.Writers;
+using FileUtility.File_Writers.Csv.Csv_Grid;
 using Evrelix.FileUtility.File_Writers.Pdf;
 using Evrelix.FileUtility.File_Writers.Pdf.Model;
 using Plot_and_Store.Properties;

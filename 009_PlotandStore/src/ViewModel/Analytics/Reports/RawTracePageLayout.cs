@@ -6,7 +6,6 @@ using Evrelix.FileUtility.File_Writers.Pdf;
 using Evrelix.FileUtility.File_Writers.Pdf.Model;
 using EldaDex.FileManagement.Shpf;
 using Plot_and_Store.Model.Analytics;
-using Plot_and_Store.Model.Services;
 using Plot_and_Store.Properties;
 using Plot_and_Store.Service.Analytics;
 using Plot_and_Store.Utility.Analytics;

@@ -3,7 +3,6 @@ using Plot_and_Store.Model.Analytics.Metric;
 using Plot_and_Store.Model.Analytics;
 using Plot_and_Store.Service.Analytics;
 using Plot_and_Store.ViewModel.Analytics.Display;
-using Plot_and_Store.ViewModel.Analytics.Reports.Visualizer;
 using System;
 using System.Collections.ObjectModel;
 using System.Linq;

@@ -1,18 +1,15 @@
 using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Diagnostics.CodeAnalysis;
-using Evrelix.FileReader.ExportMetadata;
 using Evrelix.FileReader.ReportLayout.Input;
 using IxdaVik.BaseClasses;
 using Plot_and_Store.Utility.Factories.Analytics;
 using Plot_and_Store.ViewModel.Analytics.Reports;
-using RelayCommands;
 using Plot_and_Store.ViewModel.Analytics.Display;
 using Plot_and_Store.Model.Analytics;
 using Plot_and_Store.Utility.Analytics;
 using FileUtilityTemplateVersion = Evrelix.FileReader.ReportLayout.Input.Version;
 using FileUtilityTemplateType = Evrelix.FileReader.ReportLayout.Input.TemplateType;
-using Plot_and_Store.Utility.Delegates;
 using Plot_and_Store.ViewModel.Analytics.MetricSettings;
 using Plot_and_Store.Service.Analytics;
 

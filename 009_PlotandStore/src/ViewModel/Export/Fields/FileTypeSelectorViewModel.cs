@@ -4,7 +4,6 @@ using EldaDex.Settings;
 using EldaDex.Settings.Enums;
 using IxdaVik.BaseClasses;
 using Plot_and_Store.Properties;
-using Plot_and_Store.ViewModel.Common;
 
 namespace Plot_and_Store.ViewModel.Export.Fields
 {

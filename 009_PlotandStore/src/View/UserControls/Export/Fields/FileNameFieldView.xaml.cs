@@ -1,9 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
 using Plot_and_Store.Properties;
-using Plot_and_Store.View.Dialog.Export;
-using Plot_and_Store.ViewModel.FieldViewModel.Export;
-using TrignoFileControl.MesFile;
 
 namespace Plot_and_Store.View.UserControls.Export.Fields
 {

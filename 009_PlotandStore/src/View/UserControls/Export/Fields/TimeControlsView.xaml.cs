@@ -1,7 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
 using Plot_and_Store.Properties;
-using Plot_and_Store.ViewModel.FieldViewModel.Export;
 
 namespace Plot_and_Store.View.UserControls.Export.Fields
 {

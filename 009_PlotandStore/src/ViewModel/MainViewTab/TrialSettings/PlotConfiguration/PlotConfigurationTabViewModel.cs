@@ -1,12 +1,9 @@
 using EldaDex.Events.PlotConfiguration;
 using EldaDex.Models;
 using IxdaVik.BaseClasses;
-using IxdaVik.Collections;
 using IxdaVik.Commands;
-using IxdaVik.ComponentManager;
 using IxdaVik.MVVM.Overlay;
 using Plot_and_Store.Model.Configuration;
-using Plot_and_Store.Exceptions.Plot;
 using Plot_and_Store.Properties;
 using Plotter;
 using Plotter.Enums;

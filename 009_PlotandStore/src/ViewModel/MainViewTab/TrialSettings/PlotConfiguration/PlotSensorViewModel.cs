@@ -1,4 +1,3 @@
-using Evrelix.TrignoControlUtility.PlotOptions;
 using IxdaVik.BaseClasses;
 using IxdaVik.Commands;
 using Plot_and_Store.Model.Configuration;

@@ -1,5 +1,5 @@
 using SolmeLix.DataSources.FirmwareVersions;
-using static SolmeLix.DataSources.FirmwareVersions.CentroFirmwareVersions;
+using SolmeLix.DataSources.FirmwareVersions.CentroFirmwareVersions;
 using SolmeLix.EvrelixDevices;
 using EldaDex.API;
 using IxdaVik.MVVM.Overlay;

@@ -1,0 +1,78 @@
+// Stand-in for the DevExpress WPF suite (not served here): the theme types Plot_and_Store registers at
+// start-up (DevExpress.Xpf.Core) and the localizer it hooks (DevExpress.Utils.Localization). Themes
+// and palettes only keep their names and colours; nothing is styled.
+using System;
+using System.Collections.Generic;
+using System.Windows.Media;
+
+namespace DevExpress.Xpf.Core
+{
+    public class Theme
+    {
+        private static readonly Dictionary<string, Theme> _registered = new();
+
+        public Theme(string name)
+        {
+            Name = name;
+        }
+
+        public string Name { get; }
+
+        public string AssemblyName { get; set; }
+
+        public static Theme Default { get; } = new Theme("Default");
+
+        public static Theme CreateTheme(ThemePalette palette, Theme baseTheme)
+        {
+            return new Theme(baseTheme.Name + "." + palette.Name) { AssemblyName = baseTheme.AssemblyName };
+        }
+
+        public static void RegisterTheme(Theme theme)
+        {
+            _registered[theme.Name] = theme;
+        }
+    }
+
+    public class ThemePalette
+    {
+        private readonly Dictionary<string, Color> _colors = new();
+
+        public ThemePalette(string name)
+        {
+            Name = name;
+        }
+
+        public string Name { get; }
+
+        protected void SetColor(string name, Color color)
+        {
+            _colors[name] = color;
+        }
+    }
+
+    public static class ApplicationThemeHelper
+    {
+        public static string ApplicationThemeName { get; set; }
+    }
+}
+
+namespace DevExpress.Utils.Localization
+{
+    public class XtraLocalizer
+    {
+        public static event EventHandler<QueryLocalizedStringEventArgs> QueryLocalizedString;
+
+        public class QueryLocalizedStringEventArgs : EventArgs
+        {
+            public QueryLocalizedStringEventArgs(string resourceStringID, string value)
+            {
+                ResourceStringID = resourceStringID;
+                Value = value;
+            }
+
+            public string ResourceStringID { get; }
+
+            public string Value { get; set; }
+        }
+    }
+}
