@@ -313,31 +313,31 @@ namespace FileUtility.File_Writers
 			{
 				case ChannelType.EvrelixChannel16bit:
 				case ChannelType.EvrelixChannel32bit:
-					if (component.Type == ComponentType.EMG_Avanti_Sensor)
+					if (component.Type == (int)ComponentType.EMG_Avanti_Sensor)
 						gain = 1;
 					else
 					{
-						if (component.DIOSettings == DIOSettings.DIO_0_or_2 || component.DIOSettings == DIOSettings.DIO_1_or_3)
+						if (component.DIOSettings == (byte)DIOSettings.DIO_0_or_2 || component.DIOSettings == (byte)DIOSettings.DIO_1_or_3)
 							gain = 150;
-						if (component.DIOSettings == DIOSettings.DIO_2_or_3 || component.DIOSettings == DIOSettings.DIO_all_same)
+						if (component.DIOSettings == (byte)DIOSettings.DIO_2_or_3 || component.DIOSettings == (byte)DIOSettings.DIO_all_same)
 							gain = 300;
 					}
 					break;
 				case ChannelType.ImpedanceChannel16bit:
-					if (component.Type == ComponentType.PSM_Sensor)
+					if (component.Type == (int)ComponentType.PSM_Sensor)
 					{
-						if (component.DIOSettings == DIOSettings.DIO_0_or_2)
+						if (component.DIOSettings == (byte)DIOSettings.DIO_0_or_2)
 							gain = 1015;
-						else if (component.DIOSettings == DIOSettings.DIO_2_or_3)
+						else if (component.DIOSettings == (byte)DIOSettings.DIO_2_or_3)
 							gain = 506;
 						else
 							gain = 2025;
 					}
-					if (component.Type == ComponentType.IM_EMG_Sensor)
+					if (component.Type == (int)ComponentType.IM_EMG_Sensor)
 					{
-						if (component.DIOSettings == DIOSettings.DIO_0_or_2)
+						if (component.DIOSettings == (byte)DIOSettings.DIO_0_or_2)
 							gain = 1813;
-						else if (component.DIOSettings == DIOSettings.DIO_2_or_3)
+						else if (component.DIOSettings == (byte)DIOSettings.DIO_2_or_3)
 							gain = 1413;
 						else
 							gain = 2221;
@@ -629,8 +629,8 @@ namespace FileUtility.File_Writers
 			string name = "";
 			// Only the first four non-link channels of this component type and DIO setting can be
 			// given dEMG letters.
-			if(component.Type == ComponentType.Avanti_MyoMuscle 
-				&& component.DIOSettings == DIOSettings.DIO_2_or_3
+			if(component.Type == (int)ComponentType.Avanti_MyoMuscle 
+				&& component.DIOSettings == (byte)DIOSettings.DIO_2_or_3
 				&& chanNumber < 4) // Posibly DynamicEMG
 			{ 
 				// All of the first four channels must be 16-bit and sampled at 2000 Hz or more;

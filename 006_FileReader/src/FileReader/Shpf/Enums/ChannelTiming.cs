@@ -16,5 +16,10 @@ public enum ChannelTiming : byte
     /// <summary>
     /// Channels with no timing information
     /// </summary>
-    None = 0x00
+    None = 0x00,
+    LinkTiming = Variable,
+    Regular = Fixed,
+    Reserved = 0x03,
+    EMG = 0x04,
+    COUNT = 0x05
 }

@@ -1,0 +1,34 @@
+using Evrelix.FileUtility.File_Writers.Interface;
+using FileReader;
+using FileReader.Hpf;
+using FileReader.Interface;
+using FileReader.Shpf.Builder.ModelBuilders.Utility;
+using FileReader.Shpf.Enums;
+using FileReader.Shpf.Models;
+using FileUtility.File_Writers;
+
+namespace FileUtility.Tests;
+
+public class HpfWriterTests
+{
+    record HpfParameters(int ShpfVersion, IFileTrial Trial) : IHpfFileParameters;
+
+    [Fact]
+    public void WrittenHpfReadsBackWithChannelsUnitsAndSamples()
+    {
+        using var trial = TestTrial.Read(TestTrial.WriteShpf());
+        var path = Path.Combine(Path.GetTempPath(), $"{Guid.NewGuid()}.hpf");
+
+        new HPFWriter(_ => { }, path, new HpfParameters(7, trial), HPFWriter.LinkResampling.LegacyMaintainSampleRates);
+
+        using var hpf = new HpfReader(new FileReadingStream(path)).ReadFile(false).First()
+            .InformationTransfer(new FileTrial.TrialBuilder()).Build();
+        var channels = hpf.FileComponents.Single().FileChannels.ToList();
+        Assert.Equal(["EMG 1", "ACC X"], channels.Select(c => c.Name));
+        Assert.Equal([200d, 100d], channels.Select(c => c.SampleRate));
+        Assert.Equal(Unit.VOLTS, channels[0].Units);
+        // 200 Hz is 3 samples per 0.0135 s frame, so the 40 EMG samples fill 13 whole frames.
+        var emg = BuilderUtility.ReadAllFrames(hpf).SelectMany(f => f[channels[0].Guid].samples);
+        Assert.Equal(Enumerable.Range(0, 39).Select(i => (double)i), emg);
+    }
+}
