@@ -36,7 +36,6 @@ using Plotter.ViewModel.CrossSectional.BarCharts;
 using Plotter.ViewModel.Annotations;
 using Plotter.ViewModel.PlotControls;
 using Plotter.ViewModel.Overlay;
-using Plotter.Property;
 using Plotter.Utility;
 using Plotter.Events;
 using Plotter.Enums;
@@ -57,17 +56,13 @@ using Evrelix.Plotter.Model;
 using Evrelix.Plotter.Utility.PlotData;
 using Evrelix.Plotter.ViewModel.Metrics;
 using Evrelix.Plotter.Events;
-using Evrelix.Plotter.ViewModel.PlotControls;
 using SciChart.Charting.Visuals.Events;
 using Plotter.View.Plots.YAxes;
 using Plotter.Utility.PlotConfiguration;
-using Plotter.ViewModel.Plots.Services;
 using System.Xml.Linq;
 using System.Windows.Data;
 using System.Threading.Tasks;
-using Plotter.Command;
 using System.Windows.Controls;
-using Plotter.ViewModel.PrimaryPanel;
 
 namespace Plotter.ViewModel
 {

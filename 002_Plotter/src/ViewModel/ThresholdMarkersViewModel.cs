@@ -9,8 +9,6 @@ using Plotter.Enums;
 using Plotter.Events;
 using Plotter.Model;
 using Plotter.Models;
-using Plotter.NativeMethods;
-using Plotter.Util;
 using Plotter.ViewModel.Controls;
 using Plotter.ViewModel.Markers;
 using Plotter.ViewModel.Overlay;

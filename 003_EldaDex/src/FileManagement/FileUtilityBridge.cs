@@ -5,7 +5,6 @@ using System.IO;
 using Evrelix.FileManager.FileManagement.Enums;
 using Evrelix.FileManager.FileManagement.Model;
 using Evrelix.FileManager.RepoManagement;
-using EldaDex.Events.ProgressBar;
 using EldaDex.FileManagement.Csv;
 using EldaDex.FileManagement.Database;
 using EldaDex.FileManagement.EventMarkers;

@@ -1,3 +1,4 @@
+using EldaDex.Models.Interfaces;
 using System;
 using System.Text.Json.Serialization;
 using Evrelix.Plotter.Models.Channels;

@@ -1,3 +1,4 @@
+using EldaDex.Models.Interfaces;
 using SolmeLix.Channels;
 using SolmeLix.Components;
 using SolmeLix.Components.TrignoLink;

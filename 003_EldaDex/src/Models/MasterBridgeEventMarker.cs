@@ -1,3 +1,4 @@
+using EldaDex.Models.Interfaces;
 using EldaDex.FileManagement.EnumConverters;
 using IxdaVik.BaseClasses;
 using FileReader.EventMarker.Enums;

@@ -1,3 +1,4 @@
+using EldaDex.Models.Interfaces;
 using IxdaVik.BaseClasses;
 using FileReader.Interface;
 

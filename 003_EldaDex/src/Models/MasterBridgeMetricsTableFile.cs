@@ -1,3 +1,4 @@
+using EldaDex.Models.Interfaces;
 using System.Text.Json;
 using Evrelix.FileReader.MetricsTable.Enums;
 using EldaDex.FileManagement.EnumConverters;

@@ -1,3 +1,4 @@
+using EldaDex.Models.Interfaces;
 using SolmeLix.Transforms;
 using Plotter.Enums;
 using Plotter.Models;

@@ -2,7 +2,6 @@ using Plotter.View;
 using Plotter.View.Annotations;
 using Plotter.ViewModel.Utility;
 using SciChart.Charting.Model.ChartSeries;
-using SciChart.Charting.UI.Overlays;
 using SciChart.Charting.Visuals.Annotations;
 using System.Collections.ObjectModel;
 using System.Windows;

@@ -174,17 +174,17 @@ namespace Plotter.ViewModel.Markers
         {
             switch (e.PropertyName)
             {
-                case nameof(MarkerViewModel.Label):
-                    // Label and Name changes resort only when alphabetical sort is active and
+                case nameof(IPlotterEventMarker.Label):
+                    // Label and Name changes resort only when name sort is active and
                     // SortMode is not false; a null SortMode also counts as active.
-                    if ((SortType == MarkerSortType.Alphabetical) && (SortMode != false))
+                    if ((SortType == MarkerSortType.Name) && (SortMode != false))
                     {
                         sortChanged?.Invoke();
                     }
                     filterChanged?.Invoke();
                     break;
-                case nameof(MarkerViewModel.Name):
-                    if ((SortType == MarkerSortType.Alphabetical) && (SortMode != false))
+                case nameof(IPlotterEventMarker.Name):
+                    if ((SortType == MarkerSortType.Name) && (SortMode != false))
                     {
                         sortChanged?.Invoke();
                     }
@@ -192,7 +192,7 @@ namespace Plotter.ViewModel.Markers
                     break;
                 // Hiding a marker changes only visibility, not order, so only the filter is
                 // refreshed.
-                case nameof(MarkerViewModel.IsHidden):
+                case nameof(IPlotterEventMarker.IsHidden):
                     filterChanged?.Invoke();
                     break;
             }

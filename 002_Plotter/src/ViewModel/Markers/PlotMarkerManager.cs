@@ -1,13 +1,9 @@
 using Evrelix.Plotter.Events;
 using Evrelix.Plotter.Interface;
-using Evrelix.Plotter.Metrics;
 using Evrelix.Plotter.Model;
 using Evrelix.Plotter.Properties;
 using Evrelix.Plotter.Utility.PlotData;
-using Evrelix.Plotter.View.Controls;
-using Evrelix.Plotter.View.Markers;
 using Evrelix.Plotter.ViewModel.Controls;
-using Evrelix.Plotter.ViewModel.Markers.Menus;
 using Evrelix.Plotter.ViewModel.Metrics;
 using IxdaVik.Resources;
 using IxdaVik.BaseClasses;
@@ -16,7 +12,6 @@ using Plotter.Events;
 using Plotter.Interface;
 using Plotter.Model;
 using Plotter.Models;
-using Plotter.View.PlotCanvas;
 using Plotter.ViewModel.Controls;
 using Plotter.ViewModel.Markers;
 using Plotter.ViewModel.Markers.Menus;
@@ -35,7 +30,7 @@ using System.Windows.Input;
 
 namespace Plotter.ViewModel.Markers
 {
-    public class PlotMarkerManager : PropertyChangedBase
+    public class PlotMarkerManager : IxdaVik.BaseClasses.PropertyChangedBase
     {
         public EventHandler<EventArgs> RefreshPlotMarkers;
         public EventHandler<EventMarkerTreeNodeEventArgs> AddToMetricsTableEvent;

@@ -53,7 +53,7 @@ namespace Plotter.ViewModel.Metrics
                         measureOptions.Add(node.Children.FirstOrDefault());
                         measureOptions.Add(node.Children.LastOrDefault());
                     }
-                    else if (node.NodeType == NodeType.Individual) // measure option is an individual as is
+                    else if (node.NodeType == NodeType.Marker) // measure option is an individual as is
                     {
                         measureOptions.Add(node);
                     }

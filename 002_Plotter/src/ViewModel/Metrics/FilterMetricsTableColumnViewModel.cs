@@ -4,8 +4,6 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using IxdaVik.BaseClasses;
 using IxdaVik.Commands;
-using Plotter.Common.Models;
-using Plotter.Common.Models.Calcuations;
 
 namespace Plotter.ViewModel.Metrics
 {

@@ -149,7 +149,7 @@ namespace Plotter.ViewModel.Metrics
             }
 
             // notify view add needs to occur
-            MetricsTableRowsChangedEvent?.Invoke(this, new PlotterMetricsTableRowEventArgs(ActionType.Create, row));
+            MetricsTableRowsChangedEvent?.Invoke(this, new PlotterMetricsTableRowEventArgs(ActionType.Add, row));
         }
 
         /// <summary>
@@ -308,7 +308,7 @@ namespace Plotter.ViewModel.Metrics
             // runs.
             foreach (var row in Rows.ToList())
             {
-                RefreshMetricsTableRowEvent?.Invoke(this, new PlotterMetricsTableRowEventArgs(ActionType.Update, row as IPlotterMetricsTableRow));
+                RefreshMetricsTableRowEvent?.Invoke(this, new PlotterMetricsTableRowEventArgs(ActionType.Remove, row as IPlotterMetricsTableRow));
             }
             refreshTable?.Invoke();
             CalculateAverageRow();
@@ -320,9 +320,9 @@ namespace Plotter.ViewModel.Metrics
             {
                 foreach (var row in SelectedRows!)
                 {
-                    // Deletion is only announced to listeners as an Update per selected row; this
+                    // Deletion is announced to listeners as a Remove per selected row; this
                     // method does not remove anything from Rows itself.
-                    MetricsTableRowsChangedEvent?.Invoke(this, new PlotterMetricsTableRowEventArgs(ActionType.Update, row as IPlotterMetricsTableRow));
+                    MetricsTableRowsChangedEvent?.Invoke(this, new PlotterMetricsTableRowEventArgs(ActionType.Remove, row as IPlotterMetricsTableRow));
                 }
             }
 

@@ -1,6 +1,5 @@
 using System;
 using System.Windows.Threading;
-using Evrelix.Plotter.Utility.GainController;
 using IxdaVik.BaseClasses;
 using IxdaVik.MVVM.EventArguments;
 using IxdaVik.MVVM.Overlay;

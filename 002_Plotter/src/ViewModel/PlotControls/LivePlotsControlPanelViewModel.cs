@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Plotter.ViewModel.Plots;
-using Plotter.Model.Streaming;
 
 namespace Plotter.ViewModel.PlotControls
 {

@@ -12,6 +12,7 @@ using System.Windows;
 using Plotter.ViewModel.Plots;
 using System.Windows.Controls;
 using Evrelix.Plotter.Utility.Data;
+using Plotter.View;
 using Plotter.View.Plots.XAxes;
 using Plotter.Events;
 using SciChart.Charting.Visuals.Events;

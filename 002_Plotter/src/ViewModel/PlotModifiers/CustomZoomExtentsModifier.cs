@@ -3,7 +3,6 @@ using SciChart.Charting.ChartModifiers;
 using SciChart.Charting.Visuals;
 using SciChart.Charting.Visuals.Axes;
 using SciChart.Charting.Visuals.RenderableSeries;
-using SciChart.Core.Framework;
 using SciChart.Core.Utility.Mouse;
 using SciChart.Data.Model;
 using System;

@@ -2,7 +2,6 @@ using Evrelix.Plotter.Extensions;
 using Plotter.ViewModel;
 using SciChart.Charting.ChartModifiers;
 using SciChart.Charting.Visuals.RenderableSeries;
-using SciChart.Core.Framework;
 using SciChart.Core.Utility.Mouse;
 using System;
 using System.Collections.Generic;

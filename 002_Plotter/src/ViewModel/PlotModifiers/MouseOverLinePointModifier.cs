@@ -4,7 +4,6 @@ using SciChart.Charting.ChartModifiers;
 using SciChart.Charting.Visuals;
 using SciChart.Charting.Visuals.Axes;
 using SciChart.Charting.Visuals.RenderableSeries;
-using SciChart.Core.Framework;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -2,7 +2,6 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Windows.Media;
 using Plotter.Enums;
-using Plotter.ViewModel.Line;
 using Plotter.ViewModel.RenderableSeries;
 using Plotter.ViewModel.ViewportManagers;
 using SciChart.Charting.Model.ChartSeries;

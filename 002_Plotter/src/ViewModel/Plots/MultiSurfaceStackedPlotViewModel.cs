@@ -4,7 +4,6 @@ using Plotter.View.Plots.YAxes;
 using Plotter.View.UserControls.Splitters;
 using Plotter.ViewModel.Annotations;
 using Plotter.ViewModel.CrossSectional.BigNumber;
-using Plotter.ViewModel.CrossSectional.SensorOrientation;
 using Plotter.ViewModel.ViewportManagers;
 using SciChart.Charting.Model.ChartSeries;
 using System;

@@ -3,7 +3,6 @@ using Plotter.ViewModel.Abstract;
 using Plotter.ViewModel.Annotations;
 using Plotter.ViewModel.ViewportManagers;
 using Plotter.View.Plots.YAxes;
-using Plotter.ViewModel.LineModifier;
 using SciChart.Charting.Model.ChartSeries;
 using SciChart.Charting.Visuals.Events;
 using System;
@@ -13,9 +12,7 @@ using System.Windows.Controls;
 using Plotter.View.Plots;
 using Plotter.ViewModel.RenderableSeries;
 using Plotter.ViewModel.Plots;
-using Plotter.Model.Properties;
 using Plotter.Enums;
-using Icon = Plotter.Model.Icon;
 
 namespace Plotter.ViewModel.Plots
 {

@@ -13,7 +13,6 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
-using Plotter.Collections;
 using Plotter.ViewModel.Plots;
 
 namespace Plotter.ViewModel.Plots

@@ -7,7 +7,7 @@ namespace Plotter.ViewModel.ViewportManagers
 {
 	public class WindowedViewportManager : CustomViewportManager
 	{
-		public WindowedViewportManager(double windowSize, int interval) : base(windowSize, interval)
+		public WindowedViewportManager(double defaultWindowSize, int interval = 0) : base(defaultWindowSize, interval)
 		{
 			XAxisGroup = GroupTypes.Windowed.ToString();
 		}

@@ -1,7 +1,5 @@
 using System.Collections.Immutable;
 
-using D = SolmeLix.Sensors.Specs.AnalogIn;
-using DA = SolmeLix.Sensors.AnalogInDevices;
 
 namespace EldaDex.API.AnalogInputs;
 

@@ -1,4 +1,3 @@
-using D = SolmeLix.Sensors.Specs.AnalogIn.InputGain;
 
 namespace EldaDex.API.AnalogInputs;
 

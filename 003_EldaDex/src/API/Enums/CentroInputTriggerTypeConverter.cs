@@ -1,4 +1,4 @@
-using SolmeLix.Utils.InputTrigger;
+using static SolmeLix.Utils.InputTrigger;
 using IxdaVik.Enums;
 
 namespace EldaDex.API.Enums;

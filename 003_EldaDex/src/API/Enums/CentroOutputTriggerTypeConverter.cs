@@ -1,4 +1,4 @@
-using SolmeLix.Utils.OutputTrigger;
+using static SolmeLix.Utils.OutputTrigger;
 using IxdaVik.Enums;
 
 namespace EldaDex.API.Enums;

@@ -1,5 +1,4 @@
 using System.Diagnostics.CodeAnalysis;
-using SolmeLix.TrigBase.Discrete;
 using SolmeLix.Utils;
 using FileReader.Interface;
 

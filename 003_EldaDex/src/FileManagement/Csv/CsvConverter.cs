@@ -1,4 +1,3 @@
-using EldaDex.Extensions;
 using EldaDex.Utility;
 using FileReader.Interface;
 using FileReader.Shpf.Builder.ModelBuilders.Utility;
@@ -7,7 +6,6 @@ using FileReader.Shpf.Models;
 using FileUtility;
 using FileUtility.File_System;
 using FileUtility.File_Writers.Csv;
-using FileUtility.File_Writers.Shpf;
 using FileUtility.File_Writers.Utility;
 using System;
 using System.Collections.Generic;

@@ -46,7 +46,7 @@ namespace EldaDex.FileManagement.Shpf
         /// have finished first, and the range must lie within TotalNumConcatenatedFrames, or
         /// indexing throws.
         /// </summary>
-        public Dictionary<Guid, (ushort CRC, List<double> Data)>[] GetData(int frameIndex, int numConcatenatedFrames)
+        public Dictionary<Guid, (ushort type, List<double> samples)>[] GetData(int frameIndex, int numConcatenatedFrames)
         {
             Dictionary<Guid, (ushort CRC, List<double> Data)>[] rangeFrames =
                 new Dictionary<Guid, (ushort CRC, List<double> Data)>[numConcatenatedFrames];
@@ -69,7 +69,7 @@ namespace EldaDex.FileManagement.Shpf
             return rangeFrames;
         }
 
-        public Dictionary<Guid, (ushort CRC, List<double> Data)>[] GetData(int frameIndex, int numConcatenatedFrames, IEnumerable<Guid> channelGuids)
+        public Dictionary<Guid, (ushort type, List<double> samples)>[] GetData(int frameIndex, int numConcatenatedFrames, IEnumerable<Guid> channelGuids)
         {
             Dictionary<Guid, (ushort CRC, List<double> Data)>[] rangeFrames =
                 new Dictionary<Guid, (ushort CRC, List<double> Data)>[numConcatenatedFrames];

@@ -37,10 +37,10 @@ internal class TrimmedDataStream : IDataStream
 
     // data requested from the trimmed stream will include the start frame index as an offset from the master stream
 
-    public Dictionary<Guid, (ushort samplesPer, List<double> data)>[] GetData(int frameIndex, int numConcatenatedFrames)
+    public Dictionary<Guid, (ushort type, List<double> samples)>[] GetData(int frameIndex, int numConcatenatedFrames)
         => _dataStream.GetData(GetGlobalFrameStartIndex(frameIndex), numConcatenatedFrames);
 
-    public Dictionary<Guid, (ushort samplesPer, List<double> data)>[] GetData(int frameIndex, int numConcatenatedFrames, IEnumerable<Guid> channelGuids)
+    public Dictionary<Guid, (ushort type, List<double> samples)>[] GetData(int frameIndex, int numConcatenatedFrames, IEnumerable<Guid> channelGuids)
         => _dataStream.GetData(GetGlobalFrameStartIndex(frameIndex), numConcatenatedFrames, channelGuids);
 
     /// <summary>

@@ -29,7 +29,7 @@ public class YtDataStream : IYtDataStream
     /// <param name="channelGuids">Channel guids</param>
     /// <returns>A dictionary of channel guids to List of (time, data) tuples</returns>
     /// <exception cref="ArgumentException"></exception>
-    public Dictionary<Guid, List<(double time, double data)>> GetYTData(double? startTime, double? endTime, IEnumerable<Guid> channelGuids)
+    public Dictionary<Guid, List<(double, double)>> GetYTData(double? startTime, double? endTime, IEnumerable<Guid> channelGuids)
     {
         // Equal times are rejected using a small tolerance rather than exact comparison.
         if (startTime.HasValue && endTime.HasValue && (endTime < startTime || Math.Abs(endTime.Value - startTime.Value) < 0.0000000001))

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 
 using Evrelix.FileManager.FileManagement.Model;
-using EldaDex.Events.ProgressBar;
 using EldaDex.FileManagement.Shpf;
 using EldaDex.Models;
 using FileReader.Interface;

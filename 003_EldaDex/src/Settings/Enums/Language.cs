@@ -14,4 +14,11 @@ public enum Language
     ChineseSimplified,
 
     Korean,
+
+    Imperial,
+
+    SystemLanguage = System,
+    SimplifiedChineseNonEmpty = ChineseSimplified,
+    KoreanNonEmpty = Korean,
+    KOREAN = Korean,
 }

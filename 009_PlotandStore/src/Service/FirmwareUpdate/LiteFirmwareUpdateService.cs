@@ -7,7 +7,7 @@ using Microsoft.Extensions.Logging;
 using Plot_and_Store.Properties;
 using System;
 using System.Windows;
-using static IxdaVik.Enums;
+using IxdaVik.Enums;
 
 namespace Plot_and_Store.Service.FirmwareUpdate
 {

@@ -37,7 +37,7 @@ namespace Plot_and_Store.Utility.Factories
         /// <summary>
         /// If no type is given, the new tag is a freeform tag. applyTag receives the created tag.
         /// </summary>
-        public CreateTagViewModel GetCreateTagViewModel(Action<TagDto> applyTag, string name, TagType type = TagType.Freeform)
+        public CreateTagViewModel GetCreateTagViewModel(Action<TagDto> applyTag, string name, TagType type = TagType.Other)
         {
             return new CreateTagViewModel(
                 _loggerFactory.CreateLogger<CreateTagViewModel>(),

@@ -39,7 +39,7 @@ namespace SolmeLix.DataConverters
         /// </summary>
         /// <param name="data">Consecutive data frames of the trial.</param>
         /// <param name="firstDataFrameGlobalFrameIndex">The trial's index of the first frame given.</param>
-        public Dictionary<Guid, List<(double x, double y)>>[] GetYTData(Dictionary<Guid, (ushort, List<double>)>[] data, int firstDataFrameGlobalFrameIndex)
+        public Dictionary<Guid, List<(double x, double y)>>[] GetYTData(Dictionary<Guid, (ushort bundleSize, List<double> sensorTimestamps)>[] data, int firstDataFrameGlobalFrameIndex)
         {
             return GetYTData(data, firstDataFrameGlobalFrameIndex, 0, data.Length);
         }
@@ -49,7 +49,7 @@ namespace SolmeLix.DataConverters
         /// </summary>
         /// <param name="data">Consecutive data frames of the trial.</param>
         /// <param name="firstDataFrameGlobalFrameIndex">The trial's index of data[0].</param>
-        public Dictionary<Guid, List<(double x, double y)>>[] GetYTData(Dictionary<Guid, (ushort, List<double>)>[] data, int firstDataFrameGlobalFrameIndex, int startIndex, int numberOfFrames)
+        public Dictionary<Guid, List<(double x, double y)>>[] GetYTData(Dictionary<Guid, (ushort bundleSize, List<double> sensorTimestamps)>[] data, int firstDataFrameGlobalFrameIndex, int startIndex, int numberOfFrames)
         {
             var result = new Dictionary<Guid, List<(double x, double y)>>[numberOfFrames];
             for (int i = 0; i < numberOfFrames; i++)

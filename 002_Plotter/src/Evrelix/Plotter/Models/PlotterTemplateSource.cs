@@ -1,8 +1,6 @@
 using IxdaVik.MVVM.Overlay;
 using System.Windows;
-using Evrelix.Plotter.ViewModels;
 using Evrelix.Plotter.Events;
-using Evrelix.Plotter.Views;
 
 namespace Evrelix.Plotter.Models
 {

@@ -8,9 +8,7 @@ using SciChart.Charting.Visuals.Axes.LabelProviders;
 using SciChart.Charting.Visuals.RenderableSeries;
 using SciChart.Core;
 using SciChart.Core.Extensions;
-using SciChart.Core.Framework;
 using SciChart.Data.Model;
-using SciChart.Data.Numerics;
 using System.Windows;
 using System.Windows.Controls;
 

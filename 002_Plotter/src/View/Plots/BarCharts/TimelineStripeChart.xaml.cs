@@ -11,7 +11,6 @@ using SciChart.Charting.Visuals.Axes.LabelProviders;
 using SciChart.Charting.Visuals.RenderableSeries;
 using SciChart.Core.Extensions;
 using SciChart.Data.Model;
-using SciChart.Data.Numerics;
 using System.Runtime;
 using System.Windows.Controls;
 

@@ -9,7 +9,6 @@ using SciChart.Charting.Visuals;
 using SciChart.Charting.Visuals.Axes;
 using SciChart.Charting.Visuals.Axes.LabelProviders;
 using SciChart.Charting.Visuals.RenderableSeries;
-using SciChart.Data.Numerics;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Markup;

@@ -1,4 +1,3 @@
-using Plotter.View.Popups;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;

@@ -174,7 +174,7 @@ namespace Plotter.View.UserControls.Metrics
                     this.Items.SortDescriptions.Add(new SortDescription($"Values[{column.ColumnId}]", ListSortDirection.Ascending));
             }
 
-            if (e.Action == ActionType.Delete)
+            if (e.Action == ActionType.Remove)
             {
                 // First throws when no header matches, so the label must exist in both grids.
                 Columns.Remove(Columns.First(c => ((string)c.Header).Equals(e.TableColumn.Label)));

@@ -1,4 +1,3 @@
-using Plotter.ViewModel.Overlays;
 using System.Windows;
 using System.Windows.Controls;
 

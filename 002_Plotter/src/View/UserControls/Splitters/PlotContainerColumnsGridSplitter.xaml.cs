@@ -1,4 +1,3 @@
-using Plotter.ViewModel.Settings;
 using System.Windows;
 using System.Windows.Controls;
 

@@ -1,5 +1,4 @@
 using IxdaVik.BaseClasses;
-using Plotter.View.BarCharts;
 using Plotter.ViewModel.Plots.BarCharts;
 using System;
 using System.Collections.Generic;

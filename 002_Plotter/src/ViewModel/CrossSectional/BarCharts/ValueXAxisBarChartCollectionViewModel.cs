@@ -4,7 +4,6 @@ using Plotter.ViewModel.Plots;
 using Plotter.ViewModel.Plots.BarCharts;
 using Plotter.ViewModel.RenderableSeries;
 using SciChart.Charting.ViewportManagers;
-using SciChart.Data.Numerics;
 using SciChart.Charting.Model.DataSeries;
 using SciChart.Charting.Model.ChartSeries;
 using System;
@@ -67,7 +66,7 @@ namespace Plotter.ViewModel.CrossSectional.BarCharts
                 var series = PlotViewModel.RenderableSeriesViewModels.Where(rSeries => rSeries.ChannelGuid == chanId);
                 if (series.Any())
                 {
-                    return (series.First().PaletteProvider as BarChartPaletteProvider).ThresholdBrush;
+                    return (SolidColorBrush)(series.First().PaletteProvider as BarChartPaletteProvider).ThresholdBrush;
                 }
             }
             catch (ArgumentOutOfRangeException) { }

@@ -2,7 +2,6 @@ using IxdaVik.MVVM.Overlay;
 using Plotter.View.BigNumber;
 using System;
 using System.Windows;
-using Plotter.Service;
 using System.Collections.ObjectModel;
 using Plotter.Model;
 using SciChart.Core.Extensions;
@@ -272,7 +271,7 @@ namespace Plotter.ViewModel.CrossSectional.BigNumber
 
             string imagePath = BaseImagePath;
 
-            switch (comp.Type) // Device Type
+            switch ((Enums.PlotterComponentType)comp.Type) // Device Type
             {
                 case Enums.PlotterComponentType.EMG:
                     imagePath += "48_power.png";

@@ -1,7 +1,6 @@
 using Plotter.ViewModel.Plots.Heatmap;
 using Plotter.Model;
 using Plotter.ViewModel.Annotations;
-using Plotter.ViewModel.Converters;
 using SciChart.Charting;
 using SciChart.Charting.Model.ChartData;
 using SciChart.Charting.Model.ChartSeries;
@@ -11,7 +10,6 @@ using SciChart.Charting.Visuals.Axes;
 using SciChart.Charting.Visuals.RenderableSeries;
 using SciChart.Core.Extensions;
 using SciChart.Data.Model;
-using SciChart.Drawing.Extensions;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

@@ -6,6 +6,7 @@ using System.Linq;
 using System.Windows.Input;
 using IxdaVik.BaseClasses;
 using IxdaVik.Commands;
+using Evrelix.Plotter.Events;
 using Plotter.Events;
 using Plotter.Model;
 using Plotter.Models;

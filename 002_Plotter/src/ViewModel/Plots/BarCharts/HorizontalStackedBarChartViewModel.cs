@@ -4,7 +4,6 @@ using System;
 using System.Collections.ObjectModel;
 using System.Windows;
 using Plotter.ViewModel.ViewportManagers;
-using Plotter.ViewModel.Interfaces;
 using SciChart.Charting.ChartModifiers;
 using SciChart.Charting;
 using SciChart.Charting.Visuals.Axes;

@@ -1,11 +1,8 @@
 using SolmeLix.Channels;
-using SolmeLix.TrigBase.Discrete;
 using SolmeLix.Transforms;
-using SolmeLix.Transforms.Static;
 using SolmeLix.Utils;
 using EldaDex.API.Extensions;
 using EldaDex.Models;
-using EvrelixUtility.Constructs;
 using FileReader.Interface;
 using FileReader.Shpf.Builder.Interfaces;
 using FileReader.Shpf.Builder.ModelBuilders.Utility;

@@ -141,7 +141,7 @@ namespace EldaDex.TCU.TrignoRf.AnalogInput
         /// <summary>
         /// An empty stored list means nothing was saved, so the default ZERO set is built instead.
         /// </summary>
-        public (EnabledAnalogInChannels analogInChannelCount, IEnumerable<IAnalogInputChannel> analogInputChannels) LoadAnalogInputs()
+        public (EnabledAnalogInChannels EnabledAnalogInChannels, IEnumerable<IAnalogInputChannel> Channels) LoadAnalogInputs()
         {
             var analogInputConfiguration = _analogInputStorage.Read();
             if (analogInputConfiguration.AnalogInputChannels.Count == 0)

@@ -6,9 +6,7 @@ using Plot_and_Store.ViewModel.Analytics.Reports;
 using System.Collections.ObjectModel;
 using Action = System.Action;
 using Plot_and_Store.Properties;
-using Configuration = Plot_and_Store.ViewModel.Analytics.Display.Report.Configuration;
 using Plot_and_Store.Utility.Analytics;
-using Joint = Plot_and_Store.Service.Analytics.Joint;
 
 namespace Plot_and_Store.ViewModel.Analytics.Display
 {

@@ -24,7 +24,7 @@ namespace Plot_and_Store.ViewModel.Analytics.EventMarkers
         /// <summary>
         /// Each tuple is a start and end pair for one event region in this column.
         /// </summary>
-        IReadOnlyList<(double, double)> GetEventRegions();
+        IReadOnlyList<(double start, double stop)> GetEventRegions();
 
         GroupSelector GetRegionSelector();
     }

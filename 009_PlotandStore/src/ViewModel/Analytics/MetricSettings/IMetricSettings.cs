@@ -20,6 +20,6 @@ namespace Plot_and_Store.ViewModel.Analytics.MetricSettings
         /// <summary>
         /// Takes start and end time pairs and returns only the pairs the end user's settings keep.
         /// </summary>
-        public IEnumerable<(double Start, double End)> FilterMetrics(IEnumerable<(double StartTime, double EndTime)> times);
+        public IEnumerable<(double start, double stop)> FilterMetrics(IEnumerable<(double start, double stop)> times);
     }
 }

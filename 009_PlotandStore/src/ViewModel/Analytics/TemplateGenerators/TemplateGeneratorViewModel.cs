@@ -8,8 +8,6 @@ using Plot_and_Store.ViewModel.Analytics.Reports;
 using Plot_and_Store.ViewModel.Analytics.Display;
 using Plot_and_Store.Model.Analytics;
 using Plot_and_Store.Utility.Analytics;
-using FileUtilityTemplateVersion = Evrelix.FileReader.ReportLayout.Input.Version;
-using FileUtilityTemplateType = Evrelix.FileReader.ReportLayout.Input.TemplateType;
 using Plot_and_Store.ViewModel.Analytics.MetricSettings;
 using Plot_and_Store.Service.Analytics;
 

@@ -1,6 +1,7 @@
 using Microsoft.Extensions.Logging;
 using System.ComponentModel;
 using System.Diagnostics;
+using Frame = System.Collections.Generic.Dictionary<System.Guid, System.Collections.Generic.List<(double time, double val)>>;
 
 namespace Evrelix.Plotter.Utility.Data;
 

@@ -1,5 +1,6 @@
 using SciChart.Charting.Model.DataSeries;
 using Evrelix.Plotter.Utility.PlotData;
+using Frame = System.Collections.Generic.Dictionary<System.Guid, System.Collections.Generic.List<(double time, double val)>>;
 
 namespace Evrelix.Plotter.Utility.Data;
 

@@ -95,7 +95,7 @@ namespace Evrelix.Plotter.Utility.PlotData
             return _plotData.GetValueOrDefault(guid) ?? new XyDataSeries<double, double>();
         }
 
-        public void AddNewChannels(IList<IPlotterChannel> channels, int cachedDataLength)
+        public void AddNewChannels(IList<IPlotterChannel> channels, int cachedDataLength = 0)
         {
             foreach (IPlotterChannel channel in channels)
             {
@@ -103,7 +103,7 @@ namespace Evrelix.Plotter.Utility.PlotData
             }
         }
 
-        public void AddNewChannel(IPlotterChannel channel, int cachedDataLength)
+        public void AddNewChannel(IPlotterChannel channel, int cachedDataLength = 0)
         {
             // Adding a Guid already present keeps the existing series and its data.
             if (!_plotData.ContainsKey(channel.Guid))

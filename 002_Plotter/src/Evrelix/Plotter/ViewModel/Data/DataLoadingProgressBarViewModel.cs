@@ -25,7 +25,7 @@ namespace Evrelix.Plotter.ViewModel.Data
         private readonly object _isTaskCompleteLock = new();
         #endregion
 
-        public DataLoadingProgressBarViewModel(ILogger<DataLoadingProgressBarViewModel> logger) : base(logger)
+        public DataLoadingProgressBarViewModel(ILogger<DataLoadingProgressBarViewModel> logger) : base(logger, null)
         {
             OverlayName = Resources.DataLoading;
         }
@@ -88,6 +88,14 @@ namespace Evrelix.Plotter.ViewModel.Data
             // once the task is complete, we exit the above loop and
             // drop the progress reporter so further reports are ignored
             _reportProgress = null;
+        }
+
+        /// <summary>
+        /// No error overlay follows a failed load: the bar closes. The base class logs the exception.
+        /// </summary>
+        protected override IOverlayContent GetErrorOverlay(Exception ex)
+        {
+            return null;
         }
 
         private bool IsLoadingFinished()

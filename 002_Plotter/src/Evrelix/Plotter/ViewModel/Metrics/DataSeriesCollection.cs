@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Plotter.ViewModel.Plots;
-using Plotter.ViewModel.ContentArea;
 
 namespace Evrelix.Plotter.ViewModel.Metrics
 {
