@@ -194,6 +194,8 @@ namespace Plotter.ViewModel
             InitialMinMax = (-1, -1);
 
             VisualXcceleratorEngine.WriteWarningsToOutput = false;
+
+            currentFrameControl.currentFrameSlider.AddHandler(System.Windows.Controls.Primitives.Thumb.DragDeltaEvent, new System.Windows.RoutedEventHandler(OnDragXFrameControl));
         }
 
         public bool BigNumberEnabled { get; set; }

@@ -1,7 +1,6 @@
 using EldaDex.Models.Interfaces;
 using System;
 using System.Text.Json.Serialization;
-using Evrelix.Plotter.Models.Channels;
 using SolmeLix.Channels;
 using SolmeLix.Channels.Trigno;
 using SolmeLix.Utils;

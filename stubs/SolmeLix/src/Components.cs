@@ -38,6 +38,9 @@ namespace SolmeLix.Components.TrignoLink
 {
     public class SensorTrignoLink : SolmeLix.Components.Component
     {
+        public int DeviceIndex { get; set; }
+
+        public List<SolmeLix.Channels.Link.ChannelLink> LinkChannels { get; set; } = new List<SolmeLix.Channels.Link.ChannelLink>();
     }
 }
 
@@ -52,21 +55,51 @@ namespace SolmeLix.Components.TrignoLink
 {
     public class SensorTrignoLinkANT : SensorTrignoLink
     {
+        public ulong SensorNumber { get; set; }
+
+        public SolmeLix.Utils.TrignoConfiguration.ANT_DEVICE_TYPE DeviceType { get; set; }
     }
 
     public class SensorTrignoLinkBT : SensorTrignoLink
     {
+        public ulong MACAddress { get; set; }
+
+        public SolmeLix.Utils.TrignoConfiguration.BT_DEVICE_TYPE DeviceType { get; set; }
     }
 
     public class SensorTrignoLinkMoxyBT : SensorTrignoLinkBT
     {
+        public enum UPDATE_TYPE
+        {
+            HALFHZ_NONO, TWOHZ_NONO, HALFHZ_SMO, ONEHZ_SMO
+        }
+
+        public int StickerNumber { get; set; }
+
+        public UPDATE_TYPE UpdateType { get; set; }
     }
 
-    public class SensorTrignoLinkMoticon : SensorTrignoLink
+    public class SensorTrignoLinkMoticon : SensorTrignoLinkBT
     {
+        public string Mode { get; set; }
+
+        public List<string> Modes { get; set; } = new List<string>();
     }
 
-    public class SensorTrignoLinkVO2 : SensorTrignoLink
+    public class SensorTrignoLinkVO2 : SensorTrignoLinkBT
     {
+        public string CalibrationVolume { get; set; }
+
+        public List<string> CalibrationVolumes { get; set; } = new List<string>();
+
+        public string MaskSize { get; set; }
+
+        public List<string> MaskSizes { get; set; } = new List<string>();
+
+        public string VentSize { get; set; }
+
+        public List<string> VentSizes { get; set; } = new List<string>();
+
+        public float Weight { get; set; }
     }
 }

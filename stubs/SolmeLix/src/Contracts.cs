@@ -30,6 +30,28 @@ namespace SolmeLix.Contracts
     public interface ITrignoLinkManager : IManager
     {
         event EventHandler<ComponentScanCompletedEventArgs> ComponentScanComplete;
+
+        new List<SolmeLix.Components.TrignoLink.SensorTrignoLink> Components { get; }
+
+        void ChangeComponentName(Guid componentId, string name);
+
+        SolmeLix.Utils.TrignoConfiguration.LINK_TRANSMISSION_MODE GetLinkMode(int deviceIndex);
+
+        bool SetLinkMode(int deviceIndex, SolmeLix.Utils.TrignoConfiguration.LINK_TRANSMISSION_MODE mode);
+
+        SolmeLix.Utils.TrignoConfiguration.ANT_DEVICE_TYPE[] GetANTDevices(int deviceIndex);
+
+        SolmeLix.Utils.TrignoConfiguration.BT_DEVICE_TYPE[] GetBTDevices(int deviceIndex);
+
+        bool SetANTDevices(int deviceIndex, SolmeLix.Utils.TrignoConfiguration.ANT_DEVICE_TYPE[] devices);
+
+        bool SetBTDevices(int deviceIndex, SolmeLix.Utils.TrignoConfiguration.BT_DEVICE_TYPE[] devices);
+
+        bool[] GetBLEchannelMap(int deviceIndex);
+
+        bool SetBLEchannelMap(int deviceIndex, bool[] bitMask);
+
+        bool RemoveLinkComponent(SolmeLix.Components.TrignoLink.SensorTrignoLink component);
     }
 
     public interface ITransformManager

@@ -75,4 +75,14 @@ namespace SolmeLix.Utils.TrignoConfiguration
     {
         NORMAL, EXTRA_RANGE, AUTO_ADAPTIVE
     }
+
+    public enum ANT_DEVICE_TYPE
+    {
+        ANY, BIKE_POWER, MOXY, HEART_RATE, SPEED_CADENCE, CADENCE, SPEED
+    }
+
+    public enum BT_DEVICE_TYPE
+    {
+        MOXY, DYNAMOMETER, PORTABLE_WORKOUT, VO2, HEART_RATE, CADENCE, SPEED, SPEED_CADENCE, INSOLE_UNUSED, INSOLE_LEFT, INSOLE_RIGHT, AVANTI
+    }
 }

@@ -1,4 +1,3 @@
-using Evrelix.Plotter.Utility.BigNumber;
 using Plotter.View.BigNumber;
 using System;
 using System.Collections.Generic;

@@ -1,7 +1,6 @@
 using Plotter.ViewModel.CrossSectional.BigNumber;
 using Plotter.ViewModel.Plots;
 using Plotter.ViewModel.Plots.DonutChart;
-using Plotter.ViewModel.Plots.IncrementLabel;
 using Plotter.ViewModel.Plots.StripeCharts;
 using System.Windows;
 using System.Windows.Controls;

@@ -1,4 +1,3 @@
-using EldaDex.Behaviors;
 using EldaDex.Plotter.Utility;
 using EldaDex.Plotter.View;
 using IxdaVik.BaseClasses;

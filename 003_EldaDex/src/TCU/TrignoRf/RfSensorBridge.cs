@@ -14,7 +14,6 @@ using EldaDex.Utility;
 
 using EldaDex.TCU.Configuration;
 
-using EvrelixTrignoControlUtility.TrignoRfManager;
 
 using IxdaVik.BaseClasses;
 

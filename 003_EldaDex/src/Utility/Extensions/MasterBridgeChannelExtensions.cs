@@ -14,7 +14,7 @@ public static class MasterBridgeChannelExtensions
     /// rate. The sensorId goes only to the constructor; name, ids, type and offset are copied
     /// afterwards.
     /// </summary>
-    public static ChannelSim GetSimulatedChannel(this MasterBridgeChannel bridgeChannel, int sensorId, SignalType signalType)
+    public static ChannelSim GetSimulatedChannel(this MasterBridgeChannel bridgeChannel, int sensorId, SignalType signalType = SignalType.Force_POUNDS)
     {
         var simulatedChannel = new ChannelSim(sensorId,
                                               bridgeChannel.SamplesPerFrame,

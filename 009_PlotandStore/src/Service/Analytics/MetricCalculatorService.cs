@@ -17,7 +17,7 @@ public class MetricCalculatorService
     /// </summary>
     public async Task<(double value, Units units)> CalculateCycleMetric(List<double> cycle, CalculationType type, Units unit, double sampleRate = 0)
     {
-        var values = await CalculateCycleMetric(new() { cycle }, type, unit, sampleRate);
+        var values = await CalculateCycleMetric(new List<List<double>> { cycle }, type, unit, sampleRate);
         // Wraps the single cycle in a one-element list and reuses the batch overload; Single()
         // throws unless exactly one value comes back.
         return (values.Item1.Single(), values.Item2);

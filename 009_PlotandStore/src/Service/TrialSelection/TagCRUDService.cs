@@ -32,17 +32,17 @@ namespace Plot_and_Store.Service.TrialSelection
         }
 
         /// <summary>
-        /// Picks the first free name of the form base, "base 2", "base 3" and so on among Free
+        /// Picks the first free name of the form base, "base 2", "base 3" and so on among Other
         /// tags, then stores it through AddAsync.
         /// </summary>
         public async Task<TagDto> CreateNewTag()
         {
             var newTagName = NewTagBaseName;
-            var newTagType = TagType.Free;
+            var newTagType = TagType.Other;
 
             using var context = _contextFactory.CreateDbContext();
 
-            // Only Free tags whose name contains the base name can clash, so the candidate query
+            // Only Other tags whose name contains the base name can clash, so the candidate query
             // is narrowed to those; it is re-run against the database on each loop pass.
             var preExistingTagsOfSameType = context.Tags.Where(tag => tag.Type == newTagType
                                                                    && tag.Name.Contains(NewTagBaseName));

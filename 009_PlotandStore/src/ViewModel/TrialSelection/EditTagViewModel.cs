@@ -42,7 +42,7 @@ namespace Plot_and_Store.ViewModel.TrialSelection
         /// Every tag type except Null, as display strings; Type converts between these strings and
         /// the enum.
         /// </summary>
-        public IEnumerable<string> TagTypes { get; } = Enum.GetValues(typeof(TagType)).Cast<TagType>().Except([TagType.Null]).Select(type => TagDto.Converter.ToString(type)).ToArray();
+        public IEnumerable<string> TagTypes { get; } = Enum.GetValues(typeof(TagType)).Cast<TagType>().Select(type => TagDto.Converter.ToString(type)).ToArray();
 
         public string Name
         {

@@ -116,7 +116,7 @@ namespace Plotter.View.UserControls.Metrics
         }
 
         /// <summary>
-        /// Add inserts matching columns into both grids; Delete removes them by header label.
+        /// Add inserts matching columns into both grids; Remove removes them by header label.
         /// </summary>
         protected override void ColumnsChanged(object sender, TableColumnChangedEventArgs e)
         {

@@ -1,7 +1,6 @@
 using EldaDex.Plotter.Utility;
 using EldaDex.Plotter.View;
 using IxdaVik.BaseClasses;
-using Plotter.View.Attributes;
 using Plotter.View.Plots;
 
 namespace EldaDex.Plotter.ViewModel.Abstract

@@ -1,12 +1,9 @@
 using System.Collections.Generic;
 using Plotter.Model;
 using Plotter.View;
-using Plotter.View.AttributeInterfaces;
 using Plotter.View.Plots;
 using Plotter.View.UserControls.Splitters;
 using Plotter.ViewModel.Plots;
-using Plotter.ViewModel.Plots.Single.Line;
-using Plotter.ViewModel.Plots.Stacked;
 using System.Windows.Controls;
 using System.Windows;
 

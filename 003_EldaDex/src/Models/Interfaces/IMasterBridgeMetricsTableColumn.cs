@@ -1,0 +1,11 @@
+using FileReader.Interface;
+using Plotter.Interface;
+
+namespace EldaDex.Models.Interfaces;
+
+/// <summary>
+/// A model shared by the plotter and the file readers and writers.
+/// </summary>
+public interface IMasterBridgeMetricsTableColumn : IPlotterMetricsTableColumn, IFileMetricsTableColumn
+{
+}

@@ -1,0 +1,227 @@
+// Stand-in for the SciChart chart library (not served here): the MVVM view models of
+// SciChart.Charting.Model.ChartSeries. They hold the values set on them; nothing is drawn.
+namespace SciChart.Charting.Model.ChartSeries
+{
+    using System;
+    using System.Collections.ObjectModel;
+    using System.ComponentModel;
+    using System.Runtime.CompilerServices;
+    using System.Windows;
+    using System.Windows.Media;
+    using SciChart.Charting;
+    using SciChart.Charting.Model.DataSeries;
+    using SciChart.Charting.Visuals;
+    using SciChart.Charting.Visuals.Annotations;
+    using SciChart.Charting.Visuals.Axes;
+    using SciChart.Charting.Visuals.Events;
+    using SciChart.Charting.Visuals.PaletteProviders;
+    using SciChart.Charting.Visuals.PointMarkers;
+    using SciChart.Charting.Visuals.RenderableSeries;
+    using SciChart.Data.Model;
+
+    public interface IRenderableSeriesViewModel : INotifyPropertyChanged
+    {
+        IDataSeries DataSeries { get; set; }
+        bool IsVisible { get; set; }
+        bool IsSelected { get; set; }
+        string XAxisId { get; set; }
+        string YAxisId { get; set; }
+        string StyleKey { get; set; }
+        Color? Stroke { get; set; }
+        int StrokeThickness { get; set; }
+    }
+
+    public abstract class BaseRenderableSeriesViewModel : BindableObject, IRenderableSeriesViewModel
+    {
+        public IDataSeries DataSeries { get; set; }
+        public bool IsVisible { get; set; } = true;
+        public bool IsSelected { get; set; }
+        public string XAxisId { get; set; } = "DefaultAxisId";
+        public string YAxisId { get; set; } = "DefaultAxisId";
+        public string StyleKey { get; set; }
+        public Color? Stroke { get; set; }
+        public int StrokeThickness { get; set; } = 1;
+        public double Opacity { get; set; } = 1;
+        public bool AntiAliasing { get; set; }
+        public bool ResamplingMode { get; set; }
+        public IPointMarker PointMarker { get; set; }
+        public IPaletteProvider PaletteProvider { get; set; }
+        public object Tag { get; set; }
+        public ISeriesInfoProvider SeriesInfoProvider { get; set; }
+        public IPointLabelProvider PointLabelProvider { get; set; }
+        public DataTemplate TooltipTemplate { get; set; }
+        public bool ShowTooltip { get; set; }
+    }
+
+    public class LineRenderableSeriesViewModel : BaseRenderableSeriesViewModel
+    {
+        public bool IsDigitalLine { get; set; }
+    }
+
+    public class MountainRenderableSeriesViewModel : BaseRenderableSeriesViewModel
+    {
+        public Brush Fill { get; set; }
+    }
+
+    public class XyScatterRenderableSeriesViewModel : BaseRenderableSeriesViewModel
+    {
+    }
+
+    public class ColumnRenderableSeriesViewModel : BaseRenderableSeriesViewModel
+    {
+        public Brush Fill { get; set; }
+        public double DataPointWidth { get; set; }
+    }
+
+    public class StackedColumnRenderableSeriesViewModel : ColumnRenderableSeriesViewModel
+    {
+        public string StackedGroupId { get; set; }
+        public double Spacing { get; set; }
+        public bool IsOneHundredPercent { get; set; }
+        public bool ShowLabel { get; set; }
+    }
+
+    public class StripeRenderableSeriesViewModel : BaseRenderableSeriesViewModel
+    {
+        public Brush Fill { get; set; }
+    }
+
+    public class BandRenderableSeriesViewModel : BaseRenderableSeriesViewModel
+    {
+        public Color Fill { get; set; }
+        public Color FillY1 { get; set; }
+        public Color StrokeY1 { get; set; }
+    }
+
+    public class HeatmapRenderableSeriesViewModel : BaseRenderableSeriesViewModel
+    {
+    }
+
+    public interface IAnnotationViewModel : INotifyPropertyChanged
+    {
+        IComparable X1 { get; set; }
+        IComparable X2 { get; set; }
+        IComparable Y1 { get; set; }
+        IComparable Y2 { get; set; }
+        string XAxisId { get; set; }
+        string YAxisId { get; set; }
+        bool IsEditable { get; set; }
+        bool IsHidden { get; set; }
+        bool IsSelected { get; set; }
+        string StyleKey { get; set; }
+    }
+
+    public abstract class BaseAnnotationViewModel : BindableObject, IAnnotationViewModel
+    {
+        IComparable _x1, _x2, _y1, _y2;
+        bool _isHidden, _isSelected, _isEditable;
+
+        public IComparable X1 { get => _x1; set { _x1 = value; OnPropertyChanged(nameof(X1)); } }
+        public IComparable X2 { get => _x2; set { _x2 = value; OnPropertyChanged(nameof(X2)); } }
+        public IComparable Y1 { get => _y1; set { _y1 = value; OnPropertyChanged(nameof(Y1)); } }
+        public IComparable Y2 { get => _y2; set { _y2 = value; OnPropertyChanged(nameof(Y2)); } }
+        public string XAxisId { get; set; } = "DefaultAxisId";
+        public string YAxisId { get; set; } = "DefaultAxisId";
+        public bool IsEditable { get => _isEditable; set { _isEditable = value; OnPropertyChanged(nameof(IsEditable)); } }
+        public bool IsHidden { get => _isHidden; set { _isHidden = value; OnPropertyChanged(nameof(IsHidden)); } }
+        public bool IsSelected { get => _isSelected; set { _isSelected = value; OnPropertyChanged(nameof(IsSelected)); } }
+        public string StyleKey { get; set; }
+        public AnnotationCanvas AnnotationCanvas { get; set; }
+        public AnnotationCoordinateMode CoordinateMode { get; set; }
+        public HorizontalAnchorPoint HorizontalAnchorPoint { get; set; }
+        public VerticalAnchorPoint VerticalAnchorPoint { get; set; }
+        public XyDirection DragDirections { get; set; } = XyDirection.XyDirection;
+        public XyDirection ResizeDirections { get; set; } = XyDirection.XyDirection;
+        public bool ShowLabel { get; set; }
+        public Brush Foreground { get; set; }
+        public Brush Background { get; set; }
+        public Color Stroke { get; set; }
+        public double StrokeThickness { get; set; }
+        public double Opacity { get; set; } = 1;
+        public string LabelTextFormatting { get; set; }
+        public object LabelValue { get; set; }
+        public FontFamily FontFamily { get; set; }
+        public double FontSize { get; set; }
+        public FontWeight FontWeight { get; set; }
+        public object Tooltip { get; set; }
+        public bool CanEditText { get; set; }
+
+        public event EventHandler<AnnotationDragDeltaEventArgs> DragDelta;
+        public event EventHandler<AnnotationDragStartedEventArgs> DragStarted;
+        public event EventHandler<AnnotationDragEndedEventArgs> DragEnded;
+        public event EventHandler Selected;
+        public event EventHandler Unselected;
+    }
+
+    public class LineAnnotationViewModel : BaseAnnotationViewModel { }
+
+    public class VerticalLineAnnotationViewModel : BaseAnnotationViewModel
+    {
+        public LabelPlacement LabelPlacement { get; set; }
+        public VerticalAlignment VerticalAlignment { get; set; }
+    }
+
+    public class HorizontalLineAnnotationViewModel : BaseAnnotationViewModel
+    {
+        public LabelPlacement LabelPlacement { get; set; }
+        public HorizontalAlignment HorizontalAlignment { get; set; }
+    }
+
+    public class BoxAnnotationViewModel : BaseAnnotationViewModel
+    {
+        public double CornerRadius { get; set; }
+        public Brush BorderBrush { get; set; }
+    }
+
+    public class TextAnnotationViewModel : BaseAnnotationViewModel
+    {
+        public string Text { get; set; }
+    }
+
+    public class CustomAnnotationViewModel : BaseAnnotationViewModel
+    {
+        public object Content { get; set; }
+        public virtual Type ViewType => typeof(CustomAnnotation);
+    }
+
+    public class AxisMarkerAnnotationViewModel : BaseAnnotationViewModel
+    {
+        public object FormattedValue { get; set; }
+    }
+
+    public interface IAxisViewModel : INotifyPropertyChanged
+    {
+        string Id { get; set; }
+        IRange VisibleRange { get; set; }
+        AutoRange AutoRange { get; set; }
+        AxisAlignment AxisAlignment { get; set; }
+        string StyleKey { get; set; }
+    }
+
+    public abstract class AxisBaseViewModel : BindableObject, IAxisViewModel
+    {
+        IRange _visibleRange;
+
+        public string Id { get; set; } = "DefaultAxisId";
+        public IRange VisibleRange { get => _visibleRange; set { _visibleRange = value; OnPropertyChanged(nameof(VisibleRange)); } }
+        public AutoRange AutoRange { get; set; }
+        public AxisAlignment AxisAlignment { get; set; }
+        public string StyleKey { get; set; }
+        public Visibility Visibility { get; set; }
+        public string AxisTitle { get; set; }
+        public IRange VisibleRangeLimit { get; set; }
+        public RangeClipMode VisibleRangeLimitMode { get; set; }
+        public double FontSize { get; set; }
+        public double TitleFontSize { get; set; }
+        public bool DrawLabels { get; set; } = true;
+        public bool DrawMajorTicks { get; set; } = true;
+        public bool DrawMinorTicks { get; set; } = true;
+        public bool DrawMajorGridLines { get; set; }
+        public bool DrawMinorGridLines { get; set; }
+        public bool DrawMajorBands { get; set; }
+        public string TextFormatting { get; set; }
+        public IRange GrowBy { get; set; }
+    }
+
+    public class NumericAxisViewModel : AxisBaseViewModel { }
+}

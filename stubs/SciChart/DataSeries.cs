@@ -1,0 +1,345 @@
+// Stand-in for the SciChart chart library (not served here): the data series of
+// SciChart.Charting.Model.DataSeries. The series keep their values (Append, Count, XValues, XMin/XMax,
+// RemoveRange...) so the plotter's own logic can read them back; nothing is drawn.
+namespace SciChart.Charting.Model.DataSeries
+{
+    using System;
+    using System.Collections;
+    using System.Collections.Generic;
+    using System.Linq;
+    using SciChart.Data.Model;
+
+    public interface IPointMetadata
+    {
+        bool IsSelected { get; set; }
+    }
+
+    public enum RangeMode { None, ZoomToFit }
+
+    /// <summary>The values of one column of a series, searchable by value when sorted ascending.</summary>
+    public class SeriesValues<T> : IList<T>, IList where T : IComparable
+    {
+        readonly List<T> items = new List<T>();
+
+        public T this[int index] { get => items[index]; set => items[index] = value; }
+        object IList.this[int index] { get => items[index]; set => items[index] = (T)value; }
+        public int Count => items.Count;
+        public bool IsReadOnly => false;
+        bool IList.IsFixedSize => false;
+        bool ICollection.IsSynchronized => false;
+        object ICollection.SyncRoot => items;
+
+        public void Add(T item) => items.Add(item);
+        int IList.Add(object value) { items.Add((T)value); return items.Count - 1; }
+        public void AddRange(IEnumerable<T> values) => items.AddRange(values);
+        public void Clear() => items.Clear();
+        public bool Contains(T item) => items.Contains(item);
+        bool IList.Contains(object value) => value is T t && items.Contains(t);
+        public void CopyTo(T[] array, int arrayIndex) => items.CopyTo(array, arrayIndex);
+        void ICollection.CopyTo(Array array, int index) => ((ICollection)items).CopyTo(array, index);
+        public IEnumerator<T> GetEnumerator() => items.GetEnumerator();
+        IEnumerator IEnumerable.GetEnumerator() => items.GetEnumerator();
+        public int IndexOf(T item) => items.IndexOf(item);
+        int IList.IndexOf(object value) => value is T t ? items.IndexOf(t) : -1;
+        public void Insert(int index, T item) => items.Insert(index, item);
+        void IList.Insert(int index, object value) => items.Insert(index, (T)value);
+        public bool Remove(T item) => items.Remove(item);
+        void IList.Remove(object value) { if (value is T t) items.Remove(t); }
+        public void RemoveAt(int index) => items.RemoveAt(index);
+        public void RemoveRange(int index, int count) => items.RemoveRange(index, count);
+
+        /// <summary>The values from startIndex to endIndex, both included.</summary>
+        public List<T> GetRange(int startIndex, int endIndex) => items.GetRange(startIndex, endIndex - startIndex + 1);
+
+        /// <summary>Index of the value nearest to the given one, or -1 when empty.</summary>
+        public int FindIndexOfClosestValue(T value)
+        {
+            if (items.Count == 0) return -1;
+            int next = FindIndexOfNextValue(value);
+            if (next >= items.Count) return items.Count - 1;
+            if (next == 0) return 0;
+            double d1 = Math.Abs(Convert.ToDouble(items[next]) - Convert.ToDouble(value));
+            double d0 = Math.Abs(Convert.ToDouble(value) - Convert.ToDouble(items[next - 1]));
+            return d0 <= d1 ? next - 1 : next;
+        }
+
+        /// <summary>Index of the first value not below the given one (Count when none is).</summary>
+        public int FindIndexOfNextValue(T value)
+        {
+            int lo = 0, hi = items.Count;
+            while (lo < hi)
+            {
+                int mid = (lo + hi) / 2;
+                if (items[mid].CompareTo(value) < 0) lo = mid + 1; else hi = mid;
+            }
+            return lo;
+        }
+    }
+
+    public interface IDataSeries
+    {
+        string SeriesName { get; set; }
+        int Count { get; }
+        IList XValues { get; }
+        IList YValues { get; }
+        IList<IPointMetadata> Metadata { get; }
+        IRange XRange { get; }
+        IRange YRange { get; }
+        IComparable XMin { get; }
+        IComparable XMax { get; }
+        IComparable YMin { get; }
+        IComparable YMax { get; }
+        bool HasValues { get; }
+        bool AcceptsUnsortedData { get; set; }
+        int? FifoCapacity { get; set; }
+        object SyncRoot { get; }
+        void Clear();
+        void InvalidateParentSurface(RangeMode rangeMode);
+        void InvalidateParentSurface(RangeMode rangeMode, bool hasDataChanged);
+        IComparable LatestYValue { get; }
+        IRange GetWindowedYRange(IRange xRange);
+        IDisposable SuspendUpdates();
+    }
+
+    public interface IDataSeries<TX, TY> : IDataSeries where TX : IComparable where TY : IComparable
+    {
+        new SeriesValues<TX> XValues { get; }
+        new SeriesValues<TY> YValues { get; }
+    }
+
+    /// <summary>Keeps X and Y values with optional metadata; the FIFO capacity drops the oldest points.</summary>
+    public abstract class DataSeries<TX, TY> : IDataSeries<TX, TY> where TX : IComparable where TY : IComparable
+    {
+        protected readonly SeriesValues<TX> xValues = new SeriesValues<TX>();
+        protected readonly SeriesValues<TY> yValues = new SeriesValues<TY>();
+        protected readonly List<IPointMetadata> metadata = new List<IPointMetadata>();
+
+        public string SeriesName { get; set; }
+        public int Count => xValues.Count;
+        public SeriesValues<TX> XValues => xValues;
+        public SeriesValues<TY> YValues => yValues;
+        IList IDataSeries.XValues => xValues;
+        IList IDataSeries.YValues => yValues;
+        public IList<IPointMetadata> Metadata => metadata;
+        public bool HasValues => xValues.Count > 0;
+        public bool AcceptsUnsortedData { get; set; }
+        public int? FifoCapacity { get; set; }
+        public object SyncRoot { get; } = new object();
+
+        public TX XMin => xValues.Count == 0 ? default : xValues.Min();
+        public TX XMax => xValues.Count == 0 ? default : xValues.Max();
+        public TY YMin => Numbers.DefaultIfEmpty().Min();
+        public TY YMax => Numbers.DefaultIfEmpty().Max();
+        IComparable IDataSeries.XMin => XMin;
+        IComparable IDataSeries.XMax => XMax;
+        IComparable IDataSeries.YMin => YMin;
+        IComparable IDataSeries.YMax => YMax;
+
+        public IComparable LatestYValue => Count == 0 ? null : yValues[Count - 1];
+
+        public IRange XRange => HasValues ? new DoubleRange(Convert.ToDouble(XMin), Convert.ToDouble(XMax)) : DoubleRange.UndefinedRange;
+        public IRange YRange => Numbers.Any() ? new DoubleRange(Convert.ToDouble(YMin), Convert.ToDouble(YMax)) : DoubleRange.UndefinedRange;
+
+        IEnumerable<TY> Numbers => yValues.Where(y => !(y is double d && double.IsNaN(d)));
+
+        public IRange GetWindowedYRange(IRange xRange)
+        {
+            var ys = Enumerable.Range(0, Count)
+                .Where(i => xValues[i].CompareTo(xRange.Min) >= 0 && xValues[i].CompareTo(xRange.Max) <= 0)
+                .Select(i => Convert.ToDouble(yValues[i])).Where(y => !double.IsNaN(y)).ToList();
+            return ys.Count == 0 ? DoubleRange.UndefinedRange : new DoubleRange(ys.Min(), ys.Max());
+        }
+
+        protected void AddPoint(TX x, TY y, IPointMetadata m)
+        {
+            xValues.Add(x);
+            yValues.Add(y);
+            metadata.Add(m);
+        }
+
+        protected virtual void OnAppended()
+        {
+            if (FifoCapacity.HasValue && Count > FifoCapacity.Value)
+                RemoveRange(0, Count - FifoCapacity.Value);
+        }
+
+        public virtual void RemoveRange(int startIndex, int count)
+        {
+            xValues.RemoveRange(startIndex, count);
+            yValues.RemoveRange(startIndex, count);
+            metadata.RemoveRange(startIndex, count);
+        }
+
+        public virtual void RemoveAt(int index) => RemoveRange(index, 1);
+
+        public virtual void Clear()
+        {
+            xValues.Clear();
+            yValues.Clear();
+            metadata.Clear();
+        }
+
+        public void Clear(bool resetFifo) => Clear();
+
+        public void InvalidateParentSurface(RangeMode rangeMode) { }
+        public void InvalidateParentSurface(RangeMode rangeMode, bool hasDataChanged) { }
+        public IDisposable SuspendUpdates() => new Suspension();
+
+        sealed class Suspension : IDisposable
+        {
+            public void Dispose() { }
+        }
+    }
+
+    public class XyDataSeries<TX, TY> : DataSeries<TX, TY> where TX : IComparable where TY : IComparable
+    {
+        public XyDataSeries() { }
+        public XyDataSeries(int fifoCapacity) { FifoCapacity = fifoCapacity; }
+
+        public void Append(TX x, TY y) => Append(x, y, null);
+
+        public void Append(TX x, TY y, IPointMetadata m)
+        {
+            AddPoint(x, y, m);
+            OnAppended();
+        }
+
+        public void Append(IEnumerable<TX> x, IEnumerable<TY> y)
+        {
+            foreach (var (xi, yi) in x.Zip(y)) AddPoint(xi, yi, null);
+            OnAppended();
+        }
+
+        public void Append(IEnumerable<TX> x, IEnumerable<TY> y, IEnumerable<IPointMetadata> m)
+        {
+            foreach (var ((xi, yi), mi) in x.Zip(y).Zip(m)) AddPoint(xi, yi, mi);
+            OnAppended();
+        }
+
+        public void Insert(int index, TX x, TY y) => Insert(index, x, y, null);
+
+        public void Insert(int index, TX x, TY y, IPointMetadata m)
+        {
+            xValues.Insert(index, x);
+            yValues.Insert(index, y);
+            metadata.Insert(index, m);
+        }
+
+        public void Update(int index, TY y) => yValues[index] = y;
+
+        public void Update(int index, TY y, IPointMetadata m)
+        {
+            yValues[index] = y;
+            metadata[index] = m;
+        }
+
+        public void Update(TX x, TY y)
+        {
+            int index = xValues.IndexOf(x);
+            if (index >= 0) yValues[index] = y;
+        }
+
+        public XyDataSeries<TX, TY> Clone()
+        {
+            var c = new XyDataSeries<TX, TY> { SeriesName = SeriesName, FifoCapacity = FifoCapacity, AcceptsUnsortedData = AcceptsUnsortedData };
+            for (int i = 0; i < Count; i++) c.AddPoint(xValues[i], yValues[i], metadata[i]);
+            return c;
+        }
+    }
+
+    public class XyDataSeries<TY> : XyDataSeries<double, TY> where TY : IComparable
+    {
+    }
+
+    /// <summary>X with an upper and a lower Y value.</summary>
+    public class XyyDataSeries<TY> : DataSeries<double, TY> where TY : IComparable
+    {
+        readonly SeriesValues<TY> y1Values = new SeriesValues<TY>();
+
+        public SeriesValues<TY> Y1Values => y1Values;
+
+        public void Append(double x, TY[] ys)
+        {
+            AddPoint(x, ys[0], null);
+            y1Values.Add(ys[1]);
+            OnAppended();
+        }
+
+        public override void RemoveRange(int startIndex, int count)
+        {
+            base.RemoveRange(startIndex, count);
+            y1Values.RemoveRange(startIndex, count);
+        }
+
+        public override void Clear()
+        {
+            base.Clear();
+            y1Values.Clear();
+        }
+    }
+
+    public class UniformDataDistributionArgs<T>
+    {
+    }
+
+    /// <summary>Y values at X = XStart + i * XStep.</summary>
+    public class UniformXyDataSeries<TY> : XyDataSeries<double, TY> where TY : IComparable
+    {
+        public UniformXyDataSeries() : this(0d, 1d) { }
+        public UniformXyDataSeries(double xStart, double xStep) { XStart = xStart; XStep = xStep; }
+        public UniformXyDataSeries(int fifoCapacity, UniformDataDistributionArgs<TY> args) : this() { if (fifoCapacity > 0) FifoCapacity = fifoCapacity; }
+
+        public double XStart { get; set; }
+        public double XStep { get; set; }
+
+        public void Append(TY y) => Append(XStart + Count * XStep, y);
+
+        public void Append(IEnumerable<TY> y)
+        {
+            foreach (var yi in y) AddPoint(XStart + Count * XStep, yi, null);
+            OnAppended();
+        }
+    }
+
+    /// <summary>Stripes from X to X1 at one Y band.</summary>
+    public class StripeDataSeries<T> : XyDataSeries<T, T> where T : IComparable
+    {
+        readonly SeriesValues<T> x1Values = new SeriesValues<T>();
+
+        public StripeDataSeries() { }
+
+        public StripeDataSeries(IEnumerable<T> x, IEnumerable<T> x1, T y, T y1)
+        {
+            foreach (var (a, b) in x.Zip(x1))
+            {
+                AddPoint(a, y, null);
+                x1Values.Add(b);
+            }
+            Y1 = y1;
+        }
+
+        public SeriesValues<T> X1Values => x1Values;
+        public T Y1 { get; set; }
+    }
+
+    /// <summary>A grid of Z values at uniform X and Y steps.</summary>
+    public class UniformHeatmapDataSeries<TX, TY, TZ> : DataSeries<TX, TY> where TX : IComparable where TY : IComparable where TZ : IComparable
+    {
+        public UniformHeatmapDataSeries(TZ[,] zValues, TX xStart, TX xStep, TY yStart, TY yStep)
+        {
+            ZValues = zValues;
+            XStart = xStart;
+            XStep = xStep;
+            YStart = yStart;
+            YStep = yStep;
+        }
+
+        public TZ[,] ZValues { get; private set; }
+        public TX XStart { get; }
+        public TX XStep { get; }
+        public TY YStart { get; }
+        public TY YStep { get; }
+
+        public void UpdateZValues(TZ[,] zValues) => ZValues = zValues;
+    }
+}

@@ -1,0 +1,34 @@
+// Stand-in for the SciChart chart library (not served here): the 2D render context interfaces of
+// SciChart.Drawing.Common. Nothing implements them here: the stand-in draws nothing.
+namespace SciChart.Drawing.Common
+{
+    using System;
+    using System.Collections.Generic;
+    using System.Windows;
+    using System.Windows.Media;
+
+    public interface IBrush2D : IDisposable
+    {
+        Color Color { get; }
+    }
+
+    public interface IPen2D : IDisposable
+    {
+        Color Color { get; }
+        float StrokeThickness { get; }
+    }
+
+    public interface IRenderContext2D : IDisposable
+    {
+        Size ViewportSize { get; }
+        IPen2D CreatePen(Color color, bool antiAliasing, float strokeThickness, double opacity = 1, double[] strokeDashArray = null, PenLineCap strokeEndLineCap = PenLineCap.Round);
+        IBrush2D CreateBrush(Color color, double opacity = 1, bool? alphaBlend = null);
+        void FillPolygon(IBrush2D brush, IEnumerable<Point> points);
+        void DrawLine(IPen2D pen, Point pt1, Point pt2);
+        void DrawLines(IPen2D pen, IEnumerable<Point> points);
+        void DrawEllipse(IPen2D strokePen, IBrush2D fillBrush, Point center, double width, double height);
+        void FillRectangle(IBrush2D brush, Point pt1, Point pt2, double gradientRotationAngle = 0);
+        Size MeasureText(string text, float fontSize, FontFamily fontFamily, FontWeight fontWeight, FontStyle fontStyle);
+        void DrawText(Point point, string text, float fontSize, FontFamily fontFamily, FontWeight fontWeight, FontStyle fontStyle, Color foreColor);
+    }
+}
