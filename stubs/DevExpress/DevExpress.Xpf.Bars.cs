@@ -8,29 +8,16 @@ namespace DevExpress.Xpf.Bars
     using System.Windows.Controls;
     using System.Windows.Markup;
 
-    public abstract class BarItem : ContentControl
-    {
-        public object Command { get; set; }
-        public object CommandParameter { get; set; }
-    }
-
-    public class BarButtonItem : BarItem { }
-
-    public class BarCheckItem : BarItem
-    {
-        public bool? IsChecked { get; set; }
-    }
-
-    public class BarStaticItem : BarItem { }
+    public class BarStaticItem : ContentControl { }
 
     [ContentProperty(nameof(Items))]
-    public class BarSubItem : BarItem
+    public class BarSubItem : ContentControl
     {
         public ObservableCollection<object> Items { get; } = new ObservableCollection<object>();
     }
 
     [ContentProperty(nameof(Items))]
-    public class BarLinkContainerItem : BarItem
+    public class BarLinkContainerItem : ContentControl
     {
         public ObservableCollection<object> Items { get; } = new ObservableCollection<object>();
     }

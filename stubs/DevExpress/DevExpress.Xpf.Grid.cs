@@ -19,7 +19,6 @@ namespace DevExpress.Xpf.Grid
         public List<TreeListNode> Nodes { get; } = new List<TreeListNode>();
         public bool HasChildren => Nodes.Count > 0;
         public bool IsVisible { get; set; } = true;
-        public bool IsExpanded { get; set; }
     }
 
     public class TreeListSelectionChangedEventArgs : EventArgs
@@ -64,7 +63,6 @@ namespace DevExpress.Xpf.Grid
     public class EditGridCellData
     {
         public object Row { get; set; }
-        public object Value { get; set; }
     }
 
     public class TreeViewControl : Control
@@ -76,13 +74,9 @@ namespace DevExpress.Xpf.Grid
 
         public IEnumerable ItemsSource { get => (IEnumerable)GetValue(ItemsSourceProperty); set => SetValue(ItemsSourceProperty, value); }
         public string ChildNodesPath { get; set; }
-        public string TreeDerivationMode { get; set; }
         public string SortFieldName { get; set; }
         public ColumnSortOrder SortOrder { get; set; }
         public bool AllowDragDrop { get; set; }
-        public bool ShowSearchPanel { get; set; }
-        public string SelectionMode { get; set; }
-        public DataTemplate NodeContentTemplate { get; set; }
         public DataTemplateSelector NodeContentTemplateSelector { get; set; }
         public List<TreeListNode> Nodes { get; } = new List<TreeListNode>();
         public System.Collections.ObjectModel.ObservableCollection<object> SelectedItems { get; } = new System.Collections.ObjectModel.ObservableCollection<object>();

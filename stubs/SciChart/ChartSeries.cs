@@ -24,7 +24,6 @@ namespace SciChart.Charting.Model.ChartSeries
         IDataSeries DataSeries { get; set; }
         bool IsVisible { get; set; }
         bool IsSelected { get; set; }
-        string XAxisId { get; set; }
         string YAxisId { get; set; }
         string StyleKey { get; set; }
         Color? Stroke { get; set; }
@@ -36,45 +35,30 @@ namespace SciChart.Charting.Model.ChartSeries
         public IDataSeries DataSeries { get; set; }
         public bool IsVisible { get; set; } = true;
         public bool IsSelected { get; set; }
-        public string XAxisId { get; set; } = "DefaultAxisId";
         public string YAxisId { get; set; } = "DefaultAxisId";
         public string StyleKey { get; set; }
         public Color? Stroke { get; set; }
         public int StrokeThickness { get; set; } = 1;
         public double Opacity { get; set; } = 1;
-        public bool AntiAliasing { get; set; }
-        public bool ResamplingMode { get; set; }
         public IPointMarker PointMarker { get; set; }
         public IPaletteProvider PaletteProvider { get; set; }
         public object Tag { get; set; }
         public ISeriesInfoProvider SeriesInfoProvider { get; set; }
-        public IPointLabelProvider PointLabelProvider { get; set; }
-        public DataTemplate TooltipTemplate { get; set; }
-        public bool ShowTooltip { get; set; }
     }
 
     public class LineRenderableSeriesViewModel : BaseRenderableSeriesViewModel
     {
-        public bool IsDigitalLine { get; set; }
     }
 
-    public class MountainRenderableSeriesViewModel : BaseRenderableSeriesViewModel
-    {
-        public Brush Fill { get; set; }
-    }
 
     public class XyScatterRenderableSeriesViewModel : BaseRenderableSeriesViewModel
     {
     }
 
-    public class ColumnRenderableSeriesViewModel : BaseRenderableSeriesViewModel
+    public class StackedColumnRenderableSeriesViewModel : BaseRenderableSeriesViewModel
     {
         public Brush Fill { get; set; }
         public double DataPointWidth { get; set; }
-    }
-
-    public class StackedColumnRenderableSeriesViewModel : ColumnRenderableSeriesViewModel
-    {
         public string StackedGroupId { get; set; }
         public double Spacing { get; set; }
         public bool IsOneHundredPercent { get; set; }
@@ -93,9 +77,6 @@ namespace SciChart.Charting.Model.ChartSeries
         public Color StrokeY1 { get; set; }
     }
 
-    public class HeatmapRenderableSeriesViewModel : BaseRenderableSeriesViewModel
-    {
-    }
 
     public interface IAnnotationViewModel : INotifyPropertyChanged
     {
@@ -103,7 +84,6 @@ namespace SciChart.Charting.Model.ChartSeries
         IComparable X2 { get; set; }
         IComparable Y1 { get; set; }
         IComparable Y2 { get; set; }
-        string XAxisId { get; set; }
         string YAxisId { get; set; }
         bool IsEditable { get; set; }
         bool IsHidden { get; set; }
@@ -120,18 +100,15 @@ namespace SciChart.Charting.Model.ChartSeries
         public IComparable X2 { get => _x2; set { _x2 = value; OnPropertyChanged(nameof(X2)); } }
         public IComparable Y1 { get => _y1; set { _y1 = value; OnPropertyChanged(nameof(Y1)); } }
         public IComparable Y2 { get => _y2; set { _y2 = value; OnPropertyChanged(nameof(Y2)); } }
-        public string XAxisId { get; set; } = "DefaultAxisId";
         public string YAxisId { get; set; } = "DefaultAxisId";
         public bool IsEditable { get => _isEditable; set { _isEditable = value; OnPropertyChanged(nameof(IsEditable)); } }
         public bool IsHidden { get => _isHidden; set { _isHidden = value; OnPropertyChanged(nameof(IsHidden)); } }
         public bool IsSelected { get => _isSelected; set { _isSelected = value; OnPropertyChanged(nameof(IsSelected)); } }
         public string StyleKey { get; set; }
-        public AnnotationCanvas AnnotationCanvas { get; set; }
         public AnnotationCoordinateMode CoordinateMode { get; set; }
         public HorizontalAnchorPoint HorizontalAnchorPoint { get; set; }
         public VerticalAnchorPoint VerticalAnchorPoint { get; set; }
         public XyDirection DragDirections { get; set; } = XyDirection.XyDirection;
-        public XyDirection ResizeDirections { get; set; } = XyDirection.XyDirection;
         public bool ShowLabel { get; set; }
         public Brush Foreground { get; set; }
         public Brush Background { get; set; }
@@ -142,28 +119,21 @@ namespace SciChart.Charting.Model.ChartSeries
         public object LabelValue { get; set; }
         public FontFamily FontFamily { get; set; }
         public double FontSize { get; set; }
-        public FontWeight FontWeight { get; set; }
         public object Tooltip { get; set; }
-        public bool CanEditText { get; set; }
 
         public event EventHandler<AnnotationDragDeltaEventArgs> DragDelta;
-        public event EventHandler<AnnotationDragStartedEventArgs> DragStarted;
         public event EventHandler<AnnotationDragEndedEventArgs> DragEnded;
-        public event EventHandler Selected;
-        public event EventHandler Unselected;
     }
 
     public class LineAnnotationViewModel : BaseAnnotationViewModel { }
 
     public class VerticalLineAnnotationViewModel : BaseAnnotationViewModel
     {
-        public LabelPlacement LabelPlacement { get; set; }
         public VerticalAlignment VerticalAlignment { get; set; }
     }
 
     public class HorizontalLineAnnotationViewModel : BaseAnnotationViewModel
     {
-        public LabelPlacement LabelPlacement { get; set; }
         public HorizontalAlignment HorizontalAlignment { get; set; }
     }
 
@@ -186,7 +156,6 @@ namespace SciChart.Charting.Model.ChartSeries
 
     public class AxisMarkerAnnotationViewModel : BaseAnnotationViewModel
     {
-        public object FormattedValue { get; set; }
     }
 
     public interface IAxisViewModel : INotifyPropertyChanged

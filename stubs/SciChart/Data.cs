@@ -10,7 +10,6 @@ namespace SciChart.Data.Model
         IComparable Max { get; set; }
         IComparable Diff { get; }
         bool IsDefined { get; }
-        bool IsZero { get; }
         DoubleRange AsDoubleRange();
         IRange Clone();
         IRange GrowBy(double minFraction, double maxFraction);
@@ -49,7 +48,6 @@ namespace SciChart.Data.Model
         public T Min { get; set; }
         public T Max { get; set; }
         public abstract T Diff { get; }
-        public abstract bool IsZero { get; }
         public virtual bool IsDefined => Min != null && Max != null && Min.CompareTo(Max) <= 0;
 
         IComparable IRange.Min { get => Min; set => Min = (T)value; }
@@ -91,7 +89,6 @@ namespace SciChart.Data.Model
         public static DoubleRange UndefinedRange => new DoubleRange(double.NaN, double.NaN);
 
         public override double Diff => Max - Min;
-        public override bool IsZero => Math.Abs(Diff) <= double.Epsilon;
         public override bool IsDefined => !double.IsNaN(Min) && !double.IsNaN(Max) && Min <= Max;
         public override DoubleRange AsDoubleRange() => new DoubleRange(Min, Max);
         public override IRange Clone() => new DoubleRange(Min, Max);
@@ -105,7 +102,6 @@ namespace SciChart.Data.Model
             return this;
         }
 
-        public DoubleRange Union(DoubleRange range) => new DoubleRange(Math.Min(Min, range.Min), Math.Max(Max, range.Max));
 
         public override bool Equals(object obj) => obj is DoubleRange r && r.Min.Equals(Min) && r.Max.Equals(Max);
         public override int GetHashCode() => HashCode.Combine(Min, Max);
@@ -117,7 +113,6 @@ namespace SciChart.Data.Model
         public IndexRange(int min, int max) : base(min, max) { }
 
         public override int Diff => Max - Min;
-        public override bool IsZero => Diff == 0;
         public override DoubleRange AsDoubleRange() => new DoubleRange(Min, Max);
         public override IRange Clone() => new IndexRange(Min, Max);
         protected override void SetFromDouble(double min, double max) { Min = (int)min; Max = (int)max; }

@@ -92,7 +92,6 @@ namespace SciChart.Charting.Model.DataSeries
         bool HasValues { get; }
         bool AcceptsUnsortedData { get; set; }
         int? FifoCapacity { get; set; }
-        object SyncRoot { get; }
         void Clear();
         void InvalidateParentSurface(RangeMode rangeMode);
         void InvalidateParentSurface(RangeMode rangeMode, bool hasDataChanged);
@@ -124,7 +123,6 @@ namespace SciChart.Charting.Model.DataSeries
         public bool HasValues => xValues.Count > 0;
         public bool AcceptsUnsortedData { get; set; }
         public int? FifoCapacity { get; set; }
-        public object SyncRoot { get; } = new object();
 
         public TX XMin => xValues.Count == 0 ? default : xValues.Min();
         public TX XMax => xValues.Count == 0 ? default : xValues.Max();
@@ -327,19 +325,6 @@ namespace SciChart.Charting.Model.DataSeries
     {
         public UniformHeatmapDataSeries(TZ[,] zValues, TX xStart, TX xStep, TY yStart, TY yStep)
         {
-            ZValues = zValues;
-            XStart = xStart;
-            XStep = xStep;
-            YStart = yStart;
-            YStep = yStep;
         }
-
-        public TZ[,] ZValues { get; private set; }
-        public TX XStart { get; }
-        public TX XStep { get; }
-        public TY YStart { get; }
-        public TY YStep { get; }
-
-        public void UpdateZValues(TZ[,] zValues) => ZValues = zValues;
     }
 }

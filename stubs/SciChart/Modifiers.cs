@@ -70,16 +70,13 @@ namespace SciChart.Charting.ChartModifiers
         public IAxis YAxis => ParentSurface?.YAxis;
         public ExecuteOn ExecuteOn { get; set; }
         public XyDirection XyDirection { get; set; }
-        public string MouseEventGroup { get; set; }
         public bool ReceiveHandledEvents { get; set; }
 
         public virtual void OnModifierMouseDown(ModifierMouseArgs e) { }
         public virtual void OnModifierMouseMove(ModifierMouseArgs e) { }
         public virtual void OnModifierMouseUp(ModifierMouseArgs e) { }
         public virtual void OnModifierDoubleClick(ModifierMouseArgs e) { }
-        public virtual void OnModifierMouseWheel(ModifierMouseArgs e) { }
         public virtual void OnAttached() { }
-        public virtual void OnDetached() { }
     }
 
     [System.Windows.Markup.ContentProperty(nameof(ChildModifiers))]
@@ -173,7 +170,6 @@ namespace SciChart.Charting.ViewportManagers
     public interface IViewportManager
     {
         void AttachSciChartSurface(ISciChartSurface scs);
-        void DetachSciChartSurface();
         void InvalidateElement();
         void ZoomExtents();
     }
@@ -184,7 +180,6 @@ namespace SciChart.Charting.ViewportManagers
         public ISciChartSurface ParentSurface { get; set; }
 
         public virtual void AttachSciChartSurface(ISciChartSurface scs) => ParentSurface = scs;
-        public virtual void DetachSciChartSurface() => ParentSurface = null;
         public void InvalidateElement() { }
         public void InvalidateParentSurface(SciChart.Charting.Model.DataSeries.RangeMode rangeMode) { }
         public void ZoomExtents() { if (ParentSurface != null) ParentSurface.ZoomState = ZoomStates.AtExtents; }

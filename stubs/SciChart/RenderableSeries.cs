@@ -24,14 +24,12 @@ namespace SciChart.Charting.Visuals.RenderableSeries
         IDataSeries DataSeries { get; set; }
         IAxis XAxis { get; set; }
         IAxis YAxis { get; set; }
-        string XAxisId { get; set; }
         string YAxisId { get; set; }
         bool IsVisible { get; set; }
         bool IsSelected { get; set; }
         Color Stroke { get; set; }
         object DataContext { get; set; }
         HitTestInfo HitTest(Point rawPoint, bool interpolate = false);
-        HitTestInfo VerticalSliceHitTest(Point rawPoint, bool interpolate = false);
     }
 
     public abstract class BaseRenderableSeries : ContentControl, IRenderableSeries
@@ -39,7 +37,6 @@ namespace SciChart.Charting.Visuals.RenderableSeries
         public IDataSeries DataSeries { get; set; }
         public IAxis XAxis { get; set; }
         public IAxis YAxis { get; set; }
-        public string XAxisId { get; set; }
         public string YAxisId { get; set; }
         public new bool IsVisible { get; set; } = true;
         public bool IsSelected { get; set; }
@@ -52,7 +49,6 @@ namespace SciChart.Charting.Visuals.RenderableSeries
         public IEnumerable<ISeriesDrawingProvider> DrawingProviders { get; set; }
 
         public virtual HitTestInfo HitTest(Point rawPoint, bool interpolate = false) => HitTestInfo.Empty;
-        public virtual HitTestInfo VerticalSliceHitTest(Point rawPoint, bool interpolate = false) => HitTestInfo.Empty;
     }
 
     public class FastLineRenderableSeries : BaseRenderableSeries
@@ -82,12 +78,10 @@ namespace SciChart.Charting.Visuals.RenderableSeries
 
         public bool IsEmpty { get; set; }
         public bool IsHit { get; set; }
-        public bool IsWithinDataBounds { get; set; }
         public int DataSeriesIndex { get; set; }
         public IComparable XValue { get; set; }
         public IComparable YValue { get; set; }
         public Point HitTestPoint { get; set; }
-        public string DataSeriesName { get; set; }
         public IPointMetadata Metadata { get; set; }
         public IRenderableSeries RenderableSeries { get; set; }
     }
@@ -123,7 +117,6 @@ namespace SciChart.Charting.Visuals.RenderableSeries
         IPointSeries PointSeries { get; }
         int ResamplingHash { get; }
         object TransformationStrategy { get; }
-        bool IsVerticalChart { get; }
     }
 
     public class RenderPassData : IRenderPassData
@@ -137,7 +130,6 @@ namespace SciChart.Charting.Visuals.RenderableSeries
             PointSeries = pointSeries;
             ResamplingHash = resamplingHash;
             TransformationStrategy = transformationStrategy;
-            IsVerticalChart = isVerticalChart;
         }
 
         public IndexRange PointRange { get; }
@@ -146,7 +138,6 @@ namespace SciChart.Charting.Visuals.RenderableSeries
         public IPointSeries PointSeries { get; }
         public int ResamplingHash { get; }
         public object TransformationStrategy { get; }
-        public bool IsVerticalChart { get; }
     }
 }
 
@@ -200,12 +191,7 @@ namespace SciChart.Charting.Model.ChartData
         public Color Stroke { get; set; }
     }
 
-    public class XySeriesInfo : SeriesInfo
-    {
-        public XySeriesInfo(IRenderableSeries rSeries, HitTestInfo hitTestInfo) : base(rSeries, hitTestInfo) { }
-    }
-
-    public class StripeSeriesInfo : XySeriesInfo
+    public class StripeSeriesInfo : SeriesInfo
     {
         public StripeSeriesInfo(IRenderableSeries rSeries, HitTestInfo hitTestInfo) : base(rSeries, hitTestInfo) { }
 

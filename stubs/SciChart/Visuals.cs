@@ -105,7 +105,6 @@ namespace SciChart.Charting.Visuals
         public IChartModifier ChartModifier { get; set; }
         public IViewportManager ViewportManager { get; set; }
         public RenderPriority RenderPriority { get; set; }
-        public object ChartTitle { get; set; }
         public Grid RootGrid { get; } = new Grid();
         public UIElement ModifierSurface { get; } = new Canvas();
         public ZoomStates ZoomState { get; set; }
@@ -122,7 +121,6 @@ namespace SciChart.Charting.Visuals
         public void InvalidateElement() { }
         public void ZoomExtents() { }
         public void ZoomExtentsY() { }
-        public void ZoomExtentsX() { }
     }
 
     public interface IPieSegmentViewModel : INotifyPropertyChanged
@@ -143,7 +141,6 @@ namespace SciChart.Charting.Visuals.Axes
     using System.Windows.Controls;
     using SciChart.Charting.Visuals;
     using SciChart.Charting.Services;
-    using SciChart.Charting.Visuals.Axes.LabelProviders;
     using SciChart.Charting.Visuals.Events;
     using SciChart.Data.Model;
 
@@ -167,7 +164,6 @@ namespace SciChart.Charting.Visuals.Axes
         IRange<double> GrowBy { get; set; }
         AutoRange AutoRange { get; set; }
         AxisAlignment AxisAlignment { get; set; }
-        bool IsXAxis { get; }
         ISciChartSurface ParentSurface { get; set; }
         string AxisTitle { get; set; }
         IComparable MajorDelta { get; set; }
@@ -194,7 +190,7 @@ namespace SciChart.Charting.Visuals.Axes
         public event EventHandler<VisibleRangeChangedEventArgs> VisibleRangeChanged;
 
         static void OnVisibleRangeChanged(DependencyObject d, DependencyPropertyChangedEventArgs e) =>
-            ((AxisCore)d).VisibleRangeChanged?.Invoke(d, new VisibleRangeChangedEventArgs((IRange)e.OldValue, (IRange)e.NewValue, false));
+            ((AxisCore)d).VisibleRangeChanged?.Invoke(d, new VisibleRangeChangedEventArgs((IRange)e.NewValue));
     }
 
     /// <summary>Maps data values to pixels linearly over the visible range and the given length.</summary>
@@ -222,9 +218,7 @@ namespace SciChart.Charting.Visuals.Axes
         public IRange<double> GrowBy { get; set; }
         public AutoRange AutoRange { get; set; }
         public AxisAlignment AxisAlignment { get; set; }
-        public bool IsXAxis { get; set; }
         public ISciChartSurface ParentSurface { get; set; }
-        public ILabelProvider LabelProvider { get; set; }
         public string TextFormatting { get; set; }
         public string CursorTextFormatting { get; set; }
         public string AxisTitle { get; set; }
@@ -250,7 +244,7 @@ namespace SciChart.Charting.Visuals.Axes
         public ICoordinateCalculator GetCurrentCoordinateCalculator()
         {
             var r = VisibleRange?.AsDoubleRange() ?? new DoubleRange(0, 1);
-            return new LinearCoordinateCalculator(r.Min, r.Max, IsXAxis ? ActualWidth : ActualHeight);
+            return new LinearCoordinateCalculator(r.Min, r.Max, Math.Max(ActualWidth, ActualHeight));
         }
 
         public void AnimateVisibleRangeTo(IRange range, TimeSpan duration) => VisibleRange = range;
@@ -267,27 +261,6 @@ namespace SciChart.Charting.Visuals.Axes
     }
 }
 
-namespace SciChart.Charting.Visuals.Axes.LabelProviders
-{
-    using System;
-
-    public interface ILabelProvider
-    {
-        string FormatLabel(IComparable dataValue);
-        string FormatCursorLabel(IComparable dataValue);
-    }
-
-    public class LabelProviderBase : ILabelProvider
-    {
-        public virtual string FormatLabel(IComparable dataValue) => dataValue?.ToString();
-        public virtual string FormatCursorLabel(IComparable dataValue) => dataValue?.ToString();
-    }
-
-    public class NumericLabelProvider : LabelProviderBase
-    {
-    }
-}
-
 namespace SciChart.Charting.Visuals.Annotations
 {
     using System;
@@ -299,10 +272,6 @@ namespace SciChart.Charting.Visuals.Annotations
     public enum HorizontalAnchorPoint { Left, Center, Right }
 
     public enum VerticalAnchorPoint { Top, Center, Bottom }
-
-    public enum LabelPlacement { Auto, Axis, Left, Right, Top, Bottom, TopLeft, TopRight, BottomLeft, BottomRight }
-
-    public enum AnnotationCanvas { AboveChart, BelowChart, XAxis, YAxis }
 
     public enum AnnotationCoordinateMode { Absolute, Relative, RelativeX, RelativeY }
 
@@ -326,13 +295,10 @@ namespace SciChart.Charting.Visuals.Annotations
         public bool IsSelected { get; set; }
         public bool IsHidden { get; set; }
         public bool IsEditable { get; set; }
-        public string XAxisId { get; set; }
         public string YAxisId { get; set; }
-        public AnnotationCanvas AnnotationCanvas { get; set; }
         public AnnotationCoordinateMode CoordinateMode { get; set; }
 
         public event EventHandler<AnnotationDragDeltaEventArgs> DragDelta;
-        public event EventHandler<AnnotationDragStartedEventArgs> DragStarted;
         public event EventHandler<AnnotationDragEndedEventArgs> DragEnded;
     }
 
@@ -358,35 +324,15 @@ namespace SciChart.Charting.Visuals.Events
 
     public class VisibleRangeChangedEventArgs : EventArgs
     {
-        public VisibleRangeChangedEventArgs(IRange oldRange, IRange newRange, bool isAnimating)
+        public VisibleRangeChangedEventArgs(IRange newRange)
         {
-            OldVisibleRange = oldRange;
             NewVisibleRange = newRange;
-            IsAnimating = isAnimating;
         }
 
-        public IRange OldVisibleRange { get; }
         public IRange NewVisibleRange { get; }
-        public bool IsAnimating { get; }
     }
 
-    public class AnnotationDragDeltaEventArgs : EventArgs
-    {
-        public AnnotationDragDeltaEventArgs(bool isPrimaryDrag, bool isResize, double horizontalChange, double verticalChange)
-        {
-            IsPrimaryDrag = isPrimaryDrag;
-            IsResize = isResize;
-            HorizontalChange = horizontalChange;
-            VerticalChange = verticalChange;
-        }
-
-        public bool IsPrimaryDrag { get; }
-        public bool IsResize { get; }
-        public double HorizontalChange { get; }
-        public double VerticalChange { get; }
-    }
-
-    public class AnnotationDragStartedEventArgs : EventArgs { }
+    public class AnnotationDragDeltaEventArgs : EventArgs { }
 
     public class AnnotationDragEndedEventArgs : EventArgs { }
 }

@@ -45,7 +45,6 @@ using Plotter.View.Markers;
 using Plotter.Models;
 using Plotter.ViewModel.CrossSectional.BigNumber;
 using Plotter.ViewModel.RenderableSeries;
-using SciChart.Charting.Visuals.Axes.LabelProviders;
 using System.Windows.Media.Media3D;
 using Color = System.Windows.Media.Color;
 using Plotter.ViewModel.ViewportManagers;

@@ -7,7 +7,6 @@ using SciChart.Charting.Model.ChartSeries;
 using SciChart.Charting.Visuals;
 using SciChart.Charting.Visuals.Annotations;
 using SciChart.Charting.Visuals.Axes;
-using SciChart.Charting.Visuals.Axes.LabelProviders;
 using SciChart.Charting.Visuals.RenderableSeries;
 using SciChart.Core;
 using SciChart.Data.Model;

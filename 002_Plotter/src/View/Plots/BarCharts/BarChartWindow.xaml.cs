@@ -4,7 +4,6 @@ using global::Plotter.ViewModel.Plots;
 using SciChart.Charting.Model.ChartSeries;
 using SciChart.Charting.Visuals;
 using SciChart.Charting.Visuals.Axes;
-using SciChart.Charting.Visuals.Axes.LabelProviders;
 using SciChart.Charting.Visuals.RenderableSeries;
 using SciChart.Core;
 using SciChart.Core.Extensions;

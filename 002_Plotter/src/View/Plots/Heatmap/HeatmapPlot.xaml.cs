@@ -7,7 +7,6 @@ using SciChart.Charting.ChartModifiers;
 using SciChart.Charting.Model.DataSeries;
 using SciChart.Charting.Visuals;
 using SciChart.Charting.Visuals.Axes;
-using SciChart.Charting.Visuals.Axes.LabelProviders;
 using SciChart.Charting.Visuals.RenderableSeries;
 using System.Windows;
 using System.Windows.Controls;
