@@ -15,11 +15,11 @@ namespace EldaDex.API.AnalogInputs
         protected override Dictionary<EnabledAnalogInChannels, TrignoCentroEnum> Conversions { get; } = new()
         {
             { EnabledAnalogInChannels.None, TrignoCentroEnum.Channel_0_0_KHz_FrameSize_07 },
-            { EnabledAnalogInChannels.AnalogIn_1, TrignoCentroEnum.Channel_1_0222_KHz_FrameSize_08 },
-            { EnabledAnalogInChannels.AnalogIn_2, TrignoCentroEnum.Channel_1_0222_KHz_FrameSize_08 },
-            { EnabledAnalogInChannels.AnalogIn_1_2, TrignoCentroEnum.Channel_2_02222_KHz_FrameSize_09 },
-            { EnabledAnalogInChannels.AnalogIn_1_2_3_4, TrignoCentroEnum.Channel_4_02222_KHz_FrameSize_10 },
-            { EnabledAnalogInChannels.AnalogIn_1_2_3_4_5_6, TrignoCentroEnum.Channel_6_032222_KHz_FrameSize_11 }
+            { EnabledAnalogInChannels.One, TrignoCentroEnum.Channel_1_0222_KHz_FrameSize_08 },
+            { EnabledAnalogInChannels.Mic, TrignoCentroEnum.Channel_1_0222_KHz_FrameSize_08 },
+            { EnabledAnalogInChannels.OneToTwo, TrignoCentroEnum.Channel_2_02222_KHz_FrameSize_09 },
+            { EnabledAnalogInChannels.OneToFour, TrignoCentroEnum.Channel_4_02222_KHz_FrameSize_10 },
+            { EnabledAnalogInChannels.OneToSix, TrignoCentroEnum.Channel_6_032222_KHz_FrameSize_11 }
         };
     }
 }

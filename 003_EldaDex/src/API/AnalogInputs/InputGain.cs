@@ -17,5 +17,14 @@ public enum InputGain : byte
     V16,
     V32,
     V64,
-    V128
+    V128,
+    V10,
+    V5,
+    V1_6,
+    V1_5,
+    V1_9,
+    V0_09,
+    V0_055,
+    V0_08,
+    V0_2
 }

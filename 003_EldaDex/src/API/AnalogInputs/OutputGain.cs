@@ -9,5 +9,7 @@ public enum OutputGain : byte
 {
     V1,
     V1_375,
-    V1_25
+    V1_25,
+    V0,
+    V2
 }

@@ -1,3 +1,4 @@
+using System.IO;
 using Evrelix.FileManager.Context;
 using Evrelix.FileManager.FileManagement.Context;
 using Plot_and_Store.Model.TrialSelection;

@@ -106,10 +106,10 @@ public class AdvancedSearchFilterRule : PropertyChangedBase, IFilterRule<Trial>
         {
             query = query.Where(t => t.Comments.ToLower().Contains(CommentsContain.ToLower()));
         }
-        // Keeps every trigger setting other than Immediate.
+        // Keeps every trigger setting other than None (immediate).
         if (TriggeredCollection)
         {
-            query = query.Where(t => t.TriggerSetting != TriggerState.Immediate);
+            query = query.Where(t => t.TriggerSetting != Evrelix.FileManager.FileManagement.Enums.TriggerSetting.None);
         }
         return query;
     }

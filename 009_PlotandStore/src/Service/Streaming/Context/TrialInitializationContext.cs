@@ -44,7 +44,7 @@ internal class TrialInitializationContext : ITrialInitializationContext
         // string. It throws if more than one row matches.
         var applicationVersion = await context.ApplicationVersions
             .Include(v => v.ShpfFiles)
-            .SingleOrDefaultAsync(v => v.ApplicationType == ApplicationVersion.ApplicationTypes.PlotAndStore &&
+            .SingleOrDefaultAsync(v => v.ApplicationType == Evrelix.FileManager.FileManagement.Enums.ApplicationType.TrignoDiscover &&
                                             v.Version == ApplicationConstants.AppVersionString);
         return new TrialInitializationContext(repoManager, context, trialName, applicationVersion, tags, comments);
     }
