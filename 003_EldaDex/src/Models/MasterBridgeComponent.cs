@@ -118,14 +118,14 @@ namespace EldaDex.Models
                 builder.SensorId = _uniqueSensorId++;
                 builder.Name = comp.FriendlyName;
                 builder.ModeId = 0;
-                builder.Source = ComponentSource.Pairedrf_trignolink;
+                builder.Source = ComponentSource.Link;
                 builder.DIOSettings = 0xFF;
                 builder.SensorNumber = 0;
                 builder.Firmware = "fw";
                 builder.Type = comp.Type;
                 // Type -1 is passed here, unlike the RF path, which passes the sensor's reported
                 // type.
-                builder.SetChannelBuilders(SetUpChannels(comp.LinkChannels, -1, ChannelOrigin.Trigno_link));
+                builder.SetChannelBuilders(SetUpChannels(comp.LinkChannels, -1, ChannelOrigin.Link));
             });
         }
 
@@ -150,12 +150,12 @@ namespace EldaDex.Models
                 builder.SensorId = comp.Properties.Sid;
                 builder.Name = comp.FriendlyName;
                 builder.ModeId = comp.Configuration.SampleMode;
-                builder.Source = ComponentSource.Pairedrf_trignorf;
+                builder.Source = ComponentSource.Rf;
                 builder.DIOSettings = comp.Configuration.DIOSettings;
                 builder.SensorNumber = comp.PairNumber;
                 builder.Firmware = comp.Properties.Fw;
                 builder.Type = comp.Properties.Type;
-                builder.SetChannelBuilders(SetUpChannels(comp.TrignoChannels, comp.Properties.Type, ChannelOrigin.Trigno_rf));
+                builder.SetChannelBuilders(SetUpChannels(comp.TrignoChannels, comp.Properties.Type, ChannelOrigin.Rf));
             });
         }
 

@@ -1,3 +1,4 @@
+using EldaDex.Extensions;
 using IxdaVik.BaseClasses;
 using FileReader.Interface;
 using SciChart.Core.Extensions;

@@ -6,7 +6,7 @@ namespace EldaDex.Models;
 /// <summary>
 /// Source plot to instantiate a plot from.
 /// </summary>
-public class MasterBridgePlot : Plotter.Models.IPlotInfo, IFilePlot
+public class MasterBridgePlot : global::Plotter.Models.IPlotInfo, IFilePlot
 {
     /// <summary>
     /// Instantiates an instance of a <see cref="MasterBridgePlot"/>.
@@ -61,11 +61,11 @@ public class MasterBridgePlot : Plotter.Models.IPlotInfo, IFilePlot
     /// Explicit implementations let one set of concrete collections serve both the plotter and the
     /// file interfaces.
     /// </summary>
-    IDictionary<Guid, bool> Plotter.Models.IPlotInfo.ChannelGuidVisibility => ChannelGuidVisibility;
+    IDictionary<Guid, bool> global::Plotter.Models.IPlotInfo.ChannelGuidVisibility => ChannelGuidVisibility;
 
-    IEnumerable<double> Plotter.Models.IPlotInfo.YThresholds => YThresholds;
+    IEnumerable<double> global::Plotter.Models.IPlotInfo.YThresholds => YThresholds;
 
-    IEnumerable<double> Plotter.Models.IPlotInfo.YAxisBounds => YAxisBounds;
+    IEnumerable<double> global::Plotter.Models.IPlotInfo.YAxisBounds => YAxisBounds;
 
     /// <summary>
     /// Gets or sets if EnveloeBar Threshold is enabled.

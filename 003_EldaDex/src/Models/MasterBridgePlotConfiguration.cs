@@ -79,7 +79,7 @@ public class MasterBridgePlotConfiguration : IPlotConfiguration, IPlotConfigurat
 
         // Only raw-channel plots that list the channel are checked; it counts as contained if any
         // such plot is an inner plot of some stacked plot.
-        foreach (var p in Plots.Where(p => p.Type == Plotter.Enums.PlotType.RawChannel && p.ChannelGuidVisibility.Keys.Contains(channelId)))
+        foreach (var p in Plots.Where(p => p.Type == global::Plotter.Enums.PlotType.RawChannel && p.ChannelGuidVisibility.Keys.Contains(channelId)))
         {
             foreach(var s in StackedPlots)
             {

@@ -79,7 +79,7 @@ public class MasterBridgeThresholdParameters : IMasterBridgeThresholdParameters
               plotterThresholdParameters.Marker2Name,
               plotterThresholdParameters.Threshold,
               plotterThresholdParameters.DebounceTime,
-              plotterThresholdParameters.ThresholdDirection,
+              (ThresholdDirection)plotterThresholdParameters.ThresholdDirection,
               plotterThresholdParameters.Offset,
               plotterThresholdParameters.GeneratePairs,
               plotterThresholdParameters.EventCount,
@@ -103,7 +103,7 @@ public class MasterBridgeThresholdParameters : IMasterBridgeThresholdParameters
     /// never assign, so it always holds the enum's default value, independent of the public
     /// ThresholdDirection.
     /// </summary>
-    Plotter.Enums.ThresholdDirection IPlotterThresholdParameters.ThresholdDirection { get; }
+    global::Plotter.Enums.ThresholdDirection IPlotterThresholdParameters.ThresholdDirection { get; }
     public double Offset { get; }
     public bool GeneratePairs { get; }
     public int EventCount { get; }

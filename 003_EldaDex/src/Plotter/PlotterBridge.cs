@@ -296,7 +296,7 @@ public class PlotterBridge : IPlotterModel, IRaiseEventMarkerEvents, IHandleEven
     }
     private void OnPlotMarkerAnnotationTypeChanged(object? sender, MarkerPlotAnnotationTypeChangedEventArgs e)
     {
-        PlotterViewModel.ChangePlotMarkerAnnotationType(e.MarkerPlotAnnotationType);
+        PlotterViewModel.ChangePlotMarkerAnnotationType((global::Plotter.Enums.MarkerPlotAnnotationType)e.MarkerPlotAnnotationType);
     }
     private void ResetEventMarkersEvents()
     {
@@ -378,7 +378,7 @@ public class PlotterBridge : IPlotterModel, IRaiseEventMarkerEvents, IHandleEven
             _allPlotCollectionsViewModel = AddPlotsToView(id => GetCustomPostChart(id) as CustomStackedPlot, null, _plotCollections, _currentPlotContainer);
             FullScreenMarkerMetrics();
         }
-        if (Mode == PlotMode.Live)
+        if (Mode == PlotMode.Collection)
         {
             _allPlotCollectionsViewModel = AddPlotsToView(id => GetCustomChart(id) as CustomStackedPlot, null, _plotCollections, _currentPlotContainer);
         }
@@ -506,7 +506,7 @@ public class PlotterBridge : IPlotterModel, IRaiseEventMarkerEvents, IHandleEven
         switch (mode)
         {
             case 2:
-                Mode = PlotMode.Live;
+                Mode = PlotMode.Collection;
                 break;
             case 3:
                 Mode = PlotMode.Post;
@@ -724,7 +724,7 @@ public class PlotterBridge : IPlotterModel, IRaiseEventMarkerEvents, IHandleEven
     {
         ColorMapInfo ??= new List<MaizeColorMapPreStreamInfo>();
         // Always true when the mode is Live or Post, and false before a mode is set.
-        bool open = Mode == PlotMode.Live || Mode == PlotMode.Post ? true : false;
+        bool open = Mode == PlotMode.Collection || Mode == PlotMode.Post ? true : false;
         int max = 6; // Hard coded at 6 maxLegends we should not display more then 6
         MaizeColorMapPreStreamInfo maizeColormap = new MaizeColorMapPreStreamInfo()
         {
@@ -1127,7 +1127,7 @@ public class PlotterBridge : IPlotterModel, IRaiseEventMarkerEvents, IHandleEven
 
         // Only live mode pushes the saved Y limits here and broadcasts the configuration. Post
         // mode applies its limits in DisplayStaticPlots.
-        if (Mode == PlotMode.Live)
+        if (Mode == PlotMode.Collection)
         {
             SetYAxesLimits(_yAxesLimits);
             PlotConfigurationChanged?.Invoke(this, new PlotConfigurationChangedEventArgs(PlotConfiguration));
@@ -1804,7 +1804,7 @@ public class PlotterBridge : IPlotterModel, IRaiseEventMarkerEvents, IHandleEven
 
                 if (Mode == PlotMode.Post)
                 {
-                    PlotterViewModel.ChangePlotMarkerAnnotationType(EventMarkersViewModel.MarkerPlotType);
+                    PlotterViewModel.ChangePlotMarkerAnnotationType((global::Plotter.Enums.MarkerPlotAnnotationType)EventMarkersViewModel.MarkerPlotType);
                 }
             }
         });

@@ -35,7 +35,7 @@ namespace EldaDex.Plotter
 
         public int FrameConcatenationLength => _trial.FrameConcatenationLength;
 
-        public IReadOnlyList<Dictionary<Guid, List<(double x_sec, double y)>>> GetFrames(int frameIndex, int numFrames)
+        public IReadOnlyList<Dictionary<Guid, List<(double time, double val)>>> GetFrames(int frameIndex, int numFrames)
         {
             // Clamps the request to the frames left in the trial. With 100 total frames,
             // frameIndex 95 and numFrames 10, only 5 are returned.
@@ -45,7 +45,7 @@ namespace EldaDex.Plotter
             TimeSpan readTime = TimeSpan.Zero;
             TimeSpan convertTime = TimeSpan.Zero;
 
-            var ytData = new Dictionary<Guid, List<(double x_sec, double y)>>[nFrames];
+            var ytData = new Dictionary<Guid, List<(double time, double val)>>[nFrames];
 
             _timer.Restart();
 

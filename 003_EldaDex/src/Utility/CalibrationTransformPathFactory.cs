@@ -19,7 +19,7 @@ namespace EldaDex.Utility
             if (channel == null)
                 throw new ArgumentNullException(nameof(channel));
 
-            if (calibrationType == CalibrationType.Custom && channel.Type == ChannelTypes.EMG)
+            if (calibrationType == CalibrationType.MVC && channel.Type == ChannelTypes.EMG)
             {
                 // This is a single moving-RMS transform under key 0. Its window is built from the
                 // channel's own sample rate, so channels at different rates get different window

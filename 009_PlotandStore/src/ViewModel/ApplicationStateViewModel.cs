@@ -1,5 +1,4 @@
 using System;
-using EldaDex.API.Interfaces;
 using EldaDex.TCU;
 using IxdaVik.BaseClasses;
 using TrignoControlUtility_API.Utility.EventArguments;

@@ -31,6 +31,48 @@ namespace SolmeLix.Components.TrignoRf
 {
     public class SensorTrignoRf : SolmeLix.Components.Component
     {
+        public SensorProperties Properties { get; set; } = new SensorProperties();
+
+        public SensorConfiguration Configuration { get; set; } = new SensorConfiguration();
+
+        public int PairNumber { get; set; }
+
+        /// <summary>
+        /// Makes the named mode (one of Configuration.SampleModes) the sensor's mode.
+        /// </summary>
+        public void SelectSampleMode(string mode)
+        {
+            Configuration.ModeString = mode;
+            Configuration.SampleMode = Configuration.SampleModes.IndexOf(mode);
+        }
+    }
+
+    public class SensorProperties
+    {
+        public int Sid { get; set; }
+
+        public string Fw { get; set; }
+
+        public int Type { get; set; }
+
+        public float BatteryPercent { get; set; }
+
+        public int PowerOnCount { get; set; }
+
+        public int PowerOnTimeSeconds { get; set; }
+    }
+
+    public class SensorConfiguration
+    {
+        public List<string> SampleModes { get; set; } = new List<string>();
+
+        public int SampleMode { get; set; }
+
+        public string ModeString { get; set; }
+
+        public byte DIOSettings { get; set; }
+
+        public int Bandwidth { get; set; }
     }
 }
 
@@ -38,6 +80,8 @@ namespace SolmeLix.Components.TrignoLink
 {
     public class SensorTrignoLink : SolmeLix.Components.Component
     {
+        public int Type { get; set; }
+
         public int DeviceIndex { get; set; }
 
         public List<SolmeLix.Channels.Link.ChannelLink> LinkChannels { get; set; } = new List<SolmeLix.Channels.Link.ChannelLink>();

@@ -9,9 +9,9 @@ namespace SolmeLix.Contracts
 {
     public interface IManager
     {
-        void ChangeChannelName(Guid componentId, Guid channelId, string name);
+        bool ChangeChannelName(int sensorId, string channelInternalName, string name);
 
-        void UpdateMemoryComponentInfo(Component component);
+        void UpdateMemoryComponentInfo(int sensorId);
 
         void UpdateSystemStateLocalStorage();
 
@@ -25,6 +25,34 @@ namespace SolmeLix.Contracts
     public interface ITrignoRfManager : IManager
     {
         event EventHandler<ComponentScanCompletedEventArgs> ComponentScanComplete;
+
+        new List<SolmeLix.Components.TrignoRf.SensorTrignoRf> Components { get; }
+
+        int SupportedNumberOfSlots();
+
+        Task<bool> AddTrignoComponent(CancellationToken cancellationToken, int sensorNumber);
+
+        bool RemoveTrignoComponent(Component component);
+
+        void ChangeComponentName(Guid componentId, string name);
+
+        bool GetFrequencySet(int baseIndex, out SolmeLix.Utils.TrignoConfiguration.FREQUENCY_SETS frequencySet);
+
+        void SetDacChannelConfigurationControl();
+
+        bool TurnOffAllSensors(int baseIndex);
+
+        bool SensorIdentification(int sensorId);
+
+        void StopSensorIdentification();
+
+        event EventHandler CentroFirmwareUpdateDeviceUpdated;
+
+        event EventHandler<int> CentroFirmwareUpdateDeviceCount;
+
+        Task<int> CentroFirmwareUpdate(int transactionId, SolmeLix.DataSources.FirmwareVersions.CentroFirmwareVersions.CentroFirmwareVersionSet firmwareVersionSet, CancellationToken cancellationToken);
+
+        Task<bool> LiteFirmwareUpdate(int baseIndex, SolmeLix.DataSources.FirmwareVersions.LiteFirmwareVersions.LiteFirmwareVersion firmwareVersion, bool useDongle);
     }
 
     public interface ITrignoLinkManager : IManager
@@ -52,11 +80,17 @@ namespace SolmeLix.Contracts
         bool SetBLEchannelMap(int deviceIndex, bool[] bitMask);
 
         bool RemoveLinkComponent(SolmeLix.Components.TrignoLink.SensorTrignoLink component);
+
+        bool ZeroSensors();
+
+        int LinkCount();
+
+        Task<bool> LinkFirmwareUpdate(int transactionId, SolmeLix.DataSources.FirmwareVersions.LinkFirmwareVersions.LinkFirmwareVersion firmwareVersion);
     }
 
     public interface ITransformManager
     {
-        List<TransformSet> TransformList { get; }
+        List<Transform> TransformList { get; }
 
         List<Guid> GetParentSensorGuids(Guid transformId);
     }

@@ -22,9 +22,12 @@ namespace SolmeLix.Events
     {
         public List<Component> Components { get; set; } = new List<Component>();
 
-        public List<Component> OutOfDateSensors { get; set; } = new List<Component>();
+        /// <summary>
+        /// Sensors whose firmware is too old, by sensor id.
+        /// </summary>
+        public Dictionary<int, string> OutOfDateSensors { get; set; } = new Dictionary<int, string>();
 
-        public List<Component> RepairSensors { get; set; } = new List<Component>();
+        public bool RepairSensors { get; set; }
 
         public bool IsRecovering { get; set; }
     }

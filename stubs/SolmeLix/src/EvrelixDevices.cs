@@ -36,7 +36,7 @@ namespace SolmeLix.EvrelixDevices
     {
         private readonly string _key;
         private readonly string _license;
-        private Action<string> _debugOutput;
+        private Action<string, object[]> _debugOutput;
 
         public DeviceSourcePortable(string key, string license)
         {
@@ -44,14 +44,14 @@ namespace SolmeLix.EvrelixDevices
             _license = license;
         }
 
-        public void SetDebugOutputStream(Action<string> output)
+        public void SetDebugOutputStream(Action<string, object[]> output)
         {
             _debugOutput = output;
         }
 
         public DataSource GetDataSource(SourceType[] types, string name)
         {
-            _debugOutput?.Invoke($"Data source requested: {name}");
+            _debugOutput?.Invoke("Data source requested: {0}", new object[] { name });
             return new DataSource(types, name) { Key = _key, License = _license };
         }
     }

@@ -70,7 +70,7 @@ namespace SolmeLix.Pipelines
 
         public int UserStreamDelay { get; set; }
 
-        public List<SourceType> GetDataSourceTypes() => _sourceTypes;
+        public SourceType[] GetDataSourceTypes() => _sourceTypes.ToArray();
 
         public List<SourceType> GetActiveDataSources() => _activeDataSources;
 

@@ -567,3 +567,22 @@ namespace SolmeLix.Transforms
         public List<double> Data { get; set; } = new List<double>();
     }
 }
+
+namespace SolmeLix.Transforms
+{
+    /// <summary>
+    /// Sets a pipeline's transforms up. The stand-in makes no pipeline, so the output configuration it
+    /// gives is empty.
+    /// </summary>
+    public class TransformConnector
+    {
+        private readonly SolmeLix.Pipelines.Pipeline _pipeline;
+
+        public TransformConnector(SolmeLix.Pipelines.Pipeline pipeline)
+        {
+            _pipeline = pipeline;
+        }
+
+        public SolmeLix.Configurations.OutputConfig SetupTransforms(List<TransformSet> transformSets) => new SolmeLix.Configurations.OutputConfig();
+    }
+}

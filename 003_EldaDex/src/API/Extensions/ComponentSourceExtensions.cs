@@ -7,11 +7,11 @@ namespace EldaDex.API.Extensions
         {
             return source switch
             {
-                FileReader.Shpf.Enums.ComponentSource.trignoRf => FileReader.Shpf.Enums.ChannelOrigin.trignoRf,
-                FileReader.Shpf.Enums.ComponentSource.trignoLink => FileReader.Shpf.Enums.ChannelOrigin.trignoLink,
-                FileReader.Shpf.Enums.ComponentSource.aTives => FileReader.Shpf.Enums.ChannelOrigin.aTives,
-                FileReader.Shpf.Enums.ComponentSource.simulated => FileReader.Shpf.Enums.ChannelOrigin.simulated,
-                _ => FileReader.Shpf.Enums.ChannelOrigin.unknown
+                FileReader.Shpf.Enums.ComponentSource.Rf => FileReader.Shpf.Enums.ChannelOrigin.Rf,
+                FileReader.Shpf.Enums.ComponentSource.Link => FileReader.Shpf.Enums.ChannelOrigin.Link,
+                FileReader.Shpf.Enums.ComponentSource.Composite => FileReader.Shpf.Enums.ChannelOrigin.Composite,
+                FileReader.Shpf.Enums.ComponentSource.Simulated => FileReader.Shpf.Enums.ChannelOrigin.Simulated,
+                _ => FileReader.Shpf.Enums.ChannelOrigin.Unknown
             };
         }
     }

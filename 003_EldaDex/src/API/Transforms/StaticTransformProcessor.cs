@@ -1,3 +1,4 @@
+using EldaDex.Extensions;
 using System.Numerics;
 using System.Windows;
 using SolmeLix.Channels.Simulated;
@@ -98,7 +99,7 @@ public class StaticTransformProcessor(MasterBridgeTrial trial) : IRaiseEventMark
         {
             CustomMessageBox.Show(Resources.NoEventMarkersFound,
                 Resources.PleaseAdjustYourEventThresholdInputsAndTryAgain,
-                IxdaVik.Enums.MessageBoxType.OkOnlyMessage);
+                MessageBoxButton.OK);
             
             return;
         }
@@ -138,7 +139,7 @@ public class StaticTransformProcessor(MasterBridgeTrial trial) : IRaiseEventMark
                                 thresholdParameters.Name,
                                 $"{thresholdParameters.Name}{n}",
                                  EventType.ThresholdEvent,
-                                isEnabled: thresholdParameters.IsGlobal,
+                                isGlobal: thresholdParameters.IsGlobal,
                                 channels: thresholdParameters.Channels);
                             thresholdIds.Add(thresholdMarker.EventId);
                         }
@@ -150,7 +151,7 @@ public class StaticTransformProcessor(MasterBridgeTrial trial) : IRaiseEventMark
                             thresholdMarker = new MasterBridgeEventMarker(newTime, null, fullName ?? "",
                                 $"{fullName}{Math.Ceiling((double)n/2)}", 
                                 EventType.ThresholdEvent,
-                                isEnabled: thresholdParameters.IsGlobal,
+                                isGlobal: thresholdParameters.IsGlobal,
                                 channels: thresholdParameters.Channels);
                         }
 
@@ -254,7 +255,7 @@ public class StaticTransformProcessor(MasterBridgeTrial trial) : IRaiseEventMark
             var settingsOverlap = (int)Math.Round(chan.SampleRate * overlapTime);
 
             // Case where update rate is non-integer
-            if (comp.Type is ComponentType.Trigno_Mini && chan.SamplesPerFrame == -1)
+            if (comp.Type is (int)ComponentType.Trigno_Mini && chan.SamplesPerFrame == -1)
             {
                 // For this component with a non-integer update rate, when the window size matches
                 // 14 modulo gcd(overlap, 27), overlap is rounded to a multiple of the first of 3,

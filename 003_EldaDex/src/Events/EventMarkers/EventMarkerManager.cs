@@ -121,7 +121,7 @@ namespace EldaDex.Events.EventMarkers
                 _events.Remove(eventMarker);
                 // One event per deleted marker, so a listener sees each removal separately rather
                 // than one batch.
-                EventMarkersChanged?.Invoke(this, new EventMarkersChangedEventArgs(ActionType.Removed, eventMarker));
+                EventMarkersChanged?.Invoke(this, new EventMarkersChangedEventArgs(ActionType.Remove, eventMarker));
             }
         }
 
@@ -145,7 +145,7 @@ namespace EldaDex.Events.EventMarkers
 
             _eventMarkerPairs.RemoveAll(p => deletedPairs.Contains(p));
 
-            EventMarkerPairsChanged?.Invoke(this, new EventMarkerPairsChangedEventArgs(ActionType.Removed, deletedPairs));
+            EventMarkerPairsChanged?.Invoke(this, new EventMarkerPairsChangedEventArgs(ActionType.Remove, deletedPairs));
         }
 
 
@@ -169,7 +169,7 @@ namespace EldaDex.Events.EventMarkers
 
             _eventMarkerGroups.RemoveAll(p => deletedGroups.Contains(p));
 
-            EventMarkerGroupsChanged?.Invoke(this, new EventMarkerGroupsChangedEventArgs(ActionType.Removed, deletedGroups));
+            EventMarkerGroupsChanged?.Invoke(this, new EventMarkerGroupsChangedEventArgs(ActionType.Remove, deletedGroups));
         }
 
 
@@ -229,7 +229,7 @@ namespace EldaDex.Events.EventMarkers
         private void AddEventMarkerToTrial(MasterBridgeEventMarker eventMarker)
         {
             _events.Add(eventMarker);
-            EventMarkersChanged?.Invoke(this, new EventMarkersChangedEventArgs(ActionType.Added, eventMarker));
+            EventMarkersChanged?.Invoke(this, new EventMarkersChangedEventArgs(ActionType.Add, eventMarker));
         }
         /// <summary>
         /// Count() walks the sequence, and AddRange walks it again. A lazy sequence must give the
@@ -243,14 +243,14 @@ namespace EldaDex.Events.EventMarkers
             }
 
             _events.AddRange(eventMarkers);
-            EventMarkersChanged?.Invoke(this, new EventMarkersChangedEventArgs(ActionType.Added, eventMarkers));
+            EventMarkersChanged?.Invoke(this, new EventMarkersChangedEventArgs(ActionType.Add, eventMarkers));
         }
 
 
         private void AddEventMarkerPairToTrial(MasterBridgeEventMarkerPair eventMarkerPair)
         {
             _eventMarkerPairs.Add(eventMarkerPair);
-            EventMarkerPairsChanged?.Invoke(this, new EventMarkerPairsChangedEventArgs(ActionType.Added, eventMarkerPair));
+            EventMarkerPairsChanged?.Invoke(this, new EventMarkerPairsChangedEventArgs(ActionType.Add, eventMarkerPair));
         }
         private void AddEventMarkerPairsToTrial(IEnumerable<MasterBridgeEventMarkerPair> eventMarkerPairs)
         {
@@ -260,14 +260,14 @@ namespace EldaDex.Events.EventMarkers
             }
 
             _eventMarkerPairs.AddRange(eventMarkerPairs);
-            EventMarkerPairsChanged?.Invoke(this, new EventMarkerPairsChangedEventArgs(ActionType.Added, eventMarkerPairs));
+            EventMarkerPairsChanged?.Invoke(this, new EventMarkerPairsChangedEventArgs(ActionType.Add, eventMarkerPairs));
         }
 
 
         private void AddEventMarkerGroupToTrial(MasterBridgeEventMarkerGroup eventMarkerGroup)
         {
             _eventMarkerGroups.Add(eventMarkerGroup);
-            EventMarkerGroupsChanged?.Invoke(this, new EventMarkerGroupsChangedEventArgs(ActionType.Added, eventMarkerGroup));
+            EventMarkerGroupsChanged?.Invoke(this, new EventMarkerGroupsChangedEventArgs(ActionType.Add, eventMarkerGroup));
         }
         private void AddEventMarkerGroupsToTrial(IEnumerable<MasterBridgeEventMarkerGroup> eventMarkerGroups)
         {
@@ -277,7 +277,7 @@ namespace EldaDex.Events.EventMarkers
             }
 
             _eventMarkerGroups.AddRange(eventMarkerGroups);
-            EventMarkerGroupsChanged?.Invoke(this, new EventMarkerGroupsChangedEventArgs(ActionType.Added, eventMarkerGroups));
+            EventMarkerGroupsChanged?.Invoke(this, new EventMarkerGroupsChangedEventArgs(ActionType.Add, eventMarkerGroups));
         }
 
 

@@ -85,7 +85,7 @@ public class MetricsTableManager
         
         _metricsTableColumns.Remove(column);
         // Listeners receive the removed column instance itself, wrapped as a one-item sequence.
-        MetricsTableColumnsChanged?.Invoke(this, new MetricsTableColumnsChangedEventArgs(ActionType.Delete, column));
+        MetricsTableColumnsChanged?.Invoke(this, new MetricsTableColumnsChangedEventArgs(ActionType.Remove, column));
     }
 
     public void OnRequestNewMetricsTableColumn(object? sender, RequestNewMetricsTableColumnEventArgs e)
@@ -108,7 +108,7 @@ public class MetricsTableManager
         if (row is null) return;
         
         _metricsTableRows.Remove(row);
-        MetricsTableRowsChanged?.Invoke(this, new MetricsTableRowsChangedEventArgs(ActionType.Delete, row));
+        MetricsTableRowsChanged?.Invoke(this, new MetricsTableRowsChangedEventArgs(ActionType.Remove, row));
     }
 
     public void OnRequestNewMetricsTableRow(object? sender, RequestNewMetricsTableRowEventArgs e)

@@ -127,7 +127,7 @@ namespace EldaDex.Events.PlotConfiguration
                     {
                         PlotId = Guid.NewGuid(),
                         PlotTitle = plotTitle,
-                        Type = Plotter.Enums.PlotType.LineChart,
+                        Type = global::Plotter.Enums.PlotType.LineChart,
                         MarkerNamesVisibility = true,
                     };
                     foreach (Guid guid in guids)
@@ -150,7 +150,7 @@ namespace EldaDex.Events.PlotConfiguration
                 var biomechanicalPlot = new MasterBridgePlot
                 {
                     PlotId = Guid.NewGuid(),
-                    Type = Plotter.Enums.PlotType.Biomechanical,
+                    Type = global::Plotter.Enums.PlotType.Biomechanical,
                     MarkerNamesVisibility = false
                 };
 
@@ -170,7 +170,7 @@ namespace EldaDex.Events.PlotConfiguration
                 var ivPlot = new MasterBridgePlot
                 {
                     PlotId = Guid.NewGuid(),
-                    Type = Plotter.Enums.PlotType.IV,
+                    Type = global::Plotter.Enums.PlotType.IV,
                     MarkerNamesVisibility = false,
                 };
 

@@ -24,7 +24,7 @@ namespace EldaDex.FileManagement.C3D
         {
             var fileparams = new C3DFileParameters(trial, trial.EventMarkerFile.EventMarkers);
             
-            new C3DWriter(m => Utility.DebugLog.Write(m), c3dPath, fileparams);
+            new C3DWriter(m => EldaDex.Utility.DebugLog.Write(m), c3dPath, fileparams);
             
             return true;
         }

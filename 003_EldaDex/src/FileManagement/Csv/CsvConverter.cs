@@ -76,7 +76,7 @@ namespace EldaDex.FileManagement.Csv
             }
             // The trial name comes from the CSV file name, not the source file.
             var trialName = Path.GetFileNameWithoutExtension(csvPath);
-            var mbTrial = Utility.DbMasterBridgeTrialFactory.CreateInstance(fileReader, trialName);
+            var mbTrial = EldaDex.Utility.DbMasterBridgeTrialFactory.CreateInstance(fileReader, trialName);
             return WriteFromTrial(mbTrial, csvPath, includeTimeSeries);
         }
 

@@ -3,7 +3,7 @@ using FileReader.Shpf.Enums;
 
 namespace EldaDex.FileManagement.EnumConverters;
 /// <summary>
-/// Maps shpf channel timing to the interface timing; only three values are listed.
+/// Maps shpf channel timing to the interface timing; fixed and variable timing, and the three values that are not timings.
 /// </summary>
 public class ChannelTimingConverter : EnumHelper<FileReader.Shpf.Enums.ChannelTiming, SolmeLix.Utils.ChannelTiming>
 {
@@ -14,6 +14,8 @@ public class ChannelTimingConverter : EnumHelper<FileReader.Shpf.Enums.ChannelTi
     protected override SolmeLix.Utils.ChannelTiming DefaultOtherValue => SolmeLix.Utils.ChannelTiming.COUNT; //ChannelTiming.COUNT is fill value for error conversions
     protected override Dictionary<FileReader.Shpf.Enums.ChannelTiming, SolmeLix.Utils.ChannelTiming> Conversions { get; } = new()
     {
+        { ChannelTiming.Fixed, SolmeLix.Utils.ChannelTiming.FIXED },
+        { ChannelTiming.Variable, SolmeLix.Utils.ChannelTiming.VARIABLE },
         { ChannelTiming.Reserved, SolmeLix.Utils.ChannelTiming.Reserved },
         { ChannelTiming.EMG, SolmeLix.Utils.ChannelTiming.EMG },
         { ChannelTiming.COUNT, SolmeLix.Utils.ChannelTiming.COUNT },

@@ -25,6 +25,7 @@ using FileReader.Shpf.Builder.Interfaces;
 using FileReader.Shpf.Builder.ModelBuilders.Utility;
 using FileReader.Shpf.Builder.ModelBuilders.Utility.FileWrapper;
 using FileReader.Shpf.DataStream;
+using FileReader.Shpf.DataAdapter;
 using FileReader.Shpf.Enums;
 using EldaDex.Models;
 using EldaDex.FileManagement.Utility;
@@ -253,11 +254,11 @@ namespace EldaDex.FileManagement.Shpf
 
             // These names must match the ones the Write methods save, or the record would point at
             // missing files.
-            newTrial.AddGenericFile("eventmarker.json", FileType.EventMarkerFile);
-            newTrial.AddGenericFile("metricstable.json", FileType.MetricsTableFile);
+            newTrial.AddGenericFile("eventmarker.json", FileType.EventMarker);
+            newTrial.AddGenericFile("metricstable.json", FileType.MetricsTable);
             newTrial.AddGenericFile("plotconfiguration.json",
-                FileType.PlotConfigurationFile);
-            newTrial.AddGenericFile("analyticsconfiguration.json", FileType.AnalyticsConfigFile);
+                FileType.PlotConfiguration);
+            newTrial.AddGenericFile("analyticsconfiguration.json", FileType.AnalyticsConfiguration);
 
             return newTrial;
         }

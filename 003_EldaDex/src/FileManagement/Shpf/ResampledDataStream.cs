@@ -36,7 +36,7 @@ namespace EldaDex.FileManagement.Shpf
             _dataStream = trial.DataStream;
             _resampleVariableChannels = resampleVariableChannels;
             _isSyncSamplingRates = isSyncSamplingRates;
-            _originalData = trial.ReadAllFrames();
+            _originalData = BuilderUtility.ReadAllFrames(trial);
             _parameters = trial;
             TotalNumFrames = _parameters.DataStream.TotalNumFrames;
         }

@@ -66,8 +66,8 @@ public class YtDataStream : IYtDataStream
                 // The padded frames fetched above are trimmed here to the half-open range
                 // [startTime, endTime).
                 channelList.AddRange(channelData.Where(d =>
-                    (!startTime.HasValue || d.time >= startTime) &&
-                    (!endTime.HasValue || d.time < endTime)));
+                    (!startTime.HasValue || d.x >= startTime) &&
+                    (!endTime.HasValue || d.x < endTime)));
             }
         }
 

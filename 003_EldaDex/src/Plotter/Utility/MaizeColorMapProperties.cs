@@ -11,7 +11,7 @@ namespace EldaDex.Plotter.Utility
 
         public int ComponentSensorId { get; set; }
         public double RotationAngle { get; set; }
-        public (double LegendMin, double LegendMax) LegendMinMax { get; set; }
+        public (double LowestValue, double HighestValue) LegendMinMax { get; set; }
 
         #endregion
 

@@ -15,7 +15,7 @@ namespace EldaDex.Plotter.Utility
         public List<IColorMapProperties> ColorMaps { get; }
         public bool IsSharedLegendOn { get; set; }
         public bool AreLabelsOn { get; set; }
-        public (double LegendMin, double LegendMax) LegendMinMax { get; }
+        public (double LowestValue, double HighestValue) LegendMinMax { get; }
         public ColorMapColorPaletteType ColorPaletteType { get; }
 
         #endregion

@@ -1,14 +1,14 @@
-using EldaDex.TCU.TrignoRf;
 using System;
+using TrignoControlUtility_API.Bridge.TrignoRf;
 
 namespace EldaDex.TCU.EventArguments;
 
 public class SensorPairedEventArgs : EventArgs
 {
-    public SensorPairedEventArgs(RfSensorBridge sensor)
+    public SensorPairedEventArgs(IRfSensorBridge sensor)
     {
         Sensor = sensor;
     }
 
-    public RfSensorBridge Sensor { get; }
+    public IRfSensorBridge Sensor { get; }
 }

@@ -5,6 +5,7 @@ using SolmeLix.Events;
 using SolmeLix.Pipelines;
 using SolmeLix.Transforms;
 using EldaDex.TCU.Configuration;
+using EldaDex.TCU.PopupView;
 using EldaDex.TCU.TrignoLink.Converters;
 using EldaDex.TCU.TrignoLink.Sensors;
 using EldaDex.TCU.TrignoLink.Sensors.Abstract;

@@ -1,5 +1,3 @@
-using EldaDex.TCU.Base;
-using EldaDex.TCU.Base.Specification;
 using IxdaVik.MVVM.Overlay;
 using TrignoControlUtility_API.Bridge.Common;
 

@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using System.Windows;
 using EldaDex.TCU.TrignoRf;
-using EldaDex.TCU.TrignoRf.Specification;
 using IxdaVik.MVVM.Overlay;
 using Plot_and_Store.Properties;
 using Plot_and_Store.Service;

@@ -2,7 +2,6 @@ using SolmeLix.Bridge;
 using EldaDex.API;
 using EldaDex.API.StaticContext;
 using EldaDex.API.StaticContext.Plotted;
-using EldaDex.API.StaticContext.Sample;
 using EldaDex.Events.EventMarkers;
 using EldaDex.FileManagement.WritingContexts;
 using EldaDex.Plotter;

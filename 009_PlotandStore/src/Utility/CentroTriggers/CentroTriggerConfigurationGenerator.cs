@@ -115,21 +115,21 @@ namespace Plot_and_Store.Utility.CentroTriggers
                         new CentroTriggerChannelSettings(isInverted, (byte)channel),
                         _beaconSyncConfigViewModel.IsSyncOutputEnabled,
                         false,
-                        1);
+                        1, 0);
                     break;
                 case 37:
                     triggerConfiguration.BeaconSync = new CentroBeaconSync(
                         new CentroTriggerChannelSettings(isInverted, (byte)channel),
                         _beaconSyncConfigViewModel.IsSyncOutputEnabled,
                         false,
-                        2);
+                        2, 0);
                     break;
                 case 148:
                     triggerConfiguration.BeaconSync = new CentroBeaconSync(
                         new CentroTriggerChannelSettings(isInverted, (byte)channel),
                         _beaconSyncConfigViewModel.IsSyncOutputEnabled,
                         true,
-                        2);
+                        2, 0);
                     break;
             }
         }

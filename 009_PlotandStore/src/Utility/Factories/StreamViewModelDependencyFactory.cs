@@ -2,7 +2,6 @@ using Evrelix.FileManager.RepoManagement;
 using SolmeLix.Contracts;
 using SolmeLix.DataSources;
 using EldaDex.Models;
-using EldaDex.Pipelines;
 using EldaDex.Utility;
 using IxdaVik.MVVM.Overlay;
 using Microsoft.EntityFrameworkCore;

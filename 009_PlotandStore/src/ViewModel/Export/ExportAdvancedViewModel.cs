@@ -166,7 +166,7 @@ public class ExportAdvancedViewModel : PropertyChangedBase, IDisposable, IOverla
         // Exporting needs a file type, a name (or the per-trial names option) and at least one
         // sensor. In batch mode the sensor check is skipped, since each trial keeps its own
         // channels.
-        get => FileSelectorView.HasFileType && (!FileNameView.FileNameWithoutExtension.IsNullOrEmpty() || FileNameView.UseTrialNames) && (AdvancedSensorOptionsView.SelectedSensors?.Count > 0 || _allTrials.Length > 1);
+        get => FileSelectorView.HasFileType && (!string.IsNullOrEmpty(FileNameView.FileNameWithoutExtension) || FileNameView.UseTrialNames) && (AdvancedSensorOptionsView.SelectedSensors?.Count > 0 || _allTrials.Length > 1);
     }
 
     public FileNameFieldViewModel FileNameView { get; set; }

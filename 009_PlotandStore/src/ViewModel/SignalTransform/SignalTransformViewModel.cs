@@ -2,7 +2,6 @@ using SolmeLix.Utils;
 using EldaDex.API.Transforms;
 using EldaDex.FileManagement.WritingContexts;
 using EldaDex.Models;
-using EldaDex.Models.Builders;
 using EldaDex.Models.Enums;
 using EldaDex.Utility;
 using IxdaVik.BaseClasses;

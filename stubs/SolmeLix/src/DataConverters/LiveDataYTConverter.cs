@@ -23,11 +23,14 @@ namespace SolmeLix.DataConverters
 
     public class YTDataReadyEventArgs : EventArgs
     {
-        public YTDataReadyEventArgs(Dictionary<Guid, List<(double Time, double Value)>> ytData)
+        public YTDataReadyEventArgs(Dictionary<Guid, List<(double Time, double Value)>>[] ytData)
         {
             YTData = ytData;
         }
 
-        public Dictionary<Guid, List<(double Time, double Value)>> YTData { get; }
+        /// <summary>
+        /// One dictionary per frame, each keyed by channel id.
+        /// </summary>
+        public Dictionary<Guid, List<(double Time, double Value)>>[] YTData { get; }
     }
 }

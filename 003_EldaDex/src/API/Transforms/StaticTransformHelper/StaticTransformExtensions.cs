@@ -70,7 +70,7 @@ namespace EldaDex.API.Transforms.StaticTransformHelper
             return aggregators.ToDictionary(pair => pair.Key, pair => pair.Value.Average);
         }
 
-        public static Dictionary<Guid, (double Min, double Max)> AggregateMinMax(IDataStream dataStream, List<Guid> channels)
+        public static Dictionary<Guid, (double Min, double Max)> AggregateMinMax(this IDataStream dataStream, List<Guid> channels)
         {
             var aggregators = channels.ToDictionary(channelId => channelId, channelId => new MinMaxAggregator());
             AggregateOverFramesMultiThread(dataStream, aggregators);

@@ -43,7 +43,7 @@ namespace EldaDex.Plotter.Utility.MetricsCalculators
             return outputData.Single().Single();
         }
 
-        public (double? Peak, double? PeakTime) GetPeak(List<double> samples, double sampleRate)
+        public (double? peak, double? timeOfPeak) GetPeak(List<double> samples, double sampleRate)
         {
             if (!samples.Any())
                 return (null, null);

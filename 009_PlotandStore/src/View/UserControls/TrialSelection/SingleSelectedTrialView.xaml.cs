@@ -1,5 +1,4 @@
 using System.Windows;
-using System.Windows.Automation.Host;
 using System.Windows.Controls;
 
 namespace Plot_and_Store.View.UserControls.TrialSelection

@@ -30,9 +30,9 @@ namespace Plot_and_Store.ViewModel.Export.Fields
         }
 
         /// <summary>
-        /// IsNullOrEmpty here is the Castle.Core extension method.
+        /// Empty or null means no type is chosen.
         /// </summary>
-        public bool HasFileType => !FileType.IsNullOrEmpty();
+        public bool HasFileType => !string.IsNullOrEmpty(FileType);
 
         private readonly List< string > _allExportTypes = new List< string >();
         public List< string > AllExportTypes => _allExportTypes;

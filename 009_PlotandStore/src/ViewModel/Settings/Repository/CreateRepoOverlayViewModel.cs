@@ -1,3 +1,4 @@
+using System.IO;
 using Evrelix.FileManager.RepoManagement;
 using Evrelix.FileManager.RepoManagement.Model;
 using IxdaVik.MVVM.Overlay;

@@ -313,26 +313,26 @@ namespace Plot_and_Store.ViewModel.Triggers.Centro
         {
             if (IsStartInputTriggerEnabled == false && IsStopInputTriggerEnabled == false)
             {
-                return CentroInputTriggerType.None;
+                return CentroInputTriggerType.DISABLED;
             }
             if (IsStartInputTriggerEnabled == true && IsStopInputTriggerEnabled == true
                 && !SelectedStartInputChannel.Equals(SelectedStopInputChannel))
             {
                 if (IsStartInputRisingEdgeSelected == false && IsStopInputRisingEdgeSelected == false)
                 {
-                    return CentroInputTriggerType.Falling;
+                    return CentroInputTriggerType.A_START_FALLING_B_STOP_FALLING;
                 }
                 else if (IsStartInputRisingEdgeSelected == false && IsStopInputRisingEdgeSelected == true)
                 {
-                    return CentroInputTriggerType.FallingRising;
+                    return CentroInputTriggerType.A_START_FALLING_B_STOP_RISING;
                 }
                 else if (IsStartInputRisingEdgeSelected == true && IsStopInputRisingEdgeSelected == false)
                 {
-                    return CentroInputTriggerType.RisingFalling;
+                    return CentroInputTriggerType.A_START_RISING_B_STOP_FALLING;
                 }
                 else if (IsStartInputRisingEdgeSelected == true && IsStopInputRisingEdgeSelected == true)
                 {
-                    return CentroInputTriggerType.Rising;
+                    return CentroInputTriggerType.A_START_RISING_B_STOP_RISING;
                 }
             }
             if (IsStartInputTriggerEnabled == true && IsStopInputTriggerEnabled == true
@@ -340,45 +340,45 @@ namespace Plot_and_Store.ViewModel.Triggers.Centro
             {
                 if (IsStartInputRisingEdgeSelected == false && IsStopInputRisingEdgeSelected == false)
                 {
-                    return CentroInputTriggerType.SingleInputFalling;
+                    return CentroInputTriggerType.A_START_STOP_FALLING;
                 }
                 else if (IsStartInputRisingEdgeSelected == true && IsStopInputRisingEdgeSelected == true)
                 {
-                    return CentroInputTriggerType.SingleInputRising;
+                    return CentroInputTriggerType.A_START_STOP_RISING;
                 }
                 else if (IsStartInputRisingEdgeSelected == true && IsStopInputRisingEdgeSelected == false)
                 {
-                    return CentroInputTriggerType.SingleInputRisingFalling;
+                    return CentroInputTriggerType.WINDOW_POSITIVE_LOGIC;
                 }
                 else if (IsStartInputRisingEdgeSelected == false && IsStopInputRisingEdgeSelected == true)
                 {
-                    return CentroInputTriggerType.SingleInputFallingRising;
+                    return CentroInputTriggerType.WINDOW_NEGATIVE_LOGIC;
                 }
             }
             if (IsStartInputTriggerEnabled == true && IsStopInputTriggerEnabled == false)
             {
                 if (IsStartInputRisingEdgeSelected == false)
                 {
-                    return CentroInputTriggerType.SingleInputFalling;
+                    return CentroInputTriggerType.A_START_STOP_FALLING;
                 }                
                 else if (IsStartInputRisingEdgeSelected == true)
                 {
-                    return CentroInputTriggerType.SingleInputRising;
+                    return CentroInputTriggerType.A_START_STOP_RISING;
                 }
             }
             else if (IsStartInputTriggerEnabled == false && IsStopInputTriggerEnabled == true)
             {
                 if (IsStopInputRisingEdgeSelected == false)
                 {
-                    return CentroInputTriggerType.SingleInputFalling;
+                    return CentroInputTriggerType.A_START_STOP_FALLING;
                 }
                 else if (IsStopInputRisingEdgeSelected == true)
                 {
-                    return CentroInputTriggerType.SingleInputRising;
+                    return CentroInputTriggerType.A_START_STOP_RISING;
                 }
             }
 
-            return CentroInputTriggerType.None;
+            return CentroInputTriggerType.DISABLED;
         }
 
         /// <summary>
@@ -398,19 +398,19 @@ namespace Plot_and_Store.ViewModel.Triggers.Centro
 
             switch (type)
             {
-                case CentroInputTriggerType.None: return (DEFAULT_IS_START_RISING_EDGE, DEFAULT_IS_STOP_RISING_EDGE);
-                case CentroInputTriggerType.Falling: return (false, false);
-                case CentroInputTriggerType.FallingRising: return (false, true);
-                case CentroInputTriggerType.RisingFalling: return (true, false);
-                case CentroInputTriggerType.Rising: return (true, true);
-                case CentroInputTriggerType.SingleInputFalling: return (!isStartEnabled, false);
-                case CentroInputTriggerType.SingleInputRising: return (true, isStopEnabled);
-                case CentroInputTriggerType.SingleInputRisingFalling: return (true, false);
-                case CentroInputTriggerType.SingleInputFallingRising: return (false, true);
-                // SingleInput, Unknown and any new enum value cannot be shown as edges and stop
+                case CentroInputTriggerType.DISABLED: return (DEFAULT_IS_START_RISING_EDGE, DEFAULT_IS_STOP_RISING_EDGE);
+                case CentroInputTriggerType.A_START_FALLING_B_STOP_FALLING: return (false, false);
+                case CentroInputTriggerType.A_START_FALLING_B_STOP_RISING: return (false, true);
+                case CentroInputTriggerType.A_START_RISING_B_STOP_FALLING: return (true, false);
+                case CentroInputTriggerType.A_START_RISING_B_STOP_RISING: return (true, true);
+                case CentroInputTriggerType.A_START_STOP_FALLING: return (!isStartEnabled, false);
+                case CentroInputTriggerType.A_START_STOP_RISING: return (true, isStopEnabled);
+                case CentroInputTriggerType.WINDOW_POSITIVE_LOGIC: return (true, false);
+                case CentroInputTriggerType.WINDOW_NEGATIVE_LOGIC: return (false, true);
+                // The event-marking types and any new enum value cannot be shown as edges and stop
                 // the load with an exception.
-                case CentroInputTriggerType.SingleInput: throw getUnknownTypeException();
-                case CentroInputTriggerType.Unknown: throw getUnknownTypeException();
+                case CentroInputTriggerType.A_EVENT_MARKING: throw getUnknownTypeException();
+                case CentroInputTriggerType.A_B_EVENT_MARKING: throw getUnknownTypeException();
                 default: throw getUnknownTypeException();
             }
         }

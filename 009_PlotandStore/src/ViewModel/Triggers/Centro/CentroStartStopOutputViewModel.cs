@@ -284,9 +284,9 @@ namespace Plot_and_Store.ViewModel.Triggers.Centro
         {
             return (isEnabled, isRisingEdge) switch
             {
-                (false, _) => CentroOutputTriggerType.None,
-                (true, false) => CentroOutputTriggerType.Falling,
-                (true, true) => CentroOutputTriggerType.Rising,
+                (false, _) => CentroOutputTriggerType.DISABLED,
+                (true, false) => CentroOutputTriggerType.FALLING_EDGE,
+                (true, true) => CentroOutputTriggerType.RISING_EDGE,
             };
         }
 
@@ -299,9 +299,9 @@ namespace Plot_and_Store.ViewModel.Triggers.Centro
             bool defaultRisingEdgeState) =>
             type switch
             {
-                CentroOutputTriggerType.None => (false, defaultRisingEdgeState),
-                CentroOutputTriggerType.Falling => (true, false),
-                CentroOutputTriggerType.Rising => (true, true),
+                CentroOutputTriggerType.DISABLED => (false, defaultRisingEdgeState),
+                CentroOutputTriggerType.FALLING_EDGE => (true, false),
+                CentroOutputTriggerType.RISING_EDGE => (true, true),
                 _ => throw new NotImplementedException($"Unknown type '{type}'")
             };
     }

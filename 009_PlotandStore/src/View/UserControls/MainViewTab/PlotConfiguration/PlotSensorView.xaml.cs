@@ -2,7 +2,7 @@ using System;
 using System.Globalization;
 using System.Windows.Controls;
 using System.Windows.Data;
-using PlotSensorViewModel = Plot_and_Store.ViewModel.UserControls.MainViewTab.PlotConfiguration.PlotSensorViewModel;
+using PlotSensorViewModel = Plot_and_Store.ViewModel.MainViewTab.TrialSettings.PlotConfiguration.PlotSensorViewModel;
 
 namespace Plot_and_Store.View.UserControls.MainViewTab.PlotConfiguration
 {

@@ -94,7 +94,7 @@ namespace Plot_and_Store.ViewModel.Settings.Fields.FirmwareUpdate
         /// deviceType is inserted into the message text.
         /// </summary>
         protected static PopupMessageOverlayViewModel PipelineBusyPopup(String deviceType) => new PopupMessageOverlayViewModel(MessageState.Warning,
-                        message: string.Format(Resources.UnableToPerform0FirmwareUpdate, deviceType),
-                        subMessage: Resources.TheDeviceIsCurrentlyInUsePleaseWaitForTheDeviceToReturnToAnAvailableState);
+                        title: string.Format(Resources.UnableToPerform0FirmwareUpdate, deviceType),
+                        errorMessage: Resources.TheDeviceIsCurrentlyInUsePleaseWaitForTheDeviceToReturnToAnAvailableState);
     }
 }
