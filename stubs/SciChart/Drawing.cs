@@ -32,3 +32,8 @@ namespace SciChart.Drawing.Common
         void DrawText(Point point, string text, float fontSize, FontFamily fontFamily, FontWeight fontWeight, FontStyle fontStyle, Color foreColor);
     }
 }
+
+namespace SciChart.Drawing.VisualXcceleratorRasterizer
+{
+    public enum DirectXMode { Disabled, DirectX9 }
+}

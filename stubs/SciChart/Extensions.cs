@@ -19,6 +19,11 @@ namespace SciChart.Core.Extensions
         public static bool IsNullOrEmpty(this string value) => string.IsNullOrEmpty(value);
     }
 
+    public static class DoubleExtensions
+    {
+        public static bool IsNaN(this double value) => double.IsNaN(value);
+    }
+
     public static class EnumerableExtensions
     {
         public static bool IsEmpty<T>(this IEnumerable<T> items) => !items.Any();

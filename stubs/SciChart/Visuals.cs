@@ -70,6 +70,8 @@ namespace SciChart.Charting.Visuals
     public static class VisualXcceleratorEngine
     {
         public static bool WriteWarningsToOutput { get; set; }
+
+        public static void RestartEngine(SciChart.Charting.VisualXcceleratorEngine.VxRenderSettings settings) { }
     }
 
     public interface ISciChartSurface
@@ -390,5 +392,17 @@ namespace SciChart.Charting.Visuals.PointMarkers
         public virtual void Draw(IRenderContext2D context, IEnumerable<Point> centers) { }
         protected virtual void DrawInternal(IRenderContext2D context, double x, double y, IBrush2D brush, IPen2D pen) { }
         protected virtual void DrawInternal(IRenderContext2D context, IEnumerable<Point> centers, IBrush2D brush, IPen2D pen) { }
+    }
+}
+
+namespace SciChart.Charting.VisualXcceleratorEngine
+{
+    using SciChart.Drawing.VisualXcceleratorRasterizer;
+
+    public class VxRenderSettings
+    {
+        public DirectXMode DirectXMode { get; set; }
+
+        public static VxRenderSettings GetDefault(bool isLowMemory) => new VxRenderSettings();
     }
 }

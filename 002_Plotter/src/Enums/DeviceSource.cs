@@ -9,4 +9,9 @@ public static class DeviceSource
     /// A component streaming live data; threshold detection leaves it out.
     /// </summary>
     public const byte Live = 1;
+
+    /// <summary>
+    /// A component whose values come from a parameter source.
+    /// </summary>
+    public const byte Params = 2;
 }

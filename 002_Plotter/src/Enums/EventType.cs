@@ -8,5 +8,9 @@ public enum EventType
     Unknown = 0,
     General,
     Trigger,
-    HeatMapMarker
+    HeatMapMarker,
+    Misc = General,
+    Message = 4,
+    Cue,
+    Api
 }

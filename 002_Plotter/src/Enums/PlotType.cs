@@ -12,5 +12,13 @@ public enum PlotType
     Heatmap,
     BoxChart,
     DonutChart,
-    TimelineStripeChart
+    TimelineStripeChart,
+    LineChart = Line,
+    RawChannel = Line,
+    Bar = VerticalBarChart,
+    BarChart = VerticalBarChart,
+    StripeChart = TimelineStripeChart,
+    Biomechanical,
+    IV,
+    StackedLinePlot
 }

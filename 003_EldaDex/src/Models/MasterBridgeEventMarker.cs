@@ -47,7 +47,7 @@ namespace EldaDex.Models
             eventMarker.EventId,
             eventMarker.Name,
             eventMarker.Label,
-            eventMarker.Type,
+            _eventTypeConverter.ToEnum(eventMarker.Type),
             eventMarker.Description,
             eventMarker.Editable,
             eventMarker.IsHidden,

@@ -21,7 +21,7 @@ public class MasterBridgePlot : global::Plotter.Models.IPlotInfo, IFilePlot
     public MasterBridgePlot(IFilePlot plot)
     {
         PlotId = plot.PlotId;
-        Type = plot.Type;
+        Type = (global::Plotter.Enums.PlotType)plot.Type;
         PlotTitle = plot.PlotTitle;
         MarkerNamesVisibility = plot.MarkerNamesVisibility;
         // Entries are copied, so later edits to this plot's dictionary and lists do not reach the
@@ -79,7 +79,7 @@ public class MasterBridgePlot : global::Plotter.Models.IPlotInfo, IFilePlot
     /// The file interface sees the same Type value as the plotter one; both names refer to the
     /// plotter enum type imported at the top.
     /// </summary>
-    FileReader.PlotConfiguration.Enums.PlotType IFilePlot.Type => Type;
+    FileReader.PlotConfiguration.Enums.PlotType IFilePlot.Type => (FileReader.PlotConfiguration.Enums.PlotType)Type;
     IDictionary<Guid, bool> IFilePlot.ChannelGuidVisibility => ChannelGuidVisibility;
     IEnumerable<double> IFilePlot.YThresholds => YThresholds;
     IEnumerable<double> IFilePlot.YAxisBounds => YAxisBounds;

@@ -37,6 +37,7 @@ using Plotter.ViewModel.Plots.StripeCharts;
 using Plotter.ViewModel.RenderableSeries;
 using SciChart.Charting.Model.ChartSeries;
 using SciChart.Charting.VisualXcceleratorEngine;
+using SciChart.Charting.Visuals;
 using SciChart.Charting.Visuals.Axes;
 using SciChart.Core.Extensions;
 using SciChart.Data.Model;
@@ -54,6 +55,7 @@ using EldaDex.Events.MetricsTable;
 using EldaDex.Events.PlotConfiguration;
 using Evrelix.Plotter.Utility.Data;
 using Key = System.Windows.Input.Key;
+using DoubleExtensions = SciChart.Core.Extensions.DoubleExtensions;
 
 namespace EldaDex.Plotter;
 public class PlotterBridge : IPlotterModel, IRaiseEventMarkerEvents, IHandleEventMarkersChanged, IRaiseMetricsTableEvents, IHandleMetricsTableChanged, IHandlePlotConfigurationChanged, IRaisePlotConfigurationEvents
@@ -425,7 +427,7 @@ public class PlotterBridge : IPlotterModel, IRaiseEventMarkerEvents, IHandleEven
     {
         switch (e.ActionType)
         {
-            case PlotterPlotConfigurationChangedEventArgs.Action.ChangedVisibility:
+            case PlotterPlotConfigurationChangedEventArgs.Action.ChannelVisibilityChanged:
                 // The visibility change goes to the first plot containing the channel; later plots
                 // with the same channel are left unchanged.
                 foreach (var plot in PlotConfiguration.Plots)
@@ -437,7 +439,7 @@ public class PlotterBridge : IPlotterModel, IRaiseEventMarkerEvents, IHandleEven
                     }
                 }
                 break;
-            case PlotterPlotConfigurationChangedEventArgs.Action.ChangedYAxisRange:
+            case PlotterPlotConfigurationChangedEventArgs.Action.YAxisVisibileRangeChanged:
                 foreach (var plot in PlotConfiguration.Plots)
                 {
                     if (plot.PlotId == e.ChangedPlotGuid)
@@ -450,14 +452,14 @@ public class PlotterBridge : IPlotterModel, IRaiseEventMarkerEvents, IHandleEven
                     }
                 }
                 break;
-            case PlotterPlotConfigurationChangedEventArgs.Action.ChangedXAxisRange:
+            case PlotterPlotConfigurationChangedEventArgs.Action.XAxisVisibileRangeChanged:
                 PlotConfiguration.LowerXAxisVisibility = e.NewRange.Item1;
                 PlotConfiguration.UpperXAxisVisibility = e.NewRange.Item2;
                 break;
-            case PlotterPlotConfigurationChangedEventArgs.Action.ChangedAutoScale:
+            case PlotterPlotConfigurationChangedEventArgs.Action.AutoScaleChanged:
                 PlotConfiguration.IsAutoScale = e.ChangedAutoScale;
                 break;
-            case PlotterPlotConfigurationChangedEventArgs.Action.ChangedThresholds:
+            case PlotterPlotConfigurationChangedEventArgs.Action.YThresholdListChanged:
                 foreach (var plot in PlotConfiguration.Plots)
                 {
                     if (plot.PlotId == e.ChangedPlotGuid)
@@ -477,7 +479,7 @@ public class PlotterBridge : IPlotterModel, IRaiseEventMarkerEvents, IHandleEven
                     }
                 }
                 break;
-            case PlotterPlotConfigurationChangedEventArgs.Action.ChangedMarkerNamesVisibility:
+            case PlotterPlotConfigurationChangedEventArgs.Action.MarkerVisibilityChanged:
                 foreach (var plot in PlotConfiguration.Plots)
                 {
                     if (plot.PlotId == e.ChangedPlotGuid)

@@ -20,15 +20,19 @@ namespace SolmeLix.Components
         public List<Channel> TrignoChannels { get; set; } = new List<Channel>();
     }
 
-    public static class EvrelixComponentTypes
+    public enum EvrelixComponentTypes
     {
-        public const string IV = "IV";
-        public const string Sniff = "Sniff";
+        IV = 1,
+        Sniff = 2
     }
 }
 
 namespace SolmeLix.Components.TrignoRf
 {
+    public class WiredAnalogInputComponent : SensorTrignoRf
+    {
+    }
+
     public class SensorTrignoRf : SolmeLix.Components.Component
     {
         public SensorProperties Properties { get; set; } = new SensorProperties();

@@ -20,6 +20,8 @@ namespace SolmeLix.Contracts
         Task<bool> DeselectComponentAsync(Component component);
 
         List<Component> Components { get; }
+
+        List<DataSourceError> GetDataSourceErrorStrings();
     }
 
     public interface ITrignoRfManager : IManager
@@ -43,6 +45,8 @@ namespace SolmeLix.Contracts
         bool TurnOffAllSensors(int baseIndex);
 
         bool SensorIdentification(int sensorId);
+
+        bool SetWiredAnalogInputConfiguration(int baseIndex, SolmeLix.Utils.TrignoCentro.WiredAnalogInputSettings settings);
 
         void StopSensorIdentification();
 

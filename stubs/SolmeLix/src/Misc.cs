@@ -119,6 +119,10 @@ namespace SolmeLix.Utils.TrignoCentro
 {
     public class WiredAnalogInputSettings
     {
+        public NumberOfChannelsAndSampleRate NumberOfChannels { get; set; }
+
+        public List<(InputMux InputMux, InputGain InputGain, OutputGain OutputGain)> Channels { get; } = new();
+
         public enum InputGain
         {
             _10, _5, _1, _0_8, _0_66, _0_5, _0_2, _0_1, _0_09, _0_08, _0_055, _0_02

@@ -32,5 +32,16 @@ namespace EldaDex.API.AnalogInputs
 
         public List<AnalogInputChannel> AnalogInputChannels { get; }
         public EnabledAnalogInChannels EnabledAnalogInChannels { get; }
+
+        /// <summary>
+        /// The device's form of this configuration: the channel set and each enabled channel's gains.
+        /// </summary>
+        public SolmeLix.Utils.TrignoCentro.WiredAnalogInputSettings ToApi()
+        {
+            var settings = new SolmeLix.Utils.TrignoCentro.WiredAnalogInputSettings { NumberOfChannels = _enabledAnalogInChannelsEnumConverter.ToOther(EnabledAnalogInChannels) };
+            foreach (var channel in AnalogInputChannels.Where(c => c.IsEnabled))
+                settings.Channels.Add((_inputMuxEnumConverter.ToOther(channel.InputMux), _inputGainEnumConverter.ToOther(channel.InputGain), _outputGainEnumConverter.ToOther(channel.OutputGain)));
+            return settings;
+        }
     }
 }

@@ -13,5 +13,11 @@ public enum EnabledAnalogInChannels : byte
     One,
     OneToTwo,
     OneToFour,
-    OneToSix
+    OneToSix,
+    ZERO = None,
+    ONE_MIC = Mic,
+    ONE_UNIPOLAR = One,
+    TWO_UNIPOLAR = OneToTwo,
+    FOUR_UNIPOLAR = OneToFour,
+    SIX_UNIPOLAR = OneToSix
 }

@@ -26,5 +26,17 @@ public enum InputGain : byte
     V0_09,
     V0_055,
     V0_08,
-    V0_2
+    V0_2,
+    INPUT_GAIN_X1,
+    INPUT_GAIN_X2,
+    INPUT_GAIN_X4,
+    INPUT_GAIN_X8,
+    INPUT_GAIN_X10,
+    INPUT_GAIN_X12,
+    INPUT_GAIN_X16,
+    INPUT_GAIN_X20,
+    INPUT_GAIN_X25,
+    INPUT_GAIN_X32,
+    INPUT_GAIN_X50,
+    INPUT_GAIN_X64
 }

@@ -12,5 +12,11 @@ public enum InputMux : byte
     ShortNoninvertingAndInvertingInputsTogetherOnFEM,
     FEMsInternalTestMultiplierAVssByDefault,
     ShortADCInputsInternally,
-    ShortADCOutputsInternallyAndConnectToANIP
+    ShortADCOutputsInternallyAndConnectToANIP,
+    NORMAL_DIFF,
+    MIGHT_INPUT,
+    INTERNAL,
+    REVERSED_DIFF,
+    SINGLE_ENDED,
+    TEST_SIGNAL
 }

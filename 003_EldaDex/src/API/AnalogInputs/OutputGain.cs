@@ -11,5 +11,8 @@ public enum OutputGain : byte
     V1_375,
     V1_25,
     V0,
-    V2
+    V2,
+    OUTPUT_GAIN_X0_5,
+    OUTPUT_GAIN_X0_25,
+    OUTPUT_GAIN_X1
 }

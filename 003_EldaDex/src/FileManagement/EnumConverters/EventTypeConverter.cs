@@ -16,6 +16,7 @@ public class EventTypeConverter : EnumHelper<FileReader.EventMarker.Enums.EventT
     {
         { FileReader.EventMarker.Enums.EventType.Misc, global::Plotter.Enums.EventType.Misc },
         { FileReader.EventMarker.Enums.EventType.Message, global::Plotter.Enums.EventType.Message },
-        { FileReader.EventMarker.Enums.EventType.Cue, global::Plotter.Enums.EventType.Cue }
+        { FileReader.EventMarker.Enums.EventType.Cue, global::Plotter.Enums.EventType.Cue },
+        { FileReader.EventMarker.Enums.EventType.Trigger, global::Plotter.Enums.EventType.Trigger }
     };
 }

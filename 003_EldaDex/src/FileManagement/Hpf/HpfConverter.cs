@@ -36,10 +36,10 @@ public class HpfConverter
         var fileParameters = new HpfFileParameters(trial, shpfVersion);
         var writer = new HPFWriter(
             logger: m => DebugLog.Write(m),
-            fileName: hpfPath,
-            fileParameters: fileParameters,
-            linkResampling: HPFWriter.LinkResampling.LegacyMaintainSampleRates,
-            lowestRate: 0d
+            filePath: hpfPath,
+            file: fileParameters,
+            linkSampling: HPFWriter.LinkResampling.LegacyMaintainSampleRates,
+            linkFreq: 0d
         );
         return true;
     }

@@ -136,7 +136,7 @@ namespace EldaDex.FileManagement.Shpf
 
                 
                 // Every file is written with the same application type and parameter value of 1.
-                ShpfFileParameters parameters = new ShpfFileParameters(EvrelixApplication.TrignoMasterBridge, 1);
+                ShpfFileParameters parameters = new ShpfFileParameters(EvrelixApplication.TrignoMasterBridge, 1, ProcessorType.Nucleus);
                 string path = Path.Combine(parentDirectory, shpfFile.FileName);
                 string directory = Path.GetDirectoryName(path);
                 // GetDirectoryName returns an empty string or null for a bare name, so a directory

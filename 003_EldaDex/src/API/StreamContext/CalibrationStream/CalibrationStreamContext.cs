@@ -57,7 +57,7 @@ internal class CalibrationStreamContext : IInternalStreamContext
         
         // Keys are built from enabled channels only, so an index counts enabled channels of that
         // type.
-        var channels = MapChannelsToIds(_trialConfig.Sensor.TrignoChannels.Where(c => c.IsEnabled));
+        var channels = MapChannelsToIds(_trialConfig.Sensor.TrignoChannels.Where(c => c.IsEnabled).Cast<ChannelTrigno>());
         var transformSets = new List<TransformSet>();
         foreach (var channelId in _trialConfig.ChannelIds)
         {

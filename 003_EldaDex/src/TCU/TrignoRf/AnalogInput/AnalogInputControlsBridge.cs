@@ -89,7 +89,7 @@ namespace EldaDex.TCU.TrignoRf.AnalogInput
             int componentChannelIndex = 0;
             foreach (IAnalogInputChannel analogInputChannel in _analogInputChannels.Where(a => a.IsEnabled))
             {
-                ChannelTrigno trignoChannel = component.TrignoChannels[componentChannelIndex];
+                ChannelTrigno trignoChannel = (ChannelTrigno)component.TrignoChannels[componentChannelIndex];
                 trignoChannel.Name = analogInputChannel.Name;
                 componentChannelIndex++;
             }

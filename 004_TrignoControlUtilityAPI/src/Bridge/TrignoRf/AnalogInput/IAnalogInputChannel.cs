@@ -10,7 +10,13 @@ namespace TrignoControlUtility_API.Bridge.TrignoRf.AnalogInput
         ShortNoninvertingAndInvertingInputsTogetherOnFEM = 2,
         FEMsInternalTestMultiplierAVssByDefault = 3,
         ShortADCInputsInternally = 4,
-        ShortADCOutputsInternallyAndConnectToANIP = 5
+        ShortADCOutputsInternallyAndConnectToANIP = 5,
+        NORMAL_DIFF,
+        MIGHT_INPUT,
+        INTERNAL,
+        REVERSED_DIFF,
+        SINGLE_ENDED,
+        TEST_SIGNAL
     }
 
     /// <summary>
@@ -29,14 +35,29 @@ namespace TrignoControlUtility_API.Bridge.TrignoRf.AnalogInput
         V16 = 8,
         V32 = 9,
         V64 = 10,
-        V128 = 11
+        V128 = 11,
+        INPUT_GAIN_X1,
+        INPUT_GAIN_X2,
+        INPUT_GAIN_X4,
+        INPUT_GAIN_X8,
+        INPUT_GAIN_X10,
+        INPUT_GAIN_X12,
+        INPUT_GAIN_X16,
+        INPUT_GAIN_X20,
+        INPUT_GAIN_X25,
+        INPUT_GAIN_X32,
+        INPUT_GAIN_X50,
+        INPUT_GAIN_X64
     }
 
     public enum OutputGain : byte
     {
         V1,
         V1_375,
-        V1_25
+        V1_25,
+        OUTPUT_GAIN_X0_5,
+        OUTPUT_GAIN_X0_25,
+        OUTPUT_GAIN_X1
     }
 
     /// <summary>

@@ -6,6 +6,8 @@ namespace TrignoControlUtility_API.Utility.TrignoLink.Enums
         /// Radio protocol a receiver scans with.
         /// </summary>
         ANT,
-        BLE
+        BLE,
+        LowLatency,
+        Reliable
     }
 }

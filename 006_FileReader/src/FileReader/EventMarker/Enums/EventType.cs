@@ -14,5 +14,11 @@ public enum EventType
     /// <summary>
     /// The marker was triggered by EvrelixWare
     /// </summary>
-    Trigger
+    Trigger,
+    Misc = General,
+    Point = General,
+    UserCreated = General,
+    Message = 3,
+    Cue,
+    ThresholdEvent
 }

@@ -15,5 +15,7 @@ public enum ComponentSource : byte
     Rf = 1,
     Link = 2,
     Simulated = 3,
-    Composite = 4
+    Composite = 4,
+    System = 5,
+    AeriScope = 6
 }
