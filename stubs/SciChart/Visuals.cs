@@ -10,6 +10,10 @@ namespace SciChart.Charting
     /// <summary>Hands out the theme providers by name; the stand-in keeps one provider per name.</summary>
     public static class ThemeManager
     {
+        public static void AddTheme(string themeName, System.Windows.ResourceDictionary theme) { }
+
+        public static void SetTheme(System.Windows.DependencyObject element, string themeName) { }
+
         static readonly System.Collections.Generic.Dictionary<string, SciChart.Charting.Themes.IThemeProvider> providers = new();
 
         public static SciChart.Charting.Themes.IThemeProvider GetThemeProvider(string themeName)

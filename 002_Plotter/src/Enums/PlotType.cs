@@ -20,5 +20,16 @@ public enum PlotType
     StripeChart = TimelineStripeChart,
     Biomechanical,
     IV,
-    StackedLinePlot
+    StackedLinePlot,
+    Trace = Line,
+    LiveTrace = Line,
+    DynamicEmg = Line,
+    Colormap = Heatmap,
+    NumberDisplay = BigNumber,
+    Number = BigNumber,
+    BarGraph = VerticalBarChart,
+    McBarGraph = VerticalBarChart,
+    MVC = 11,
+    OneShot = 12,
+    Orientation = 13
 }

@@ -20,7 +20,7 @@ public class RfComponentDto : AComponentDto
     private readonly RfSensorBridge _rfSensorBridge;
     private string _calibrationName;
     private static readonly TrignoSensorType[] _hideRawChannelsWhenCalibrated =
-        { TrignoSensorType.Quattro, TrignoSensorType.Quattro_x8, TrignoSensorType.Sentry };
+        { TrignoSensorType.Quattro };
 
     public RfComponentDto(OverlayViewModel toastOverlayViewModel, OverlayViewModel overlayViewModel, RfSensorBridge sensorBridge)
         : base(toastOverlayViewModel, overlayViewModel)

@@ -43,7 +43,7 @@ public class StaticReviewService
         _bridge = bridge;
     }
 
-    public async Task<(TrialInfoViewModel, StaticReviewTrialStorage)> LoadTrialAsync(int trialId)
+    public async Task<(TrialInfoViewModel TrialInfoViewModel, StaticReviewTrialStorage MasterBridgeTrial)> LoadTrialAsync(int trialId)
     {
         var trialStorage = await StaticReviewTrialStorage.GetStorage(_contextFactory, _repoManager, trialId);
         var bridgeTrial = trialStorage.Trial;

@@ -76,7 +76,7 @@ namespace Plot_and_Store.Utility.Factories
             var collectionTabDependencyFactory = new CollectionTabDependencyFactory(_loggerFactory, _toastOverlayViewModel, _overlayViewModel, _repoManager, _contextFactory, apiBridge, _staticReviewService, _plotter, _trialExportService);
 
             // The last argument is true only when the bridge reports an analog base type.
-            return new CollectionTabViewModel(_applicationState, collectionTabDependencyFactory, contentManager, trialSettings, apiBridge.TrignoBaseType == TrignoBaseType.Analog);
+            return new CollectionTabViewModel(_applicationState, collectionTabDependencyFactory, contentManager, trialSettings, apiBridge.TrignoBaseType == TrignoBaseType.Centro);
         }
 
         /// <summary>

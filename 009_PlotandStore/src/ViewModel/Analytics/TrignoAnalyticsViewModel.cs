@@ -1,3 +1,4 @@
+using System.Windows;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -316,7 +317,7 @@ public class TrignoAnalyticsViewModel : PropertyChangedBase, ICustomWindowViewMo
         _reportingService.DisplayMessage(
             state: MessageState.Success,
             title: Properties.Resources.ExportSuccess,
-            displayMessage: Properties.Resources.ReportsExportedToCSV);
+            description: Properties.Resources.ReportsExportedToCSV);
     }
 
     private static void WriteCsv(FileInfo file, ICsvGrid<string> reportLayout)
@@ -421,7 +422,7 @@ public class TrignoAnalyticsViewModel : PropertyChangedBase, ICustomWindowViewMo
         _reportingService.DisplayMessage(
             state: MessageState.Success,
             title: Properties.Resources.ExportSuccess,
-            displayMessage: string.Format(Properties.Resources.Exported, file.Name));
+            description: string.Format(Properties.Resources.Exported, file.Name));
     }
 
     private bool AreSelectedPagesGenerated()

@@ -376,7 +376,7 @@ public class ExportAdvancedViewModel : PropertyChangedBase, IDisposable, IOverla
             var needsTrimmedFile = exportingOnlyOne || _isSyncSamplingRates;
             if (needsTrimmedFile)
             {
-                exportProcessor = new TrialProcessor(checkEnabled: true, shiftTimeSeries: false, linearInterpolation: false);
+                exportProcessor = new TrialProcessor(removeUndisplayedChannels: true, changeTimeStampsOnTrim: false, resampleVariableChannels: false);
                 if (exportingOnlyOne)
                 {
                     // in batch mode we can't set these constraints because we aren't sure they'd be valid for
@@ -412,10 +412,10 @@ public class ExportAdvancedViewModel : PropertyChangedBase, IDisposable, IOverla
             switch (_fileType)
             {
                 case "CSV (*.CSV)":
-                    useExporter = new CsvExporter(_includeTimeSeries, isExcel: false);
+                    useExporter = new CsvExporter(_includeTimeSeries, csvExcel: false);
                     break;
                 case "CSV Excel (*.CSV)":
-                    useExporter = new CsvExporter(_includeTimeSeries, isExcel: true);
+                    useExporter = new CsvExporter(_includeTimeSeries, csvExcel: true);
                     break;
                 case "C3D (*.C3D)":
                     useExporter = new C3dExporter();

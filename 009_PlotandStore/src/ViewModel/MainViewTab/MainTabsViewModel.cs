@@ -151,7 +151,7 @@ namespace Plot_and_Store.ViewModel.MainViewTab
             if (result)
             {
                 // Initialize TCU if device(s) are found
-                Application.Current.Dispatcher.Invoke(() => { _bridge.InitializeBridge(_toastOverlayViewModel, _overlayViewModel, showToast: true); });
+                Application.Current.Dispatcher.Invoke(() => { _bridge.InitializeBridge(_toastOverlayViewModel, _overlayViewModel, performInitialScan: true); });
                 // Initialize Review tab ViewModel with appropriate services
                 _reviewTab.StreamingService = _dependencyFactory.GetStreamingReviewTabService(_bridge.ApiPipelineBridge);
                 TCUBridge tcubridge = _bridge.ApiPipelineBridge.ModuleCollection.TCU;

@@ -27,10 +27,10 @@ namespace Plot_and_Store.ViewModel.MainViewTab
             // the Lite triggers.
             switch (apiBridge.TrignoBaseType)
             {
-                case TrignoBaseType.TrignoDaqLegacy:
+                case TrignoBaseType.Base:
                     triggersViewModel = new LegacyBaseTriggersViewModel();
                     break;
-                case TrignoBaseType.TrignoCentro:
+                case TrignoBaseType.Centro:
                     triggersViewModel = new CentroTriggersViewModel(apiBridge.ConfigurationManager.TriggerConfiguration);
                     break;
                 default:

@@ -1,3 +1,4 @@
+using System.Windows;
 using System.Windows.Input;
 using Evrelix.Plotter;
 using SolmeLix.Events;

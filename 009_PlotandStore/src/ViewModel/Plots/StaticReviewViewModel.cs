@@ -414,9 +414,9 @@ public class StaticReviewViewModel : PlotViewModelBase, IContent
         var signalTransformViewModel =
             _dependencyFactory
             .CreateSignalTransformViewModel(
-                trial: _trial,
-                openCopiedTrialFunc: () => OnExitNewContent(GetDifferentTrialView(_trialId), false),
-                overlayViewModel: _overlay);
+                storage: _trial,
+                reload: () => OnExitNewContent(GetDifferentTrialView(_trialId), false),
+                overlay: _overlay);
         _overlay.Show(signalTransformViewModel);
     }
 

@@ -7,6 +7,7 @@ namespace Plot_and_Store.ViewModel.Plots
     internal enum StreamState
     {
         Idle,
+        InitializingStream,
         StartingStream,
         Streaming,
         StoppingStream
