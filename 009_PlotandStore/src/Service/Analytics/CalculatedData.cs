@@ -101,8 +101,8 @@ public class CalculatedData : IMetricCalculator
     /// Cycle and cycle-point metrics go to separate lists so that ToDiscover can rebuild both
     /// dictionaries from them.
     /// </summary>
-    public MetricCalculator ToFileFormat()
-        => new MetricCalculator(
+    public Evrelix.FileReader.ReportLayout.Metrics.MetricCalculator ToFileFormat()
+        => new Evrelix.FileReader.ReportLayout.Metrics.MetricCalculator(
             _cycleMetrics.Select(ToFileFormat).ToList(),
             _cyclePointMetrics.Select(ToFileFormat).ToList());
 
@@ -121,7 +121,7 @@ public class CalculatedData : IMetricCalculator
     /// This is the reverse of ToFileFormat. A round trip keeps the keys as long as both converters
     /// map each value back to itself.
     /// </summary>
-    public static CalculatedData ToDiscover(MetricCalculator mcalc)
+    public static CalculatedData ToDiscover(Evrelix.FileReader.ReportLayout.Metrics.MetricCalculator mcalc)
         => new(
         ToDiscover(mcalc.CycleMetrics),
         ToDiscover(mcalc.CyclePointMetrics)

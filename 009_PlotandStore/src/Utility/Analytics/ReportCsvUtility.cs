@@ -34,7 +34,7 @@ namespace Plot_and_Store.Utility.Analytics
                     PadEnd(PerRepMetrics(channelList, guidToName, cycleMetricCache, singleCycleMetricCache)),
                     PadEnd(CyclePointMetrics(channelList, guidToName, cyclePointMetricCache))
                 }.Where(grid => grid.Width > 0).ToList()
-            });
+            }, "");
         }
 
         /// <summary>
@@ -48,7 +48,7 @@ namespace Plot_and_Store.Utility.Analytics
                 return grid;
             }
 
-            return new NestedGrid<string>(new List<List<ICsvGrid<string>>>{new(){grid, ONE_BY_ONE}});
+            return new NestedGrid<string>(new List<List<ICsvGrid<string>>>{new(){grid, ONE_BY_ONE}}, "");
         }
 
         public static ICsvGrid<string> CyclePointMetrics(List<Guid> channelList,
@@ -91,8 +91,8 @@ namespace Plot_and_Store.Utility.Analytics
 
                 columns.Add(new NestedGrid<string>(new List<List<ICsvGrid<string>>> {new() { PopulatedGrid<string>.FillValue(guidToName[col.Key], 1, 1) },
                     new() { new PopulatedGrid<string>(new List<IEnumerable<string>> { header })},
-                    new() { new StackedColumns<string>(rows)}
-                }));
+                    new() { new StackedColumns<string>(rows, "")}
+                }, ""));
             }
 
 
@@ -101,7 +101,7 @@ namespace Plot_and_Store.Utility.Analytics
                 new() {PopulatedGrid<string>.FillValue(Resources.AggregatedCycleData, 1, 1)},
                 new() {ONE_BY_ONE},
                 columns.ToList()
-            });
+            }, "");
         }
 
         public static ICsvGrid<string> PerRepMetrics(List<Guid> channelList,
@@ -133,7 +133,7 @@ namespace Plot_and_Store.Utility.Analytics
             var singleOutMetrics = valuesToDisplay.GroupBy(g => g.Key.Item1).ToDictionary(a => a.Key, a => a.ToDictionary((b) => b.Key.Item2, (b) => b.Value));
             var allCalculationTypes = valuesToDisplay.Select(val => val.Key.Item2).Distinct().Order();
 
-            var columnsFormatting = new StackedColumns<string>(new List<IEnumerable<string>> { allCalculationTypes.Select(type => ConvertCalculationType(type)) });
+            var columnsFormatting = new StackedColumns<string>(new List<IEnumerable<string>> { allCalculationTypes.Select(type => ConvertCalculationType(type)) }, "");
             // A blank cell stands in when a calculated channel has no single-cycle value for a
             // calculation type, so every row stays as wide as allCalculationTypes.
             var columns = grouped.Select(group => new PopulatedGrid<string>(allCalculationTypes
@@ -143,8 +143,8 @@ namespace Plot_and_Store.Utility.Analytics
             // their tail cells empty under it.
             var header = grouped.SelectMany(a => a).Select(kv => kv.Value.Values.Count).Max();
 
-            var header2 = new StackedColumns<string>(new List<IEnumerable<string>> { Enumerable.Range(1, header).Select(a => string.Format(Resources.Rep0, a)) });
-            var rows = grouped.Select(group => new StackedColumns<string>(group.Select(col => col.Value.Values.Select(val => ConvertDouble(val))).ToList()));
+            var header2 = new StackedColumns<string>(new List<IEnumerable<string>> { Enumerable.Range(1, header).Select(a => string.Format(Resources.Rep0, a)) }, "");
+            var rows = grouped.Select(group => new StackedColumns<string>(group.Select(col => col.Value.Values.Select(val => ConvertDouble(val))).ToList(), ""));
 
             return new NestedGrid<string>(new List<List<ICsvGrid<string>>>
             {
@@ -154,7 +154,7 @@ namespace Plot_and_Store.Utility.Analytics
                 new List<ICsvGrid<string>> {ONE_BY_ONE}.Concat(unitsColumn).ToList(),
                 new List<ICsvGrid<string>> {columnsFormatting}.Concat(columns).ToList(),
                 new List<ICsvGrid<string>> {header2}.Concat(rows).ToList()
-            });
+            }, "");
 
         }
 

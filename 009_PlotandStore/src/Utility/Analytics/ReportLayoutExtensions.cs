@@ -480,7 +480,15 @@ namespace Plot_and_Store.Utility.Analytics
 		/// Packs the same A, R, G and B bytes that ToWpf unpacks. An int written this way converts
 		/// back to an identical colour.
 		/// </summary>
-		private static System.Drawing.Color ToJson(this Color color)
+		private static int ToJson(this Color color)
+		{
+			return color.ToColor().ToArgb();
+		}
+
+		/// <summary>
+		/// The same colour as a System.Drawing colour, as the PDF models take it.
+		/// </summary>
+		public static System.Drawing.Color ToColor(this Color color)
 		{
 			return System.Drawing.Color.FromArgb(color.A, color.R, color.G, color.B);
 		}

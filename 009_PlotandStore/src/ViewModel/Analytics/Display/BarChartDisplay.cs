@@ -110,11 +110,11 @@ public class BarChartDisplay : IReportDisplay
             row.Add(new StackedColumns<string>(
                 ids.Select(id => plotData[id]
                     .Select(d => ReportCsvUtility.ConvertDouble(d)))
-                        .ToList()));
+                        .ToList(), ""));
             csvGrids.Add(row);
         }
 
-        Data = new NestedGrid<string>(csvGrids);
+        Data = new NestedGrid<string>(csvGrids, "");
 
         var plot = _plotService.CreateBarChart(plotData, traceColor, names, DataSeriesSource.XAxisTitle,
             unit.HasValue ? Channel.GetUnitName(unit.Value) : string.Empty,

@@ -78,9 +78,9 @@ public class RawTracePageLayout : IStructuredPageLayout
             var channel = channels[i];
             // Null epochs ask for the whole recording of this one channel.
             var plotData = ytDataStream.GetYTData(
-                startEpoch: null,
-                endEpoch: null,
-                channelIds: new[] { channel.Channel.Guid });
+                startTime: null,
+                endTime: null,
+                channelGuids: new[] { channel.Channel.Guid });
             var chan = GetPlot(plotService, channel.Channel, channel.Sensor.Name, new[] { plotData });
 
             // index of the first unused row
@@ -115,8 +115,8 @@ public class RawTracePageLayout : IStructuredPageLayout
         // above the plot.
         return plotService.CreateLinePlot(
             plotData, lineColors, plotTitleNames,
-            xAxisName: Evrelix.Plotter.Properties.Resources.TimeS,
-            yAxisName: channel.Unit,
-            title: string.Empty);
+            xAxisTitle: Evrelix.Plotter.Properties.Resources.TimeS,
+            yAxisTitle: channel.Unit,
+            plotTitle: string.Empty);
     }
 }
