@@ -46,7 +46,6 @@ namespace DevExpress.Xpf.Grid
         public object TargetRecord { get; set; }
         public DropPosition DropPosition { get; set; }
         public DragDropEffects Effects { get; set; }
-        public IDataObject Data { get; set; }
     }
 
     public class DropRecordEventArgs : RoutedEventArgs

@@ -118,8 +118,6 @@ namespace SciChart.Charting.Model.ChartSeries
         public string LabelTextFormatting { get; set; }
         public object LabelValue { get; set; }
         public FontFamily FontFamily { get; set; }
-        public double FontSize { get; set; }
-        public object Tooltip { get; set; }
 
         public event EventHandler<AnnotationDragDeltaEventArgs> DragDelta;
         public event EventHandler<AnnotationDragEndedEventArgs> DragEnded;
@@ -139,7 +137,6 @@ namespace SciChart.Charting.Model.ChartSeries
 
     public class BoxAnnotationViewModel : BaseAnnotationViewModel
     {
-        public double CornerRadius { get; set; }
         public Brush BorderBrush { get; set; }
     }
 
@@ -177,7 +174,6 @@ namespace SciChart.Charting.Model.ChartSeries
         public AxisAlignment AxisAlignment { get; set; }
         public string StyleKey { get; set; }
         public Visibility Visibility { get; set; }
-        public string AxisTitle { get; set; }
         public IRange VisibleRangeLimit { get; set; }
         public RangeClipMode VisibleRangeLimitMode { get; set; }
         public double FontSize { get; set; }
@@ -188,7 +184,6 @@ namespace SciChart.Charting.Model.ChartSeries
         public bool DrawMajorGridLines { get; set; }
         public bool DrawMinorGridLines { get; set; }
         public bool DrawMajorBands { get; set; }
-        public string TextFormatting { get; set; }
         public IRange GrowBy { get; set; }
     }
 

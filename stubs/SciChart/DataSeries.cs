@@ -89,7 +89,6 @@ namespace SciChart.Charting.Model.DataSeries
         IComparable XMax { get; }
         IComparable YMin { get; }
         IComparable YMax { get; }
-        bool HasValues { get; }
         bool AcceptsUnsortedData { get; set; }
         int? FifoCapacity { get; set; }
         void Clear();
@@ -192,7 +191,6 @@ namespace SciChart.Charting.Model.DataSeries
     public class XyDataSeries<TX, TY> : DataSeries<TX, TY> where TX : IComparable where TY : IComparable
     {
         public XyDataSeries() { }
-        public XyDataSeries(int fifoCapacity) { FifoCapacity = fifoCapacity; }
 
         public void Append(TX x, TY y) => Append(x, y, null);
 
@@ -252,27 +250,10 @@ namespace SciChart.Charting.Model.DataSeries
     /// <summary>X with an upper and a lower Y value.</summary>
     public class XyyDataSeries<TY> : DataSeries<double, TY> where TY : IComparable
     {
-        readonly SeriesValues<TY> y1Values = new SeriesValues<TY>();
-
-        public SeriesValues<TY> Y1Values => y1Values;
-
         public void Append(double x, TY[] ys)
         {
             AddPoint(x, ys[0], null);
-            y1Values.Add(ys[1]);
             OnAppended();
-        }
-
-        public override void RemoveRange(int startIndex, int count)
-        {
-            base.RemoveRange(startIndex, count);
-            y1Values.RemoveRange(startIndex, count);
-        }
-
-        public override void Clear()
-        {
-            base.Clear();
-            y1Values.Clear();
         }
     }
 

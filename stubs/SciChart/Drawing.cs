@@ -24,10 +24,6 @@ namespace SciChart.Drawing.Common
         IPen2D CreatePen(Color color, bool antiAliasing, float strokeThickness, double opacity = 1, double[] strokeDashArray = null, PenLineCap strokeEndLineCap = PenLineCap.Round);
         IBrush2D CreateBrush(Color color, double opacity = 1, bool? alphaBlend = null);
         void FillPolygon(IBrush2D brush, IEnumerable<Point> points);
-        void DrawLine(IPen2D pen, Point pt1, Point pt2);
-        void DrawLines(IPen2D pen, IEnumerable<Point> points);
-        void DrawEllipse(IPen2D strokePen, IBrush2D fillBrush, Point center, double width, double height);
-        void FillRectangle(IBrush2D brush, Point pt1, Point pt2, double gradientRotationAngle = 0);
         Size MeasureText(string text, float fontSize, FontFamily fontFamily, FontWeight fontWeight, FontStyle fontStyle);
         void DrawText(Point point, string text, float fontSize, FontFamily fontFamily, FontWeight fontWeight, FontStyle fontStyle, Color foreColor);
     }

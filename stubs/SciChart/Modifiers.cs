@@ -13,23 +13,12 @@ namespace SciChart.Core.Utility.Mouse
 
     public class ModifierMouseArgs : EventArgs
     {
-        public ModifierMouseArgs() { }
-
-        public ModifierMouseArgs(Point mousePoint, MouseButtons mouseButtons, MouseModifier modifier, bool isMaster)
-        {
-            MousePoint = mousePoint;
-            MouseButtons = mouseButtons;
-            Modifier = modifier;
-            IsMaster = isMaster;
-        }
-
         public Point MousePoint { get; set; }
         public MouseButtons MouseButtons { get; set; }
         public MouseModifier Modifier { get; set; }
         public bool IsMaster { get; set; }
         public object Source { get; set; }
         public bool Handled { get; set; }
-        public int Delta { get; set; }
     }
 }
 
@@ -119,8 +108,6 @@ namespace SciChart.Charting.ChartModifiers
     {
         public TooltipUsageMode TooltipUsageMode { get; set; }
     }
-
-    public class ZoomExtentsModifier : ChartModifierBase { }
 
     public class ZoomPanModifier : ChartModifierBase
     {

@@ -94,8 +94,6 @@ namespace SciChart.Charting.Visuals
         void SetMouseCursor(System.Windows.Input.Cursor cursor);
         System.IDisposable SuspendUpdates();
         void InvalidateElement();
-        void ZoomExtents();
-        void ZoomExtentsY();
     }
 
     public class SciChartSurface : Control, ISciChartSurface
@@ -125,8 +123,6 @@ namespace SciChart.Charting.Visuals
         }
 
         public void InvalidateElement() { }
-        public void ZoomExtents() { }
-        public void ZoomExtentsY() { }
     }
 
     public interface IPieSegmentViewModel : INotifyPropertyChanged
@@ -354,11 +350,6 @@ namespace SciChart.Charting.Visuals.PaletteProviders
         void OnBeginSeriesDraw(IRenderableSeries rSeries);
     }
 
-    public interface IStrokePaletteProvider : IPaletteProvider
-    {
-        Color? OverrideStrokeColor(IRenderableSeries rSeries, int index, IPointMetadata metadata);
-    }
-
     public interface IFillPaletteProvider : IPaletteProvider
     {
         Brush OverrideFillBrush(IRenderableSeries rSeries, int index, IPointMetadata metadata);
@@ -394,8 +385,6 @@ namespace SciChart.Charting.Visuals.PointMarkers
         public virtual void End(IRenderContext2D context) { }
         public virtual void Draw(IRenderContext2D context, double x, double y, IPen2D defaultPen, IBrush2D defaultBrush) { }
         public virtual void Draw(IRenderContext2D context, IEnumerable<Point> centers) { }
-        protected virtual void DrawInternal(IRenderContext2D context, double x, double y, IBrush2D brush, IPen2D pen) { }
-        protected virtual void DrawInternal(IRenderContext2D context, IEnumerable<Point> centers, IBrush2D brush, IPen2D pen) { }
     }
 }
 

@@ -126,14 +126,11 @@ namespace SolmeLix.Channels.Simulated
             SamplesPerFrame = samplesPerFrame;
             Unit = units;
             ChannelTiming = channelTiming;
-            SignalType = signalType;
             SampleRate = sampleRate;
             IsEnabled = true;
         }
 
         public int SensorId { get; }
-
-        public SolmeLix.Utils.Simulated.SignalType SignalType { get; }
     }
 }
 
