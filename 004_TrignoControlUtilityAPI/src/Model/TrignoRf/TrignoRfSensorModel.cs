@@ -238,7 +238,7 @@ namespace TrignoControlUtility_API.Model.TrignoRf
         {
             if (calibrationId == -1)
             {
-                return new CalibrationDTO(default(CalibrationType), calibrationId, "Default Calibration", new List<ChannelCalibrationDTO>());
+                return new CalibrationDTO(CalibrationType.DEFAULT, calibrationId, "Default Calibration", new List<ChannelCalibrationDTO>());
             }
 
             // SingleOrDefault throws if two calibrations share the id; an unknown id gives null,

@@ -18,6 +18,10 @@ namespace BrariRel.Utility.Enums
         Error = 0,
         Manual = 1,
         Collected = 2,
-        MVC = 3
+        MVC = 3,
+        /// <summary>
+        /// The type of the default calibration a sensor has when none is chosen.
+        /// </summary>
+        DEFAULT = Error
     }
 }
