@@ -62,7 +62,9 @@ namespace Plot_and_Store
                 
                 b
                     .SetMinimumLevel(LogLevel.Trace)
-                    .AddNLog()
+                    // NLog 6 drops the logger-factory filter by default; it is kept so the filter
+                    // below applies to the NLog provider.
+                    .AddNLog(new NLogProviderOptions { RemoveLoggerFactoryFilter = false })
                     .AddFilter((category, level) =>
                     {
                         // Entity Framework Core writes a line for every query at Debug and Trace;

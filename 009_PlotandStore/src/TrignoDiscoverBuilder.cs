@@ -20,6 +20,7 @@ using Plot_and_Store.Utility.Factories;
 using Plot_and_Store.Utility.Logging;
 using Plot_and_Store.View;
 using Plot_and_Store.View.TemplateSelectors;
+using Plot_and_Store.ViewModel.Licensing;
 using Evrelix.FileManager.FileManagement.Enums;
 using Evrelix.FileManager.RepoManagement.Context;
 
@@ -79,7 +80,38 @@ namespace Plot_and_Store
             // The window is built on the dispatcher because the code after the await may resume
             // off the UI thread.
             var mainWindow = await await Application.Current.Dispatcher.InvokeAsync(() => new MainWindowFactory(loggerFactory, application, dataContextFactory, repoManager, MasterBridge.Instance, _logDirectoryPath, _overlayViewModel).CreateMainWindow());
+            if (EvrelixLicenseManager.Instance.LicenseValidated)
+            {
+                ShowMainWindow(mainWindow);
+                return;
+            }
+
+            // Without a validated licence the login window opens instead; only its activation
+            // shows the main window, and closing it unlicensed ends the program.
+            var loginWindow = new UserLoginWindow();
+            loginWindow.DataContext = new UserLoginWindowViewModel(() => ShowMainWindow(mainWindow), loginWindow.Close);
+            loginWindow.Closed += (_, _) =>
+            {
+                if (!EvrelixLicenseManager.Instance.LicenseValidated)
+                    application.Shutdown();
+            };
+            loginWindow.Show();
+        }
+
+        /// <summary>
+        /// Shows the main window behind a validated licence, then, for a licence with an expiry
+        /// date, the days it has left.
+        /// </summary>
+        private static void ShowMainWindow(MainWindow mainWindow)
+        {
             mainWindow.Show();
+
+            var licenseManager = EvrelixLicenseManager.Instance;
+            if (!licenseManager.IsPerpetualLicense())
+            {
+                var daysRemaining = (licenseManager.GetLicenseExpirationDate() - DateTime.Now).Days;
+                new LicenseWarningWindow(daysRemaining, licenseManager.IsTrialLicense()).ShowDialog();
+            }
         }
 
         private async Task<(IDynamicDbContextFactory<FileManagementContext>, RepositoryManager)> InitializeDatabaseAsync(Action<DbContextOptionsBuilder> applyOptions)

@@ -3647,8 +3647,8 @@ namespace Plot_and_Store.Properties {
         
         public static string YourLicenseForTrignoDiscoverIsSetToExpireIn0DaySPleaseVisitOurWebsiteOrContactTheEvrelixSalesTeamToPurchaseANewLicense {
             get {
-                return ResourceManager.GetString("YourLicenseForTrignoDiscoverIsSetToExpireIn0DaySPleaseVisitOurWebsiteOrContactTheDel" +
-                        "sysSalesTeamToPurchaseANewLicense", resourceCulture);
+                return ResourceManager.GetString("YourLicenseForTrignoDiscoverIsSetToExpireIn0DaySPleaseVisitOurWebsiteOrContactTheEvr" +
+                        "elixSalesTeamToPurchaseANewLicense", resourceCulture);
             }
         }
         

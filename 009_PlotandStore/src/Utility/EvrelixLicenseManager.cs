@@ -43,6 +43,7 @@ public class EvrelixLicenseManager
         try
         {
             _licenseManager.SaveOfflineActivationRequest(email, password, path);
+            ActivationExceptionMessage = "";
         }
         catch (LicenseSpringException e)
         {

@@ -21,7 +21,7 @@ namespace Plot_and_Store.ViewModel.FileSystemMigration
         private readonly ILogger<AutoFileSystemMigrationViewModel> _logger;
         private readonly Service.FileSystemMigration.AutoFileSystemMigrationService _service;
         private readonly IxdaVik.MVVM.Overlay.OverlayViewModel _overlay;
-        private static readonly string _workingDirFilePath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "Example Corp", "Trigno Discover", "WorkingDirectory.txt");
+        private static readonly string _workingDirFilePath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "Example Vendor", "Trigno Discover", "WorkingDirectory.txt");
 
         public AutoFileSystemMigrationViewModel(AutoFileSystemMigrationDependencyFactory dependencyFactory, ILogger<AutoFileSystemMigrationViewModel> logger, Service.FileSystemMigration.AutoFileSystemMigrationService service, IxdaVik.MVVM.Overlay.OverlayViewModel overlay)
         {

@@ -103,6 +103,7 @@ namespace Plot_and_Store.ViewModel.Licensing
             {
                 // Nothing is written if the dialog is cancelled.
                 _licenseManager.SaveActivationRequestFile(Email, Password, dialog.FileName);
+                ErrorText = _licenseManager.ActivationExceptionMessage;
             }
 
             IsLoading = false;

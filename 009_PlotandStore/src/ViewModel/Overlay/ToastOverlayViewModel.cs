@@ -40,7 +40,7 @@ internal class ToastOverlayViewModel : PropertyChangedBase, IOverlayContent
         };
 
         memberToastOverlay.Show(overlayContainer);
-        // Visibility is cleared right after Show; the content still stays assigned until Hide
+        // Clears only the dimming backdrop: the toast shows as the overlay's content until Hide
         // after the delay.
         memberToastOverlay.IsVisible = false;
         await Task.Delay(3000);
