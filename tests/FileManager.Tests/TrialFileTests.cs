@@ -98,6 +98,21 @@ public class TrialFileTests : DataDirectoryTest
     }
 
     [Fact]
+    public async Task MovingTheOpenRepository_ItsTrialsAreQueriedAtTheNewPath()
+    {
+        var (files, repos) = await StartAsync();
+        var imported = await ImportAsync(files, repos, TestShpf.Write(Dir));
+        var moved = Path.Combine(Dir, "moved");
+
+        await repos.UpdateRepositoryAsync(repos.SelectedRepository, "Default", moved, "");
+
+        using var context = files.CreateDbContext();
+        var trial = await context.Trials.SingleAsync();
+        Assert.Equal(imported.Guid, trial.Guid);
+        Assert.StartsWith(moved, context.Database.GetDbConnection().DataSource);
+    }
+
+    [Fact]
     public async Task BadFilesAreRejected()
     {
         var (files, repos) = await StartAsync();

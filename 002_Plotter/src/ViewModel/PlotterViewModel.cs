@@ -2202,6 +2202,7 @@ namespace Plotter.ViewModel
                         UpdateXAxisVisibleRange(newRange, customPlotsPost);
                     });
                     OverviewViewModel.XAxis = lastRow.View.XAxis;
+                    OverviewViewModel.SelectedRangeChanged += (s, e) => UpdateXAxisVisibleRange(e.Range, customPlotsPost);
                     _visibleRangeChangedHandlers.Add(OverviewViewModel);
                     return OverviewViewModel.OverviewControl;
                 }

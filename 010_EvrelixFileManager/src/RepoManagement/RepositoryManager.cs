@@ -183,10 +183,12 @@ namespace Evrelix.FileManager.RepoManagement
             }
 
             // Refreshes the cached DTO so callers see the new name and path of the open
-            // repository.
+            // repository, and points its file contexts at the new path as opening does.
             if (repo.RepositoryId == SelectedRepository!.RepositoryId)
             {
                 SelectedRepository = new(dbRepo);
+                if (dbRepo.DirectoryPath != oldDirPath)
+                    _fileContextFactory.SetContextOptions(await _initalizationService.InitializeRepositoryAsync(_fileContextFactory, _baseOptions, dbRepo.DirectoryPath));
             }
         }
 

@@ -5,10 +5,13 @@ namespace SolmeLix.EvrelixDevices
 {
     public enum SourceType
     {
-        UNDEFINED, SIMULATED, BT, MULTI_PROTOCOL_LINK, RF, TRIGNO_LINK, TRIGNO_RF, Administrative,
-        BaseStation, CentroDevice, Devboard, DummyDataSource, EvrelixTrignoBase, EvrelixTrignoRf, Link,
-        Lite, RFDevice, Rf, Trigno, TrignoBaseStation, TrignoLinkDataSource, TrignoLinkStation,
-        TrignoRfDataSource, aTivesDataSource
+        UNDEFINED, SIMULATED, BT, MULTI_PROTOCOL_LINK, RF, Administrative, BaseStation, Devboard,
+        DummyDataSource, aTivesDataSource,
+        // The callers name the RF source (its base station) and the Link source in several ways.
+        TRIGNO_RF = RF, CentroDevice = RF, EvrelixTrignoBase = RF, EvrelixTrignoRf = RF, Lite = RF,
+        RFDevice = RF, Rf = RF, Trigno = RF, TrignoBaseStation = RF, TrignoRfDataSource = RF,
+        TRIGNO_LINK = MULTI_PROTOCOL_LINK, Link = MULTI_PROTOCOL_LINK,
+        TrignoLinkDataSource = MULTI_PROTOCOL_LINK, TrignoLinkStation = MULTI_PROTOCOL_LINK
     }
 
     /// <summary>

@@ -1,6 +1,7 @@
 // Stand-in for the device SDK (namespaces SolmeLix.Exceptions, SolmeLix.LocalMemory.*,
 // SolmeLix.DataSources.FirmwareVersions.*, SolmeLix.Utils.TrignoCentro): exceptions, base-station
-// storage and firmware lists. Plain: the stand-in ships no firmware.
+// storage (triggers kept as JSON at the path given) and firmware lists. Plain: the stand-in ships
+// no firmware.
 namespace SolmeLix.Exceptions
 {
     public class FirmwareUpdateFailedException : Exception
@@ -50,12 +51,11 @@ namespace SolmeLix.LocalMemory.Triggers
 namespace SolmeLix.LocalMemory.Configuration.Trigger
 {
     /// <summary>
-    /// Keeps the trigger configuration in memory for the given storage path.
+    /// Stores the trigger configuration as JSON at the given path; with no file there, Read gives
+    /// a configuration holding no triggers.
     /// </summary>
     public class TriggerStorage
     {
-        private SolmeLix.LocalMemory.Triggers.CentroTriggerConfiguration _configuration;
-
         public TriggerStorage(string path)
         {
             Path = path;
@@ -63,9 +63,12 @@ namespace SolmeLix.LocalMemory.Configuration.Trigger
 
         public string Path { get; }
 
-        public SolmeLix.LocalMemory.Triggers.CentroTriggerConfiguration Read() => _configuration;
+        public SolmeLix.LocalMemory.Triggers.CentroTriggerConfiguration Read() => File.Exists(Path)
+            ? System.Text.Json.JsonSerializer.Deserialize<SolmeLix.LocalMemory.Triggers.CentroTriggerConfiguration>(File.ReadAllText(Path))
+            : new SolmeLix.LocalMemory.Triggers.CentroTriggerConfiguration();
 
-        public void Write(SolmeLix.LocalMemory.Triggers.CentroTriggerConfiguration configuration) => _configuration = configuration;
+        public void Write(SolmeLix.LocalMemory.Triggers.CentroTriggerConfiguration configuration) =>
+            File.WriteAllText(Path, System.Text.Json.JsonSerializer.Serialize(configuration));
     }
 }
 

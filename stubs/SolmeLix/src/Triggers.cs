@@ -13,6 +13,14 @@ namespace SolmeLix.Utils
         }
 
         /// <summary>
+        /// For reading stored settings back (TriggerStorage): the values are set by name.
+        /// </summary>
+        [System.Text.Json.Serialization.JsonConstructor]
+        private TriggerChannelSettings()
+        {
+        }
+
+        /// <summary>
         /// 0 for 5 V, 1 for 3.3 V.
         /// </summary>
         public byte Voltage { get; init; }
@@ -98,7 +106,10 @@ namespace SolmeLix.Utils
 
         public bool Division { get; init; }
 
-        public int PeriodModifier { get; init; }
+        /// <summary>
+        /// 1 (the 13.5 ms period) unless given.
+        /// </summary>
+        public int PeriodModifier { get; init; } = 1;
 
         public int PhaseShift { get; init; }
     }

@@ -66,7 +66,7 @@ public class MetricCalculator : IMetricCalculator
             // Time to peak is built on the cached peak-index metric for the same channel, so each
             // index is divided by the sample rate: index 150 at 1500 Hz gives 0.1 s.
             List<double> indices = [.. (await _cycleMetricCache.GetAsync(chan, CalculationType.PeakValueIndex)).Values.Select(i=>(double)i / mbChannel.SampleRate)];
-            return new CalculatedChannel(indices,Units.Seconds);
+            return new CalculatedChannel(indices,Units.Second);
         }
         else if(type == CalculationType.Threshold)
         {

@@ -63,6 +63,11 @@ namespace Plot_and_Store.Utility.Factories
             return GetStaticReviewViewModel(trialId, null, _trialExportService);
         }
 
+        public Task<EldaDex.FileManagement.WritingContexts.StaticReviewTrialStorage> GetTrialStorageAsync(int trialId)
+        {
+            return EldaDex.FileManagement.WritingContexts.StaticReviewTrialStorage.GetStorage(_contextFactory, _repoManager, trialId);
+        }
+
         public async Task<TagsCRUDViewModel> GetTagsCRUDOverlayAsync()
         {
             var logger = _loggerFactory.CreateLogger<TagsCRUDViewModel>();

@@ -10,9 +10,10 @@ namespace Plot_and_Store.Utility.Filters;
 /// </summary>
 public class AdvancedSearchFilterRule : PropertyChangedBase, IFilterRule<Trial>
 {
-    public AdvancedSearchFilterRule(string labelText)
+    public AdvancedSearchFilterRule(string labelText, ICommand searchCommand)
     {
         LabelText = labelText;
+        SearchCommand = searchCommand;
 
         ToggleExpandedSearch = new DelegateCommand(ToggleAdvancedSearch);
     }

@@ -52,8 +52,6 @@ namespace Plot_and_Store.ViewModel.Analytics
             FileDirectoryField = new DirectoryPathFieldViewModel(defaultDir);
             FileDirectoryField.ErrorsChanged += OnFileDirectoryErrorsChanged;
 
-            // Assigned through the property, which sets the value without raising change
-            // notification (SetPropertyQuiet).
             NumPages = initialNumPages;
             _startPage = 1;
             // These defaults are not clamped to NumPages. With 3 pages, EndPage still starts at
@@ -82,7 +80,7 @@ namespace Plot_and_Store.ViewModel.Analytics
         public int NumPages
         {
             get => _numPages;
-            set { SetPropertyQuiet(ref _numPages, value); }
+            set { SetProperty(ref _numPages, value); }
         }
 
         public bool ShouldExportAsSeparatePdfs
@@ -107,9 +105,10 @@ namespace Plot_and_Store.ViewModel.Analytics
 
         public IEnumerable<int> GetSelectedPageIndicies()
         {
-            // All pages are returned, 0 through NumPages-1, whatever StartPage and EndPage say.
-            // For example, NumPages 4 gives 0,1,2,3.
-            return Enumerable.Range(0, NumPages);
+            // StartPage and EndPage are 1-based and inclusive, kept within the pages there are. For
+            // example, pages 2 to 10 of 4 give 1,2,3.
+            var start = Math.Max(StartPage, 1) - 1;
+            return Enumerable.Range(start, Math.Max(Math.Min(EndPage, NumPages) - start, 0));
         }
 
         public string GetExportPath(string extension)

@@ -74,13 +74,20 @@ public class TrignoAnalyticsViewModel : PropertyChangedBase, ICustomWindowViewMo
         // also get their Report handlers and update the export page count.
         Pages.CollectionChanged += OnPagesChanged;
         _addPageCommand = new DelegateCommand(OnAddPage);
-        _deletePageCommand = new DelegateCommand(OnDeletePage);
+        // The view passes the selected page; with none selected there is nothing to delete.
+        _deletePageCommand = new DelegateCommand(OnDeletePage, obj => obj is PageViewModel);
         _closeAnalyticsWindowCommand = new DelegateCommand(OnCloseAnalyticsCommand);
 
         // Pages is still empty here, so the export settings start with a page count of zero;
         // OnPagesChanged keeps NumPages in step as pages are loaded or added afterwards.
         ExportSettingsViewModel = new ExportSettingsViewModel(trial.Trial.TrialName, Pages.Count);
         ExportSettingsViewModel.ErrorsChanged += OnExportSettingsErrorsChanged;
+        // The chosen page range decides which pages are exported, so a change re-queries both commands.
+        ExportSettingsViewModel.PropertyChanged += (_, _) =>
+        {
+            ExportPagesCommand.InvokeCanExecuteChanged();
+            ExportDataCommand.InvokeCanExecuteChanged();
+        };
 
         AnalyticsNotesViewModel = new AnalyticsNotesViewModel();
 
@@ -389,9 +396,12 @@ public class TrignoAnalyticsViewModel : PropertyChangedBase, ICustomWindowViewMo
 
         pages.AddRange(exportedPages.Select(p => p.Report));
 
-        var file = new FileInfo(ExportSettingsViewModel.GetExportPath(".pdf"));
+        // One PDF per page where asked, each named after the export file with its page number.
+        var documents = ExportSettingsViewModel.ShouldExportAsSeparatePdfs
+            ? pages.Select((page, i) => (File: new FileInfo(ExportSettingsViewModel.GetExportPath($" {i + 1}.pdf")), Pages: new List<IPageLayout> { page })).ToList()
+            : [(new FileInfo(ExportSettingsViewModel.GetExportPath(".pdf")), pages)];
 
-        if (file.Exists && !CanOverwriteFile(file))
+        if (documents.Any(d => d.File.Exists && !CanOverwriteFile(d.File)))
         {
             return;
         }
@@ -417,12 +427,15 @@ public class TrignoAnalyticsViewModel : PropertyChangedBase, ICustomWindowViewMo
         var useMetricOverride = SettingsUtility.GetApplicationLanguage();
 
         // The application language value is passed to the writer as its integer value.
-        _writer.Write(file, new AnalyticsPdfDocument(Trial.TrialName, "", pages, pagesTemplateTypesInfo), (int)useMetricOverride);
+        foreach (var (file, filePages) in documents)
+        {
+            _writer.Write(file, new AnalyticsPdfDocument(Trial.TrialName, "", filePages, pagesTemplateTypesInfo), (int)useMetricOverride);
+        }
 
         _reportingService.DisplayMessage(
             state: MessageState.Success,
             title: Properties.Resources.ExportSuccess,
-            description: string.Format(Properties.Resources.Exported, file.Name));
+            description: string.Format(Properties.Resources.Exported, string.Join(", ", documents.Select(d => d.File.Name))));
     }
 
     private bool AreSelectedPagesGenerated()

@@ -135,7 +135,7 @@ namespace Plot_and_Store.ViewModel.MainViewTab
             _reviewTrialCommand = new DelegateCommand(OnReviewTrial, CanReviewTrial);
             _restreamTrialCommand = new DelegateCommand(OnRestreamTrial, CanRestreamTrial);
             EditTagsCommand = new DelegateCommand(OnEditTags);
-            _openAnalyticsWindowCommand = new DelegateCommand(OnOpenAnalyticsWindow);
+            _openAnalyticsWindowCommand = new DelegateCommand(OnOpenAnalyticsWindow, CanReviewTrial);
             _analyticsWindowService = new AnalyticsWindowService();
             // Assigned through the property, after _restreamTrialCommand exists, so the CanExecute
             // refresh reaches the command.
@@ -289,8 +289,22 @@ namespace Plot_and_Store.ViewModel.MainViewTab
             _contentManager.ShowContent(factory.GetStreamViewModel());
         }
 
-        private void OnOpenAnalyticsWindow(object commandParameter)
+        /// <summary>
+        /// Loads the one selected trial and opens the analytics window on it, as static review
+        /// does.
+        /// </summary>
+        private async void OnOpenAnalyticsWindow(object commandParameter)
         {
+            try
+            {
+                _analyticsWindowService.Open(await _dependencyFactory.GetTrialStorageAsync(TrialSelector.SelectedTrial.TrialId));
+            }
+            catch (Exception e)
+            {
+                _logger.LogWarning(e, "Could not load analytics");
+                _overlay.Show(new PopupMessageOverlayViewModel(
+                    MessageState.Error, Resources.CouldNotOpenAnalytics, Resources.TheTrialInformationWasNotLoaded));
+            }
         }
 
         private void OnApplicationStatePropertyChanged(object sender, PropertyChangedEventArgs e)
@@ -325,6 +339,7 @@ namespace Plot_and_Store.ViewModel.MainViewTab
                 _reviewTrialCommand?.InvokeCanExecuteChanged();
                 _exportTrialsCommand?.InvokeCanExecuteChanged();
                 _restreamTrialCommand?.InvokeCanExecuteChanged();
+                _openAnalyticsWindowCommand?.InvokeCanExecuteChanged();
             }
         }
     }

@@ -247,13 +247,9 @@ internal class DataStreamContext : IInternalStreamContext
     
     public async Task StopAsync()
     {
-        // The pipeline is stopped before closing writers so no data arrives at a closed writer.
+        // The writers stay open for SaveAsync and are closed in DisposeAsync, as after a timed or
+        // trigger-stopped run, so no data arrives at a closed writer.
         await _pipeline.Stop();
-        
-        if (!_trialConfig.IsPreview)
-        {
-            await Task.Run(_fileWriterCollection.Close);
-        }
     }
     
     public Task SaveAsync()
@@ -268,7 +264,7 @@ internal class DataStreamContext : IInternalStreamContext
     
     /// <summary>
     /// Unsubscribes before cleanup so no marker, metric or layout event reaches a disposed
-    /// consumer. For non-preview trials the writers are closed again here before disposal.
+    /// consumer. For non-preview trials the writers are closed here before disposal.
     /// </summary>
     public async ValueTask DisposeAsync()
     {

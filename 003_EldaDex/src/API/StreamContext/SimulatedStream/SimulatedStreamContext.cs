@@ -10,7 +10,9 @@ using SolmeLix.Events;
 using SolmeLix.Pipelines;
 using SolmeLix.Transforms;
 using EldaDex.API.Extensions;
+using EldaDex.API.Utility;
 using EldaDex.Events.DataReady;
+using EldaDex.Events.PlotConfiguration;
 using EldaDex.Models;
 using EldaDex.Utility;
 using EldaDex.Utility.Extensions;
@@ -19,8 +21,9 @@ namespace EldaDex.API.StreamContext.SimulatedStream;
 
 /// <summary>
 /// Stream context for a simulated stream: the pipeline's simulated data source streams one
-/// simulated sensor per component of the stored trial, with the same channels, and the stream is
-/// plotted but written to no file.
+/// simulated sensor per component of the stored trial, with the same channels, which are handed
+/// the trial's recorded samples; the stream is plotted with the trial's plot configuration but
+/// written to no file.
 /// </summary>
 internal class SimulatedStreamContext : IInternalStreamContext
 {
@@ -30,6 +33,8 @@ internal class SimulatedStreamContext : IInternalStreamContext
     private readonly ISimulatedStreamTrialConfiguration _trialConfig;
     private readonly EventHandler<ComponentDataReadyEventArgs> _raiseBridgeDataReadyEvent;
     private readonly ApiDataReadySubscriptionManager _apiDataReadySubManager;
+    private readonly StreamClock _streamClock;
+    private int _numberOfFramesStreamed;
 
     public event EventHandler<CollectionCompleteEvent> CollectionComplete;
 
@@ -37,13 +42,15 @@ internal class SimulatedStreamContext : IInternalStreamContext
         ModuleCollection moduleCollection,
         MasterBridgeTrial trial,
         ISimulatedStreamTrialConfiguration trialConfig,
-        EventHandler<ComponentDataReadyEventArgs> raiseBridgeDataReadyEvent)
+        EventHandler<ComponentDataReadyEventArgs> raiseBridgeDataReadyEvent,
+        StreamClock streamClock)
     {
         _pipeline = pipeline;
         _moduleCollection = moduleCollection;
         _trial = trial;
         _trialConfig = trialConfig;
         _raiseBridgeDataReadyEvent = raiseBridgeDataReadyEvent;
+        _streamClock = streamClock;
         _apiDataReadySubManager = new ApiDataReadySubscriptionManager(pipeline, OnCollectionComplete);
     }
 
@@ -75,11 +82,16 @@ internal class SimulatedStreamContext : IInternalStreamContext
         _moduleCollection.Plotter.ConfigurePlotter(_trial.Components, plotContainer);
         plotContainer.Dispatcher.Invoke(() =>
         {
+            // The plots are made from the trial's plot configuration, or its default layout.
+            var plotConfigurationManager = new PlotConfigurationManager();
+            plotConfigurationManager.PlotConfigurationChanged += _moduleCollection.Plotter.OnPlotConfigurationChanged;
+            plotConfigurationManager.InitializeFromTrial(_trial);
             if (plotContainer.Children.Count == 0)
             {
                 _moduleCollection.Plotter.DefaultPlotConfiguration(10);
             }
         });
+        _moduleCollection.Plotter.AddStreamClock(_streamClock);
 
         return Task.FromResult<IEnumerable<MasterBridgeComponent>>(_trial.Components);
     }
@@ -91,7 +103,7 @@ internal class SimulatedStreamContext : IInternalStreamContext
 
     public async Task StartAsync()
     {
-        _apiDataReadySubManager.SetConsumer(_raiseBridgeDataReadyEvent);
+        _apiDataReadySubManager.SetConsumer(OnSimulatedDataReady);
         await Task.Run(_pipeline.Start);
     }
 
@@ -107,6 +119,27 @@ internal class SimulatedStreamContext : IInternalStreamContext
         _moduleCollection.Plotter.CleanUp();
         _trial.Dispose();
         return ValueTask.CompletedTask;
+    }
+
+    /// <summary>
+    /// The simulated channels carry the ids of the trial's channels, so each streamed frame takes
+    /// the samples the trial recorded in its frame, from the first on; frames past the trial's end
+    /// are not passed on.
+    /// </summary>
+    private void OnSimulatedDataReady(object sender, ComponentDataReadyEventArgs e)
+    {
+        var numberOfFrames = Math.Min(e.Data.Length, _trial.DataStream.TotalNumConcatenatedFrames - _numberOfFramesStreamed);
+        if (numberOfFrames <= 0) return;
+        var recordedFrames = _trial.DataStream.GetData(_numberOfFramesStreamed, numberOfFrames);
+        _numberOfFramesStreamed += numberOfFrames;
+        for (var i = 0; i < numberOfFrames; i++)
+        {
+            foreach (var channel in e.Data[i].SensorData.SelectMany(sensor => sensor.ChannelData))
+            {
+                channel.Data = recordedFrames[i][channel.Id].samples;
+            }
+        }
+        _raiseBridgeDataReadyEvent(sender, new ComponentDataReadyEventArgs { Data = e.Data[..numberOfFrames] });
     }
 
     private void OnCollectionComplete(object sender, CollectionCompleteEvent e)

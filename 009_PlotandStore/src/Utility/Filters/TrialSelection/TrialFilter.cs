@@ -14,7 +14,9 @@ public class TrialFilter : Filter<Trial>
         DateRangeFilter = new DateRangeFilterRule(Resources.CollectionDate);
         TagFilter = tagFilterRuleFactory(Resources.Tags);
         SearchFilter = new StringFilterRule(Resources.Search);
-        AdvancedSearchFilter = new AdvancedSearchFilterRule(Resources.AdvancedSearch);
+        ApplyFiltersCommand = new DelegateCommand(OnApplyFilters);
+        // The advanced search's Search button applies the filters like the Apply button.
+        AdvancedSearchFilter = new AdvancedSearchFilterRule(Resources.AdvancedSearch, ApplyFiltersCommand);
 
         // Clear-all walks this list, so any new rule must be added here too.
         FilterRules = [ DateRangeFilter, TagFilter, SearchFilter, AdvancedSearchFilter];
@@ -23,7 +25,6 @@ public class TrialFilter : Filter<Trial>
 
         ApplySearchCommand = new DelegateCommand(OnApplySearch);
         ClearSearchCommand = new DelegateCommand(OnClearSearch);
-        ApplyFiltersCommand = new DelegateCommand(OnApplyFilters);
         ClearFiltersCommand = new DelegateCommand(OnClearFilters);
     }
 

@@ -22,9 +22,12 @@ public class PdfWriter
     /// </summary>
     public void Write(FileInfo filePath, IPdfDocument docModel, int languageCode)
     {
-        // GlobalFontSettings is process-wide, so concurrent writes with different language codes
-        // would share whichever resolver was set last.
-        GlobalFontSettings.FontResolver = new NotoSansFontResolver(languageCode);
+        // GlobalFontSettings is process-wide and PdfSharpCore refuses a new resolver once a font was
+        // used, so the first write's language code (the one the program runs with) sets it once.
+        if (GlobalFontSettings.FontResolver is not NotoSansFontResolver)
+        {
+            GlobalFontSettings.FontResolver = new NotoSansFontResolver(languageCode);
+        }
 
         var pdfSharpDocument = new PdfSharpCore.Pdf.PdfDocument();
         SetDocumentMetadata(pdfSharpDocument, docModel);

@@ -259,6 +259,8 @@ internal class PdfWriterUtils
 
         using (var imageStream = imageModel.ImageSource.GetImageStream(imageWidth.Inch, imageHeight.Inch))
         {
+            // XImage reads from the stream's current position; sources may leave it at the end.
+            imageStream.Position = 0;
             var xImage = XImage.FromStream(() => imageStream);
             gfx.DrawImage(xImage, new XPoint(xPos, yPos));
         }

@@ -72,6 +72,8 @@ internal static class HeaderGenerator
 		{
 			using var gfx = PdfSharpCore.Drawing.XGraphics.FromPdfPage(pdfSharpDocument.Pages[i]);
 			using var stream = headerInfo.Logo.ImageSource.GetImageStream(LOGO_WIDTH, LOGO_HEIGHT);
+			// XImage reads from the stream's current position; sources may leave it at the end.
+			stream.Position = 0;
 			var image = PdfSharpCore.Drawing.XImage.FromStream(() => stream);
 
 			// Scales the logo to the header height and keeps its aspect ratio. For example, an
