@@ -17,11 +17,6 @@ static std::mutex splinesLock;
 // Booleans are returned as 4-byte ints, the default marshalling of a C# bool return.
 extern "C" {
 
-int TestFunction(int i)
-{
-    return i;
-}
-
 // Interpolates y(x) at each of the new_len points of return_x into output_array.
 int static_pchip(const double* x_vals, const double* y_vals, int old_len, const double* return_x, double* output_array, int new_len)
 {
@@ -61,13 +56,6 @@ double pchip_interp(int index, double pt)
     std::lock_guard<std::mutex> guard(splinesLock);
     auto found = splines.find(index);
     return found == splines.end() ? std::nan("") : found->second(pt);
-}
-
-double pchip_derv(int index, double pt)
-{
-    std::lock_guard<std::mutex> guard(splinesLock);
-    auto found = splines.find(index);
-    return found == splines.end() ? std::nan("") : found->second.prime(pt);
 }
 
 int pchip_clear()

@@ -15,12 +15,6 @@ namespace DevExpress.Mvvm.UI.Interactivity
             OnAttached();
         }
 
-        public void Detach()
-        {
-            OnDetaching();
-            AssociatedObject = null;
-        }
-
         protected virtual void OnAttached() { }
         protected virtual void OnDetaching() { }
         protected override Freezable CreateInstanceCore() => (Freezable)System.Activator.CreateInstance(GetType());

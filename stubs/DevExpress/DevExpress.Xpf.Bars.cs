@@ -22,7 +22,6 @@ namespace DevExpress.Xpf.Bars
         public ObservableCollection<object> Items { get; } = new ObservableCollection<object>();
     }
 
-    [ContentProperty(nameof(Items))]
     public class PopupMenu : ContextMenu
     {
         public event CancelEventHandler Opening;
@@ -33,7 +32,7 @@ namespace DevExpress.Xpf.Bars
         public static void CloseAllPopups() { }
     }
 
-    public class BarManager : Control
+    public static class BarManager
     {
         public static readonly DependencyProperty DXContextMenuProperty =
             DependencyProperty.RegisterAttached("DXContextMenu", typeof(PopupMenu), typeof(BarManager));

@@ -19,22 +19,7 @@ namespace LicenseSpring
 
     public class Configuration
     {
-        public Configuration(string apiKey, string sharedKey, string productCode, string appName, string appVersion, ExtendedOptions extendedOptions)
-        {
-            ApiKey = apiKey;
-            SharedKey = sharedKey;
-            ProductCode = productCode;
-            AppName = appName;
-            AppVersion = appVersion;
-            ExtendedOptions = extendedOptions;
-        }
-
-        public string ApiKey { get; }
-        public string SharedKey { get; }
-        public string ProductCode { get; }
-        public string AppName { get; }
-        public string AppVersion { get; }
-        public ExtendedOptions ExtendedOptions { get; }
+        public Configuration(string apiKey, string sharedKey, string productCode, string appName, string appVersion, ExtendedOptions extendedOptions) { }
     }
 
     public class LicenseSpringException : Exception
@@ -56,12 +41,7 @@ namespace LicenseSpring
     {
         internal const string RefusalMessage = "Licensing is not available in this build: no licence server can be reached.";
 
-        public LicenseManager(Configuration configuration)
-        {
-            Configuration = configuration;
-        }
-
-        public Configuration Configuration { get; }
+        public LicenseManager(Configuration configuration) { }
 
         public string DeviceId => Environment.MachineName;
 

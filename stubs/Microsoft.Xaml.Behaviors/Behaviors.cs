@@ -1,8 +1,8 @@
 // Stand-in for the Microsoft.Xaml.Behaviors library (XAML behaviours), which is not served here.
-// Written from the project's own callers: a behaviour or trigger action is attached to one element
-// (AssociatedObject), Behavior runs OnAttached/OnDetaching, a trigger action runs Invoke, and
-// TargetedTriggerAction<T> acts on its Target. Interaction.Behaviors / Interaction.Triggers with an
-// EventTrigger attach them from XAML.
+// Written from the project's own callers: Interaction.Triggers with an EventTrigger attaches trigger
+// actions to one element (AssociatedObject) from XAML and runs their Invoke when the event is raised;
+// TargetedTriggerAction<T> acts on its Target. No caller puts a behaviour on an element, so
+// Behavior<T> is only the base the project's behaviours derive from.
 using System.Collections.Specialized;
 using System.Reflection;
 using System.Windows;
@@ -14,114 +14,43 @@ using System.Windows.Media.Animation;
 
 namespace Microsoft.Xaml.Behaviors
 {
-    /// <summary>Something that can be attached to one element at a time.</summary>
+    /// <summary>Something that can be attached to one element.</summary>
     public interface IAttachedObject
     {
-        DependencyObject AssociatedObject { get; }
         void Attach(DependencyObject dependencyObject);
-        void Detach();
     }
 
-    public abstract class Behavior : Animatable, IAttachedObject
+    public abstract class Behavior<T> : Animatable where T : DependencyObject
     {
-        private readonly Type _associatedType;
-        private DependencyObject _associatedObject;
-
-        internal Behavior(Type associatedType)
-        {
-            _associatedType = associatedType;
-        }
-
-        protected DependencyObject AssociatedObject => _associatedObject;
-        DependencyObject IAttachedObject.AssociatedObject => _associatedObject;
+        protected T AssociatedObject { get; }
 
         protected virtual void OnAttached() { }
         protected virtual void OnDetaching() { }
 
-        public void Attach(DependencyObject dependencyObject)
-        {
-            if (dependencyObject == _associatedObject)
-                return;
-            if (_associatedObject != null)
-                throw new InvalidOperationException("The behavior is already attached to another element.");
-            if (dependencyObject != null && !_associatedType.IsInstanceOfType(dependencyObject))
-                throw new InvalidOperationException($"{GetType().Name} can only be attached to a {_associatedType.Name}.");
-            _associatedObject = dependencyObject;
-            OnAttached();
-        }
-
-        public void Detach()
-        {
-            OnDetaching();
-            _associatedObject = null;
-        }
-
         protected override Freezable CreateInstanceCore() => (Freezable)Activator.CreateInstance(GetType());
-    }
-
-    public abstract class Behavior<T> : Behavior where T : DependencyObject
-    {
-        protected Behavior() : base(typeof(T)) { }
-
-        protected new T AssociatedObject => (T)base.AssociatedObject;
     }
 
     public abstract class TriggerAction : Animatable, IAttachedObject
     {
-        private readonly Type _associatedType;
-        private DependencyObject _associatedObject;
-
-        internal TriggerAction(Type associatedType)
-        {
-            _associatedType = associatedType;
-        }
-
-        protected DependencyObject AssociatedObject => _associatedObject;
-        DependencyObject IAttachedObject.AssociatedObject => _associatedObject;
+        protected DependencyObject AssociatedObject { get; private set; }
 
         protected abstract void Invoke(object parameter);
 
         internal void CallInvoke(object parameter) => Invoke(parameter);
 
-        protected virtual void OnAttached() { }
-        protected virtual void OnDetaching() { }
-
-        public void Attach(DependencyObject dependencyObject)
-        {
-            if (dependencyObject == _associatedObject)
-                return;
-            if (_associatedObject != null)
-                throw new InvalidOperationException("The action is already attached to another element.");
-            if (dependencyObject != null && !_associatedType.IsInstanceOfType(dependencyObject))
-                throw new InvalidOperationException($"{GetType().Name} can only be attached to a {_associatedType.Name}.");
-            _associatedObject = dependencyObject;
-            OnAttached();
-        }
-
-        public void Detach()
-        {
-            OnDetaching();
-            _associatedObject = null;
-        }
+        public void Attach(DependencyObject dependencyObject) => AssociatedObject = dependencyObject;
 
         protected override Freezable CreateInstanceCore() => (Freezable)Activator.CreateInstance(GetType());
     }
 
-    public abstract class TriggerAction<T> : TriggerAction where T : DependencyObject
-    {
-        protected TriggerAction() : base(typeof(T)) { }
-
-        protected new T AssociatedObject => (T)base.AssociatedObject;
-    }
-
     /// <summary>A trigger action that acts on the element it is attached to.</summary>
-    public abstract class TargetedTriggerAction<T> : TriggerAction<DependencyObject> where T : class
+    public abstract class TargetedTriggerAction<T> : TriggerAction where T : class
     {
-        protected T Target => base.AssociatedObject as T;
+        protected T Target => AssociatedObject as T;
     }
 
     /// <summary>Runs its Command with its CommandParameter when the command can execute.</summary>
-    public class InvokeCommandAction : TriggerAction<DependencyObject>
+    public class InvokeCommandAction : TriggerAction
     {
         public static readonly DependencyProperty CommandProperty = DependencyProperty.Register(
             nameof(Command), typeof(System.Windows.Input.ICommand), typeof(InvokeCommandAction));
@@ -148,93 +77,50 @@ namespace Microsoft.Xaml.Behaviors
         }
     }
 
-    /// <summary>Runs its actions when something happens on the element it is attached to.</summary>
+    /// <summary>
+    /// Runs its actions when the named event of the element it is attached to is raised. Its actions
+    /// are a dependency property, so they take the element's DataContext for their bindings.
+    /// </summary>
     [ContentProperty(nameof(Actions))]
-    public abstract class TriggerBase : Animatable, IAttachedObject
+    public class EventTrigger : Animatable, IAttachedObject
     {
-        private DependencyObject _associatedObject;
+        private static readonly DependencyProperty ActionsProperty = DependencyProperty.Register(
+            "ShadowActions", typeof(AttachedCollection<TriggerAction>), typeof(EventTrigger), new PropertyMetadata(null));
 
-        protected TriggerBase()
+        public EventTrigger()
         {
-            Actions = new AttachedCollection<TriggerAction>(() => _associatedObject);
+            SetValue(ActionsProperty, new AttachedCollection<TriggerAction>());
         }
 
-        public AttachedCollection<TriggerAction> Actions { get; }
+        public AttachedCollection<TriggerAction> Actions => (AttachedCollection<TriggerAction>)GetValue(ActionsProperty);
 
-        protected DependencyObject AssociatedObject => _associatedObject;
-        DependencyObject IAttachedObject.AssociatedObject => _associatedObject;
-
-        protected void InvokeActions(object parameter)
-        {
-            foreach (TriggerAction action in Actions)
-                action.CallInvoke(parameter);
-        }
-
-        protected virtual void OnAttached() { }
-        protected virtual void OnDetaching() { }
+        public string EventName { get; set; }
 
         public void Attach(DependencyObject dependencyObject)
         {
-            if (dependencyObject == _associatedObject)
-                return;
-            _associatedObject = dependencyObject;
+            EventInfo eventInfo = dependencyObject.GetType().GetEvent(EventName)
+                ?? throw new ArgumentException($"{dependencyObject.GetType().Name} has no event {EventName}.");
+            MethodInfo onEvent = typeof(EventTrigger).GetMethod(nameof(OnEvent), BindingFlags.NonPublic | BindingFlags.Instance);
+            eventInfo.AddEventHandler(dependencyObject, Delegate.CreateDelegate(eventInfo.EventHandlerType, this, onEvent));
             Actions.Attach(dependencyObject);
-            OnAttached();
         }
 
-        public void Detach()
+        private void OnEvent(object sender, EventArgs e)
         {
-            OnDetaching();
-            Actions.Detach();
-            _associatedObject = null;
+            foreach (TriggerAction action in Actions)
+                action.CallInvoke(e);
         }
 
-        protected override Freezable CreateInstanceCore() => (Freezable)Activator.CreateInstance(GetType());
-    }
-
-    /// <summary>Runs its actions when the named event of the element it is attached to is raised.</summary>
-    public class EventTrigger : TriggerBase
-    {
-        private EventInfo _event;
-        private Delegate _handler;
-
-        public EventTrigger() { }
-
-        public EventTrigger(string eventName)
-        {
-            EventName = eventName;
-        }
-
-        public string EventName { get; set; } = "Loaded";
-
-        protected override void OnAttached()
-        {
-            _event = AssociatedObject.GetType().GetEvent(EventName)
-                ?? throw new ArgumentException($"{AssociatedObject.GetType().Name} has no event {EventName}.");
-            MethodInfo invoke = typeof(EventTrigger).GetMethod(nameof(OnEvent), BindingFlags.NonPublic | BindingFlags.Instance);
-            _handler = Delegate.CreateDelegate(_event.EventHandlerType, this, invoke);
-            _event.AddEventHandler(AssociatedObject, _handler);
-        }
-
-        protected override void OnDetaching()
-        {
-            _event?.RemoveEventHandler(AssociatedObject, _handler);
-            _event = null;
-            _handler = null;
-        }
-
-        private void OnEvent(object sender, EventArgs e) => InvokeActions(e);
+        protected override Freezable CreateInstanceCore() => new EventTrigger();
     }
 
     /// <summary>A collection whose items are attached to the collection's element.</summary>
     public class AttachedCollection<T> : FreezableCollection<T> where T : DependencyObject, IAttachedObject
     {
-        private readonly Func<DependencyObject> _owner;
         private DependencyObject _associatedObject;
 
-        internal AttachedCollection(Func<DependencyObject> owner = null)
+        internal AttachedCollection()
         {
-            _owner = owner;
             ((INotifyCollectionChanged)this).CollectionChanged += OnCollectionChanged;
         }
 
@@ -245,51 +131,33 @@ namespace Microsoft.Xaml.Behaviors
                 item.Attach(dependencyObject);
         }
 
-        internal void Detach()
-        {
-            foreach (T item in this)
-                item.Detach();
-            _associatedObject = null;
-        }
-
         private void OnCollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
         {
-            if (_associatedObject == null)
+            if (_associatedObject == null || e.NewItems == null)
                 return;
-            if (e.OldItems != null)
-                foreach (T item in e.OldItems)
-                    item.Detach();
-            if (e.NewItems != null)
-                foreach (T item in e.NewItems)
-                    item.Attach(_associatedObject);
+            foreach (T item in e.NewItems)
+                item.Attach(_associatedObject);
         }
 
-        protected override Freezable CreateInstanceCore() => new AttachedCollection<T>(_owner);
+        protected override Freezable CreateInstanceCore() => new AttachedCollection<T>();
     }
 
-    /// <summary>Attached properties holding the behaviours and triggers of an element.</summary>
+    /// <summary>The attached property holding the triggers of an element.</summary>
     public static class Interaction
     {
-        private static readonly DependencyProperty BehaviorsProperty = DependencyProperty.RegisterAttached(
-            "ShadowBehaviors", typeof(AttachedCollection<Behavior>), typeof(Interaction), new PropertyMetadata(null));
-
         private static readonly DependencyProperty TriggersProperty = DependencyProperty.RegisterAttached(
-            "ShadowTriggers", typeof(AttachedCollection<TriggerBase>), typeof(Interaction), new PropertyMetadata(null));
+            "ShadowTriggers", typeof(AttachedCollection<EventTrigger>), typeof(Interaction), new PropertyMetadata(null));
 
-        public static AttachedCollection<Behavior> GetBehaviors(DependencyObject obj) => GetCollection<Behavior>(obj, BehaviorsProperty);
-
-        public static AttachedCollection<TriggerBase> GetTriggers(DependencyObject obj) => GetCollection<TriggerBase>(obj, TriggersProperty);
-
-        private static AttachedCollection<T> GetCollection<T>(DependencyObject obj, DependencyProperty property) where T : DependencyObject, IAttachedObject
+        public static AttachedCollection<EventTrigger> GetTriggers(DependencyObject obj)
         {
-            var collection = (AttachedCollection<T>)obj.GetValue(property);
-            if (collection == null)
+            var triggers = (AttachedCollection<EventTrigger>)obj.GetValue(TriggersProperty);
+            if (triggers == null)
             {
-                collection = new AttachedCollection<T>();
-                collection.Attach(obj);
-                obj.SetValue(property, collection);
+                triggers = new AttachedCollection<EventTrigger>();
+                triggers.Attach(obj);
+                obj.SetValue(TriggersProperty, triggers);
             }
-            return collection;
+            return triggers;
         }
     }
 }

@@ -3,14 +3,11 @@
 namespace SciChart.Charting.Model.ChartSeries
 {
     using System;
-    using System.Collections.ObjectModel;
     using System.ComponentModel;
-    using System.Runtime.CompilerServices;
     using System.Windows;
     using System.Windows.Media;
     using SciChart.Charting;
     using SciChart.Charting.Model.DataSeries;
-    using SciChart.Charting.Visuals;
     using SciChart.Charting.Visuals.Annotations;
     using SciChart.Charting.Visuals.Axes;
     using SciChart.Charting.Visuals.Events;
@@ -23,18 +20,15 @@ namespace SciChart.Charting.Model.ChartSeries
     {
         IDataSeries DataSeries { get; set; }
         bool IsVisible { get; set; }
-        bool IsSelected { get; set; }
         string YAxisId { get; set; }
         string StyleKey { get; set; }
         Color? Stroke { get; set; }
-        int StrokeThickness { get; set; }
     }
 
     public abstract class BaseRenderableSeriesViewModel : BindableObject, IRenderableSeriesViewModel
     {
         public IDataSeries DataSeries { get; set; }
         public bool IsVisible { get; set; } = true;
-        public bool IsSelected { get; set; }
         public string YAxisId { get; set; } = "DefaultAxisId";
         public string StyleKey { get; set; }
         public Color? Stroke { get; set; }
@@ -42,7 +36,6 @@ namespace SciChart.Charting.Model.ChartSeries
         public double Opacity { get; set; } = 1;
         public IPointMarker PointMarker { get; set; }
         public IPaletteProvider PaletteProvider { get; set; }
-        public object Tag { get; set; }
         public ISeriesInfoProvider SeriesInfoProvider { get; set; }
     }
 
@@ -80,21 +73,13 @@ namespace SciChart.Charting.Model.ChartSeries
 
     public interface IAnnotationViewModel : INotifyPropertyChanged
     {
-        IComparable X1 { get; set; }
-        IComparable X2 { get; set; }
-        IComparable Y1 { get; set; }
-        IComparable Y2 { get; set; }
         string YAxisId { get; set; }
-        bool IsEditable { get; set; }
-        bool IsHidden { get; set; }
-        bool IsSelected { get; set; }
-        string StyleKey { get; set; }
     }
 
     public abstract class BaseAnnotationViewModel : BindableObject, IAnnotationViewModel
     {
         IComparable _x1, _x2, _y1, _y2;
-        bool _isHidden, _isSelected, _isEditable;
+        bool _isHidden, _isEditable;
 
         public IComparable X1 { get => _x1; set { _x1 = value; OnPropertyChanged(nameof(X1)); } }
         public IComparable X2 { get => _x2; set { _x2 = value; OnPropertyChanged(nameof(X2)); } }
@@ -103,7 +88,6 @@ namespace SciChart.Charting.Model.ChartSeries
         public string YAxisId { get; set; } = "DefaultAxisId";
         public bool IsEditable { get => _isEditable; set { _isEditable = value; OnPropertyChanged(nameof(IsEditable)); } }
         public bool IsHidden { get => _isHidden; set { _isHidden = value; OnPropertyChanged(nameof(IsHidden)); } }
-        public bool IsSelected { get => _isSelected; set { _isSelected = value; OnPropertyChanged(nameof(IsSelected)); } }
         public string StyleKey { get; set; }
         public AnnotationCoordinateMode CoordinateMode { get; set; }
         public HorizontalAnchorPoint HorizontalAnchorPoint { get; set; }
@@ -114,7 +98,6 @@ namespace SciChart.Charting.Model.ChartSeries
         public Brush Background { get; set; }
         public Color Stroke { get; set; }
         public double StrokeThickness { get; set; }
-        public double Opacity { get; set; } = 1;
         public string LabelTextFormatting { get; set; }
         public object LabelValue { get; set; }
         public FontFamily FontFamily { get; set; }
@@ -130,15 +113,9 @@ namespace SciChart.Charting.Model.ChartSeries
         public VerticalAlignment VerticalAlignment { get; set; }
     }
 
-    public class HorizontalLineAnnotationViewModel : BaseAnnotationViewModel
-    {
-        public HorizontalAlignment HorizontalAlignment { get; set; }
-    }
+    public class HorizontalLineAnnotationViewModel : BaseAnnotationViewModel { }
 
-    public class BoxAnnotationViewModel : BaseAnnotationViewModel
-    {
-        public Brush BorderBrush { get; set; }
-    }
+    public class BoxAnnotationViewModel : BaseAnnotationViewModel { }
 
     public class TextAnnotationViewModel : BaseAnnotationViewModel
     {
@@ -147,7 +124,6 @@ namespace SciChart.Charting.Model.ChartSeries
 
     public class CustomAnnotationViewModel : BaseAnnotationViewModel
     {
-        public object Content { get; set; }
         public virtual Type ViewType => typeof(CustomAnnotation);
     }
 
@@ -157,11 +133,6 @@ namespace SciChart.Charting.Model.ChartSeries
 
     public interface IAxisViewModel : INotifyPropertyChanged
     {
-        string Id { get; set; }
-        IRange VisibleRange { get; set; }
-        AutoRange AutoRange { get; set; }
-        AxisAlignment AxisAlignment { get; set; }
-        string StyleKey { get; set; }
     }
 
     public abstract class AxisBaseViewModel : BindableObject, IAxisViewModel
@@ -172,7 +143,6 @@ namespace SciChart.Charting.Model.ChartSeries
         public IRange VisibleRange { get => _visibleRange; set { _visibleRange = value; OnPropertyChanged(nameof(VisibleRange)); } }
         public AutoRange AutoRange { get; set; }
         public AxisAlignment AxisAlignment { get; set; }
-        public string StyleKey { get; set; }
         public Visibility Visibility { get; set; }
         public IRange VisibleRangeLimit { get; set; }
         public RangeClipMode VisibleRangeLimitMode { get; set; }
@@ -184,7 +154,6 @@ namespace SciChart.Charting.Model.ChartSeries
         public bool DrawMajorGridLines { get; set; }
         public bool DrawMinorGridLines { get; set; }
         public bool DrawMajorBands { get; set; }
-        public IRange GrowBy { get; set; }
     }
 
     public class NumericAxisViewModel : AxisBaseViewModel { }

@@ -22,7 +22,6 @@ namespace SciChart.Data.Model
     {
         new T Min { get; set; }
         new T Max { get; set; }
-        new T Diff { get; }
     }
 
     /// <summary>Base of the view models and infos: raises PropertyChanged.</summary>
@@ -130,15 +129,15 @@ namespace SciChart.Data.Model
     {
         int Count { get; }
         T this[int index] { get; }
-        T[] Items { get; }
     }
 
     public class Values<T> : IValues<T>
     {
-        public Values(T[] items) { Items = items; }
-        public int Count => Items.Length;
-        public T this[int index] => Items[index];
-        public T[] Items { get; }
+        readonly T[] items;
+
+        public Values(T[] items) { this.items = items; }
+        public int Count => items.Length;
+        public T this[int index] => items[index];
     }
 
     public class Point2DSeries : IPointSeries

@@ -17,60 +17,31 @@ namespace SciChart.Charting.Model.DataSeries
     public enum RangeMode { None, ZoomToFit }
 
     /// <summary>The values of one column of a series, searchable by value when sorted ascending.</summary>
-    public class SeriesValues<T> : IList<T>, IList where T : IComparable
+    public class SeriesValues<T> : List<T> where T : IComparable
     {
-        readonly List<T> items = new List<T>();
-
-        public T this[int index] { get => items[index]; set => items[index] = value; }
-        object IList.this[int index] { get => items[index]; set => items[index] = (T)value; }
-        public int Count => items.Count;
-        public bool IsReadOnly => false;
-        bool IList.IsFixedSize => false;
-        bool ICollection.IsSynchronized => false;
-        object ICollection.SyncRoot => items;
-
-        public void Add(T item) => items.Add(item);
-        int IList.Add(object value) { items.Add((T)value); return items.Count - 1; }
-        public void AddRange(IEnumerable<T> values) => items.AddRange(values);
-        public void Clear() => items.Clear();
-        public bool Contains(T item) => items.Contains(item);
-        bool IList.Contains(object value) => value is T t && items.Contains(t);
-        public void CopyTo(T[] array, int arrayIndex) => items.CopyTo(array, arrayIndex);
-        void ICollection.CopyTo(Array array, int index) => ((ICollection)items).CopyTo(array, index);
-        public IEnumerator<T> GetEnumerator() => items.GetEnumerator();
-        IEnumerator IEnumerable.GetEnumerator() => items.GetEnumerator();
-        public int IndexOf(T item) => items.IndexOf(item);
-        int IList.IndexOf(object value) => value is T t ? items.IndexOf(t) : -1;
-        public void Insert(int index, T item) => items.Insert(index, item);
-        void IList.Insert(int index, object value) => items.Insert(index, (T)value);
-        public bool Remove(T item) => items.Remove(item);
-        void IList.Remove(object value) { if (value is T t) items.Remove(t); }
-        public void RemoveAt(int index) => items.RemoveAt(index);
-        public void RemoveRange(int index, int count) => items.RemoveRange(index, count);
-
         /// <summary>The values from startIndex to endIndex, both included.</summary>
-        public List<T> GetRange(int startIndex, int endIndex) => items.GetRange(startIndex, endIndex - startIndex + 1);
+        public new List<T> GetRange(int startIndex, int endIndex) => base.GetRange(startIndex, endIndex - startIndex + 1);
 
         /// <summary>Index of the value nearest to the given one, or -1 when empty.</summary>
         public int FindIndexOfClosestValue(T value)
         {
-            if (items.Count == 0) return -1;
+            if (Count == 0) return -1;
             int next = FindIndexOfNextValue(value);
-            if (next >= items.Count) return items.Count - 1;
+            if (next >= Count) return Count - 1;
             if (next == 0) return 0;
-            double d1 = Math.Abs(Convert.ToDouble(items[next]) - Convert.ToDouble(value));
-            double d0 = Math.Abs(Convert.ToDouble(value) - Convert.ToDouble(items[next - 1]));
+            double d1 = Math.Abs(Convert.ToDouble(this[next]) - Convert.ToDouble(value));
+            double d0 = Math.Abs(Convert.ToDouble(value) - Convert.ToDouble(this[next - 1]));
             return d0 <= d1 ? next - 1 : next;
         }
 
         /// <summary>Index of the first value not below the given one (Count when none is).</summary>
         public int FindIndexOfNextValue(T value)
         {
-            int lo = 0, hi = items.Count;
+            int lo = 0, hi = Count;
             while (lo < hi)
             {
                 int mid = (lo + hi) / 2;
-                if (items[mid].CompareTo(value) < 0) lo = mid + 1; else hi = mid;
+                if (this[mid].CompareTo(value) < 0) lo = mid + 1; else hi = mid;
             }
             return lo;
         }
@@ -85,28 +56,14 @@ namespace SciChart.Charting.Model.DataSeries
         IList<IPointMetadata> Metadata { get; }
         IRange XRange { get; }
         IRange YRange { get; }
-        IComparable XMin { get; }
-        IComparable XMax { get; }
-        IComparable YMin { get; }
-        IComparable YMax { get; }
-        bool AcceptsUnsortedData { get; set; }
-        int? FifoCapacity { get; set; }
         void Clear();
         void InvalidateParentSurface(RangeMode rangeMode);
         void InvalidateParentSurface(RangeMode rangeMode, bool hasDataChanged);
-        IComparable LatestYValue { get; }
         IRange GetWindowedYRange(IRange xRange);
-        IDisposable SuspendUpdates();
-    }
-
-    public interface IDataSeries<TX, TY> : IDataSeries where TX : IComparable where TY : IComparable
-    {
-        new SeriesValues<TX> XValues { get; }
-        new SeriesValues<TY> YValues { get; }
     }
 
     /// <summary>Keeps X and Y values with optional metadata; the FIFO capacity drops the oldest points.</summary>
-    public abstract class DataSeries<TX, TY> : IDataSeries<TX, TY> where TX : IComparable where TY : IComparable
+    public abstract class DataSeries<TX, TY> : IDataSeries where TX : IComparable where TY : IComparable
     {
         protected readonly SeriesValues<TX> xValues = new SeriesValues<TX>();
         protected readonly SeriesValues<TY> yValues = new SeriesValues<TY>();
@@ -119,7 +76,6 @@ namespace SciChart.Charting.Model.DataSeries
         IList IDataSeries.XValues => xValues;
         IList IDataSeries.YValues => yValues;
         public IList<IPointMetadata> Metadata => metadata;
-        public bool HasValues => xValues.Count > 0;
         public bool AcceptsUnsortedData { get; set; }
         public int? FifoCapacity { get; set; }
 
@@ -127,14 +83,10 @@ namespace SciChart.Charting.Model.DataSeries
         public TX XMax => xValues.Count == 0 ? default : xValues.Max();
         public TY YMin => Numbers.DefaultIfEmpty().Min();
         public TY YMax => Numbers.DefaultIfEmpty().Max();
-        IComparable IDataSeries.XMin => XMin;
-        IComparable IDataSeries.XMax => XMax;
-        IComparable IDataSeries.YMin => YMin;
-        IComparable IDataSeries.YMax => YMax;
 
         public IComparable LatestYValue => Count == 0 ? null : yValues[Count - 1];
 
-        public IRange XRange => HasValues ? new DoubleRange(Convert.ToDouble(XMin), Convert.ToDouble(XMax)) : DoubleRange.UndefinedRange;
+        public IRange XRange => Count > 0 ? new DoubleRange(Convert.ToDouble(XMin), Convert.ToDouble(XMax)) : DoubleRange.UndefinedRange;
         public IRange YRange => Numbers.Any() ? new DoubleRange(Convert.ToDouble(YMin), Convert.ToDouble(YMax)) : DoubleRange.UndefinedRange;
 
         IEnumerable<TY> Numbers => yValues.Where(y => !(y is double d && double.IsNaN(d)));
@@ -190,8 +142,6 @@ namespace SciChart.Charting.Model.DataSeries
 
     public class XyDataSeries<TX, TY> : DataSeries<TX, TY> where TX : IComparable where TY : IComparable
     {
-        public XyDataSeries() { }
-
         public void Append(TX x, TY y) => Append(x, y, null);
 
         public void Append(TX x, TY y, IPointMetadata m)
@@ -206,38 +156,9 @@ namespace SciChart.Charting.Model.DataSeries
             OnAppended();
         }
 
-        public void Append(IEnumerable<TX> x, IEnumerable<TY> y, IEnumerable<IPointMetadata> m)
-        {
-            foreach (var ((xi, yi), mi) in x.Zip(y).Zip(m)) AddPoint(xi, yi, mi);
-            OnAppended();
-        }
-
-        public void Insert(int index, TX x, TY y) => Insert(index, x, y, null);
-
-        public void Insert(int index, TX x, TY y, IPointMetadata m)
-        {
-            xValues.Insert(index, x);
-            yValues.Insert(index, y);
-            metadata.Insert(index, m);
-        }
-
-        public void Update(int index, TY y) => yValues[index] = y;
-
-        public void Update(int index, TY y, IPointMetadata m)
-        {
-            yValues[index] = y;
-            metadata[index] = m;
-        }
-
-        public void Update(TX x, TY y)
-        {
-            int index = xValues.IndexOf(x);
-            if (index >= 0) yValues[index] = y;
-        }
-
         public XyDataSeries<TX, TY> Clone()
         {
-            var c = new XyDataSeries<TX, TY> { SeriesName = SeriesName, FifoCapacity = FifoCapacity, AcceptsUnsortedData = AcceptsUnsortedData };
+            var c = new XyDataSeries<TX, TY> { SeriesName = SeriesName, FifoCapacity = FifoCapacity };
             for (int i = 0; i < Count; i++) c.AddPoint(xValues[i], yValues[i], metadata[i]);
             return c;
         }
@@ -264,12 +185,11 @@ namespace SciChart.Charting.Model.DataSeries
     /// <summary>Y values at X = XStart + i * XStep.</summary>
     public class UniformXyDataSeries<TY> : XyDataSeries<double, TY> where TY : IComparable
     {
-        public UniformXyDataSeries() : this(0d, 1d) { }
-        public UniformXyDataSeries(double xStart, double xStep) { XStart = xStart; XStep = xStep; }
-        public UniformXyDataSeries(int fifoCapacity, UniformDataDistributionArgs<TY> args) : this() { if (fifoCapacity > 0) FifoCapacity = fifoCapacity; }
+        public UniformXyDataSeries() { }
+        public UniformXyDataSeries(int fifoCapacity, UniformDataDistributionArgs<TY> args) { if (fifoCapacity > 0) FifoCapacity = fifoCapacity; }
 
         public double XStart { get; set; }
-        public double XStep { get; set; }
+        public double XStep { get; set; } = 1;
 
         public void Append(TY y) => Append(XStart + Count * XStep, y);
 
@@ -285,8 +205,6 @@ namespace SciChart.Charting.Model.DataSeries
     {
         readonly SeriesValues<T> x1Values = new SeriesValues<T>();
 
-        public StripeDataSeries() { }
-
         public StripeDataSeries(IEnumerable<T> x, IEnumerable<T> x1, T y, T y1)
         {
             foreach (var (a, b) in x.Zip(x1))
@@ -294,11 +212,9 @@ namespace SciChart.Charting.Model.DataSeries
                 AddPoint(a, y, null);
                 x1Values.Add(b);
             }
-            Y1 = y1;
         }
 
         public SeriesValues<T> X1Values => x1Values;
-        public T Y1 { get; set; }
     }
 
     /// <summary>A grid of Z values at uniform X and Y steps.</summary>

@@ -9,13 +9,10 @@ namespace SciChart.Drawing.Common
 
     public interface IBrush2D : IDisposable
     {
-        Color Color { get; }
     }
 
     public interface IPen2D : IDisposable
     {
-        Color Color { get; }
-        float StrokeThickness { get; }
     }
 
     public interface IRenderContext2D : IDisposable

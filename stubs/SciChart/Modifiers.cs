@@ -6,10 +6,9 @@ namespace SciChart.Core.Utility.Mouse
     using System;
     using System.Windows;
 
-    public enum MouseButtons { None, Left, Middle, Right }
+    public enum MouseButtons { Left }
 
-    [Flags]
-    public enum MouseModifier { None = 0, Shift = 1, Ctrl = 2, Alt = 4 }
+    public enum MouseModifier { Ctrl }
 
     public class ModifierMouseArgs : EventArgs
     {
@@ -33,29 +32,22 @@ namespace SciChart.Charting.ChartModifiers
     using SciChart.Core.Utility.Mouse;
     using SciChart.Data.Model;
 
-    public enum ExecuteOn { MouseLeftButton, MouseMiddleButton, MouseRightButton, MouseDoubleClick, MouseMove }
+    public enum ExecuteOn { MouseLeftButton, MouseRightButton }
 
-    public enum ShowTooltipOptions { MouseOver, MouseHover, MouseLeftButtonDown, MouseRightButtonDown, Always }
+    public enum ShowTooltipOptions { MouseOver }
 
-    public enum SourceMode { AllSeries, AllVisibleSeries, SelectedSeries, UnselectedSeries }
+    public enum SourceMode { AllSeries }
 
-    public enum TooltipUsageMode { Tooltip, TooltipControl, SingleTooltip }
+    public enum TooltipUsageMode { Tooltip, SingleTooltip }
 
     public interface IChartModifier
     {
-        bool IsEnabled { get; set; }
-        ISciChartSurface ParentSurface { get; set; }
-        void OnModifierMouseDown(ModifierMouseArgs e);
-        void OnModifierMouseMove(ModifierMouseArgs e);
-        void OnModifierMouseUp(ModifierMouseArgs e);
-        void OnModifierDoubleClick(ModifierMouseArgs e);
     }
 
     public abstract class ChartModifierBase : ContentControl, IChartModifier
     {
         public new bool IsEnabled { get; set; } = true;
         public ISciChartSurface ParentSurface { get; set; }
-        public IAxis XAxis => ParentSurface?.XAxis;
         public IAxis YAxis => ParentSurface?.YAxis;
         public ExecuteOn ExecuteOn { get; set; }
         public XyDirection XyDirection { get; set; }
@@ -65,7 +57,6 @@ namespace SciChart.Charting.ChartModifiers
         public virtual void OnModifierMouseMove(ModifierMouseArgs e) { }
         public virtual void OnModifierMouseUp(ModifierMouseArgs e) { }
         public virtual void OnModifierDoubleClick(ModifierMouseArgs e) { }
-        public virtual void OnAttached() { }
     }
 
     [System.Windows.Markup.ContentProperty(nameof(ChildModifiers))]
@@ -85,8 +76,6 @@ namespace SciChart.Charting.ChartModifiers
 
     public class SeriesSelectionModifier : ChartModifierBase
     {
-        public SourceMode SourceMode { get; set; }
-
         /// <summary>Unselects every series of the surface.</summary>
         protected void DeselectAll()
         {
@@ -154,20 +143,12 @@ namespace SciChart.Charting.ViewportManagers
     using SciChart.Charting.Visuals.Axes;
     using SciChart.Data.Model;
 
-    public interface IViewportManager
-    {
-        void AttachSciChartSurface(ISciChartSurface scs);
-        void InvalidateElement();
-        void ZoomExtents();
-    }
-
     /// <summary>Keeps the attached surface; a new X or Y range is the axis's maximum range.</summary>
-    public class DefaultViewportManager : IViewportManager
+    public class DefaultViewportManager
     {
         public ISciChartSurface ParentSurface { get; set; }
 
         public virtual void AttachSciChartSurface(ISciChartSurface scs) => ParentSurface = scs;
-        public void InvalidateElement() { }
         public void InvalidateParentSurface(SciChart.Charting.Model.DataSeries.RangeMode rangeMode) { }
         public void ZoomExtents() { if (ParentSurface != null) ParentSurface.ZoomState = ZoomStates.AtExtents; }
         public void AnimateZoomExtents(TimeSpan duration) => ZoomExtents();

@@ -13,23 +13,18 @@ namespace SciChart.Charting.Visuals.RenderableSeries
     using SciChart.Charting.Model.DataSeries;
     using SciChart.Charting.Visuals.Axes;
     using SciChart.Charting.Visuals.PaletteProviders;
-    using SciChart.Charting.Visuals.PointMarkers;
     using SciChart.Charting.Visuals.RenderableSeries.DrawingProviders;
     using SciChart.Data.Model;
 
-    public enum LineDrawMode { Gaps, ClosedLines }
+    public enum LineDrawMode { ClosedLines }
 
     public interface IRenderableSeries
     {
         IDataSeries DataSeries { get; set; }
         IAxis XAxis { get; set; }
-        IAxis YAxis { get; set; }
-        string YAxisId { get; set; }
         bool IsVisible { get; set; }
         bool IsSelected { get; set; }
-        Color Stroke { get; set; }
         object DataContext { get; set; }
-        HitTestInfo HitTest(Point rawPoint, bool interpolate = false);
     }
 
     public abstract class BaseRenderableSeries : ContentControl, IRenderableSeries
@@ -37,18 +32,11 @@ namespace SciChart.Charting.Visuals.RenderableSeries
         public IDataSeries DataSeries { get; set; }
         public IAxis XAxis { get; set; }
         public IAxis YAxis { get; set; }
-        public string YAxisId { get; set; }
         public new bool IsVisible { get; set; } = true;
         public bool IsSelected { get; set; }
-        public Color Stroke { get; set; }
-        public int StrokeThickness { get; set; }
-        public IPointMarker PointMarker { get; set; }
         public IPaletteProvider PaletteProvider { get; set; }
-        public ISeriesInfoProvider SeriesInfoProvider { get; set; }
         public LineDrawMode DrawNaNAs { get; set; }
         public IEnumerable<ISeriesDrawingProvider> DrawingProviders { get; set; }
-
-        public virtual HitTestInfo HitTest(Point rawPoint, bool interpolate = false) => HitTestInfo.Empty;
     }
 
     public class FastLineRenderableSeries : BaseRenderableSeries
@@ -68,8 +56,6 @@ namespace SciChart.Charting.Visuals.RenderableSeries
     {
         public Brush ColorMap { get; set; }
         public DoubleRange MinimumMaximum { get; set; }
-        public double Minimum { get; set; }
-        public double Maximum { get; set; }
     }
 
     public struct HitTestInfo
@@ -167,28 +153,12 @@ namespace SciChart.Charting.Visuals.RenderableSeries.DrawingProviders
 
 namespace SciChart.Charting.Model.ChartData
 {
-    using System;
     using System.Windows.Media;
     using SciChart.Charting.Visuals.RenderableSeries;
 
     public class SeriesInfo : SciChart.Data.Model.BindableObject
     {
-        public SeriesInfo(IRenderableSeries rSeries, HitTestInfo hitTestInfo)
-        {
-            RenderableSeries = rSeries;
-            DataSeriesIndex = hitTestInfo.DataSeriesIndex;
-            XValue = hitTestInfo.XValue;
-            YValue = hitTestInfo.YValue;
-            IsHit = hitTestInfo.IsHit;
-        }
-
-        public IRenderableSeries RenderableSeries { get; }
-        public int DataSeriesIndex { get; set; }
-        public IComparable XValue { get; set; }
-        public IComparable YValue { get; set; }
-        public bool IsHit { get; set; }
-        public string SeriesName { get; set; }
-        public Color Stroke { get; set; }
+        public SeriesInfo(IRenderableSeries rSeries, HitTestInfo hitTestInfo) { }
     }
 
     public class StripeSeriesInfo : SeriesInfo

@@ -58,16 +58,11 @@ namespace SciChart.Charting.Visuals
     using System.ComponentModel;
     using System.Windows;
     using System.Windows.Controls;
-    using System.Windows.Media;
     using SciChart.Charting.ChartModifiers;
-    using SciChart.Charting.Model.ChartSeries;
-    using SciChart.Charting.ViewportManagers;
-    using SciChart.Charting.Visuals.Annotations;
     using SciChart.Charting.Visuals.Axes;
     using SciChart.Charting.Visuals.RenderableSeries;
-    using SciChart.Data.Model;
 
-    public enum RenderPriority { Normal, Low, Immediate, Manual }
+    public enum RenderPriority { Normal, Low }
 
     public enum ZoomStates { AtExtents, UserZooming }
 
@@ -82,12 +77,8 @@ namespace SciChart.Charting.Visuals
     {
         AxisCollection XAxes { get; }
         AxisCollection YAxes { get; }
-        IAxis XAxis { get; set; }
         IAxis YAxis { get; set; }
         ObservableCollection<IRenderableSeries> RenderableSeries { get; }
-        AnnotationCollection Annotations { get; }
-        IChartModifier ChartModifier { get; set; }
-        IViewportManager ViewportManager { get; set; }
         Grid RootGrid { get; }
         UIElement ModifierSurface { get; }
         ZoomStates ZoomState { get; set; }
@@ -105,9 +96,7 @@ namespace SciChart.Charting.Visuals
         public IAxis XAxis { get; set; }
         public IAxis YAxis { get; set; }
         public ObservableCollection<IRenderableSeries> RenderableSeries { get; } = new ObservableCollection<IRenderableSeries>();
-        public AnnotationCollection Annotations { get; } = new AnnotationCollection();
         public IChartModifier ChartModifier { get; set; }
-        public IViewportManager ViewportManager { get; set; }
         public RenderPriority RenderPriority { get; set; }
         public Grid RootGrid { get; } = new Grid();
         public UIElement ModifierSurface { get; } = new Canvas();
@@ -128,10 +117,6 @@ namespace SciChart.Charting.Visuals
     public interface IPieSegmentViewModel : INotifyPropertyChanged
     {
         double Value { get; set; }
-        string Name { get; set; }
-        bool IsSelected { get; set; }
-        Brush Fill { get; set; }
-        double Percentage { get; set; }
     }
 }
 
@@ -141,14 +126,13 @@ namespace SciChart.Charting.Visuals.Axes
     using System.Collections.ObjectModel;
     using System.Windows;
     using System.Windows.Controls;
-    using SciChart.Charting.Visuals;
     using SciChart.Charting.Services;
     using SciChart.Charting.Visuals.Events;
     using SciChart.Data.Model;
 
-    public enum AxisAlignment { Default, Left, Top, Right, Bottom }
+    public enum AxisAlignment { Left, Top, Right, Bottom }
 
-    public enum AutoRange { Once, Always, Never }
+    public enum AutoRange { Always, Never }
 
     public interface ICoordinateCalculator
     {
@@ -165,8 +149,6 @@ namespace SciChart.Charting.Visuals.Axes
         IRange DataRange { get; }
         IRange<double> GrowBy { get; set; }
         AutoRange AutoRange { get; set; }
-        AxisAlignment AxisAlignment { get; set; }
-        ISciChartSurface ParentSurface { get; set; }
         string AxisTitle { get; set; }
         IComparable MajorDelta { get; set; }
         IComparable MinorDelta { get; set; }
@@ -174,7 +156,6 @@ namespace SciChart.Charting.Visuals.Axes
         bool DrawMajorGridLines { get; set; }
         bool DrawMinorGridLines { get; set; }
         double ActualHeight { get; }
-        double ActualWidth { get; }
         event EventHandler<VisibleRangeChangedEventArgs> VisibleRangeChanged;
         IRange GetMaximumRange();
         ICoordinateCalculator GetCurrentCoordinateCalculator();
@@ -220,7 +201,6 @@ namespace SciChart.Charting.Visuals.Axes
         public IRange<double> GrowBy { get; set; }
         public AutoRange AutoRange { get; set; }
         public AxisAlignment AxisAlignment { get; set; }
-        public ISciChartSurface ParentSurface { get; set; }
         public string TextFormatting { get; set; }
         public string CursorTextFormatting { get; set; }
         public string AxisTitle { get; set; }
@@ -259,62 +239,24 @@ namespace SciChart.Charting.Visuals.Axes
 
     public class AxisCollection : ObservableCollection<IAxis>
     {
-        public IAxis Default => Count > 0 ? this[0] : null;
     }
 }
 
 namespace SciChart.Charting.Visuals.Annotations
 {
-    using System;
-    using System.Collections.ObjectModel;
-    using System.Windows;
     using System.Windows.Controls;
-    using SciChart.Charting.Visuals.Events;
 
-    public enum HorizontalAnchorPoint { Left, Center, Right }
+    public enum HorizontalAnchorPoint { Right }
 
-    public enum VerticalAnchorPoint { Top, Center, Bottom }
+    public enum VerticalAnchorPoint { Top, Bottom }
 
     public enum AnnotationCoordinateMode { Absolute, Relative, RelativeX, RelativeY }
 
-    public interface IAnnotation
-    {
-        IComparable X1 { get; set; }
-        IComparable X2 { get; set; }
-        IComparable Y1 { get; set; }
-        IComparable Y2 { get; set; }
-        bool IsSelected { get; set; }
-        bool IsHidden { get; set; }
-        bool IsEditable { get; set; }
-    }
-
-    public abstract class AnnotationBase : ContentControl, IAnnotation
-    {
-        public IComparable X1 { get; set; }
-        public IComparable X2 { get; set; }
-        public IComparable Y1 { get; set; }
-        public IComparable Y2 { get; set; }
-        public bool IsSelected { get; set; }
-        public bool IsHidden { get; set; }
-        public bool IsEditable { get; set; }
-        public string YAxisId { get; set; }
-        public AnnotationCoordinateMode CoordinateMode { get; set; }
-
-        public event EventHandler<AnnotationDragDeltaEventArgs> DragDelta;
-        public event EventHandler<AnnotationDragEndedEventArgs> DragEnded;
-    }
-
-    public class AnchorPointAnnotation : AnnotationBase
-    {
-        public HorizontalAlignment HorizontalAnchorPoint { get; set; }
-        public VerticalAlignment VerticalAnchorPoint { get; set; }
-    }
-
-    public class CustomAnnotation : AnchorPointAnnotation
+    public abstract class AnnotationBase : ContentControl
     {
     }
 
-    public class AnnotationCollection : ObservableCollection<IAnnotation>
+    public class CustomAnnotation : AnnotationBase
     {
     }
 }
@@ -363,28 +305,14 @@ namespace SciChart.Charting.Visuals.PaletteProviders
 
 namespace SciChart.Charting.Visuals.PointMarkers
 {
-    using System.Collections.Generic;
-    using System.Windows;
     using System.Windows.Controls;
-    using System.Windows.Media;
-    using SciChart.Drawing.Common;
 
     public interface IPointMarker
     {
-        double Width { get; set; }
-        double Height { get; set; }
     }
 
     public abstract class BasePointMarker : ContentControl, IPointMarker
     {
-        public Color Stroke { get; set; }
-        public Color Fill { get; set; }
-        public double StrokeThickness { get; set; }
-
-        public virtual void Begin(IRenderContext2D context, IEnumerable<int> dataPointIndexes) { }
-        public virtual void End(IRenderContext2D context) { }
-        public virtual void Draw(IRenderContext2D context, double x, double y, IPen2D defaultPen, IBrush2D defaultBrush) { }
-        public virtual void Draw(IRenderContext2D context, IEnumerable<Point> centers) { }
     }
 }
 

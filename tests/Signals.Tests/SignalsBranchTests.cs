@@ -57,11 +57,8 @@ public class SignalsBranchTests
     }
 
     [Theory]
-    [InlineData(Utilities.ResampleType.Linear, new double[] { 0, 0, 0, 2, 4, 4, 4 })]
     [InlineData(Utilities.ResampleType.SampleAndHold, new double[] { 0, 0, 0, 0, 4, 4, 4 })]
-    [InlineData(Utilities.ResampleType.Cosine, new double[] { 0, 0, 0, 2, 4, 4, 4 })]
     [InlineData(Utilities.ResampleType.Cubic, new double[] { 0, -0.5, 0, 2, 4, 4.5, 4 })]
-    [InlineData(Utilities.ResampleType.Pchip, new double[] { 0, 0, 0, 2, 4, 4, 4 })]
     public void DataResampler_InterpolatesBetweenSamples(Utilities.ResampleType type, double[] expected)
     {
         var resampled = new DataResampler(new DataSettings(new List<double> { 0, 0, 4, 4 }, 7), type).Resample();

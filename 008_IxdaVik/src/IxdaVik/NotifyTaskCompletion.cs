@@ -3,7 +3,7 @@ using IxdaVik.BaseClasses;
 namespace IxdaVik;
 
 /// <summary>
-/// Watches a task so a view can bind to whether it is still running, finished or failed.
+/// Watches a task so a view can bind to whether it is still running.
 /// </summary>
 public class NotifyTaskCompletion : PropertyChangedBase
 {
@@ -15,10 +15,8 @@ public class NotifyTaskCompletion : PropertyChangedBase
     }
 
     public Task Task { get; }
-    public bool IsCompleted => Task.IsCompleted;
     public bool IsNotCompleted => !Task.IsCompleted;
     public bool IsSuccessfullyCompleted => Task.Status == TaskStatus.RanToCompletion;
-    public bool IsFaulted => Task.IsFaulted;
 
     private async Task WatchTaskAsync(Task task)
     {
@@ -28,7 +26,7 @@ public class NotifyTaskCompletion : PropertyChangedBase
         }
         catch
         {
-            // The fault is shown through IsFaulted.
+            // A faulted task leaves Result at its default.
         }
         // A null name raises every property, Result of the generic form included.
         RaisePropertyChanged(null);

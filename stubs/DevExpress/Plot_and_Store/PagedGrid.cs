@@ -270,11 +270,11 @@ namespace DevExpress.Xpf.Data
 
 namespace DevExpress.Xpf.Grid
 {
-    public enum MultiSelectMode { None, Row, Cell }
+    public enum MultiSelectMode { None, Row }
 
     public class GridSelectionChangedEventArgs : RoutedEventArgs { }
 
-    public class GridColumn : DependencyObject
+    public class GridColumn
     {
         public string FieldName { get; set; }
 

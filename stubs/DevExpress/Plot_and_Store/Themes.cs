@@ -1,16 +1,13 @@
 // Stand-in for the DevExpress WPF suite (not served here): the theme types Plot_and_Store registers at
 // start-up (DevExpress.Xpf.Core) and the localizer it hooks (DevExpress.Utils.Localization). Themes
-// and palettes only keep their names and colours; nothing is styled.
+// and palettes only keep their names; nothing is styled.
 using System;
-using System.Collections.Generic;
 using System.Windows.Media;
 
 namespace DevExpress.Xpf.Core
 {
     public class Theme
     {
-        private static readonly Dictionary<string, Theme> _registered = new();
-
         public Theme(string name)
         {
             Name = name;
@@ -24,19 +21,14 @@ namespace DevExpress.Xpf.Core
 
         public static Theme CreateTheme(ThemePalette palette, Theme baseTheme)
         {
-            return new Theme(baseTheme.Name + "." + palette.Name) { AssemblyName = baseTheme.AssemblyName };
+            return new Theme(baseTheme.Name + "." + palette.Name);
         }
 
-        public static void RegisterTheme(Theme theme)
-        {
-            _registered[theme.Name] = theme;
-        }
+        public static void RegisterTheme(Theme theme) { }
     }
 
     public class ThemePalette
     {
-        private readonly Dictionary<string, Color> _colors = new();
-
         public ThemePalette(string name)
         {
             Name = name;
@@ -44,10 +36,7 @@ namespace DevExpress.Xpf.Core
 
         public string Name { get; }
 
-        protected void SetColor(string name, Color color)
-        {
-            _colors[name] = color;
-        }
+        protected void SetColor(string name, Color color) { }
     }
 
     public static class ApplicationThemeHelper

@@ -78,7 +78,6 @@ namespace SolmeLix.Channels
             { Units.PercentPoints, "%pts" },
             { Units.pct_MVC, "%MVC" },
             { Units.Second, "s" },
-            { Units.Seconds, "s" },
             { Units.Millisecond, "ms" },
             { Units.MicroSecond, "\u00b5s" },
             { Units.Minute, "min" },
@@ -122,15 +121,12 @@ namespace SolmeLix.Channels.Simulated
     {
         public ChannelSim(int sensorId, int samplesPerFrame, SolmeLix.Utils.Units units, SolmeLix.Utils.ChannelTiming channelTiming, SolmeLix.Utils.Simulated.SignalType signalType, double sampleRate)
         {
-            SensorId = sensorId;
             SamplesPerFrame = samplesPerFrame;
             Unit = units;
             ChannelTiming = channelTiming;
             SampleRate = sampleRate;
             IsEnabled = true;
         }
-
-        public int SensorId { get; }
     }
 }
 

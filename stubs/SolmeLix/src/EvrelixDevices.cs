@@ -20,42 +20,31 @@ namespace SolmeLix.EvrelixDevices
     /// </summary>
     public class DataSource
     {
-        internal DataSource(SourceType[] types, string name)
+        internal DataSource(string name)
         {
-            Types = types;
             Name = name;
         }
 
-        public SourceType[] Types { get; }
-
-        public string Name { get; }
+        internal string Name { get; }
 
         public string Key { get; set; }
 
         public string License { get; set; }
     }
 
+    /// <summary>
+    /// The caller gives each data source its key and licence; the stand-in writes no debug output.
+    /// </summary>
     public class DeviceSourcePortable
     {
-        private readonly string _key;
-        private readonly string _license;
-        private Action<string, object[]> _debugOutput;
-
         public DeviceSourcePortable(string key, string license)
         {
-            _key = key;
-            _license = license;
         }
 
         public void SetDebugOutputStream(Action<string, object[]> output)
         {
-            _debugOutput = output;
         }
 
-        public DataSource GetDataSource(SourceType[] types, string name)
-        {
-            _debugOutput?.Invoke("Data source requested: {0}", new object[] { name });
-            return new DataSource(types, name) { Key = _key, License = _license };
-        }
+        public DataSource GetDataSource(SourceType[] types, string name) => new DataSource(name);
     }
 }

@@ -61,7 +61,7 @@ namespace SolmeLix.LocalMemory.Configuration.Trigger
             Path = path;
         }
 
-        public string Path { get; }
+        private string Path { get; }
 
         public SolmeLix.LocalMemory.Triggers.CentroTriggerConfiguration Read() => File.Exists(Path)
             ? System.Text.Json.JsonSerializer.Deserialize<SolmeLix.LocalMemory.Triggers.CentroTriggerConfiguration>(File.ReadAllText(Path))

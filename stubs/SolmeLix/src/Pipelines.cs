@@ -45,7 +45,7 @@ namespace SolmeLix.Pipelines
     {
         public enum ProcessState
         {
-            IDLE, READY, READY_TO_STREAM, STREAMING, Streaming = STREAMING, Locked
+            IDLE, READY_TO_STREAM, STREAMING, Streaming = STREAMING, Locked
         }
 
         private readonly List<SourceType> _sourceTypes = new List<SourceType>();

@@ -57,13 +57,10 @@ namespace SolmeLix.Transforms
     }
 
     /// <summary>
-    /// Passes the samples on unchanged.
+    /// Passes the samples on unchanged. Only a pipeline's transform manager lists these.
     /// </summary>
-    public class TransformRawData : Transform
+    public abstract class TransformRawData : Transform
     {
-        internal override string Name => "Raw";
-
-        internal override List<List<double>> Process(List<double> samples) => [samples.ToList()];
     }
 
     /// <summary>
@@ -170,7 +167,6 @@ namespace SolmeLix.Transforms
         private readonly ThresholdDirection _direction;
         private readonly double _offset;
         private readonly int _eventCount;
-        private readonly List<double> _samples = new List<double>();
 
         public TransformThreshold(double threshold, double debounceTime, ThresholdDirection direction, double offset, int eventCount)
         {
@@ -185,10 +181,8 @@ namespace SolmeLix.Transforms
 
         internal override List<List<double>> Process(List<double> samples)
         {
-            // Crossings are found over everything given so far, so one spanning two parts is kept.
-            _samples.AddRange(samples);
             var debounceSamples = (uint)Math.Round(_debounceTime * SampleRate);
-            var (indexes, polarity) = TimeDomain.Threshold(_samples.ToArray(), _threshold, debounceSamples);
+            var (indexes, polarity) = TimeDomain.Threshold(samples.ToArray(), _threshold, debounceSamples);
             var times = new List<double>();
             for (int i = 0; i < indexes.Length; i++)
             {
@@ -231,42 +225,39 @@ namespace SolmeLix.Transforms
     }
 
     /// <summary>
-    /// Runs moving-window filters over the samples: each window of the filter's settings gives one
+    /// Runs a moving-window filter over the samples: each window of the filter's settings gives one
     /// output sample, so the output rate is the input rate divided by the window increment. A
     /// padded window gives output from the start, as if the first sample had come before; with
     /// no data start the first output comes once a full window has come in.
     /// </summary>
     public abstract class WindowedTransform<TWindow> : Transform where TWindow : MovingWindow
     {
-        private readonly Dictionary<int, TWindow> _windows;
+        private readonly TWindow _window;
         private readonly Utilities.WindowType _windowType;
         private readonly List<double> _buffer = new List<double>();
         private bool _started;
 
-        private protected WindowedTransform(Dictionary<int, TWindow> windows, Utilities.WindowType windowType)
+        private protected WindowedTransform(TWindow window, Utilities.WindowType windowType)
         {
-            _windows = windows;
+            _window = window;
             _windowType = windowType;
         }
+
+        internal override string Name => _window.Name;
 
         internal override void Configure(Channel input)
         {
             base.Configure(input);
-            OutputChannels.Clear();
-            foreach (var window in _windows.OrderBy(w => w.Key).Select(w => w.Value))
-            {
-                var settings = window.WindowSettings;
-                // Each output sample is stamped with the last input sample of its window.
-                var lastSampleOfFirstWindow = _windowType == Utilities.WindowType.Padded ? settings.SampleIncrement - 1 : settings.NumberOfSamples - 1;
-                OutputChannels.Add(MakeOutputChannel(input, window.Name, input.SampleRate / settings.SampleIncrement, input.Unit,
-                    input.GetInitialOffset() + lastSampleOfFirstWindow / input.SampleRate));
-            }
+            var settings = _window.WindowSettings;
+            // Each output sample is stamped with the last input sample of its window.
+            var lastSampleOfFirstWindow = _windowType == Utilities.WindowType.Padded ? settings.SampleIncrement - 1 : settings.NumberOfSamples - 1;
+            OutputChannels[0] = MakeOutputChannel(input, Name, input.SampleRate / settings.SampleIncrement, input.Unit,
+                input.GetInitialOffset() + lastSampleOfFirstWindow / input.SampleRate);
         }
 
         internal override List<List<double>> Process(List<double> samples)
         {
-            var windows = _windows.OrderBy(w => w.Key).Select(w => w.Value).ToList();
-            var settings = windows[0].WindowSettings;
+            var settings = _window.WindowSettings;
             if (!_started && samples.Count > 0)
             {
                 _started = true;
@@ -277,56 +268,49 @@ namespace SolmeLix.Transforms
             }
             _buffer.AddRange(samples);
 
-            var outputs = windows.Select(_ => new List<double>()).ToList();
+            var output = new List<double>();
             int start = 0;
             while (start + settings.NumberOfSamples <= _buffer.Count)
             {
-                var data = _buffer.GetRange(start, settings.NumberOfSamples).ToArray();
-                for (int w = 0; w < windows.Count; w++)
-                {
-                    outputs[w].Add(windows[w].Filter(data));
-                }
+                output.Add(_window.Filter(_buffer.GetRange(start, settings.NumberOfSamples).ToArray()));
                 start += settings.SampleIncrement;
             }
             // The samples not yet in a full window are kept for the next part.
             _buffer.RemoveRange(0, Math.Min(start, _buffer.Count));
-            return outputs;
+            return [output];
         }
     }
 
+    /// <summary>
+    /// The callers give the one window under key 0.
+    /// </summary>
     public class WindowedRMS : WindowedTransform<MovingRMS>
     {
         public WindowedRMS(Dictionary<int, MovingRMS> windowSettings)
-            : base(windowSettings, Utilities.WindowType.NoDataStart)
+            : base(windowSettings.Values.Single(), Utilities.WindowType.NoDataStart)
         {
         }
 
         public WindowedRMS(Dictionary<int, MovingRMS> transforms, double startPercent, double endPercent, Utilities.WindowType windowType)
-            : base(transforms, windowType)
+            : base(transforms.Values.Single(), windowType)
         {
         }
-
-        internal override string Name => "RMS";
     }
 
     public class WindowedAverage : WindowedTransform<MovingAverage>
     {
         public WindowedAverage(MovingAverage filter, double startPercent, double endPercent, Utilities.WindowType windowType)
-            : base(new Dictionary<int, MovingAverage> { { 0, filter } }, windowType)
+            : base(filter, windowType)
         {
         }
-
-        internal override string Name => "Average";
     }
 
     public class WindowedIntegral : WindowedTransform<MovingIntegral>
     {
         public WindowedIntegral(MovingIntegral filter)
-            : base(new Dictionary<int, MovingIntegral> { { 0, filter } }, Utilities.WindowType.NoDataStart)
+            : base(filter, Utilities.WindowType.NoDataStart)
         {
         }
-
-        internal override string Name => "Integral";
     }
 
     /// <summary>
@@ -576,11 +560,8 @@ namespace SolmeLix.Transforms
     /// </summary>
     public class TransformConnector
     {
-        private readonly SolmeLix.Pipelines.Pipeline _pipeline;
-
         public TransformConnector(SolmeLix.Pipelines.Pipeline pipeline)
         {
-            _pipeline = pipeline;
         }
 
         public SolmeLix.Configurations.OutputConfig SetupTransforms(List<TransformSet> transformSets) => new SolmeLix.Configurations.OutputConfig();

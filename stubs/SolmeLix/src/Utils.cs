@@ -22,7 +22,7 @@ namespace SolmeLix.Utils
         None, AU, BreathsPerS, Bytes, Count, DegC, DegPerS, EMG_Signal, Gyro_Signal, Hertz, Impedance,
         ImpedanceAngle, KiloHertz, Liter, MicroAmp, MicroSecond, MicroTesla, MicroVolt, MicroVoltsPerMeter,
         MilliVolt, Millibar, Millisecond, Minute, NanoVolt, PerS2, Percent, PercentPoints, Rom, Sample,
-        Second, Seconds, Volt, WattPerM2, cmH2O, ml, mlPerS, pct_MVC, percent
+        Second, Volt, WattPerM2, cmH2O, ml, mlPerS, pct_MVC, percent
     }
 
     public enum DataSourceError
@@ -38,7 +38,6 @@ namespace SolmeLix.Utils
         Reserved = 0,
         FIXED = 1,
         Fixed = FIXED,
-        Regular = FIXED,
         VARIABLE = 2,
         Variable = VARIABLE,
         EMG = 3,

@@ -1,5 +1,6 @@
 using Evrelix.FileUtility.File_Writers.Interface;
 using Evrelix.FileUtility.File_Writers.Utility;
+using EldaDex.Extensions;
 using FileReader.Interface;
 using FileReader.Shpf.Builder.ModelBuilders.Utility;
 using FileReader.Shpf.Enums;

@@ -1,3 +1,4 @@
+using EldaDex.Extensions;
 using EldaDex.Utility;
 using FileReader.Interface;
 using FileReader.Shpf.Builder.ModelBuilders.Utility;

@@ -70,9 +70,9 @@ namespace FileReader.Hpf.Files
 
             var channelElements = channelInfo.Elements("ChannelInformation").ToList();
             var samples = channelElements.Select(_ => new List<double>()).ToList();
-            foreach (var (_, offset) in chunks.Where(c => c.Type == DATA_CHUNK).OrderBy(c => c.SampleStart).Select(c => (c.SampleStart, c.Offset)))
+            foreach (var chunk in chunks.Where(c => c.Type == DATA_CHUNK).OrderBy(c => c.SampleStart))
             {
-                ReadDataChunk(offset, samples);
+                ReadDataChunk(chunk.Offset, samples);
             }
 
             _fileBuilder.RecordDate = DateTime.ParseExact(header.Element("RecordingDate").Value, "yyyy/MM/dd H:mm:ss.fffffff", CultureInfo.InvariantCulture);

@@ -3,7 +3,6 @@ using SolmeLix.Contracts;
 using SolmeLix.Pipelines;
 using SolmeLix.Utils;
 using EldaDex.TCU.TrignoLink.Converters;
-using EldaDex.TCU.TrignoLink.Sensors.Abstract;
 using System.Threading.Tasks;
 using TrignoControlUtility_API.Bridge.TrignoLink;
 using TrignoControlUtility_API.Utility.TrignoLink.Enums;
