@@ -87,12 +87,12 @@ namespace Plot_and_Store
             }
 
             // Without a validated licence the login window opens instead; only its activation
-            // shows the main window, and closing it unlicensed ends the program.
+            // shows the main window, and closing it while that is not shown ends the program.
             var loginWindow = new UserLoginWindow();
             loginWindow.DataContext = new UserLoginWindowViewModel(() => ShowMainWindow(mainWindow), loginWindow.Close);
             loginWindow.Closed += (_, _) =>
             {
-                if (!EvrelixLicenseManager.Instance.LicenseValidated)
+                if (!mainWindow.IsVisible)
                     application.Shutdown();
             };
             loginWindow.Show();

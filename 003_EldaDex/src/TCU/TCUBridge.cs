@@ -84,7 +84,7 @@ public class TCUBridge : IControlUtilityBridge
     }
 
     public RfBridge RfBridge { get; }
-    public bool IsStreaming { get; set; }
+    public bool IsStreaming { get => RfBridge.IsStreaming; set => RfBridge.IsStreaming = value; }
 
     /// <summary>
     /// Either source alone counts as a selection, and both raise AreAnySelectedChanged.

@@ -4,6 +4,7 @@ using Evrelix.FileManager.FileManagement.Model;
 using Evrelix.FileManager.RepoManagement.Context;
 using Evrelix.FileManager.RepoManagement.Model;
 using Evrelix.FileManager.RepoManagement.Service;
+using Microsoft.Data.Sqlite;
 using Microsoft.EntityFrameworkCore;
 using Microsoft.VisualBasic.FileIO;
 
@@ -164,6 +165,9 @@ namespace Evrelix.FileManager.RepoManagement
                     // The empty target is removed because Directory.Move fails when the
                     // destination already exists.
                     if (Directory.Exists(directoryPath)) Directory.Delete(directoryPath);
+                    // Pooled connections keep the database file open, and Windows refuses to move a
+                    // folder with a file open in it.
+                    SqliteConnection.ClearAllPools();
                     Directory.Move(dbRepo.DirectoryPath, directoryPath);
                     didMoveDirectory = true;
                 }

@@ -43,6 +43,10 @@ namespace Plot_and_Store.ViewModel.MainViewTab
         private readonly AsyncCommand _exportTrialsCommand;
         private readonly AnalyticsWindowService _analyticsWindowService;
         private readonly DelegateCommand _openAnalyticsWindowCommand;
+        /// <summary>
+        /// The trial shown in the analytics window; null while no window is open.
+        /// </summary>
+        private EldaDex.FileManagement.WritingContexts.StaticReviewTrialStorage _analyticsTrial;
 
         private string _reviewButtonToolTip;
         private string _restreamButtonToolTip;
@@ -137,6 +141,7 @@ namespace Plot_and_Store.ViewModel.MainViewTab
             EditTagsCommand = new DelegateCommand(OnEditTags);
             _openAnalyticsWindowCommand = new DelegateCommand(OnOpenAnalyticsWindow, CanReviewTrial);
             _analyticsWindowService = new AnalyticsWindowService();
+            _analyticsWindowService.OnAnalyticsWindowClose += OnAnalyticsWindowClose;
             // Assigned through the property, after _restreamTrialCommand exists, so the CanExecute
             // refresh reaches the command.
             StreamingService = streamingService;
@@ -291,13 +296,23 @@ namespace Plot_and_Store.ViewModel.MainViewTab
 
         /// <summary>
         /// Loads the one selected trial and opens the analytics window on it, as static review
-        /// does.
+        /// does. An open window is only focused, so only a trial the window takes has its files
+        /// prepared, as static review's context does, without the plotter.
         /// </summary>
         private async void OnOpenAnalyticsWindow(object commandParameter)
         {
             try
             {
-                _analyticsWindowService.Open(await _dependencyFactory.GetTrialStorageAsync(TrialSelector.SelectedTrial.TrialId));
+                var trial = await _dependencyFactory.GetTrialStorageAsync(TrialSelector.SelectedTrial.TrialId);
+                if (_analyticsTrial == null)
+                {
+                    trial.GenericFileCollection.ConfigureWriters(SolmeLix.Bridge.MasterBridge.Instance.FileUtility);
+                    trial.GenericFileCollection.GetFileWriterCollection().Open();
+                    trial.GenericFileCollection.InitializePlotConfig(trial.Trial);
+                    trial.GenericFileCollection.InitializeFromTrial(trial.Trial);
+                    _analyticsTrial = trial;
+                }
+                _analyticsWindowService.Open(_analyticsTrial);
             }
             catch (Exception e)
             {
@@ -305,6 +320,20 @@ namespace Plot_and_Store.ViewModel.MainViewTab
                 _overlay.Show(new PopupMessageOverlayViewModel(
                     MessageState.Error, Resources.CouldNotOpenAnalytics, Resources.TheTrialInformationWasNotLoaded));
             }
+        }
+
+        /// <summary>
+        /// Saves, closes and disposes the trial's file writers and disposes the trial, as static
+        /// review does on exit; a read-only trial is not saved.
+        /// </summary>
+        private void OnAnalyticsWindowClose(object sender, EventArgs e)
+        {
+            var writers = _analyticsTrial.GenericFileCollection.GetFileWriterCollection();
+            if (_analyticsTrial.GenericFileCollection.JsonUpToDate) writers.Save();
+            writers.Close();
+            writers.Dispose();
+            _analyticsTrial.Trial.Dispose();
+            _analyticsTrial = null;
         }
 
         private void OnApplicationStatePropertyChanged(object sender, PropertyChangedEventArgs e)

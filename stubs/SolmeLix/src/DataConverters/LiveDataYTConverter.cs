@@ -56,7 +56,7 @@ namespace SolmeLix.DataConverters
 
         private void OnCollectionDataReady(object sender, ComponentDataReadyEventArgs e)
         {
-            _channelConverters ??= GetChannels().ToDictionary(channel => channel.Id, GetChannelConverter);
+            _channelConverters ??= GetChannels().DistinctBy(channel => channel.Id).ToDictionary(channel => channel.Id, GetChannelConverter);
             var ytData = new Dictionary<Guid, List<(double Time, double Value)>>[e.Data.Length];
             for (int i = 0; i < e.Data.Length; i++)
             {

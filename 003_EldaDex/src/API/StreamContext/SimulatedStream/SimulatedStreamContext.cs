@@ -103,6 +103,8 @@ internal class SimulatedStreamContext : IInternalStreamContext
 
     public async Task StartAsync()
     {
+        // The stream ends when the trial's data does, as a timed recording ends.
+        _pipeline.RunTime = _trial.CollectionLength;
         _apiDataReadySubManager.SetConsumer(OnSimulatedDataReady);
         await Task.Run(_pipeline.Start);
     }
@@ -117,6 +119,7 @@ internal class SimulatedStreamContext : IInternalStreamContext
     public ValueTask DisposeAsync()
     {
         _moduleCollection.Plotter.CleanUp();
+        _pipeline.TrignoSimulatedManager.Components.RemoveAll(sensor => _trial.Components.Any(component => component.Guid == sensor.Id));
         _trial.Dispose();
         return ValueTask.CompletedTask;
     }

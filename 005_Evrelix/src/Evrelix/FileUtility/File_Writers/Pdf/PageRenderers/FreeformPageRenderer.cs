@@ -59,6 +59,8 @@ internal class FreeformPageRenderer
             pdfSharpPage.Height = freeformPageInfo.Height;
             pdfSharpPage.Orientation = freeformPageInfo.Orientation;
             using var freeformGfx = XGraphics.FromPdfPage(pdfSharpPage);
+            // Unicode text encoding, as MigraDoc's own PDF renderer sets it, so text beyond WinAnsi (Japanese, Chinese, Korean) is written as it is.
+            freeformGfx.MUH = PdfSharpCore.Pdf.PdfFontEncoding.Unicode;
             freeformRenderer.RenderPage(freeformGfx, migradocPageNumber);
         }
     }

@@ -176,6 +176,8 @@ internal class StructuredPageRenderer
 			page.Height = pageInfo.Height;
 			page.Orientation = pageInfo.Orientation;
 			using var gfx = XGraphics.FromPdfPage(page);
+			// Unicode text encoding, as MigraDoc's own PDF renderer sets it, so text beyond WinAnsi (Japanese, Chinese, Korean) is written as it is.
+			gfx.MUH = PdfSharpCore.Pdf.PdfFontEncoding.Unicode;
 
 			renderer.RenderPage(gfx, pageNumber);
 			RenderInfo[]? renderInfo = renderer.GetRenderInfoFromPage(pageNumber);
