@@ -5,6 +5,11 @@ namespace DevExpress.Xpf.Core
 
     public class RecordDragDropData
     {
+        internal RecordDragDropData(object[] records)
+        {
+            Records = records;
+        }
+
         public object[] Records { get; }
     }
 }
