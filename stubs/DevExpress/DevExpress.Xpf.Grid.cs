@@ -6,7 +6,8 @@
 // collections; WPF's TreeView shows the visible nodes, each header templated by
 // NodeContentTemplateSelector over an EditGridCellData whose Row is the item. A click on a header
 // selects its node (Ctrl adds or removes), a drag of the selection raises the record drag events,
-// and a right click gives the context menu that row's EditGridCellData and raises its Opening.
+// and a right click on a row selects it (alone, unless already selected), gives the context menu
+// that row's EditGridCellData and raises its Opening.
 namespace DevExpress.Xpf.Grid
 {
     using System;
@@ -78,6 +79,9 @@ namespace DevExpress.Xpf.Grid
 
     public class TreeViewControl : ContentControl
     {
+        // The record drag args carry this event, as WPF lets Handled be set only on args that have one.
+        internal static readonly RoutedEvent RecordDragDropEvent = EventManager.RegisterRoutedEvent(nameof(RecordDragDropEvent), RoutingStrategy.Direct, typeof(RoutedEventHandler), typeof(TreeViewControl));
+
         public static readonly DependencyProperty ItemsSourceProperty =
             DependencyProperty.Register(nameof(ItemsSource), typeof(IEnumerable), typeof(TreeViewControl), new PropertyMetadata(null, (d, _) => ((TreeViewControl)d).RefreshData()));
 
@@ -88,6 +92,7 @@ namespace DevExpress.Xpf.Grid
         Dictionary<object, TreeListNode> nodeOf = new Dictionary<object, TreeListNode>(ReferenceEqualityComparer.Instance);
         int dataUpdates;
         bool pressed;
+        bool editingText;
         TreeListNode pendingNode;
         Point pressedAt;
 
@@ -95,9 +100,12 @@ namespace DevExpress.Xpf.Grid
         {
             Content = view;
             // The rows handle their own clicks first (focus, text boxes); the selection follows them.
+            // A press is text editing only in a text box that had the keyboard focus before it.
+            view.PreviewMouseLeftButtonDown += (_, e) => editingText = Up(e.OriginalSource, d => d is TextBoxBase || d is TreeViewItem) is TextBoxBase { IsKeyboardFocusWithin: true };
             view.AddHandler(MouseLeftButtonDownEvent, new MouseButtonEventHandler(OnRowMouseDown), true);
             view.AddHandler(MouseLeftButtonUpEvent, new MouseButtonEventHandler(OnRowMouseUp), true);
             view.PreviewMouseMove += OnRowMouseMove;
+            view.PreviewMouseRightButtonUp += OnRowRightClick;
             view.AddHandler(TreeViewItem.ExpandedEvent, new RoutedEventHandler((_, e) => expanded.Add(((TreeListNode)((FrameworkElement)e.OriginalSource).Tag).Content)));
             view.AddHandler(TreeViewItem.CollapsedEvent, new RoutedEventHandler((_, e) => expanded.Remove(((TreeListNode)((FrameworkElement)e.OriginalSource).Tag).Content)));
             view.DragOver += OnDragOver;
@@ -179,8 +187,8 @@ namespace DevExpress.Xpf.Grid
         }
 
         /// <summary>
-        /// A right click on a row hands the popup that row's cell data and raises its Opening; off
-        /// the rows no menu opens.
+        /// The menu asked for on a row (a right click there goes through OnRowRightClick) hands the
+        /// popup that row's cell data and raises its Opening; off the rows no menu opens.
         /// </summary>
         protected override void OnContextMenuOpening(ContextMenuEventArgs e)
         {
@@ -291,9 +299,8 @@ namespace DevExpress.Xpf.Grid
             }
             else if (selectedNodes.Contains(node) && selectedNodes.Count > 1) pendingNode = node;
             else SelectOnly(node);
-            // Pressing in a text box selects its text rather than dragging the row.
-            bool inTextBox = Up(e.OriginalSource, d => d is TextBoxBase || d is TreeViewItem) is TextBoxBase;
-            pressed = AllowDragDrop && !inTextBox && selectedNodes.Contains(node);
+            // Pressing in the text box being edited selects its text rather than dragging the row.
+            pressed = AllowDragDrop && !editingText && selectedNodes.Contains(node);
             pressedAt = e.GetPosition(view);
         }
 
@@ -315,11 +322,27 @@ namespace DevExpress.Xpf.Grid
             if (Math.Abs(moved.X) < SystemParameters.MinimumHorizontalDragDistance && Math.Abs(moved.Y) < SystemParameters.MinimumVerticalDragDistance) return;
             pressed = false;
             pendingNode = null;
-            var start = new StartRecordDragEventArgs { Records = selectedNodes.Select(node => node.Content).ToArray() };
+            var start = new StartRecordDragEventArgs { RoutedEvent = RecordDragDropEvent, Records = selectedNodes.Select(node => node.Content).ToArray() };
             StartRecordDrag?.Invoke(this, start);
             if (!start.AllowDrag) return;
             DragDrop.DoDragDrop(view, new DataObject(typeof(RecordDragDropData), new RecordDragDropData(start.Records)), DragDropEffects.Move);
-            CompleteRecordDragDrop?.Invoke(this, new CompleteRecordDragDropEventArgs());
+            CompleteRecordDragDrop?.Invoke(this, new CompleteRecordDragDropEventArgs { RoutedEvent = RecordDragDropEvent });
+        }
+
+        /// <summary>
+        /// A right click anywhere on a row, its text boxes too, opens the popup for that row in place
+        /// of a text box's own menu, first selecting the row alone unless it is already selected.
+        /// </summary>
+        private void OnRowRightClick(object sender, MouseButtonEventArgs e)
+        {
+            if (ContextMenu is not PopupMenu menu || Up(e.OriginalSource, d => d is TreeViewItem) is not TreeViewItem row) return;
+            e.Handled = true;
+            var node = (TreeListNode)row.Tag;
+            if (!selectedNodes.Contains(node)) SelectOnly(node);
+            menu.DataContext = new EditGridCellData { Row = node.Content };
+            if (menu.RaiseOpening()) return;
+            menu.PlacementTarget = this;
+            menu.IsOpen = true;
         }
 
         private void OnDragOver(object sender, DragEventArgs e)
@@ -328,7 +351,7 @@ namespace DevExpress.Xpf.Grid
             e.Effects = DragDropEffects.None;
             if (!e.Data.GetDataPresent(typeof(RecordDragDropData))) return;
             var (target, position) = DropTarget(e);
-            var over = new DragRecordOverEventArgs { TargetRecord = target, DropPosition = position, Effects = DragDropEffects.Move };
+            var over = new DragRecordOverEventArgs { RoutedEvent = RecordDragDropEvent, TargetRecord = target, DropPosition = position, Effects = DragDropEffects.Move };
             DragRecordOver?.Invoke(this, over);
             e.Effects = over.Effects;
         }
@@ -338,7 +361,7 @@ namespace DevExpress.Xpf.Grid
             e.Handled = true;
             if (!e.Data.GetDataPresent(typeof(RecordDragDropData))) return;
             var (target, position) = DropTarget(e);
-            DropRecord?.Invoke(this, new DropRecordEventArgs { TargetRecord = target, DropPosition = position, Data = e.Data });
+            DropRecord?.Invoke(this, new DropRecordEventArgs { RoutedEvent = RecordDragDropEvent, TargetRecord = target, DropPosition = position, Data = e.Data });
         }
 
         /// <summary>

@@ -58,8 +58,10 @@ namespace Plot_and_Store.Service.Analytics
             // Create the window
             _analyticsWindow = new TrignoAnalyticsView(_analyticsWindowVM);
 
-            // Hookup any events from the view model
+            // Hookup any events from the view model and the window; every way of closing ends in
+            // the window's Closed event.
             _analyticsWindowVM.OnCloseAnalyticsWindow += analyticsWindowVM_OnClose;
+            _analyticsWindow.Closed += analyticsWindow_Closed;
 
             // Finally, show the window
             _analyticsWindow.Show();
@@ -71,9 +73,6 @@ namespace Plot_and_Store.Service.Analytics
             if (_analyticsWindow != null && _analyticsWindow.IsOpen())
             {
                 _analyticsWindow.Close();
-                // Closing this way does not raise OnAnalyticsWindowClose, unlike a close started
-                // by the view model.
-                _analyticsWindowVM?.Close();
             }
         }
 
@@ -84,6 +83,15 @@ namespace Plot_and_Store.Service.Analytics
         private void analyticsWindowVM_OnClose(object sender, EventArgs e)
         {
             _analyticsWindow?.Close();
+        }
+
+        /// <summary>
+        /// Runs once for each window, however it was closed: the window's X buttons, its system
+        /// close button, Alt+F4 or <see cref="Close"/>.
+        /// </summary>
+        private void analyticsWindow_Closed(object sender, EventArgs e)
+        {
+            _analyticsWindowVM.OnCloseAnalyticsWindow -= analyticsWindowVM_OnClose;
             _analyticsWindowVM.Close();
             OnAnalyticsWindowClose?.Invoke(this, EventArgs.Empty);
         }

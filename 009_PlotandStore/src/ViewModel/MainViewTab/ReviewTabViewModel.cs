@@ -296,14 +296,14 @@ namespace Plot_and_Store.ViewModel.MainViewTab
 
         /// <summary>
         /// Loads the one selected trial and opens the analytics window on it, as static review
-        /// does. An open window is only focused, so only a trial the window takes has its files
-        /// prepared, as static review's context does, without the plotter.
+        /// does. An open window is only focused and no trial is loaded for it; only a trial the
+        /// window takes has its files prepared, as static review's context does, without the plotter.
         /// </summary>
         private async void OnOpenAnalyticsWindow(object commandParameter)
         {
             try
             {
-                var trial = await _dependencyFactory.GetTrialStorageAsync(TrialSelector.SelectedTrial.TrialId);
+                var trial = _analyticsTrial == null ? await _dependencyFactory.GetTrialStorageAsync(TrialSelector.SelectedTrial.TrialId) : null;
                 if (_analyticsTrial == null)
                 {
                     trial.GenericFileCollection.ConfigureWriters(SolmeLix.Bridge.MasterBridge.Instance.FileUtility);

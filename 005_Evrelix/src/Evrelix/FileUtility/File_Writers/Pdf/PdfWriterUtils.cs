@@ -104,7 +104,7 @@ internal class PdfWriterUtils
 
                 case TextModel text:
                     // Migradoc does not correctly handle pure-language text without spaces to force wrapping :(
-                    // This is a cheat where we inject zero-length non-joiners into the text to force proper wrapping
+                    // This is a cheat where we inject zero-width spaces into the text to force proper wrapping
                     // Try to mostly match how [things would have worked / were intended to work] if every character was a space
 
                     // Re-definition of "word" as a combination of a normal word block and non-spaces
@@ -117,11 +117,11 @@ internal class PdfWriterUtils
                     var text2 = string.Join(string.Empty, wordBlocks.Select(s =>
                     {
                         // Runs shorter than the threshold stay unchanged. Longer runs get a
-                        // zero-width non-joiner after every non-space character, which gives
+                        // zero-width space after every non-space character, which gives
                         // MigraDoc a break point between each pair.
-                        return s.Length < wrapLengthThreshold ? s : Regex.Replace(s, @"\S", "$0\u200C");
+                        return s.Length < wrapLengthThreshold ? s : Regex.Replace(s, @"\S", "$0\u200B");
                     }));
-                    // Weirdly, having the zero-length non-joiner belong to the actual word, 
+                    // Weirdly, having the zero-width space belong to the actual word, 
                     //  rather than strictly being after the word, prevents some characters from being miswrapped
                     // Also note that this causes the "highlight" textmode to break the words in half
                     // For some reason, the problem characters are almost always within the first ~60 columns
