@@ -312,6 +312,11 @@ namespace Plot_and_Store.ViewModel.MainViewTab
                     trial.GenericFileCollection.InitializeFromTrial(trial.Trial);
                     _analyticsTrial = trial;
                 }
+                else
+                {
+                    // Another click's load finished first, so this one's trial is not used.
+                    trial?.Trial.Dispose();
+                }
                 _analyticsWindowService.Open(_analyticsTrial);
             }
             catch (Exception e)
