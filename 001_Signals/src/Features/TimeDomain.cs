@@ -85,23 +85,25 @@ namespace Signals.Features
             // This holds the last accepted state and starts at 0, so the output carries 0 only
             // when no sample is ever accepted.
             int first = 0;
+            int lastChange = 0;
             // positive slope
             for (int i = 0; i < signal.Length; i++)
             {
                 if (signal[i] >= threshold)
                 {
-                    // The list holds state values of -1, 0 or 1 rather than indexes, so this
-                    // subtraction compares i with the last state value, not with the position of
-                    // the last change.
-                    if (cleanSignal.Count == 0 || i - cleanSignal.Last() >= samplesDebounceDelay)
+                    // The list holds state values of -1, 0 or 1, so the position of the last
+                    // change is kept in lastChange and compared with i.
+                    if (first != 1 && (cleanSignal.Count == 0 || i - lastChange >= samplesDebounceDelay))
                     {
+                        lastChange = i;
                         first = 1; // 1
                     }
                 }
                 else if (signal[i] < threshold)
                 {
-                    if (cleanSignal.Count == 0 || i - cleanSignal.Last() >= samplesDebounceDelay)
+                    if (first != -1 && (cleanSignal.Count == 0 || i - lastChange >= samplesDebounceDelay))
                     {
+                        lastChange = i;
                         first = -1; // -1
                     }
                 }
