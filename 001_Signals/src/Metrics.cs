@@ -120,7 +120,7 @@ namespace Signals
         /// </summary>
         public static double RMS(double[] signal)
         {
-            var squared = Metrics.SquareValues(signal);
+            var squared = Metrics.SquareValues((double[])signal.Clone());
             return Math.Sqrt(squared.Average());
         }
 
@@ -138,7 +138,7 @@ namespace Signals
         /// </summary>
         public static double MAV(double[] signal)
         {
-            var absSignal = Metrics.AbsoluteValue(signal);
+            var absSignal = Metrics.AbsoluteValue((double[])signal.Clone());
             return absSignal.Average();
         }
 
