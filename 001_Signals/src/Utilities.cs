@@ -163,7 +163,7 @@ namespace Signals
                 return diff < epsilon;
             }
 
-            return (diff / (absA + absB)) < epsilon;
+            return diff < epsilon;
         }
 
         /// <summary>
@@ -231,9 +231,9 @@ namespace Signals
             while (index < (filter.Length + signal.Length - 1))
             {
                 double sum = 0;
-                for (var k = signalIndex; k < signal.Length; k++)
+                for (var k = signalIndex + 1; k < signal.Length && k <= index; k++)
                 {
-                    sum += signal[k] * filter[index - (k + 1)];
+                    sum += signal[k] * filter[index - k];
                 }
                 yC[index] = sum;
                 index++;
@@ -391,7 +391,7 @@ namespace Signals
 
             double area = 0;
             double deltaX = x_values[1] - x_values[0];
-            if (isUniformGrid == false || (signal.Length % 3 != 0 & signal.Length % 2 != 0))
+            if (isUniformGrid == false || signal.Length < 2 || ((signal.Length - 1) % 3 != 0 & (signal.Length - 1) % 2 != 0))
             {
                 for (var i = 1; i < signal.Length; i++)
                 {
@@ -405,7 +405,7 @@ namespace Signals
                 }
             }
 
-            else if (signal.Length % 3 == 0) //Simpson's 3/8 Rule
+            else if ((signal.Length - 1) % 3 == 0) //Simpson's 3/8 Rule
             {
                 double coeff = 0;
                 double c = ((double)3 / 8);
@@ -437,7 +437,7 @@ namespace Signals
                 }
             }
 
-            else if (signal.Length % 2 == 0) //Simpson's 1/3 Rule
+            else if ((signal.Length - 1) % 2 == 0) //Simpson's 1/3 Rule
             {
                 double coeff = 0;
                 double c = (double)1 / 3;
