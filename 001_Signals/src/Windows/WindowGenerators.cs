@@ -231,7 +231,7 @@ namespace Signals.Windows
             for (var i = 0; i < length; i++)
             {
                 var b = Convert.ToDouble(i) + 1 - (real - 1) / 2 - 1;
-                if (Math.Abs(b) <= (length - 1) / 4)
+                if (Math.Abs(b) <= (real - 1) / 4)
                 {
                     w[i] = 1 - 6 * Math.Pow(Math.Abs(b) / (real / 2), 2) + 6 * Math.Pow(Math.Abs(b) / (real / 2), 3);
                 }
