@@ -38,9 +38,9 @@ internal class PlotDataManager
             if(series.Count == 0)
                 continue;
 
-            for(int i = 0; i < series.Count; i++)
+            for(int i = 0; i <= series.Count; i++)
             {
-                if(startTime <= series.XValues[i])
+                if(i == series.Count || startTime <= series.XValues[i])
                 {
                     if(i == 0)
                         break;
@@ -50,23 +50,26 @@ internal class PlotDataManager
                 }
             }
 
+            if(series.Count == 0)
+                continue;
+
             // If the last sample is already before the end time, there is nothing to trim at the
             // back.
             if(series.XValues[series.Count - 1] < endTime)
                 continue;
 
-            // Finds the last sample at or before the end time; that sample and all after it are
-            // removed.
-            for(int i = series.Count - 1; i >= 0; i--)
+            // Finds the last sample before the end time; all samples after it, or all samples if
+            // none lies before the end time, are removed.
+            for(int i = series.Count - 1; i >= -1; i--)
             {
-                if(endTime < series.XValues[i])
+                if(i >= 0 && endTime <= series.XValues[i])
                     continue;
 
-                var frontOverlapCount = series.Count - i;
+                var frontOverlapCount = series.Count - i - 1;
                 if(frontOverlapCount <= 0)
                     break;
 
-                series.RemoveRange(i, frontOverlapCount);
+                series.RemoveRange(i + 1, frontOverlapCount);
                 break;
             }
         }
