@@ -58,7 +58,7 @@ namespace Evrelix.Plotter.ViewModel.Data
         }
 
         /// <summary>
-        /// Runs until LoadingFinished is called. While running, progress reported through
+        /// Runs until LoadingFinished is called or cancellation is requested. While running, progress reported through
         /// ReportProgress is forwarded to reportProgress.
         /// </summary>
         /// <param name="reportProgress">
@@ -74,10 +74,10 @@ namespace Evrelix.Plotter.ViewModel.Data
             // the parent.
             _reportProgress = reportProgress;
 
-            // an infinite loop that repeatedly checks if the task is complete
+            // a loop that repeatedly checks if the task is complete or cancelled
             await Task.Run(async () =>
             {
-                while (!IsLoadingFinished())
+                while (!IsLoadingFinished() && !cancellationToken.IsCancellationRequested)
                 {
                     // Polling every 250 ms means the overlay can stay up to about a quarter second
                     // after LoadingFinished is called.
