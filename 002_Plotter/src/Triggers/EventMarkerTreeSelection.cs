@@ -24,19 +24,20 @@ namespace Plotter.Triggers
 
             this.AssociatedObject.SelectionChanged += this.AssociatedObject_SelectionChanged;
             this.AssociatedObject.DataContextChanged += AssociatedObject_DataContextChanged;
-
+            if (this.AssociatedObject.DataContext is PlotMarkerManager markerManager)
+                markerManager.triggerSelectionRefresh += OnTriggerSelectionRefresh;
         }
 
         private void AssociatedObject_DataContextChanged(object sender, DependencyPropertyChangedEventArgs e)
         {
+            if (e.OldValue is PlotMarkerManager oldManager)
+                oldManager.triggerSelectionRefresh -= OnTriggerSelectionRefresh;
             if (this.TreeView.DataContext is PlotMarkerManager markerManager)
             {
-                // Subscribes only if nothing is attached yet, so a repeated DataContext change
+                // Removes any earlier subscription first, so a repeated DataContext change
                 // does not add the handler twice.
-                if (markerManager.triggerSelectionRefresh == null)
-                {
-                    markerManager.triggerSelectionRefresh += OnTriggerSelectionRefresh;
-                }
+                markerManager.triggerSelectionRefresh -= OnTriggerSelectionRefresh;
+                markerManager.triggerSelectionRefresh += OnTriggerSelectionRefresh;
             }
         }
 
@@ -45,6 +46,8 @@ namespace Plotter.Triggers
 
             this.AssociatedObject.SelectionChanged -= this.AssociatedObject_SelectionChanged;
             this.AssociatedObject.DataContextChanged -= this.AssociatedObject_DataContextChanged;
+            if (this.AssociatedObject.DataContext is PlotMarkerManager markerManager)
+                markerManager.triggerSelectionRefresh -= OnTriggerSelectionRefresh;
             base.OnDetaching();
         }
 
