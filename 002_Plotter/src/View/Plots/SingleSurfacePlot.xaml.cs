@@ -16,6 +16,7 @@ namespace Plotter.View.Plots
     public partial class SingleSurfacePlot
     {
         private BarChartPlotViewModel _barChart;
+        private TooltipModifier _tooltipModifier;
 
         /// <summary>
         /// This constructor depends on DataContextChanged to build the axes and the tooltip once a
@@ -125,9 +126,15 @@ namespace Plotter.View.Plots
         {
             // The tooltip is inserted at position 0, ahead of every other modifier, so it gets
             // mouse events first.
+            if (_tooltipModifier != null)
+            {
+                ChartModifiers.ChildModifiers.Remove(_tooltipModifier);
+                _tooltipModifier = null;
+            }
             if (DataContext is BaseSinglePlotViewModel { ApplyPlotTooltip: true })
             {
-                ChartModifiers.ChildModifiers.Insert(0, new TooltipModifier { TooltipUsageMode = TooltipUsageMode.SingleTooltip });
+                _tooltipModifier = new TooltipModifier { TooltipUsageMode = TooltipUsageMode.SingleTooltip };
+                ChartModifiers.ChildModifiers.Insert(0, _tooltipModifier);
             }
         }
         private void OnDataContextChanged(object sender, DependencyPropertyChangedEventArgs e)
