@@ -62,15 +62,15 @@ public class SingleSurfacePlotXAxis : NumericAxis
                     {
                         return null;
                     }
-                    // The seed comes from a channel series, but the loop below widens it with
-                    // every series in the view model.
-                    var trignoRange = trignoChannels.First().DataSeries.XRange.AsDoubleRange(); // Take the DataSeries max and min in X-axis
+                    // The seed comes from the first non-empty channel series, and the loop below
+                    // widens it with every non-empty channel series.
+                    var trignoRange = trignoChannels.First(s => s.DataSeries.Count > 0).DataSeries.XRange.AsDoubleRange(); // Take the DataSeries max and min in X-axis
                     max = trignoRange.Max;
                     min = trignoRange.Min;
 
-                    // Example: a channel spanning 0..10 and another series spanning 4..12 give
+                    // Example: a channel spanning 0..10 and another channel spanning 4..12 give
                     // DoubleRange(0, 12).
-                    foreach (var rsvm in vm.RenderableSeriesViewModels)
+                    foreach (var rsvm in trignoChannels.Where(s => s.DataSeries.Count > 0))
                     {
                         var xRange = rsvm.DataSeries.XRange.AsDoubleRange();
                         if (xRange.Max > max)
