@@ -81,15 +81,15 @@ public class SingleSurfacePlotYAxis : NumericAxis
                     return null;
                 }
 
-                // Seeds min and max from the first channel, not from 0, so a range of 5..9 is not
+                // Seeds min and max from the first channel holding data, not from 0, so a range of 5..9 is not
                 // stretched down to 0.
-                var ss = s.First().DataSeries.YRange.AsDoubleRange();
+                var ss = s.First(c => c.DataSeries.Count > 0).DataSeries.YRange.AsDoubleRange();
                 max = ss.Max;
                 min = ss.Min;
 
-                // Empty channels still take part here; their YRange can widen the result when
+                // Empty channels are skipped here, so their YRange cannot widen the result when
                 // another channel holds data.
-                foreach (var rsvm in s)
+                foreach (var rsvm in s.Where(c => c.DataSeries.Count > 0))
                 {
                     var yRange = rsvm.DataSeries.YRange.AsDoubleRange();
                     if (yRange.Max > max)
