@@ -87,7 +87,7 @@ namespace Plotter.View.UserControls.Metrics
 
         protected override void OnColumnDisplayIndexChanged(object sender, DataGridColumnEventArgs e)
         {
-            if (_cancelReordering)
+            if (_cancelReordering && _reorderingColumn == e.Column)
                 return;
 
             if (DataContext is MetricsTableViewModel)
@@ -101,11 +101,14 @@ namespace Plotter.View.UserControls.Metrics
                     _cancelReordering = true;
                     var old = viewModel.Columns.FirstOrDefault(c => c.Label.Equals(e.Column.Header));
                     e.Column.DisplayIndex = old.Index;
+                    _cancelReordering = false;
                     return;
                 }
                     
 
                 var tableColumn = viewModel.Columns.FirstOrDefault(c => c.Label.Equals(e.Column.Header));
+                if (tableColumn == null)
+                    return;
                 var column = AveragesTable.Columns.FirstOrDefault(c => c.Header.Equals(e.Column.Header));
 
                 // Both the view model index and the averages column follow the new position,
