@@ -33,7 +33,6 @@ namespace Plotter.ViewModel.Abstract
         {
             set
             {
-                _theme = value;
                 SetProperty(ref _theme, value, nameof(Theme));
             }
             get => _theme;

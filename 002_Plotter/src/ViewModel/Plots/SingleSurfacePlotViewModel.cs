@@ -147,9 +147,6 @@ public class SingleSurfacePlotViewModel : BaseSinglePlotViewModel
         get => _isFullScreen;
         set
         {
-            // The field is written before SetProperty, so SetProperty sees no change for this
-            // value.
-            _isFullScreen = value;
             SetProperty(ref _isFullScreen, value);
         }
     }

@@ -108,7 +108,6 @@ namespace Plotter.ViewModel.CrossSectional.ColorMap
         public string Units { 
             get => _units; 
             set {
-                _units = value;
                 SetProperty(ref _units, value); 
                 LegendViewModel.Units = _units;
             }

@@ -187,9 +187,6 @@ namespace Plotter.ViewModel.CrossSectional.ColorMap
             }
             set
             {
-                // The field is assigned first, so SetProperty may see no change and not notify.
-                // The same pattern applies to the other numeric properties here.
-                _maximum = value;
                 SetProperty(ref _maximum, value, nameof(Maximum));
             }
         }
@@ -203,7 +200,6 @@ namespace Plotter.ViewModel.CrossSectional.ColorMap
             }
             set
             {
-                _minimum = value;
                 SetProperty(ref _minimum, value, nameof(Minimum));
             }
         }
@@ -217,7 +213,6 @@ namespace Plotter.ViewModel.CrossSectional.ColorMap
             }
             set
             {
-                _workingMax = value;
                 SetProperty(ref _workingMax, value, nameof(WorkingMax));
             }
         }
@@ -231,7 +226,6 @@ namespace Plotter.ViewModel.CrossSectional.ColorMap
             }
             set
             {
-                _workingMin = value;
                 SetProperty(ref _workingMin, value, nameof(WorkingMin));
             }
         }
