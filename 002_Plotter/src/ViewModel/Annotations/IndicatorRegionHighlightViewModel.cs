@@ -164,7 +164,7 @@ namespace Plotter.ViewModel.Annotations
             double diff = (double)X2 - (double)X1;
             if ((double)X1 < 0)
             {
-                X1 = 0;
+                X1 = 0d;
                 X2 = diff;
             }
             else if ((double)X2 > XMax)
@@ -195,7 +195,7 @@ namespace Plotter.ViewModel.Annotations
             double diff = (double)X2 - (double)X1;
             if ((double)X1 < 0)
             {
-                X1 = 0;
+                X1 = 0d;
                 X2 = diff;
             }
             else if ((double)X2 > XMax)
