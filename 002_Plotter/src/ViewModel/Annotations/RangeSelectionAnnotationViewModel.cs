@@ -152,10 +152,22 @@ namespace Plotter.ViewModel.Annotations
 
         private void HighlightDrag(object sender, EventArgs args)
         {
-            // Setting StartTime first may swap it against the old EndTime, so the lines take the
-            // min and max afterwards.
-            StartTime = (double)_regionAnnotation.X1;
-            EndTime = (double)_regionAnnotation.X2;
+            // When the band moves past the old EndTime, EndTime is set first so neither setter
+            // swaps against a stale value.
+            var bandX1 = (double)_regionAnnotation.X1;
+            var bandX2 = (double)_regionAnnotation.X2;
+            var bandStart = Math.Min(bandX1, bandX2);
+            var bandEnd = Math.Max(bandX1, bandX2);
+            if (bandStart > EndTime)
+            {
+                EndTime = bandEnd;
+                StartTime = bandStart;
+            }
+            else
+            {
+                StartTime = bandStart;
+                EndTime = bandEnd;
+            }
 
             _startLineAnnotation.X1 = Math.Min(StartTime, EndTime);
             _endLineAnnotation.X1 = Math.Max(StartTime, EndTime);
