@@ -77,9 +77,9 @@ namespace Plotter.ViewModel.CrossSectional.BarCharts
             PlotTitle = plotTitle;
 
             Channels = chans;
-            // PlotId is replaced with a new Guid after the base constructor received plotId.
-            // CreatePlot then passes this new id to the plot view model.
-            PlotId = Guid.NewGuid();
+            // PlotId keeps the plotId supplied by the caller.
+            // CreatePlot then passes this id to the plot view model.
+            PlotId = plotId;
 
             foreach (IPlotterChannel c in chans)
             {
