@@ -58,7 +58,6 @@ namespace Plotter.ViewModel.CrossSectional.BigNumber
 
             private set
             {
-                _currentChannel = value;
                 SetProperty(ref _currentChannel, value, nameof(CurrentChannel));
             }
         }
