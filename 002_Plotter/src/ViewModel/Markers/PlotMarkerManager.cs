@@ -369,7 +369,7 @@ namespace Plotter.ViewModel.Markers
 
                         if (childNodeToRemove != null)
                         {
-                            treeNode.Children.Remove(childNodeToRemove);
+                            return treeNode.Children.Remove(childNodeToRemove);
                         }
 
                         if (RemoveNodeByIdRecursive(treeNode.Children, g))
