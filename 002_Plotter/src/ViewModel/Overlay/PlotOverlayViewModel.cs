@@ -14,7 +14,6 @@ namespace Plotter.ViewModel.Overlay
 			get => _background;
 			set
 			{
-				_background = value;
 				SetProperty(ref _background, value);
 			}
 		}
