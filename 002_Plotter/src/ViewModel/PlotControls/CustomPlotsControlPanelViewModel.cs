@@ -507,9 +507,9 @@ namespace Plotter.ViewModel.PlotControls
 				{
 					foreach (var plotYAxis in stackedPlot.PlotViewModel.YAxes)
 					{
-						if (IsYAxisScaleLock && channelType.Equals("ANALOG") != true)
+						if (IsYAxisScaleLock)
 						{
-							if (_plotterViewModel.channelTypeBindings[channelType].Source != plotYAxis && plotYAxis.Name.Contains(channelType))
+							if (channelType.Equals("ANALOG") != true && _plotterViewModel.channelTypeBindings[channelType].Source != plotYAxis && plotYAxis.Name.Contains(channelType))
 							{
 								BindingOperations.SetBinding(plotYAxis, AxisCore.VisibleRangeProperty, _plotterViewModel.channelTypeBindings[channelType]);
 							}
