@@ -79,7 +79,7 @@ namespace Plotter.ViewModel.Plots
                 // series added, which is the one built for the second value.
                 if (PlotViewModel != null && PlotViewModel.RenderableSeriesViewModels.Count == 2)
                 {
-                    PlotViewModel.RenderableSeriesViewModels[0].Fill = new SolidColorBrush(_color1);
+                    PlotViewModel.RenderableSeriesViewModels[1].Fill = new SolidColorBrush(_color1);
                 }
             }
         }
@@ -92,7 +92,7 @@ namespace Plotter.ViewModel.Plots
 
                 if (PlotViewModel != null && PlotViewModel.RenderableSeriesViewModels.Count == 2)
                 {
-                    PlotViewModel.RenderableSeriesViewModels[1].Fill = new SolidColorBrush(_color2);
+                    PlotViewModel.RenderableSeriesViewModels[0].Fill = new SolidColorBrush(_color2);
                 }
             }
         }
@@ -110,19 +110,19 @@ namespace Plotter.ViewModel.Plots
             var xVal = 0;
             foreach (var point in data)
             {
-                // Each pair appends its value followed by NaN, so the bar for pair n sits at index
-                // 2n and the NaN slot separates pairs.
+                // Each pair appends its value, so the bar for pair n sits at index n.
                 columnSeries1.Append(point.Item1);
-                columnSeries1.Append(double.NaN);
                 // Marker height is the first value's percentage of the pair, e.g. (30, 70) gives
                 // 30; a pair summing to zero yields NaN or infinity.
-                AddVerticalLineAnnotation(100 * point.Item2 / (point.Item1 + point.Item2), xVal);
+                AddVerticalLineAnnotation(100 * point.Item1 / (point.Item1 + point.Item2), xVal);
 
                 columnSeries2.Append(point.Item2);
-                columnSeries2.Append(double.NaN);
 
                 xVal++;
             }
+            // One trailing NaN after the last pair keeps the x spacing that sets the bar width.
+            columnSeries1.Append(double.NaN);
+            columnSeries2.Append(double.NaN);
             PlotViewModel.RenderableSeriesViewModels.Clear();
 
             //second
