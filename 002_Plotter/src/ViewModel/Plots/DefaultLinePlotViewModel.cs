@@ -103,9 +103,9 @@ namespace Plotter.ViewModel.Plots
             {
                 return;
             }
-            // Existing series are reused only when every current channel appears in the first
-            // frame; otherwise the series collection is rebuilt from that frame.
-            if (this.ChannelIds.Count != 0 && this.ChannelIds.Intersect(data[0].Keys).Count() == this.ChannelIds.Count)
+            // Existing series are reused only when the first frame holds exactly the current
+            // channels; otherwise the series collection is rebuilt from that frame.
+            if (this.ChannelIds.Count != 0 && this.ChannelIds.Intersect(data[0].Keys).Count() == this.ChannelIds.Count && data[0].Count == this.ChannelIds.Count)
             {
                 foreach (var viewModel in RenderableSeriesViewModels)
                 {
