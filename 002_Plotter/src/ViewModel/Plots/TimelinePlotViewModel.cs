@@ -65,8 +65,8 @@ namespace Plotter.ViewModel.Plots
         }
 
         /// <summary>
-        /// Gives 0 when there are no spans. NaN spans do not count, because Math.Max with NaN gives
-        /// NaN and so the result follows the order of the spans.
+        /// Gives 0 when there are no spans. NaN spans are skipped, because Math.Max with NaN gives
+        /// NaN.
         /// </summary>
         public double GetMaxTime()
         {
@@ -77,6 +77,7 @@ namespace Plotter.ViewModel.Plots
                 {
                     var start = item.Item1;
                     var end = item.Item2;
+                    if (double.IsNaN(start) || double.IsNaN(end)) continue;
                     max = Math.Max(Math.Max(start, end), max);
                 }
             }
