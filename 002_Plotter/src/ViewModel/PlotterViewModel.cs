@@ -2703,6 +2703,8 @@ namespace Plotter.ViewModel
             }
 
             BarCharts = null;
+            barChartWindowViewModel = null;
+            _plotsAreInCollectingMode = false;
             PlotterViewModel.channelIndex = 0;
         }
 
@@ -2898,7 +2900,7 @@ namespace Plotter.ViewModel
         /// <summary>
         /// Shrinks a range wider than the limit around its centre, then shifts it inside the data
         /// bounds. For example, with data 0–100 s and a 30 s limit, 40–80 s becomes 45–75 s. The
-        /// edge branches use the incoming range's width: a range of -5 to 15 s becomes 0–20 s.
+        /// edge branches keep the width after shrinking: a range of -5 to 15 s becomes 0–20 s.
         /// </summary>
         private DoubleRange GetBoundedRange(DoubleRange range, double maxSizeSeconds)
         {
@@ -2914,17 +2916,18 @@ namespace Plotter.ViewModel
                 bounded.Max = bounded.Min + maxSizeSeconds;
             }
             
+            double boundedWidth = bounded.Diff;
             // Ensure that bounded is at min position
             if (bounded.Min < _visibleRangeMin)
             {
                 bounded.Min = _visibleRangeMin;
-                bounded.Max = Math.Clamp(bounded.Min + range.Diff, _visibleRangeMin, _visibleRangeMax);
+                bounded.Max = Math.Clamp(bounded.Min + boundedWidth, _visibleRangeMin, _visibleRangeMax);
             }
             // Ensure that bounded is at max position
             else if (bounded.Max > _visibleRangeMax)
             {
                 bounded.Max = _visibleRangeMax;
-                bounded.Min = Math.Clamp(bounded.Max - range.Diff, _visibleRangeMin, _visibleRangeMax);
+                bounded.Min = Math.Clamp(bounded.Max - boundedWidth, _visibleRangeMin, _visibleRangeMax);
             }
             
             return bounded;
