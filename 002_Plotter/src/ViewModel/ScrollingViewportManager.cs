@@ -117,7 +117,7 @@ namespace Plotter.ViewModel
                 }
                 else
                 {
-                    _windowSize = test;
+                    _windowSize = test > 0 ? test : _windowSize;
                     base.AnimateZoomExtents(TimeSpan.FromMilliseconds(10));
                 }
 
