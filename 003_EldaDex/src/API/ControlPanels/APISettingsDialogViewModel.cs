@@ -19,10 +19,6 @@ internal class APISettingsDialogViewModel : PropertyChangedBase
             var timeSkew = new TimeSkew(sourceType);
             timeSkew.PropertyChanged += OnTimeSkewPropertyChanged;
             timeSkewInputs.Add(timeSkew);
-
-            // Opening the dialog resets every visible source's skew to zero, before anything has
-            // been saved.
-            TimeAlignmentUtility.ChangeSkew(sourceType, 0);
         }
 
         TimingSkewsInputs = timeSkewInputs;
