@@ -60,7 +60,7 @@ public static class TransformManagerExtensions
                                         MasterBridgeChannel.InformFromApi(
                                             channel,
                                             component.Type,
-                                            maxLocalChannelNumber++,
+                                            ++maxLocalChannelNumber,
                                             component.Source.GetChannelOrigin(),
                                             true,
                                             initialChannelOffset),
