@@ -14,8 +14,9 @@ namespace EldaDex.API.StreamContext
         #region Fields and Properties
 
         /// <summary>
-        /// Each target state maps to the only states it may be entered from, so the lifecycle is
-        /// strictly linear: Unconfigured, Configured, Streaming, Stopped, Disposed.
+        /// Each target state maps to the only states it may be entered from, so the lifecycle runs
+        /// Unconfigured, Configured, Streaming, Stopped, Disposed, except that a context that never
+        /// started streaming may also be disposed.
         /// </summary>
         private static readonly IReadOnlyDictionary<ContextState, IEnumerable<ContextState>> _validIncomingStates = new Dictionary<ContextState, IEnumerable<ContextState>>
         {
@@ -23,7 +24,7 @@ namespace EldaDex.API.StreamContext
             { ContextState.Configured, [ContextState.Unconfigured] },
             { ContextState.Streaming, [ContextState.Configured] },
             { ContextState.Stopped, [ContextState.Streaming] },
-            { ContextState.Disposed, [ContextState.Stopped] },
+            { ContextState.Disposed, [ContextState.Unconfigured, ContextState.Configured, ContextState.Stopped] },
         };
 
         private readonly AsyncMutex _pipelineMutex;
