@@ -216,8 +216,8 @@ public class StaticTransformProcessor(MasterBridgeTrial trial) : IRaiseEventMark
 
 
     /// <summary>
-    /// Converts a start time and a duration (end minus start) into a frame offset, then divides by
-    /// the frame concatenation length to get concatenated frames.
+    /// Converts a start time and an end time into frame offsets, then divides by the frame
+    /// concatenation length to get concatenated frames; the count is end minus start.
     /// </summary>
     private (int RangeStartFrame, int Frames) GetRangeStartAndNumOfFrames(
         IDataStream dataStream,
@@ -228,8 +228,8 @@ public class StaticTransformProcessor(MasterBridgeTrial trial) : IRaiseEventMark
                                    dataStream.FrameConcatenationLength;
 
         var rangeEndFrame = (int)_timeStampConverter.ConvertToFrameNumberOffset(
-            endTime - startTime).Item1 /
-                                 dataStream.FrameConcatenationLength;
+            endTime).Item1 /
+                                 dataStream.FrameConcatenationLength - rangeStartFrame;
 
         return (rangeStartFrame, rangeEndFrame);
     }
