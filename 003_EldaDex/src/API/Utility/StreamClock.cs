@@ -53,6 +53,7 @@ public class StreamClock : IStreamClock
     private void Reset()
     {
         _numFramesProcessed = 0;
+        _timeStampToFrameNumberOffsetConverter = new(false, 0);
         StreamTime = 0;
     }
 }
