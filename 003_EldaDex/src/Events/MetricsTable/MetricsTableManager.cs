@@ -63,6 +63,8 @@ public class MetricsTableManager
             new(Guid.NewGuid(), true, false, ColumnType.SensorRangeZ, 15)
         ];
 
+        _metricsTableColumns.AddRange(defaultMetricsTableColumns);
+
         // Listeners get the whole default layout as one Add notification rather than sixteen
         // separate ones.
         MetricsTableColumnsChanged?.Invoke(this, new MetricsTableColumnsChangedEventArgs(ActionType.Add, defaultMetricsTableColumns));
