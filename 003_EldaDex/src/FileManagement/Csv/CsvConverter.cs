@@ -73,7 +73,7 @@ namespace EldaDex.FileManagement.Csv
             // An empty path writes next to the source file. For example, a.shpf becomes a.csv.
             if (csvPath == "")
             {
-                csvPath = shpfPath.Replace(".shpf", ".csv");
+                csvPath = Path.ChangeExtension(shpfPath, ".csv");
             }
             // The trial name comes from the CSV file name, not the source file.
             var trialName = Path.GetFileNameWithoutExtension(csvPath);
