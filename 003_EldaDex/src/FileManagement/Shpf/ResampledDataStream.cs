@@ -25,10 +25,9 @@ namespace EldaDex.FileManagement.Shpf
         private readonly Dictionary<Guid, (ushort CRC, List<double> Data)>[] _originalData;
         private readonly IFileTrial _parameters;
         /// <summary>
-        /// Static, so it is shared by every instance; resampling a second stream replaces the data
-        /// the first one returns.
+        /// Held per instance; each stream returns only the data it resampled itself.
         /// </summary>
-        private static Dictionary<Guid, (ushort CRC, List<double> Data)>[] _resampledData;
+        private Dictionary<Guid, (ushort CRC, List<double> Data)>[] _resampledData;
 
         public ResampledDataStream(IFileTrial trial, bool isSyncSamplingRates,
             bool resampleVariableChannels)
