@@ -333,7 +333,8 @@ namespace EldaDex.FileManagement.WritingContexts
                         comps.TryGetValue(c.Component!.Guid, out var comp) &&
                         comp.FileChannels
                             .Any(chan =>
-                                chan.InternalName == c.InternalName)));
+                                chan.InternalName == c.InternalName)))
+                .ToList();
             
             foreach (var file in shpfFileToRm)
             {
