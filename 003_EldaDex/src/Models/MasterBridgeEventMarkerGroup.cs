@@ -57,8 +57,9 @@ namespace EldaDex.Models
             get => MarkersIdCollection;
             set
             {
+                List<Guid> ids = new List<Guid>(value);
                 MarkersIdCollection.Clear();
-                foreach (Guid id in value)
+                foreach (Guid id in ids)
                 {
                     MarkersIdCollection.Add(id);
                 }
