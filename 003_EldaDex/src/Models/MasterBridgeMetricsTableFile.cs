@@ -43,9 +43,14 @@ public class MasterBridgeMetricsTableFile : IMetricsTableFile
     {
         var clone = new MasterBridgeMetricsTableFile();
         // The clone is built by running Convert on this instance, so duplicates are dropped and
-        // JSON values normalised the same way as on load. Rows share their value dictionaries with
-        // the source.
+        // JSON values normalised the same way as on load. Each row then gets its own copy of its
+        // value dictionary.
         clone.Convert(this);
+        for (var i = 0; i < clone.MetricsTableRows.Count; i++)
+        {
+            var row = clone.MetricsTableRows[i];
+            clone.MetricsTableRows[i] = new MasterBridgeMetricsTableRow(row.RowId, row.ChannelId, row.PairId, row.Event1Id, row.Event2Id, new Dictionary<Guid, object>(row.Values));
+        }
         return clone;
     }
 
