@@ -51,13 +51,14 @@ public class MasterBridgePlotConfiguration : IPlotConfiguration, IPlotConfigurat
     #endregion //Interface Props
 
     /// <summary>
-    /// The plotId argument is not used: the first plot, in list order, that lists the channel gives
-    /// the answer. Returns false when no plot lists it.
+    /// The plot with the given plotId that lists the channel gives the answer. Returns false when
+    /// no such plot lists it.
     /// </summary>
     public bool GetChannelVisibility(Guid plotId, Guid channelId)
     {
         foreach (var p in Plots)
         {
+            if (p.PlotId != plotId) continue;
             foreach ((Guid id, bool visibility) in p.ChannelGuidVisibility)
             {
                 if (id == channelId)
