@@ -1414,6 +1414,7 @@ public class PlotterBridge : IPlotterModel, IRaiseEventMarkerEvents, IHandleEven
         foreach (PreStreamPlotInfo preStreamConfig in PreStreamPlotConfig)
         {
             MasterBridgeComponent? comp = configuredComponents.Where(c => c.Guid == preStreamConfig.SensorGuid).FirstOrDefault();
+            if (comp == null) continue;
             Dictionary<Guid, bool> channelVisibility = new Dictionary<Guid, bool>();
 
             MasterBridgeChannel? channel;
@@ -1422,6 +1423,7 @@ public class PlotterBridge : IPlotterModel, IRaiseEventMarkerEvents, IHandleEven
                 // Channels are matched by internal name within the component whose Guid matches
                 // the pre-stream entry.
                 channel = comp.Channels.Where(c => c.InternalName == channelconfig.Key).FirstOrDefault();
+                if (channel == null) continue;
                 channelVisibility.Add(channel.Guid, channelconfig.Value);
             }
 
