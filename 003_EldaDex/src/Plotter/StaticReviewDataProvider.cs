@@ -41,6 +41,10 @@ namespace EldaDex.Plotter
             // frameIndex 95 and numFrames 10, only 5 are returned.
             int remainingFrames = TotalNumConcatenatedFrames - frameIndex;
             int nFrames = Math.Min(numFrames, remainingFrames);
+            if (nFrames <= 0)
+            {
+                return Array.Empty<Dictionary<Guid, List<(double x_sec, double y)>>>();
+            }
 
             TimeSpan readTime = TimeSpan.Zero;
             TimeSpan convertTime = TimeSpan.Zero;
