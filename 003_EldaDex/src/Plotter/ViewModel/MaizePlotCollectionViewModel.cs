@@ -10,8 +10,8 @@ namespace EldaDex.Plotter.ViewModel
     class MaizePlotCollectionViewModel : PlotCollectionViewModel
     {
         /// <summary>
-        /// Counts columns across SetPlots calls. If ClearPlots does not reset it, a second call
-        /// keeps counting from where the first stopped.
+        /// Counts columns within a SetPlots call. It is reset at the start of each call, so a
+        /// second call starts again from the first column.
         /// </summary>
         private int _currentPlotCount;
 
@@ -27,6 +27,7 @@ namespace EldaDex.Plotter.ViewModel
         public override void SetPlots(List<global::Plotter.View.Plots.CustomStackedPlot> plots)
         {
             ClearPlots();
+            _currentPlotCount = 0;
 
             foreach (var plot in plots)
             {
