@@ -259,7 +259,8 @@ public class LinkBridge : ILinkBridge, IControlUtilityBridge
     }
 
     /// <summary>
-    /// If the first scan result has a different component type from the first known sensor, all
+    /// If the first scan result has a different component type from the first known sensor (any two
+    /// Bluetooth types count as the same), all
     /// known sensors count as removed, so a scan of another radio type replaces the whole list.
     /// </summary>
     private IEnumerable<LinkSensorBridge> FindRemovedSensors(IEnumerable<SensorTrignoLink> scanResults)
@@ -272,7 +273,8 @@ public class LinkBridge : ILinkBridge, IControlUtilityBridge
         {
             return _sensors;
         }
-        else if(scanResults.First().GetType().Equals(_sensors.First().ComponentData.GetType()))
+        else if(scanResults.First().GetType().Equals(_sensors.First().ComponentData.GetType())
+            || (scanResults.First() is SensorTrignoLinkBT && _sensors.First().ComponentData is SensorTrignoLinkBT))
         {
             return _sensors.Except(scanResults, this.CompareLinkComponents);
         }
