@@ -55,7 +55,7 @@ namespace EldaDex.TCU.TrignoRf.AnalogInput
                 EnabledAnalogInChannels.ONE_UNIPOLAR => GenerateAnalogInputChannels(1, 48),
                 EnabledAnalogInChannels.TWO_UNIPOLAR => GenerateAnalogInputChannels(2, 24),
                 EnabledAnalogInChannels.FOUR_UNIPOLAR => GenerateAnalogInputChannels(4, 12),
-                EnabledAnalogInChannels.SIX_UNIPOLAR => GenerateAnalogInputChannels(6, 6),
+                EnabledAnalogInChannels.SIX_UNIPOLAR => GenerateAnalogInputChannels(6, 8),
                 _ => throw new InvalidOperationException($"Unknown value '{analogInChannelCount}'")
             };
 
