@@ -179,6 +179,24 @@ namespace EldaDex.TCU.TrignoRf
 
 
 
+                // A stream left over from an earlier configure is detached and released before
+                // its map and context are replaced.
+                _apiBridge.CollectionComplete -= OnCollectionComplete;
+
+                _apiBridge.CollectionDataReady -= OnCollectionDataReady;
+
+                if (_streamContext != null)
+
+                {
+
+                    await _streamContext.DisposeAsync();
+
+                    _streamContext = null;
+
+                }
+
+
+
                 _channelMap = new CalibrationChannelMap();
 
 
