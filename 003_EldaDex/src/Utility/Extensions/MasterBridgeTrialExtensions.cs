@@ -69,7 +69,7 @@ public static class MasterBridgeTrialExtensions
             {
                 // With includeVariableChannels false, only channels that are logged and whose
                 // timing is not variable are added.
-                if ((bridgeChannel.LogThisChannel && bridgeChannel.ChannelTiming != ChannelTiming.Variable) || includeVariableChannels)
+                if (bridgeChannel.LogThisChannel && (bridgeChannel.ChannelTiming != ChannelTiming.Variable || includeVariableChannels))
                 {
                     // Channels are added in component order, then channel order within each
                     // component.
