@@ -60,9 +60,14 @@ namespace TrignoControlUtility_API.Model
         {
             // An unregistered T is inserted here by the indexer rather than throwing. The state
             // returns to IDLE only once every registered source has reported completion.
-            _isScanning[typeof(T)] = false;
-            if (_isScanning.Values.All(s => !s))
-                State = ApplicationState.IDLE;
+            bool toIdle;
+            lock (_stateLock)
+            {
+                _isScanning[typeof(T)] = false;
+                toIdle = _isScanning.Values.All(s => !s) && SetPropertyQuiet(ref _state, ApplicationState.IDLE);
+            }
+            if (toIdle)
+                RaisePropertyChanged(nameof(State));
         }
     }
 }
