@@ -25,7 +25,6 @@ namespace TrignoControlUtility_API.Model.TrignoRf
             IDictionary<ConfigurationSource, ICollection<ParsedSampleModeModel>> parsedSampleModes)
         {
             SensorData = sensorData;
-            SensorData.PropertyChanged += OnSensorDataPropertyChanged;
             ConfigurationData = configurationData;
             ParsedSampleModes = parsedSampleModes;
             // If several modes share the sensor's current mode string, the last one found wins.
@@ -88,7 +87,11 @@ namespace TrignoControlUtility_API.Model.TrignoRf
             {
                 // Swapping the bridge reapplies the saved mode to it; during construction
                 // SavedMode is still null, so nothing is pushed yet.
-                _sensorData = value ?? throw new System.Exception("SensorData cannot be null.");
+                IRfSensorBridge newSensorData = value ?? throw new System.Exception("SensorData cannot be null.");
+                if (_sensorData != null)
+                    _sensorData.PropertyChanged -= OnSensorDataPropertyChanged;
+                _sensorData = newSensorData;
+                _sensorData.PropertyChanged += OnSensorDataPropertyChanged;
                 if (SavedMode != null)
                 {
                     SelectedMode = SavedMode;

@@ -81,7 +81,11 @@ namespace TrignoControlUtility_API.Model.TrignoRf
             get => _sensorData;
             set
             {
-                _sensorData = value ?? throw new System.Exception("SensorData cannot be null.");
+                IRfSensorBridge newSensorData = value ?? throw new System.Exception("SensorData cannot be null.");
+                _sensorData.PropertyChanged -= OnSensorDataPropertyChanged;
+                _sensorData = newSensorData;
+                _sensorData.GetCalibrationByIdAsync = GetCalibrationByIdAsync;
+                _sensorData.PropertyChanged += OnSensorDataPropertyChanged;
                 // Keeps the configuration on the same bridge, which reapplies its saved mode to
                 // it.
                 Configuration.SensorData = SensorData;
@@ -167,7 +171,7 @@ namespace TrignoControlUtility_API.Model.TrignoRf
 
         public bool IsIdentified
         {
-            get => _isIdentified;
+            get => SensorData.IsIdentified;
             set
             {
                 if (_isIdentified != value)
