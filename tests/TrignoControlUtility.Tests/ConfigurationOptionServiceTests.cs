@@ -43,4 +43,27 @@ public class ConfigurationOptionServiceTests
         Assert.Null(emg.SelectedValue);
         Assert.False(high.IsBlocked);
     }
+
+    [Fact]
+    public void Autocomplete_does_not_fill_a_later_option_with_a_value_blocked_by_an_earlier_fill()
+    {
+        var bandwidth = new ConfigurationOptionModel("bandwidth");
+        var emg = new ConfigurationOptionModel("emgRate");
+        var acc = new ConfigurationOptionModel("accRate");
+        var wide = bandwidth.AddValue("10-850");
+        bandwidth.AddValue("20-450");
+        var fast = emg.AddValue("2148");
+        var slow = emg.AddValue("1926");
+        var high = acc.AddValue("370");
+        var low = acc.AddValue("148");
+        wide.AddBlockedValue(slow);
+        wide.AddBlockedValue(low);
+        fast.AddBlockedValue(high);
+        var service = new ConfigurationOptionService(new[] { bandwidth, emg, acc }, doAutocomplete: true);
+
+        service.SelectValue(wide);
+
+        Assert.Same(fast, emg.SelectedValue);
+        Assert.Null(acc.SelectedValue);
+    }
 }

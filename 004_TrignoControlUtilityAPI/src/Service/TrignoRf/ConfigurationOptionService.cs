@@ -124,7 +124,10 @@ namespace TrignoControlUtility_API.Service.TrignoRf {
 					// Only options narrowed to exactly one choice are filled; with zero or several
 					// candidates they stay empty.
 					if (values.Count == 1)
+					{
 						Select(option, values.First());
+						UpdateBlockedValues();
+					}
 				}
 			}
 
