@@ -77,7 +77,7 @@ namespace TrignoControlUtility_API.Utility.TrignoRf.ModeStringConverter
                     // When an EMG entry already exists, only "RMS " is put in front of it;
                     // otherwise an RMS EMG label is made up, with a separator only if other
                     // entries follow.
-                    buildString = "RMS ";
+                    optionStrings["EMG"] = "RMS " + optionStrings["EMG"];
                 }
                 else
                 {
