@@ -41,8 +41,8 @@ namespace TrignoControlUtility_API.View.TrignoLink.UserControls
         }
 
         /// <summary>
-        /// The data context change does not resize the bubble by itself; width is recalculated only
-        /// when UnitSize or the sensor's Bandwidth changes.
+        /// Resizes the bubble for the new sensor; after that, width is recalculated when UnitSize or
+        /// the sensor's Bandwidth changes.
         /// </summary>
         private void View_DataContextChanged(object sender, DependencyPropertyChangedEventArgs e)
         {
@@ -65,6 +65,8 @@ namespace TrignoControlUtility_API.View.TrignoLink.UserControls
                         this.OnDataContextBandwidthChanged,
                         nameof(Model.TrignoLink.ILinkSensorModel.Bandwidth));
             }
+
+            this.RecalculateWidth();
         }
 
         private void OnDataContextBandwidthChanged(object sender, PropertyChangedEventArgs e)

@@ -38,18 +38,18 @@ namespace TrignoControlUtility_API.View.TrignoRf.UserControls
         {
             (d as SystemCapacityBubble)._bubbleButton.Command = e.NewValue as ICommand;
         }
-        public double ChangeSelectionStateCommand
+        public ICommand ChangeSelectionStateCommand
         {
-            get { return (double)GetValue(ChangeSelectionStateCommandProperty); }
+            get { return (ICommand)GetValue(ChangeSelectionStateCommandProperty); }
             set { SetValue(ChangeSelectionStateCommandProperty, value); }
         }
         private static void OnRequestHighlightCommandPropertyChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
             (d as SystemCapacityBubble)._bubbleOnMouseOverAction.Command = e.NewValue as ICommand;
         }
-        public double RequestHighlightCommand
+        public ICommand RequestHighlightCommand
         {
-            get { return (double)GetValue(RequestHighlightCommandProperty); }
+            get { return (ICommand)GetValue(RequestHighlightCommandProperty); }
             set { SetValue(RequestHighlightCommandProperty, value); }
         }
         /// <summary>
@@ -97,6 +97,8 @@ namespace TrignoControlUtility_API.View.TrignoRf.UserControls
             {
                 PropertyChangedEventManager.RemoveHandler(oldContext, OnDataContextBandwidthChanged, "Bandwidth");
             }
+
+            RecalculateWidth();
         }
 
         /// <summary>
