@@ -1,4 +1,5 @@
 using IxdaVik.Commands;
+using System.ComponentModel;
 using System.Windows.Input;
 
 namespace TrignoControlUtility_API.ViewModel
@@ -7,8 +8,10 @@ namespace TrignoControlUtility_API.ViewModel
     /// Backs a closable error message; the title, header and text are fixed at construction and
     /// IsOpen starts true.
     /// </summary>
-    public class ErrorMessageViewModel
+    public class ErrorMessageViewModel : INotifyPropertyChanged
     {
+        public event PropertyChangedEventHandler PropertyChanged;
+
         private readonly DelegateCommand _closeMessageCommand;
         /// <summary>
         /// Guards reads and writes of IsOpen across threads.
@@ -36,12 +39,18 @@ namespace TrignoControlUtility_API.ViewModel
             }
             private set
             {
+                bool changed = false;
                 lock (_isOpenLock)
                 {
                     if (_isOpen != value)
                     {
                         _isOpen = value;
+                        changed = true;
                     }
+                }
+                if (changed)
+                {
+                    PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(nameof(IsOpen)));
                 }
             }
         }
@@ -59,7 +68,7 @@ namespace TrignoControlUtility_API.ViewModel
         /// </summary>
         private void OnCloseMessage(object obj)
         {
-            _isOpen = false;
+            IsOpen = false;
         }
 
     }
