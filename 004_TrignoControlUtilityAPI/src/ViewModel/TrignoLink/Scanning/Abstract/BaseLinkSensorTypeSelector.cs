@@ -64,12 +64,14 @@ namespace TrignoControlUtility_API.ViewModel.TrignoLink.Scanning.Abstract
         public abstract bool SetScanDeviceTypes(int deviceIndex, ITrignoLinkService service);
 
         /// <summary>
-        /// Sets the field directly, bypassing the SelectedTypes setter, so AllSelected and CanScan
-        /// are not raised here.
+        /// Sets the field directly, bypassing the SelectedTypes setter, and raises AllSelected and
+        /// CanScan here.
         /// </summary>
         protected void SetSelectedScanTypes(IEnumerable<T> selectedTypes) {
             _selectedTypes = selectedTypes;
             RaisePropertyChanged(nameof(SelectedTypes));
+            RaisePropertyChanged(nameof(AllSelected));
+            RaisePropertyChanged(nameof(CanScan));
         }
 
         private void OnSelectAll(object obj)
