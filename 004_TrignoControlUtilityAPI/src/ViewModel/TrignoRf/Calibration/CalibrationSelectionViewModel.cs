@@ -172,14 +172,15 @@ namespace TrignoControlUtility_API.ViewModel.TrignoRf.Calibration
                     var selectedCalibrationId = SelectedCalibration?.CalibrationId ?? -1;
                     try
                     {
-                        // MasterCalibrationsList is changed on a worker thread here, while the
-                        // Calibrations getter reads it on the UI thread.
+                        // MasterCalibrationsList is changed on the UI thread, where the
+                        // Calibrations getter reads it.
                         SelectedCalibration = _defaultCalibrationModel;
-                        MasterCalibrationsList.Clear();
+                        Application.Current.Dispatcher.Invoke(MasterCalibrationsList.Clear);
 
                         // A null result from the service is treated as an empty list.
-                        MasterCalibrationsList.AddRange(await _calibrationService.GetCalibrationsAsync(_sensorModel.SensorId)
-                            ?? new List<CalibrationModel>(0));
+                        var loadedCalibrations = await _calibrationService.GetCalibrationsAsync(_sensorModel.SensorId)
+                            ?? new List<CalibrationModel>(0);
+                        Application.Current.Dispatcher.Invoke(() => MasterCalibrationsList.AddRange(loadedCalibrations));
                     }
                     catch
                     {
@@ -231,10 +232,9 @@ namespace TrignoControlUtility_API.ViewModel.TrignoRf.Calibration
         {
             _applicationState.State = ApplicationState.CONFIGURING;
             (sender as CalibrationWindow)!.Closed -= OnCalibrationWindowClosed;
-            ReloadCalibrations();
-            // ReloadCalibrations has only started a background task, so its finally block may
-            // later replace this selection with the id captured when it started.
+            // Set before ReloadCalibrations starts, so its finally block restores this selection's id.
             SelectedCalibration = e.SelectedCalibration; //Set selected calibration after newly-added calibration is loaded from Evrelix Cloud
+            ReloadCalibrations();
             CalibrationServiceClosed?.Invoke();
         }
 
