@@ -138,8 +138,10 @@ namespace TrignoControlUtility_API.ViewModel.TrignoRf.Configuration
                 return;
             }
             IsConfigComplete = true;
-            // A flag whose key is missing from Configurations is not reset and keeps the value
-            // from the previously selected mode.
+            HasEnoughSamplingRate = false;
+            NMRange = false;
+            NMBandwidth = false;
+            // A flag whose key is missing from Configurations stays false for this mode.
             foreach (var entry in _configurationService.SelectedMode.Configurations)
             {
                 switch (entry.Key)
