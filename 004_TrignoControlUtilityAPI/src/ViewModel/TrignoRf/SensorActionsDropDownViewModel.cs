@@ -43,7 +43,7 @@ namespace TrignoControlUtility_API.ViewModel.TrignoRf
             // This command asks for confirmation first, then runs the same power-off routine that
             // the direct command runs.
             _verifyPowerOffCommand =
-                new AsyncCommand(OnVerifyPowerOffAsync, HandlePowerSensorsOffError);
+                new AsyncCommand(OnVerifyPowerOffAsync, CanPowerSensorsOff, HandlePowerSensorsOffError);
 
             _powerSensorsOffCommand =
                 new AsyncCommand(OnPowerSensorsOff, CanPowerSensorsOff, HandlePowerSensorsOffError);
@@ -90,11 +90,12 @@ namespace TrignoControlUtility_API.ViewModel.TrignoRf
         public override object MainButtonContent => _buttonContent;
 
         /// <summary>
-        /// Raises CanExecuteChanged on both state-gated commands so that buttons re-evaluate after
+        /// Raises CanExecuteChanged on all state-gated commands so that buttons re-evaluate after
         /// the application state changes.
         /// </summary>
         public void VerifyCanExecuteCommands()
         {
+            _verifyPowerOffCommand.InvokeCanExecuteChanged();
             _powerSensorsOffCommand.InvokeCanExecuteChanged();
             _resetSensorsCommand.InvokeCanExecuteChanged();
         }
@@ -119,7 +120,16 @@ namespace TrignoControlUtility_API.ViewModel.TrignoRf
             _appState.State = ApplicationState.POWERING_SENSORS_OFF;
             Stopwatch timer = Stopwatch.StartNew();
 
-            bool didPowerOffSensors = await _service.PowerSensorsOffAsync();
+            bool didPowerOffSensors;
+            try
+            {
+                didPowerOffSensors = await _service.PowerSensorsOffAsync();
+            }
+            catch
+            {
+                _appState.State = ApplicationState.IDLE;
+                throw;
+            }
 
             // The overlay is held for at least 1500 ms so its message can be read. If the call
             // took 400 ms, the code waits a further 1100 ms; if it took longer than 1500 ms, it
