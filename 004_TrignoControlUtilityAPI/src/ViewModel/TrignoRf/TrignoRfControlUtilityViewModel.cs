@@ -240,15 +240,14 @@ namespace TrignoControlUtility_API.ViewModel.TrignoRf
             {
                 if (((TrignoRfSensorViewModel)TrignoRfSensors[i]).Model.SensorNumber >= addedSensor.Model.SensorNumber)
                 {
-                    // Inserting at the placeholder's index places the new sensor directly before
-                    // the placeholder. Any sorted position found above is not used for the
-                    // insertion.
+                    // The new sensor is inserted at the sorted position found above, ahead of
+                    // the placeholder.
                     InsertSensorBeforeAddSensor(i, addedSensor);
                     return;
                 }
             }
 
-            InsertSensorBeforeAddSensor(0, addedSensor);
+            InsertSensorBeforeAddSensor(TrignoRfSensors.Count - 1, addedSensor);
         }
 
         private void InsertSensorBeforeAddSensor(int index, TrignoRfSensorViewModel addedSensor)
@@ -257,7 +256,7 @@ namespace TrignoControlUtility_API.ViewModel.TrignoRf
             // If the placeholder is missing, the sensor is appended so it is not lost.
             if (addSensorIndex >= 0)
             {
-                TrignoRfSensors.Insert(addSensorIndex, addedSensor);
+                TrignoRfSensors.Insert(Math.Min(index, addSensorIndex), addedSensor);
             }
             else
             {
