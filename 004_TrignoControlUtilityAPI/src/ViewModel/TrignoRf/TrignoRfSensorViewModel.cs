@@ -285,10 +285,17 @@ namespace TrignoControlUtility_API.ViewModel.TrignoRf
         {
             this.IsIdentified = true;
             // The state is set to STREAMING during identification, which makes names read-only and
-            // blocks configuring; it returns to IDLE only when identification completes.
+            // blocks configuring; it returns to IDLE when identification completes or fails.
             this._applicationState.State = ApplicationState.STREAMING;
-            await this.Model.IdentifySensor().ConfigureAwait(true);
-            this._applicationState.State = ApplicationState.IDLE;
+            try
+            {
+                await this.Model.IdentifySensor().ConfigureAwait(true);
+            }
+            finally
+            {
+                this._applicationState.State = ApplicationState.IDLE;
+            }
+
             this.RaisePropertyChanged(nameof(this.IsIdentified));
         }
 
