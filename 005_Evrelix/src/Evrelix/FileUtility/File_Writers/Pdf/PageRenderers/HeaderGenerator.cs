@@ -30,7 +30,7 @@ internal static class HeaderGenerator
 		InitializeTableColumns(table, NUM_HEADER_COLUMNS, contentAreaWidth);
 
 		var columnWidth = contentAreaWidth / NUM_HEADER_COLUMNS;
-		for (int i = 0; i < NUM_HEADER_COLUMNS; i++)
+		for (int i = table.Columns.Count; i < NUM_HEADER_COLUMNS; i++)
 		{
 			table.AddColumn(columnWidth);
 		}
