@@ -48,7 +48,7 @@ internal class PdfWriterUtils
         HeaderGenerator.RenderHeaderImages(pdfSharpDocument, originalPageCount, updatedPageCount, pageSetup, pageModel.HeaderContentInfo);
     }
 
-    public static (Unit width, Unit height) GetContentAreaSize(MigraDocCore.DocumentObjectModel.PageSetup pageSetup)
+    public static (Unit height, Unit width) GetContentAreaSize(MigraDocCore.DocumentObjectModel.PageSetup pageSetup)
     {
         var height = pageSetup.PageHeight - (pageSetup.TopMargin + pageSetup.BottomMargin);
         var width = pageSetup.PageWidth - (pageSetup.LeftMargin + pageSetup.RightMargin);
