@@ -1,5 +1,8 @@
 using Evrelix.FileUtility.File_Writers.Utility;
+using FileReader.Interface;
 using FileReader.Shpf.Builder.ModelBuilders.Utility;
+using FileReader.Shpf.DataStream;
+using FileReader.Shpf.Enums;
 
 namespace FileUtility.Tests;
 
@@ -33,4 +36,86 @@ public class ResamplerTests
 
         Assert.Equal(expected, frames[0][TestTrial.Emg].Item2.Take(5), (a, b) => Math.Abs(a - b) < 1e-6);
     }
+
+    [Fact]
+    public async Task RaisesDataReadyOncePerFrameWithEveryChannel()
+    {
+        using var trial = TestTrial.Read(TestTrial.WriteShpf());
+        var resampler = new Resampler();
+        resampler.LoadFile(trial, isSyncSamplingRates: false, resampleVariableChannels: false);
+        resampler.SetCustomSampleRate(800);
+        var raised = new List<(int Frame, int Channels)>();
+        resampler.DataReady += (_, e) => raised.Add((e.FrameNum, e.Frame.Count));
+
+        await resampler.LinearResampleData();
+
+        Assert.NotEmpty(raised);
+        Assert.Equal(Enumerable.Range(0, raised.Count), raised.Select(r => r.Frame));
+        Assert.All(raised, r => Assert.Equal(2, r.Channels));
+    }
+
+    [Fact]
+    public async Task ChannelWithoutFixedRateDoesNotHoldBackFrames()
+    {
+        var trial = BuildTrial(5, [new TestChannel(TestTrial.Emg, "EMG 1", 200, 2), new VariableTestChannel(Variable)],
+            f => new() { [TestTrial.Emg] = (0, [2 * f, 2 * f + 1]), [Variable] = (0, [f]) });
+        var resampler = new Resampler();
+        resampler.LoadFile(trial, isSyncSamplingRates: false, resampleVariableChannels: false);
+        resampler.SetCustomSampleRate(800);
+        var frames = new List<int>();
+        resampler.DataReady += (_, e) => frames.Add(e.FrameNum);
+
+        await resampler.LinearResampleData();
+
+        Assert.NotEmpty(frames);
+    }
+
+    [Fact]
+    public async Task PadsEachFrameBeforeTheFirstVariableSample()
+    {
+        var trial = BuildTrial(5, [new VariableTestChannel(Variable)],
+            f => new() { [Variable] = (0, f switch { 2 => [5], 4 => [7], _ => [] }) });
+        var resampler = new Resampler();
+        resampler.LoadFile(trial, isSyncSamplingRates: false, resampleVariableChannels: true);
+
+        var frames = await resampler.ResampleVariableDataOnly(BuilderUtility.ReadAllFrames(trial));
+
+        Assert.Equal([0d, 0, 0, 5, 6], frames.Select(f => Assert.Single(f[Variable].samples)));
+    }
+
+    [Fact]
+    public async Task StartTriggerDropsTheLastFrameOfEveryChannel()
+    {
+        var trial = BuildTrial(5, [new TestChannel(TestTrial.Emg, "EMG 1", 200, 2), new VariableTestChannel(Variable)],
+            f => new() { [TestTrial.Emg] = (0, [2 * f, 2 * f + 1]), [Variable] = (0, [f]) }, startTrigger: 500);
+        var resampler = new Resampler();
+        resampler.LoadFile(trial, isSyncSamplingRates: false, resampleVariableChannels: true);
+
+        var frames = await resampler.ResampleVariableDataOnly(BuilderUtility.ReadAllFrames(trial));
+
+        Assert.Equal(4, frames.Length);
+        Assert.Equal([6d, 7], frames[3][TestTrial.Emg].samples);
+        Assert.Equal([0d, 0, 1, 2], frames.Select(f => Assert.Single(f[Variable].samples)));
+    }
+
+    static readonly Guid Variable = Guid.NewGuid();
+
+    record VariableTestChannel(Guid Guid) : TestChannel(Guid, "Force", -1, -1), IFileChannel
+    {
+        ChannelTiming IFileChannel.ChannelTiming => ChannelTiming.Variable;
+    }
+
+    record MemoryTrial(IDataStream DataStream, IEnumerable<IFileComponent> FileComponents, bool IsStartTriggerEnabled, ushort StartTriggerOffset) : IFileTrial
+    {
+        public bool IsStopTriggerEnabled => false;
+        public DateTime RecordDate => default;
+        public ushort StopTriggerOffset => 0;
+        public double CollectionLength => DataStream.TotalNumFrames * 0.0135;
+        public void Dispose() { }
+    }
+
+    static MemoryTrial BuildTrial(int frames, IEnumerable<IFileChannel> channels,
+        Func<int, Dictionary<Guid, (ushort, List<double>)>> frame, ushort startTrigger = 0) =>
+        new(new MemoryDataStream(Enumerable.Range(0, frames).Select(frame).ToArray(), frames, frames, 1),
+            [new TestComponent("Sensor 1", channels)], startTrigger > 0, startTrigger);
 }

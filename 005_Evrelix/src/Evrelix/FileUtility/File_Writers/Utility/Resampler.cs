@@ -216,13 +216,12 @@ namespace Evrelix.FileUtility.File_Writers.Utility
                         // Counter being 0
                         returnData.Add(item.Key, (0, item.Value.Take(spf).ToList()));
                         item.Value.RemoveRange(0, spf);
-
-                        // This is raised inside the per-channel loop, so one frame can fire the
-                        // event several times, each time with the dictionary filled so far. All of
-                        // these calls share one frameIndex.
-                        DataReady?.Invoke(this,
-                            new DataEventArgs(returnData, frameIndex));
                     }
+
+                    // This is raised after the per-channel loop, so each frame fires the event
+                    // once with the dictionary filled for every channel.
+                    DataReady?.Invoke(this,
+                        new DataEventArgs(returnData, frameIndex));
 
                     frameIndex++;
                 }
@@ -497,7 +496,8 @@ namespace Evrelix.FileUtility.File_Writers.Utility
             _channelData = new Dictionary<Guid, List<double>>();
 
             foreach (IFileChannel channel in _baseFile.FileComponents.SelectMany(c => c.FileChannels))
-                _channelData.Add(channel.Guid, new List<double>());
+                if (channel.SampleRate != -1)
+                    _channelData.Add(channel.Guid, new List<double>());
 
             var cancelTokenSource = new CancellationTokenSource();
             // The consumer is started before the producers so that it drains the queue while they
@@ -507,6 +507,7 @@ namespace Evrelix.FileUtility.File_Writers.Utility
             var groupedChannels = GroupChannelsBySampleRate();
             var tasks = new Task[groupedChannels.Count];
             int taskCount = 0;
+            bool groupFailed = false;
 
             foreach (KeyValuePair<double, List<IFileChannel>> channelGroup in
                     groupedChannels.OrderBy(x => x.Key))
@@ -527,6 +528,7 @@ namespace Evrelix.FileUtility.File_Writers.Utility
                     {
                         // This reads the shared loop counter, so by the time a task fails the
                         // number shown may already have moved on.
+                        groupFailed = true;
                         Trace.WriteLine($"Error with thread #{taskCount}!");
                         Trace.WriteLine($"{ex.Message}");
                     }
@@ -544,7 +546,7 @@ namespace Evrelix.FileUtility.File_Writers.Utility
 
             Task.WaitAll(findFrames);
 
-            return true;
+            return !groupFailed;
         }
 
         private async Task<bool> ResampleDataPchip(Dictionary<Guid, (ushort counter, List<double> samples)>[] originalData)
@@ -851,21 +853,21 @@ namespace Evrelix.FileUtility.File_Writers.Utility
                                                 // Routes each output point into its output frame by
                                                 // running count, spf points per frame.
                                                 var index = outputCounter / spf;
-                                                resampledData[index][channel.Guid].samples.Add(value);
+                                                if (index < resampledData.Length)
+                                                    resampledData[index][channel.Guid].samples.Add(value);
                                                 outputCounter++;
                                             }
                                         }
                                         else
                                         {
                                             // Before the first sample arrives, frames up to i get
-                                            // zero padding. Every zero is written into frame i,
-                                            // even though outputCounter also counts the earlier
-                                            // frames.
-                                            for (int j = 0; j <= i; j++)
+                                            // zero padding. Each frame gets its own zeros, in
+                                            // step with outputCounter.
+                                            for (int j = 0; j <= i && j < resampledData.Length; j++)
                                             {
                                                 for (int k = 0; k < spf; k++)
                                                 {
-                                                    resampledData[i][channel.Guid].samples.Add(0);
+                                                    resampledData[j][channel.Guid].samples.Add(0);
                                                     outputCounter++;
                                                 }
                                             }
@@ -885,7 +887,7 @@ namespace Evrelix.FileUtility.File_Writers.Utility
                 else
                 {
                     // Channels that are not variable are passed through frame by frame unchanged.
-                    for (int i = 0; i < originalData.Length; i++)
+                    for (int i = 0; i < Math.Min(originalData.Length, resampledData.Length); i++)
                         resampledData[i][channel.Guid] = originalData[i][channel.Guid];
                 }
             }
