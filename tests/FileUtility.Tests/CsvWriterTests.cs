@@ -1,6 +1,8 @@
 using Evrelix.FileReader.MetricsTable.Enums;
 using FileUtility.File_System;
 using FileUtility.File_Writers.Csv;
+using FileUtility.File_Writers.Csv.Csv_Grid;
+using System.Globalization;
 
 namespace FileUtility.Tests;
 
@@ -30,5 +32,25 @@ public class CsvWriterTests
         Assert.Equal("0.0005 s, , Type, Name, Label, Time (s), , T1, RMS", lines[7]);
         Assert.Equal("0.25, , General, Early, E1, 1.5, , 1.5, 0.3", lines[8]);
         Assert.Equal("0.5, , General, Late, E1, 2.5, , , ", lines[9]);
+    }
+
+    [Fact]
+    public void GridKeepsDecimalCommasWhenSemicolonSeparates()
+    {
+        var culture = (CultureInfo)CultureInfo.InvariantCulture.Clone();
+        culture.NumberFormat.NumberDecimalSeparator = ",";
+        var previous = CultureInfo.CurrentCulture;
+        var path = Path.Combine(Path.GetTempPath(), $"{Guid.NewGuid()}.csv");
+        try
+        {
+            CultureInfo.CurrentCulture = culture;
+            new PopulatedGrid<string>([["RMS; left", "1,5"]]).WriteToFile(path);
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = previous;
+        }
+
+        Assert.Equal(["RMS  left; 1,5"], File.ReadAllLines(path));
     }
 }

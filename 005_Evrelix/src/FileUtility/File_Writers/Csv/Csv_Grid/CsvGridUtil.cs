@@ -11,6 +11,12 @@ public static class CsvGridUtil
     /// </summary>
     private static readonly Regex _invalidCsvChars = new("[,\n\r]+", RegexOptions.Compiled);
 
+    /// <summary>
+    /// Semicolons and line breaks inside a cell are replaced by one space when semicolon is the
+    /// separator.
+    /// </summary>
+    private static readonly Regex _invalidSemicolonCsvChars = new("[;\n\r]+", RegexOptions.Compiled);
+
     public static void WriteToFile(this ICsvGrid<string> grid, string path, bool useBom = false)
     {
         var separator = System.Threading.Thread.CurrentThread.CurrentCulture.NumberFormat.NumberDecimalSeparator == "," ? "; " : ", ";
@@ -18,7 +24,7 @@ public static class CsvGridUtil
         using StreamWriter sw = new(path, false, new UTF8Encoding(useBom));
         foreach (IEnumerable<string> row in grid.GetGrid())
         {
-            sw.WriteLine(string.Join(separator, row.Select(CleanUpString)));
+            sw.WriteLine(string.Join(separator, row.Select(c => separator == "; " ? _invalidSemicolonCsvChars.Replace(c, " ") : CleanUpString(c))));
         }
     }
 
