@@ -7,17 +7,17 @@ using System.Text.Json;
 namespace Evrelix.FileReader.ReportLayout.Models.MetricSettingVersions;
 
 /// <summary>
-/// Declared for MetricSourceBinding, and version 1 reads a MetricSourceBindingV1, not the
+/// Declared for SingleValueMetricSetting, and version 1 reads the
 /// SingleValueMetricSettingV1 defined in this file.
 /// </summary>
-internal class SingleValueMetricSettingConverter : VersionedJsonReadConverter<MetricSourceBinding>
+internal class SingleValueMetricSettingConverter : VersionedJsonReadConverter<SingleValueMetricSetting>
 {
-    protected override VersionedJsonModel<MetricSourceBinding> GetVersionedModel(ref Utf8JsonReader reader, JsonSerializerOptions options, int modelVersion)
+    protected override VersionedJsonModel<SingleValueMetricSetting> GetVersionedModel(ref Utf8JsonReader reader, JsonSerializerOptions options, int modelVersion)
     {
         switch (modelVersion)
         {
             // Any version other than 1 reaches the default case and throws.
-            case 1: return JsonSerializer.Deserialize<MetricSourceBindingV1>(ref reader, options);
+            case 1: return JsonSerializer.Deserialize<SingleValueMetricSettingV1>(ref reader, options);
             default: throw GetUnknownVersionException(modelVersion);
         }
     }
