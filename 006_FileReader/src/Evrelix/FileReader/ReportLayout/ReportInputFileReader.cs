@@ -24,7 +24,7 @@ public class ReportInputFileReader
     public ReportInput ReadFile(string filePath)
     {
         // The stream is disposed when the method returns, after deserialization has finished.
-        using var fileStream = new FileStream(filePath, FileMode.Open);
+        using var fileStream = new FileStream(filePath, FileMode.Open, FileAccess.Read, FileShare.Read);
         return ReadFile(fileStream);
     }
 

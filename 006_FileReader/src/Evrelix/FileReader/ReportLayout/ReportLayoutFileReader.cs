@@ -22,7 +22,7 @@ namespace Evrelix.FileReader.ReportLayout
         public ReportLayoutFile ReadFile(string filePath)
         {
             // The file must already exist, because FileMode.Open does not create it.
-            using var fileStream = new FileStream(filePath, FileMode.Open);
+            using var fileStream = new FileStream(filePath, FileMode.Open, FileAccess.Read, FileShare.Read);
             return ReadFile(fileStream);
         }
 
