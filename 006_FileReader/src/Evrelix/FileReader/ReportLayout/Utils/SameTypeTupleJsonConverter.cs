@@ -14,8 +14,8 @@ namespace Evrelix.FileReader.ReportLayout.Utils
         /// </summary>
         public override (T, T) Read(ref Utf8JsonReader reader, Type typeToConvert, JsonSerializerOptions options)
         {
-            // The supplied options are not passed on, so the items are read with default settings.
-            var values = JsonSerializer.Deserialize<List<T>>(ref reader);
+            // The supplied options are passed on, so the items are read with the same settings as written.
+            var values = JsonSerializer.Deserialize<List<T>>(ref reader, options);
             return (values[0], values[1]);
         }
 
