@@ -59,8 +59,8 @@ class TabbedTextFileReader
         _fileBuilder.StartTriggerOffset = 0;
         _fileBuilder.IsStopTriggerEnabled = false;
         _fileBuilder.StopTriggerOffset = 0;
-        // Multiplies the frame count by the frame rate; for example, 100 frames give about 7407.4.
-        _fileBuilder.CollectionLength = _fileBuilder.TotalNumFrames * TRIGNO_FRAME_RATE;
+        // Divides the frame count by the frame rate; for example, 100 frames give about 1.35.
+        _fileBuilder.CollectionLength = _fileBuilder.TotalNumFrames / TRIGNO_FRAME_RATE;
 
         _fileBuilder.MakeMemoryDataStreamFromChannelData();
     }
