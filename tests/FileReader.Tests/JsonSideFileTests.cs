@@ -1,4 +1,5 @@
 using FileReader.EventMarker;
+using FileReader.Interface;
 using FileReader.MetricsTable;
 using FileReader.PlotConfiguration;
 using Evrelix.FileReader.MetricsTable.Enums;
@@ -75,5 +76,24 @@ public class JsonSideFileTests
         Assert.Equal(("EMG", true), (plot.PlotTitle, plot.MarkerNamesVisibility));
         Assert.True(plot.ChannelGuidVisibility[FixedChannel]);
         Assert.True(plotFile.IsAutoScale);
+    }
+
+    [Fact]
+    public void PlotWithoutThresholdsOrBoundsReadsAsEmptyCollections()
+    {
+        var plots = WriteJson($$"""
+            {"Version":1,"Plots":[{"Version":1,"PlotId":"{{Pair}}","PlotTitle":"EMG"},{"Version":2,"PlotId":"{{Marker}}","PlotTitle":"ACC"}],"StackedPlots":[]}
+            """);
+
+        var plotFile = new PlotConfigurationFileReader().ReadFile(plots).Value;
+
+        Assert.Equal(2, plotFile.Plots.Count());
+        Assert.All(plotFile.Plots, plot =>
+        {
+            IFilePlot view = plot;
+            Assert.Empty(view.ChannelGuidVisibility);
+            Assert.Empty(view.YThresholds);
+            Assert.Empty(view.YAxisBounds);
+        });
     }
 }

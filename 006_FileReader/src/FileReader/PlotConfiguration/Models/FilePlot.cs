@@ -12,8 +12,7 @@ public class FilePlot : IFilePlot
     public string? PlotTitle { get; set; }
 
     /// <summary>
-    /// Defaults to empty collections so a file that omits them yields empty lists, though a version
-    /// converter may still assign null.
+    /// Defaults to empty collections so a file that omits them yields empty lists.
     /// </summary>
     public Dictionary<Guid, bool> ChannelGuidVisibility { get; set; } = [];
 

@@ -28,16 +28,16 @@ public class FilePlotV1 : VersionedJsonModel<FilePlot>
     /// </summary>
     internal override FilePlot ConvertToLatestModelVersion()
     {
-        // Any collection missing from the JSON comes through as null, replacing FilePlot's empty
-        // defaults.
+        // Any collection missing from the JSON comes through as null and is replaced with an empty
+        // collection.
         return new FilePlot()
         {
             PlotId = PlotId,
             PlotTitle = PlotTitle,
             Type = Type,
-            ChannelGuidVisibility = ChannelGuidVisibility,
-            YThresholds = YThresholds,
-            YAxisBounds = YAxisBounds,
+            ChannelGuidVisibility = ChannelGuidVisibility ?? new Dictionary<Guid, bool>(),
+            YThresholds = YThresholds ?? new List<double>(),
+            YAxisBounds = YAxisBounds ?? new List<double>(),
             MarkerNamesVisibility = true,
         };
     }

@@ -27,7 +27,7 @@ public class FilePlotV2 : VersionedJsonModel<FilePlot>
 
     /// <summary>
     /// Version 2 matches the current model field for field; only the nullable collections can
-    /// differ, and they are handed over as they are.
+    /// differ, and any that is missing is replaced with an empty collection.
     /// </summary>
     internal override FilePlot ConvertToLatestModelVersion()
     {
@@ -36,9 +36,9 @@ public class FilePlotV2 : VersionedJsonModel<FilePlot>
             PlotId = PlotId,
             PlotTitle = PlotTitle,
             Type = Type,
-            ChannelGuidVisibility = ChannelGuidVisibility,
-            YThresholds = YThresholds,
-            YAxisBounds = YAxisBounds,
+            ChannelGuidVisibility = ChannelGuidVisibility ?? new Dictionary<Guid, bool>(),
+            YThresholds = YThresholds ?? new List<double>(),
+            YAxisBounds = YAxisBounds ?? new List<double>(),
             MarkerNamesVisibility = MarkerNamesVisibility,
         };
     }
