@@ -70,6 +70,17 @@ public class ShpfReaderTests
     }
 
     [Fact]
+    public void OlderVersionsTellApartComponentsSharingASensorId()
+    {
+        using var reader = new ShpfReader(new FileReadingStream(WriteShpf(version: 4, components: 2)));
+        var trial = Open(reader, metadataOnly: false);
+
+        var channels = trial.Components.Select(c => c.Channels.Single()).ToList();
+        Assert.Equal(2, channels.Select(c => c.Guid).Distinct().Count());
+        Assert.All(channels, c => Assert.Equal(new[] { 0.0, 1, 10, 11, 20, 21 }, c.GetYData(trial.DataStream)));
+    }
+
+    [Fact]
     public void RejectsUnsupportedVersionsAndTruncatedFiles()
     {
         using (var reader = new ShpfReader(new FileReadingStream(WriteShpf(version: 2))))

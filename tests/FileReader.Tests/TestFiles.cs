@@ -21,22 +21,25 @@ internal static class TestFiles
     public static double Sample(Guid channel, int frame, int sample) => (channel == VariableChannel ? 100 : 0) + frame * 10 + sample;
 
     /// <summary>
-    /// A shpf file: one component, a fixed channel of 2 samples a frame at 100 Hz and optionally a
-    /// variable channel.
+    /// A shpf file: one component (or several with the same sensor id), a fixed channel of 2
+    /// samples a frame at 100 Hz and optionally a variable channel.
     /// </summary>
-    public static string WriteShpf(long version = 7, int frames = 3, bool withVariableChannel = false, ushort startTriggerOffset = 0xffff)
+    public static string WriteShpf(long version = 7, int frames = 3, bool withVariableChannel = false, ushort startTriggerOffset = 0xffff, int components = 1)
     {
         var channels = withVariableChannel ? new[] { FixedChannel, VariableChannel } : new[] { FixedChannel };
         var component = new MemoryStream();
         var cw = new BinaryWriter(component);
         var name = Encoding.UTF8.GetBytes("Sensor 1");
         var firmware = Encoding.UTF8.GetBytes("1.2");
-        cw.Write(44 + name.Length + firmware.Length);
-        cw.Write(ComponentGuid.ToByteArray());
-        cw.Write(42); cw.Write(14); cw.Write(3); cw.Write(1); cw.Write(channels.Length);
-        cw.Write((byte)1); cw.Write((byte)0); cw.Write((byte)name.Length); cw.Write((byte)firmware.Length);
-        cw.Write(name); cw.Write(firmware);
-        foreach (var channel in channels)
+        for (int c = 0; c < components; c++)
+        {
+            cw.Write(44 + name.Length + firmware.Length);
+            cw.Write((c == 0 ? ComponentGuid : Guid.NewGuid()).ToByteArray());
+            cw.Write(42); cw.Write(14); cw.Write(3); cw.Write(1); cw.Write(channels.Length);
+            cw.Write((byte)1); cw.Write((byte)0); cw.Write((byte)name.Length); cw.Write((byte)firmware.Length);
+            cw.Write(name); cw.Write(firmware);
+        }
+        foreach (var channel in Enumerable.Repeat(channels, components).SelectMany(c => c))
         {
             var channelName = Encoding.UTF8.GetBytes(channel == FixedChannel ? "EMG" : "Force");
             var internalName = Encoding.UTF8.GetBytes("ch");
@@ -58,10 +61,11 @@ internal static class TestFiles
         w.Write(version); w.Write((byte)1); w.Write(frames);
         w.Write(startTriggerOffset); w.Write((ushort)0xffff);
         w.Write((byte)(startTriggerOffset != 0xffff ? 0b1101 : 0b100));
-        w.Write((int)component.Length); w.Write(1); w.Write(channels.Length);
+        w.Write((int)component.Length); w.Write(components); w.Write(channels.Length * components);
         w.Write(RecordDate.ToUniversalTime().Ticks);
         w.Write(component.ToArray());
         for (int f = 0; f < frames; f++)
+        for (int c = 0; c < components; c++)
         {
             w.Write(Sample(FixedChannel, f, 0)); w.Write(Sample(FixedChannel, f, 1));
             if (withVariableChannel)

@@ -93,9 +93,11 @@ namespace FileReader.Shpf.Builder.ModelBuilders
 
         public void AssignDeterministicGuidsToChannels()
         {
+            int componentIndex = 0;
             foreach (var component in Components)
             {
                 short localChannelNum = 0;
+                byte sensorIdOrdinal = (byte)Components.Take(componentIndex++).Count(c => c.SensorId == component.SensorId);
                 foreach (var channel in component.Channels)
                 {
                     byte uselastsampleonlymark = 0;
@@ -106,8 +108,9 @@ namespace FileReader.Shpf.Builder.ModelBuilders
                     byte visible = 1;
                     // Each Guid is built from the sensor id, the channel's position within its
                     // component and its channel type, so reloading the same file yields the same
-                    // guids. Two components sharing a SensorId would produce colliding guids.
-                    channel.Guid = new Guid(component.SensorId, localChannelNum, (short)channel.ChannelType, uselastsampleonlymark, isdataavailableduringrecordingmark, scalefactor, showChannel, reserved1, reserved1, reserved1, visible);
+                    // guids. Components sharing a SensorId are told apart by their ordinal among
+                    // the components with that SensorId.
+                    channel.Guid = new Guid(component.SensorId, localChannelNum, (short)channel.ChannelType, uselastsampleonlymark, isdataavailableduringrecordingmark, scalefactor, showChannel, reserved1, reserved1, sensorIdOrdinal, visible);
                     localChannelNum++;
                 }
             }
