@@ -42,4 +42,15 @@ public class MVCInstructionSetGeneratorTests
         Assert.Equal(3.0, rest[0].Calculator.CalculateResult());
         Assert.Equal(9.0, manager.GetRegionsByType(MVCInstructionType.Active).Single().Calculator.CalculateResult());
     }
+
+    [Fact]
+    public void Trimmed_results_keep_small_regions_and_drop_a_tenth_from_each_end()
+    {
+        var manager = new InstructionRegionManager();
+        manager.HandleInstruction(new MVCInstructionViewModel("r", 0, 1, MVCInstructionType.Rest), new[] { 1.0, 3.0 });
+        manager.HandleInstruction(new MVCInstructionViewModel("a", 1, 2, MVCInstructionType.Active), new[] { 50.0, 2, 3, 4, 5, 6, 7, 8, 9, 10, 1 });
+
+        Assert.Equal(2.0, manager.GetRegionsByType(MVCInstructionType.Rest).Single().Calculator.CalculateResult(0.1));
+        Assert.Equal(10.0, manager.GetRegionsByType(MVCInstructionType.Active).Single().Calculator.CalculateResult(0.1));
+    }
 }

@@ -35,13 +35,13 @@ namespace BrariRel.Utility.StreamMetrics
                 throw new ArgumentException($"Value must be less than 0.5 {percentTrimmed}", nameof(percentTrimmed));
             }
             var totalSamples = _samples.Count;
+            var dropped = (int)(totalSamples * percentTrimmed);
             return _samples.Where((sample, index) =>
             {
-                // Maps each index onto 0..1. With 11 samples and 0.1, indexes 0 and 10 are dropped
-                // but so are 1 and 9, because the bounds are strict. With a single sample this
-                // divides by zero, which gives NaN, and nothing is kept.
-                var i = index * 1.0 / (totalSamples - 1);
-                return i > percentTrimmed && i < 1 - percentTrimmed;
+                // Drops a whole number of samples from each end. With 11 samples and 0.1, only
+                // indexes 0 and 10 are dropped. As the fraction is below 0.5, at least one sample
+                // is always kept when any were collected.
+                return index >= dropped && index < totalSamples - dropped;
             }).ToArray();
         }
     }
