@@ -104,8 +104,12 @@ internal class DataPointBasedChannelViewModel : BaseChannelViewModel
 
     private void OnDeleteDataPoint(object? obj)
     {
-        // Assumes a point is selected; the command has no CanExecute guard.
-        RemoveDataPoint(SelectedDataPoint!);
+        // Does nothing when no point is selected; the command has no CanExecute guard.
+        if (SelectedDataPoint == null)
+        {
+            return;
+        }
+        RemoveDataPoint(SelectedDataPoint);
         // Deleting the last point adds a fresh blank one, so the list is never empty.
         SelectedDataPoint = DataPoints.Count == 0 ? AddDataPoint(new DataPointModel()) : DataPoints.First();
 
