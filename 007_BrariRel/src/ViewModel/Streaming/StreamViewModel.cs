@@ -200,8 +200,8 @@ namespace BrariRel.ViewModel.Streaming
             // this value.
             RemainingStreamTimeDouble = StreamBehavior.StreamLength;
             StreamState = StreamingState.Startup;
-            // Runs configuration off the UI thread; errors inside CollectInputDataAsync are only
-            // traced, so the view can stay in Startup.
+            // Runs configuration off the UI thread; errors inside CollectInputDataAsync are
+            // traced and return the view to Stopped.
             _ = Task.Run(CollectInputDataAsync).ExecuteSafeAsync(e =>
             { throw new InvalidOperationException("Exception thrown while starting collection.", e); });
         }
@@ -242,7 +242,14 @@ namespace BrariRel.ViewModel.Streaming
                 Trace.WriteLine("Started calibration stream");
             }
             catch (Exception x)
-            { Trace.WriteLine(x); }
+            {
+                Trace.WriteLine(x);
+
+                // return to idle so the view can be retried or closed
+                _apiService.CalibrationDataCollected -= OnCalibrationDataCollected;
+                _apiService.CalibrationStreamCompleted -= OnCalibrationStreamCompleted;
+                Application.Current.Dispatcher.Invoke(() => StreamState = StreamingState.Stopped);
+            }
         }
 
         /// <summary>
