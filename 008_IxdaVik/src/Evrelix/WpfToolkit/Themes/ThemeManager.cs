@@ -101,13 +101,13 @@ public class ThemeManager : PropertyChangedBase
         }
         catch (MissingResourceException) when (MissingResourceBehavior == MissingResourceBehavior.Warn)
         {
-            // With Warn or Crash the theme is left unchanged; Crash is not matched by any filter
-            // and falls through to the general catch.
+            // With Warn the theme is left unchanged; Crash is not matched by any filter and falls
+            // through to the general catch, which rethrows.
             return;
         }
         catch (Exception)
         {
-            return;
+            throw;
         }
         ChangeTheme(app, themeToChange);
     }
