@@ -459,6 +459,9 @@ namespace IxdaVik.AttachedProperty
                 // formatted back with default formatting, so "1.50" returns as "1.5".
                 d = Convert.ToDouble(value, System.Globalization.CultureInfo.CurrentCulture);
 
+                if (mask == MaskType.Integer && d != Math.Truncate(d))
+                    return string.Empty;
+
                 d = ValidateLimits(min, max, d);
 
                 return d.ToString(System.Globalization.CultureInfo.CurrentCulture);
