@@ -93,16 +93,17 @@ namespace IxdaVik.Resources
 
                     accumulatedHeight += curLineSize.Height;
                     curLineSize = childSize;
+                    firstInLine = i;
 
                     if (childSize.Width > arrangeBounds.Width) //the element is wider then the constraint - give it separate line                    
                     {
-                        // Arranges the oversized child alone, and the pre-increment skips it in
-                        // the loop so it is not placed again.
-                        ArrangeLine(accumulatedHeight, childSize, arrangeBounds.Width, i, ++i);
+                        // Arranges the oversized child alone, and the next row starts after it
+                        // so it is not placed again.
+                        ArrangeLine(accumulatedHeight, childSize, arrangeBounds.Width, i, i + 1);
                         accumulatedHeight += childSize.Height;
                         curLineSize = new Size();
+                        firstInLine = i + 1;
                     }
-                    firstInLine = i;
                 }
                 else //continue to accumulate a line
                 {
