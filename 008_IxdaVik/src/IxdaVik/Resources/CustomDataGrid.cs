@@ -43,17 +43,24 @@ namespace IxdaVik.Resources
                 var viewModel = DataContext as TableViewModelBase;
                 // Finds the view model column by matching its label to the header, so labels must
                 // be unique and must equal the header.
-                viewModel.Columns.FirstOrDefault(c => c.Label.Equals(e.Column.Header)).Index = e.Column.DisplayIndex;
+                var match = viewModel.Columns.FirstOrDefault(c => c.Label.Equals(e.Column.Header));
+                if (match != null) match.Index = e.Column.DisplayIndex;
             }
         }
 
         private void OnDataContextChanged(object sender, DependencyPropertyChangedEventArgs e)
         {
+            if (e.OldValue is TableViewModelBase oldViewModel)
+            {
+                oldViewModel.ColumnsChangedEvent -= ColumnsChanged;
+                foreach (ITableColumn column in oldViewModel.Columns)
+                    this.Columns.Remove(this.Columns.FirstOrDefault(c => column.Label.Equals(c.Header)));
+            }
             if (this.DataContext is TableViewModelBase)
             {
                 TableViewModelBase viewModel = DataContext as TableViewModelBase;
-                // Adds the view model columns to the grid without clearing existing ones, and
-                // leaves the handler on the old view model attached.
+                // Adds the view model columns to the grid after the old view model's columns
+                // and handler have been removed.
                 viewModel.ColumnsChangedEvent += ColumnsChanged;
 
                 foreach (ITableColumn column in viewModel.Columns)
