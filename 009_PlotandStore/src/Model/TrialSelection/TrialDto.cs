@@ -35,8 +35,8 @@ public class TrialDto : PropertyChangedBase
         TrialId = trial.TrialId;
         CollectionDate = trial.CollectionDate;
         CollectionLengthDouble = trial.CollectionLength; 
-        // A negative length is shown as "?". The format wraps at 24 hours, so 90061.5 seconds
-        // shows as "01:01:01.50".
+        // A negative length is shown as "?". Hours do not wrap at 24, so 90061.5 seconds
+        // shows as "25:01:01.50".
         CollectionLengthString = ConvertToTimeString(CollectionLengthDouble);
 
         UpdateFromModel(trial);
@@ -168,6 +168,6 @@ public class TrialDto : PropertyChangedBase
         }
 
         var time = TimeSpan.FromSeconds(timeInSeconds);
-        return time.ToString("hh\\:mm\\:ss\\.ff");
+        return ((int)time.TotalHours).ToString("00") + time.ToString("\\:mm\\:ss\\.ff");
     }
 }
