@@ -30,13 +30,14 @@ namespace Plot_and_Store.Service.Analytics
         {
             var key = (_getKey(channel), type);
 
-            // Two overlapping calls for the same missing key both compute the value, and the
-            // second Add throws a duplicate-key exception.
+            // Two overlapping calls for the same missing key both compute the value; the
+            // first stored result is kept and returned to both.
             if (!_cache.TryGetValue(key, out var value))
             {
                 // If the computation throws, nothing is stored, so the next call tries again.
                 value = await _getData(channel, type);
-                _cache.Add(key, value);
+                if (!_cache.TryAdd(key, value))
+                    value = _cache[key];
             }
 
             return value;
