@@ -160,6 +160,14 @@ namespace Plot_and_Store.Service.FileSystemMigration
 
                 importTransaction.Commit();
             }
+            catch
+            {
+                // Entities still pending insertion are dropped so the shared context does not
+                // retry them when a later file is saved.
+                foreach (var entry in context.ChangeTracker.Entries().Where(e => e.State == EntityState.Added).ToList())
+                    entry.State = EntityState.Detached;
+                throw;
+            }
             finally
             {
                 (importTransaction as IDisposable)?.Dispose();
