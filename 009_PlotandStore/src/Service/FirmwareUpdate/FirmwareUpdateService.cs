@@ -24,9 +24,9 @@ abstract class FirmwareUpdateService : ProgressBarService
             }
             else
             {
-                // Each step advances one tick but stops at floor(99% of MaxNumTicks), so only a
+                // Each step advances one tick but stops at floor(99% of AmountTotal), so only a
                 // finished update shows full. With 50 ticks the cap is 49.
-                AmountComplete = Math.Min(++AmountComplete, (int)Math.Floor(FirmwareUpdateService.MaxNumTicks * 0.99));
+                AmountComplete = Math.Min(++AmountComplete, (int)Math.Floor(AmountTotal * 0.99));
 
                 _etaCalculator.Update((AmountComplete * 1.0) / (AmountTotal * 1.0));
             }
