@@ -127,10 +127,12 @@ namespace Plot_and_Store.Utility.Analytics
                     };
                     LoadFile(donut.PlotTitle, data.Title);
                     return donut;
-				// Both bindings are constructor arguments here. Row and column spans are not read
+				// Both bindings are constructor arguments here. Row and column spans are read
 				// from the saved display.
 				case ComparisonBarChartDisplayData data:
 					var comparisonBar = new ComparisonBarChartDisplay(plotService, data.MetricSourceBinding1.ToDiscover(metricSources), data.MetricSourceBinding2.ToDiscover(metricSources)) {
+						RowSpan = display.RowSpan,
+						ColumnSpan = display.ColumnSpan,
 						MetricSetting = data.SingleValueMetricSetting.ToDiscover()
 					};
 					LoadFile(comparisonBar.PlotTitle, data.Title);
