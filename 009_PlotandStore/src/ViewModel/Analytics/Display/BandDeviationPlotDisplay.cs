@@ -109,8 +109,8 @@ public class BandDeviationPlotDisplay : IReportDisplay
                 {
                     ReportCsvUtility.ConvertDouble(pair.First.time),
                     ReportCsvUtility.ConvertDouble(pair.First.value),
-                    ReportCsvUtility.ConvertDouble(pair.Second.errorValues.high),
-                    ReportCsvUtility.ConvertDouble(pair.Second.errorValues.low)
+                    ReportCsvUtility.ConvertDouble(pair.Second.errorValues.low),
+                    ReportCsvUtility.ConvertDouble(pair.Second.errorValues.high)
                 }));
 
         Data = new PopulatedGrid<string>([.. csv], 4);
