@@ -40,7 +40,11 @@ internal class RepMetricSettings : PropertyChangedBase, IMetricSettings
         {
             // If changed, always default to the max
             if (SetProperty(ref _maxRepCount, value))
+            {
+                if (StartRep > value)
+                    StartRep = value;
                 EndRep = value;
+            }
         }
     }
     public int StartRep
