@@ -27,14 +27,15 @@ namespace Plot_and_Store.ViewModel.Analytics.TemplateGenerators
         }
 
         /// <summary>
-        /// Swapping the configuration can change which inputs are required, yet only UsesThreshold
-        /// is raised here, so bindings to UsesGlobalEventRegions and AreSelectionsComplete are not
-        /// told.
+        /// Swapping the configuration can change which inputs are required, so every property
+        /// that depends on it is raised here.
         /// </summary>
         public void UpdateInputConfiguration(ReportInputConfiguration config)
         {
             _inputConfiguartion = config;
             RaisePropertyChanged(nameof(UsesThreshold));
+            RaisePropertyChanged(nameof(UsesGlobalEventRegions));
+            RaisePropertyChanged(nameof(AreSelectionsComplete));
         }
 
         public bool UsesThreshold => _inputConfiguartion.UsesThreshold;
@@ -43,15 +44,18 @@ namespace Plot_and_Store.ViewModel.Analytics.TemplateGenerators
         public string ThresholdText
         {
             get => _thresholdText;
-            // The text is always stored, but Threshold only changes when the text parses.
-            // Unparsable or empty text keeps the last good threshold, so a value once entered is
-            // never cleared by typing.
+            // The text is always stored, but Threshold only changes when the text parses or is
+            // empty. Empty text clears the threshold; unparsable text keeps the last good one.
             set
             {
                 SetProperty(ref _thresholdText, value);
                 if (double.TryParse(value, NumberStyles.Any, CultureInfo.CurrentCulture, out var r))
                 {
                     Threshold = r;
+                }
+                else if (string.IsNullOrWhiteSpace(value))
+                {
+                    Threshold = null;
                 }
             }
         }
@@ -104,7 +108,7 @@ namespace Plot_and_Store.ViewModel.Analytics.TemplateGenerators
         /// <summary>
         /// The threshold is restored through ThresholdText, so it is formatted and parsed in the
         /// current culture and goes through the same rounding. A null threshold becomes empty text,
-        /// which leaves any earlier threshold in place.
+        /// which clears any earlier threshold.
         /// </summary>
         public void LoadConfiguration(GlobalInput template)
         {
