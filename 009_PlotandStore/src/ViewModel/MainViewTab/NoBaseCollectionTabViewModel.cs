@@ -53,7 +53,15 @@ namespace Plot_and_Store.ViewModel.MainViewTab
 
             // Runs on a worker thread to keep the UI responsive. The initializer marshals its own
             // UI work to the dispatcher.
-            var systemFound = await Task.Run(_initializeAPIPipeline);
+            bool systemFound;
+            try
+            {
+                systemFound = await Task.Run(_initializeAPIPipeline);
+            }
+            catch (Exception)
+            {
+                systemFound = false;
+            }
             if (systemFound)
             {
                 loadingOverlay.LoadingMessage = Resources.LoadingTrignoSystem;
