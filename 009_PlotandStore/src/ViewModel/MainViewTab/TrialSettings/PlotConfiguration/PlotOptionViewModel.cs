@@ -283,9 +283,8 @@ namespace Plot_and_Store.ViewModel.MainViewTab.TrialSettings.PlotConfiguration
 
         void ToggleDropdown(object obj)
         {
-            // Sets the field directly, so neither PropertyChanged nor OptionChangedEvent is
-            // raised.
-            _areSubOptionsVisible = !_areSubOptionsVisible;
+            // Goes through the property, so PropertyChanged and OptionChangedEvent are raised.
+            AreSubOptionsVisible = !AreSubOptionsVisible;
         }
 
         void FillChannelNames(IEnumerable<ChannelDto> channels)
