@@ -357,6 +357,7 @@ namespace Plot_and_Store.ViewModel.Plots
         private void HandleStopStreamException(Exception ex)
         {
             _logger.LogWarning(ex, "Could not stop stream");
+            Application.Current.Dispatcher.Invoke(() => _streamState.CurrentState = StreamState.Idle, DispatcherPriority.Send);
             _overlay.Show(new PopupMessageOverlayViewModel(MessageState.Error,
                 Properties.Resources.StreamingError,
                 Properties.Resources.CouldNotStopStream));

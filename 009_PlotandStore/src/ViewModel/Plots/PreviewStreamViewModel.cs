@@ -199,6 +199,7 @@ public class PreviewStreamViewModel : PlotViewModelBase, IContent
     private void HandleExitPreviewException(Exception ex)
     {
         _logger.LogWarning(ex, "Could not stop preview stream");
+        Application.Current.Dispatcher.Invoke(() => _streamState.CurrentState = StreamState.Idle);
         const string? footerText = null;
         _overlay.Show(new PopupMessageOverlayViewModel(
             MessageState.Error,

@@ -224,6 +224,7 @@ public class SimulatedStreamViewModel : PlotViewModelBase, IContent
     private void HandleStopStreamException(Exception ex)
     {
         _logger.LogWarning(ex, "Could not stop stream");
+        Application.Current.Dispatcher.Invoke(() => _streamState.CurrentState = StreamState.Idle);
         const string? footerText = null;
         _overlay.Show(new PopupMessageOverlayViewModel(
             MessageState.Error,
