@@ -443,22 +443,23 @@ public class StaticReviewViewModel : PlotViewModelBase, IContent
     }
 
     /// <summary>
-    /// The view is always closed in finally, even if exiting throws, so the caller always receives
-    /// the replacement content, or null when only exiting.
+    /// The view is closed only when exiting succeeds, so the caller receives the replacement
+    /// content, or null when only exiting; on failure the error is passed on to the caller.
     /// </summary>
     private async Task OnExitNewContent(IContent? newContentViewModel, bool skipSave = false)
     {
         try
         {
             await LoadingOverlayViewModel.ConditionallyLoad(ExitReview(skipSave), EXIT_REVIEW_MESSAGE, _overlay, false);
+            CloseReviewView(new CloseViewEventArgs(newContentViewModel));
         }
         catch (Exception ex)
         {
             _logger.LogWarning(ex, "Could not close static review");
+            throw;
         }
         finally
         {
-            CloseReviewView(new CloseViewEventArgs(newContentViewModel));
             _overlay.Hide();
         }
     }
