@@ -53,7 +53,17 @@ namespace Plot_and_Store.ViewModel.Settings.Fields.FirmwareUpdate
 
         public ButtonContent FirmwareUpdateButtonContent { get; }
 
-        public DataSourceError? DataSourceError { get; internal set; } = null;
+        private DataSourceError? _dataSourceError = null;
+
+        public DataSourceError? DataSourceError
+        {
+            get => _dataSourceError;
+            internal set
+            {
+                if (SetProperty(ref _dataSourceError, value))
+                    RaisePropertyChanged(nameof(DataSourceErrorString));
+            }
+        }
 
         /// <summary>
         /// An empty string is returned when there is no error, so the view can bind to it directly.
