@@ -131,14 +131,21 @@ namespace Plot_and_Store.ViewModel.Settings.TrignoSystems
         }
 
         /// <summary>
-        /// Runs when the progress overlay closes. It starts a scan in the background without
-        /// awaiting it, so the info read below may still be from before that scan.
+        /// Runs when the progress overlay closes. It runs a scan in the background and awaits it,
+        /// so the info read below reflects that scan.
         /// </summary>
-        private void OnFirmwareVersionChange(object? sender, EventArgs e)
+        private async void OnFirmwareVersionChange(object? sender, EventArgs e)
         {
-           _ = Task.Run(
-                async () => { return await _apiBridge.ScanAsync(); }
-           );
+           try
+           {
+               await Task.Run(
+                    async () => { return await _apiBridge.ScanAsync(); }
+               );
+           }
+           catch (Exception ex)
+           {
+               _logger.LogWarning(ex, "Scan after firmware update failed");
+           }
 
             _systemInfo = _pipeline.DataSourceInfo[SourceType.TrignoLinkStation][0];
             _systemInfo.TryGetValue("Current Firmware Version", out string? fwVersion);
