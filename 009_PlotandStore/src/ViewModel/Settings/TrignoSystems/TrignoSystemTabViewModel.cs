@@ -27,8 +27,7 @@ namespace Plot_and_Store.ViewModel.Settings.TrignoSystems
             IOverlayContent settingsOverlayContent,
             OverlayViewModel overlay)
         {
-            // With a null bridge, Devices stays null, so Load and SelectedDevice throw when they
-            // enumerate it.
+            // With a null bridge, Devices stays empty, so Load and SelectedDevice find no device.
             if (apiBridge != null)
             {
                 List<ITrignoDeviceViewModel> devices = new()
@@ -46,7 +45,7 @@ namespace Plot_and_Store.ViewModel.Settings.TrignoSystems
         }
 
         public string TabName => Properties.Resources.TrignoSystem;
-        public IEnumerable<ITrignoDeviceViewModel> Devices { get; }
+        public IEnumerable<ITrignoDeviceViewModel> Devices { get; } = Enumerable.Empty<ITrignoDeviceViewModel>();
 
         public ITrignoDeviceViewModel? SelectedDevice
         {
