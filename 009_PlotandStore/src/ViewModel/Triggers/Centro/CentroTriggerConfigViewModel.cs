@@ -175,7 +175,7 @@ namespace Plot_and_Store.ViewModel.Triggers.Centro
 
             // Start and stop on the same channel become one START_STOP_INPUT channel and the
             // separate start/stop roles are skipped.
-            if (selectedStartInputChannel > -1 && selectedStopInputChannel > -1 && selectedStartInputChannel == selectedStopInputChannel)
+            if (_startStopInputViewModel.IsStartInputTriggerEnabled && _startStopInputViewModel.IsStopInputTriggerEnabled && selectedStartInputChannel > -1 && selectedStopInputChannel > -1 && selectedStartInputChannel == selectedStopInputChannel)
             {
                 _startStopInputViewModel.IsSingleInput = true;
                 // IsEnabled is set before Status because enabling never touches Status, whereas
