@@ -117,9 +117,8 @@ namespace Plot_and_Store.ViewModel.Triggers
 
         private void OnSyncOutputTriggersChanged(object sender, EventArgs e)
         {
-            // Uses only the sync flag, so a sync change can clear the output flag even while start
-            // or stop output is still enabled.
-            IsOutputTriggerEnabled = _centroTriggerConfigViewModel.SyncOutputViewModel.IsSyncOutputEnabled;
+            // Output counts as enabled if sync, start output or stop output is on.
+            IsOutputTriggerEnabled = _centroTriggerConfigViewModel.SyncOutputViewModel.IsSyncOutputEnabled || _centroTriggerConfigViewModel.StartStopOutputViewModel.IsStartOutputTriggerEnabled || _centroTriggerConfigViewModel.StartStopOutputViewModel.IsStopOutputTriggerEnabled;
             RaisePropertyChanged(nameof(IsOutputTriggerEnabled));
 
         }
