@@ -123,4 +123,20 @@ public class TrialFileTests : DataDirectoryTest
         await Assert.ThrowsAnyAsync<Exception>(() => ImportAsync(files, repos, bad));
         Assert.Empty(Directory.GetDirectories(repos.SelectedRepository.DirectoryPath));
     }
+
+    [Fact]
+    public async Task ComponentLoadedWithoutItsChannels_InformsWithNoChannels()
+    {
+        var (files, repos) = await StartAsync();
+        await ImportAsync(files, repos, TestShpf.Write(Dir));
+
+        using var context = files.CreateDbContext();
+        var component = await context.Components.FirstAsync();
+        var builder = new Component.DbComponentBuilder();
+        component.Inform(builder);
+
+        Assert.Null(component.Channels);
+        Assert.Equal(component.Guid, builder.shpfComponentDataBuilder.Guid);
+        Assert.Empty(builder._channelBuilders);
+    }
 }

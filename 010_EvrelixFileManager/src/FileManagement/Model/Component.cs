@@ -122,7 +122,7 @@ namespace Evrelix.FileManager.FileManagement.Model
         {
             this.InformNoChannels(value);
             // Channels can be null on a component whose collection was not loaded.
-            value.SetChannelBuilders(this.Channels);
+            value.SetChannelBuilders(this.Channels ?? new List<Channel>());
         }
 
         /// <summary>
