@@ -62,7 +62,7 @@ namespace Signals
         /// </summary>
         public static double[] LinSpace(int start, int end, int n)
         {
-            var step = ((double)end - (double)start) / (n - 1);
+            var step = (end - (double)start) / (n - 1);
             var x = new double[n];
             x[0] = start;
             for (int i = 1; i < n; i++) { x[i] = x[i - 1] + step; }

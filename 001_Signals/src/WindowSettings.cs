@@ -119,7 +119,7 @@ namespace Signals
             {
                 throw new ArgumentException("percentage overlap should be within 0 and 1 inclusive", "percentageOverlap");
             }
-            int sampleIncrement = (int)Math.Round((1f - percentageOverlap) * (float)numberOfSamples);
+            int sampleIncrement = (int)Math.Round((1f - percentageOverlap) * numberOfSamples);
             SetSampleIncrement(sampleIncrement);
             FillWeights(weights);
         }

@@ -58,7 +58,7 @@ namespace Signals.Features
                 double r = data2[2 * i];
                 double c = data2[2 * i + 1];
                 // Doubling folds the mirrored negative-frequency half into the one-sided spectrum.
-                mag[i] = (double)(2 * Math.Sqrt(r * r + c * c));
+                mag[i] = 2 * Math.Sqrt(r * r + c * c);
             }
             // correction of DC component
             mag[0] = mag[0] / 2;

@@ -334,7 +334,7 @@ namespace Plotter.ViewModel
                 color.R = (byte)(rgbValues[i, 0] * c);
                 color.G = (byte)(rgbValues[i, 1] * c);
                 color.B = (byte)(rgbValues[i, 2] * c);
-                color.A = (byte)255;
+                color.A = 255;
                 stops.Add(new GradientStop(color, i * step));
             }
 

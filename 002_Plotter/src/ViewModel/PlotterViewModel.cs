@@ -1222,7 +1222,7 @@ namespace Plotter.ViewModel
         /// </summary>
         public void RequestNewEventMarkerPairs(object sender, EventArgs e)
         {
-            MarkerPairConverterViewModel converter = ((FrameworkElement)_markerPairConverterWindow).DataContext as MarkerPairConverterViewModel;
+            MarkerPairConverterViewModel converter = _markerPairConverterWindow.DataContext as MarkerPairConverterViewModel;
 
             for (int i = 0; i < converter.SelectedMarker1.Count(); i++)
             {
@@ -2788,7 +2788,7 @@ namespace Plotter.ViewModel
             List<UserControl> plots = new List<UserControl>();
             foreach (CustomStackedPlotViewModel p in customPlotsPost)
             {
-                plots.Add((UserControl)p.GetView());
+                plots.Add(p.GetView());
             }
             return plots;
         }
@@ -3047,21 +3047,21 @@ namespace Plotter.ViewModel
                 {
                     foreach (var plt in bigNumberPlots)
                     {
-                        newList.Add(plt as CrossSectionalDataViewModel);
+                        newList.Add(plt);
                     }
                 }
                 if (Heatmaps != null)
                 {
                     foreach (var plt in Heatmaps.PlotViewModels)
                     {
-                        newList.Add(plt as CrossSectionalDataViewModel);
+                        newList.Add(plt);
                     }
                 }
                 if (BarCharts != null)
                 {
                     foreach (var plt in BarCharts)
                     {
-                        newList.Add(plt as CrossSectionalDataViewModel);
+                        newList.Add(plt);
                     }
                 }
                 return newList;

@@ -1787,7 +1787,7 @@ public class PlotterBridge : IPlotterModel, IRaiseEventMarkerEvents, IHandleEven
             var row = e.MetricsTableRow;
             // The row values are expected to be a Dictionary; any other implementation throws on
             // this cast.
-            var newRowEventArgs = new RequestNewMetricsTableRowEventArgs(row.ChannelId, row.PairId, row.Event1Id, row.Event2Id, row.RowId, (Dictionary<Guid, object>)row.Values);
+            var newRowEventArgs = new RequestNewMetricsTableRowEventArgs(row.ChannelId, row.PairId, row.Event1Id, row.Event2Id, row.RowId, row.Values);
             RequestNewMetricsTableRow?.Invoke(this, newRowEventArgs);
         }
         else

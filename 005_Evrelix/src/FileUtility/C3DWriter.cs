@@ -156,7 +156,7 @@ namespace FileUtility
             // Pads the data section to a whole 512-byte block. For example 1000 frames give 4000
             // bytes, 4000 % 512 = 416, so 96 zero bytes are added. When the count is already a
             // multiple of 128, a full 512-byte block is added, not zero.
-            int paddingSize = STOP_FRAME_LONG > 65535 ? 512 - ((int)STOP_FRAME_LONG * 4) % 512 : 512 - ((int)STOP_FRAME * 4) % 512;
+            int paddingSize = STOP_FRAME_LONG > 65535 ? 512 - ((int)STOP_FRAME_LONG * 4) % 512 : 512 - (STOP_FRAME * 4) % 512;
 
             dummyData.Reserve(paddingSize);
             _fileWritingStream.Write(dummyData.GetBytes());
@@ -289,7 +289,7 @@ namespace FileUtility
             // the parameter block, since the header is 512 bytes and the parameter section starts
             // with 2 reserved bytes. The value is DATA_START minus the header block and the
             // 1-based block offset.
-            buffer.Update(PARAMTETER_INDEX, new byte[] { (byte)(BitConverter.GetBytes(DATA_START - 2)[0]) });//update
+            buffer.Update(PARAMTETER_INDEX, new byte[] { BitConverter.GetBytes(DATA_START - 2)[0] });//update
             // Overwrites the DATA_START word, which was written as 0 because the header is built
             // before this value is known. Offset 16 follows the seven 16-bit words and one float
             // written ahead of it in WriteHeaderSection.
@@ -342,7 +342,7 @@ namespace FileUtility
             //POINT GROUP
             var pointID = GetID("POINT");
             _parameters.Add(new C3DParameter("USED", pointID, C3DParameter.ParameterDataType.Int, true, " "));
-            _parameters.Last().AddData((ushort)0);
+            _parameters.Last().AddData(0);
             _parameters.Add(new C3DParameter("SCALE", pointID, C3DParameter.ParameterDataType.FloatPoint, true, " "));
             _parameters.Last().AddData(-1.0f);
             _parameters.Add(new C3DParameter("RATE", pointID, C3DParameter.ParameterDataType.FloatPoint, true, " "));
@@ -357,7 +357,7 @@ namespace FileUtility
             //FORCE PLATE GROUP
             var forcePlateID = GetID("FORCE_PLATFORM");
             _parameters.Add(new C3DParameter("USED", forcePlateID, C3DParameter.ParameterDataType.Int, true, " "));
-            _parameters.Last().AddData((ushort)0);
+            _parameters.Last().AddData(0);
 
             //ANALOG
             var analogID = GetID("ANALOG");
@@ -477,14 +477,14 @@ namespace FileUtility
                 _parameters.Last().SetDimensions(1, [(byte)(eventMarkers.Count())]);
                 foreach (var eventMarker in eventMarkers)
                 {
-                    _parameters.Last().AddData((ushort)0);
+                    _parameters.Last().AddData(0);
                 }
                 _parameters.Add(new C3DParameter("GENERIC_FLAGS", eventID, C3DParameter.ParameterDataType.Int, true, " "));
                 _parameters.Last().SetDimensions(1, [(byte)(eventMarkers.Count())]);
                 // Every event is flagged 1, a vertical line.
                 foreach (var eventMarker in eventMarkers)//0 = No display, 1= Vertical Line,2 = Horizontal Line
                 {
-                    _parameters.Last().AddData((ushort)1);
+                    _parameters.Last().AddData(1);
                 }
                 //EVENT_CONTEXT_Group
                 var eventContextID = GetID("EVENT_CONTEXT");
@@ -508,7 +508,7 @@ namespace FileUtility
                          new string(' ', eventContextMaxSize - eventType.ToString().Length)));
                 }
                 _parameters.Add(new C3DParameter("DESCRIPTIONS", eventContextID, C3DParameter.ParameterDataType.Char, true, " "));
-                _parameters.Last().SetDimensions(2, [(byte)0, (byte)eventImgTypes.Count()]);
+                _parameters.Last().SetDimensions(2, [0, (byte)eventImgTypes.Count()]);
                 _parameters.Add(new C3DParameter("COLOURS", eventContextID, C3DParameter.ParameterDataType.Int, true, " "));
                 _parameters.Last().SetDimensions(1, [(byte)(eventImgTypes.Count() * 3)]);
                 foreach (var _ in eventImgTypes)
@@ -522,10 +522,10 @@ namespace FileUtility
                 //EVENT_GROUP
                 var eventID = GetID("EVENT");
                 _parameters.Add(new C3DParameter("USED", eventID, C3DParameter.ParameterDataType.Int, true, " "));
-                _parameters.Last().AddData((ushort)0);
+                _parameters.Last().AddData(0);
                 var eventContextID = GetID("EVENT_CONTEXT");
                 _parameters.Add(new C3DParameter("USED", eventContextID, C3DParameter.ParameterDataType.Int, true, " "));
-                _parameters.Last().AddData((ushort)0);
+                _parameters.Last().AddData(0);
             }
         }
         private byte GetID(string name)

@@ -581,14 +581,14 @@ namespace Plotter.ViewModel.Markers
 
                 foreach (var group in singles)
                 {
-                    markersToRemove.Add((IPlotterEventMarker)group.PlotterMarker);
+                    markersToRemove.Add(group.PlotterMarker);
                 }
                 foreach (var pair in pairs)
                 {
                     pairsToRemove.Add(pair.PlotterMarkerPair);
                     foreach (var child in pair.Children)
                     {
-                        markersToRemove.Add((IPlotterEventMarker)child.PlotterMarker);
+                        markersToRemove.Add(child.PlotterMarker);
                     }
                 }
                 foreach (var group in groups)
@@ -601,12 +601,12 @@ namespace Plotter.ViewModel.Markers
                             pairsToRemove.Add(child.PlotterMarkerPair);
                             foreach (var item in child.Children)
                             {
-                                markersToRemove.Add((IPlotterEventMarker)item.PlotterMarker);
+                                markersToRemove.Add(item.PlotterMarker);
                             }
                         }
                         else
                         {
-                            markersToRemove.Add((IPlotterEventMarker)child.PlotterMarker);
+                            markersToRemove.Add(child.PlotterMarker);
                         }
                     }
                 }

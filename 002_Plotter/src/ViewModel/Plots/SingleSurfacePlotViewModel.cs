@@ -479,7 +479,7 @@ public class SingleSurfacePlotViewModel : BaseSinglePlotViewModel
         var fullScreenEvent = new FullScreenEvent
         {
             isFullScreen = this.IsFullScreen,
-            fullscreenplot = (CustomStackedPlot)((((FrameworkElement)this._baseStackedPlotViewModel!.View).Parent as Grid)!.Parent as Grid)!.Parent,
+            fullscreenplot = (CustomStackedPlot)((_baseStackedPlotViewModel!.View.Parent as Grid)!.Parent as Grid)!.Parent,
             SingleSurfacePlotViewModel = this
         };
 

@@ -61,7 +61,7 @@ namespace Plotter.ViewModel.Plots
                 // Set before the template lookup and the axis loop, which both read the new count.
                 _numberOfCharts = value;
 
-                var rowsTemplate = (ItemsPanelTemplate)((FrameworkElement)View).Resources[$"{_numberOfCharts}row"];
+                var rowsTemplate = (ItemsPanelTemplate)View.Resources[$"{_numberOfCharts}row"];
                 plot.LeftAxesPanelTemplate = rowsTemplate;
                 plot.RightAxesPanelTemplate = rowsTemplate;
 

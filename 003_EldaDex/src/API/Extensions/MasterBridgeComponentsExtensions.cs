@@ -79,7 +79,7 @@ namespace EldaDex.API.Extensions
                     else if (resampleVariableChannels && bridgeChannel.ChannelTiming == SolmeLix.Utils.ChannelTiming.Variable)
                     {
                         sampleRate = TRIGNO_FRAME_RATE;
-                        samplingCount = (int)(1 * frameConcatenationLength);
+                        samplingCount = 1 * frameConcatenationLength;
                     }
 
                     var resampledChannelBuilder = new MasterBridgeChannel.TrialChannelBuilder();

@@ -33,7 +33,7 @@ namespace EldaDex.FileManagement.PlotConfiguration
         public void OnPlotConfigurationChanged(object sender, PlotConfigurationChangedEventArgs e)
         {
             // The cast throws if the configuration does not implement IPlotConfigurationFile.
-            _writer.UpdatePlotConfiguration((IPlotConfigurationFile)e.PlotConfiguration);
+            _writer.UpdatePlotConfiguration(e.PlotConfiguration);
         }
 
         public void OpenFile()

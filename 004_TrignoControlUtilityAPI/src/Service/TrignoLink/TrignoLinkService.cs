@@ -37,7 +37,7 @@ internal class TrignoLinkService : ITrignoLinkService
 		_applicationState = applicationState;
 		// A weak-event subscription, so the application state model does not keep this service
 		// alive; only changes to State re-query the commands.
-		PropertyChangedEventManager.AddHandler((INotifyPropertyChanged)_applicationState, OnAppStateChanged, nameof(IApplicationStateModel.State));
+		PropertyChangedEventManager.AddHandler(_applicationState, OnAppStateChanged, nameof(IApplicationStateModel.State));
 
 		_dispatcher = dispatcher;
 		_sensorFactory = sensorFactory;

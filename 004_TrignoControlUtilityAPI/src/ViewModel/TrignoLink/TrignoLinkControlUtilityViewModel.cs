@@ -44,7 +44,7 @@ internal class TrignoLinkControlUtilityViewModel
 
         // Weak event manager, so appState does not keep this view model alive; only State changes
         // reach the handler.
-        PropertyChangedEventManager.AddHandler((INotifyPropertyChanged)appState, OnAppStateChanged, nameof(IApplicationStateModel.State));
+        PropertyChangedEventManager.AddHandler(appState, OnAppStateChanged, nameof(IApplicationStateModel.State));
 
         // Devices is read from the service here, so the service must already be assigned above.
         _focusedDevice = Devices.FirstOrDefault();
@@ -161,8 +161,8 @@ internal class TrignoLinkControlUtilityViewModel
     private void OnAppStateChanged(object sender, PropertyChangedEventArgs e)
     {
         // Force commands to re-evaluate (i.e. when settings are applied via CTU)
-        ((DelegateCommand<object>)_scanCommand).InvokeCanExecuteChanged();
-        ((DelegateCommand<object>)_openSettingsCommand).InvokeCanExecuteChanged();
+        _scanCommand.InvokeCanExecuteChanged();
+        _openSettingsCommand.InvokeCanExecuteChanged();
     }
 
     public void OnSensorClicked(ILinkSensorModel sensor)

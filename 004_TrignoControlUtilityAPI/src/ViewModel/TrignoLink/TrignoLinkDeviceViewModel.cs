@@ -64,7 +64,7 @@ namespace TrignoControlUtility_API.ViewModel.TrignoLink
 
             // The weak event manager keeps the app state from holding this view model alive, and
             // only State changes are forwarded.
-            PropertyChangedEventManager.AddHandler((INotifyPropertyChanged)_appState, OnAppStateChanged, nameof(IApplicationStateModel.State));
+            PropertyChangedEventManager.AddHandler(_appState, OnAppStateChanged, nameof(IApplicationStateModel.State));
         }
 
         public int DeviceIndex { get; }
@@ -80,8 +80,8 @@ namespace TrignoControlUtility_API.ViewModel.TrignoLink
                 // removed after the new one is attached; on first assignment oldValue is null.
                 if (SetProperty(ref _selectedScanMode, value))
                 {
-                    PropertyChangedEventManager.AddHandler((INotifyPropertyChanged)_selectedScanMode, OnSelectedScanModeCanScanPropertyChanged, nameof(ILinkSensorTypeSelector.CanScan));
-                    PropertyChangedEventManager.RemoveHandler((INotifyPropertyChanged)oldValue, OnSelectedScanModeCanScanPropertyChanged, nameof(ILinkSensorTypeSelector.CanScan));
+                    PropertyChangedEventManager.AddHandler(_selectedScanMode, OnSelectedScanModeCanScanPropertyChanged, nameof(ILinkSensorTypeSelector.CanScan));
+                    PropertyChangedEventManager.RemoveHandler(oldValue, OnSelectedScanModeCanScanPropertyChanged, nameof(ILinkSensorTypeSelector.CanScan));
 
                     RaisePropertyChanged(nameof(CanScan));
                 }

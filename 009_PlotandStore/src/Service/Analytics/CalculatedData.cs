@@ -115,7 +115,7 @@ public class CalculatedData : IMetricCalculator
             calculation.Key.Item1,
             _fileCalcTypeConverter.ToEnum(calculation.Key.Item2),
             calculation.Value.Values,
-            ((EnumHelper<Unit, Units>)_unitConverter).ToEnum(calculation.Value.Unit));
+            _unitConverter.ToEnum(calculation.Value.Unit));
 
     /// <summary>
     /// This is the reverse of ToFileFormat. A round trip keeps the keys as long as both converters
@@ -134,7 +134,7 @@ public class CalculatedData : IMetricCalculator
     public static Dictionary<(Guid, CalculationType), CalculatedChannel> ToDiscover(IEnumerable<MetricCalculation> calculations)
         => calculations.ToDictionary(
             calc => ((Guid ChanId, CalculationType CalcType))(calc.ReportChannelId, _fileCalcTypeConverter.ToOther(calc.CalculationType)),
-            calc => new CalculatedChannel(calc.Data, ((EnumHelper<Unit, Units>)_unitConverter).ToOther(calc.Unit)));
+            calc => new CalculatedChannel(calc.Data, _unitConverter.ToOther(calc.Unit)));
 
     /// <summary>
     /// Only single-cycle values that have already been computed and cached are exported, so the

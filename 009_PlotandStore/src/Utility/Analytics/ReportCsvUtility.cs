@@ -166,7 +166,7 @@ namespace Plot_and_Store.Utility.Analytics
 
         public static string ConvertPercent(int progress, int outOf)
         {
-            return ((double)progress / (double)outOf).ToString("P");
+            return (progress / (double)outOf).ToString("P");
         }
 
         public static string ConvertDouble(double value)

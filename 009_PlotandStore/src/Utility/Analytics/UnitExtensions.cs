@@ -15,10 +15,10 @@ namespace Plot_and_Store.Utility.Analytics
         /// <summary>
         /// Converts Points unit to Inches unit
         /// </summary>
-        public static double PointsToInches(this double sizePoints) => sizePoints / (double)POINTS_PER_INCH;
+        public static double PointsToInches(this double sizePoints) => sizePoints / POINTS_PER_INCH;
         /// <summary>
         /// Converts Inches unit to WPF XAML units.
         /// </summary>
-        public static double InchesToWpfUnits(this double sizeInches) => sizeInches * (double)UNITS_PER_INCH;
+        public static double InchesToWpfUnits(this double sizeInches) => sizeInches * UNITS_PER_INCH;
     }
 }

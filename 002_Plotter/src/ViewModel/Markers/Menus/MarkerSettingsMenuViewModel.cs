@@ -86,7 +86,7 @@ namespace Plotter.ViewModel.Markers.Menus
                 case NodeType.Group:
                     // For a group, the event is raised with the group's direct children rather
                     // than the group node itself.
-                    _plotMarkerManager.AddToMetricsTableEvent?.Invoke(this, new((IEnumerable<EventMarkerTreeNode>)TreeNode.Children));
+                    _plotMarkerManager.AddToMetricsTableEvent?.Invoke(this, new(TreeNode.Children));
                     break;
                 default:
                     break;

@@ -58,7 +58,7 @@ public class CustomWindow : Window
     
     public UIElement CustomContent
     {
-        get => _customContent.MainContent as UIElement;
+        get => _customContent.MainContent;
         set => _customContent.MainContent = value;
     }
     

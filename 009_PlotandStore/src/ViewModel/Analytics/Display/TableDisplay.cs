@@ -143,7 +143,7 @@ public class TableDisplay : IReportDisplay
                             : cell.CellValue)));
 
         // Convert data table to csv grid
-        Data = new PopulatedGrid<string>(cb as IEnumerable<IEnumerable<string>>);
+        Data = new PopulatedGrid<string>(cb);
         
         NumericTableModel model = new NumericTableModel(headerRow, rowModels, null);
         

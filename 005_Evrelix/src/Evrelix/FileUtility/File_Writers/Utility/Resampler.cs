@@ -393,7 +393,7 @@ namespace Evrelix.FileUtility.File_Writers.Utility
                 // Cosine easing: mu2 goes from 0 to just under 1, so the curve starts flat at pt1
                 // and approaches pt2. pt2 itself is never emitted, which keeps consecutive
                 // segments from repeating a point.
-                var mu2 = (1 - Math.Cos(((double)i / (double)holdValue) * Math.PI)) / 2;
+                var mu2 = (1 - Math.Cos((i / (double)holdValue) * Math.PI)) / 2;
                 newPoints.Add(pt1 * (1 - mu2) + pt2 * mu2);
             }
 
@@ -406,7 +406,7 @@ namespace Evrelix.FileUtility.File_Writers.Utility
 
             for (int i = 0; i < holdValue; i++)
             {
-                double mu = (double)i / (double)holdValue;
+                double mu = i / (double)holdValue;
                 double mu2 = mu * mu;
                 // Four-point cubic coefficients. They give pt1 at mu 0 and would give pt2 at mu 1.
                 // pt0 and pt3 set only the slopes.
