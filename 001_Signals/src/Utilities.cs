@@ -114,8 +114,7 @@ namespace Signals
         /// </summary>
         public static Dictionary<int, WindowSettings> GetAllWindowSettings(this Dictionary<int, MovingWindow> movingWindows)
         {
-            var x = movingWindows.Select((element, index) => new { index, WindowSettings = element.Value.WindowSettings }).ToDictionary(mw => mw.index, mw => mw.WindowSettings);
-            return x;
+            return movingWindows.Select((element, index) => new { index, WindowSettings = element.Value.WindowSettings }).ToDictionary(mw => mw.index, mw => mw.WindowSettings);
         }
 
         /// <summary>

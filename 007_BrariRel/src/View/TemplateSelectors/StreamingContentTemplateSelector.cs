@@ -23,8 +23,7 @@ namespace BrariRel.View.TemplateSelectors
             // Non-stream items and null get no template.
             if (item is not StreamViewModel vm)
             {
-                template = null;
-                return template;
+                return null;
             }
 
             switch (vm.StreamBehavior)

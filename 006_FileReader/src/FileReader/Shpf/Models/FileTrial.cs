@@ -80,8 +80,7 @@ namespace FileReader.Shpf.Models
             // The per-frame lists are flattened in order, so xData and yData stay index-aligned.
             var xData = data.SelectMany(list=>list).Select(pair=>pair.Item1).ToArray();
             var yData = data.SelectMany(list=>list).Select(pair=>pair.Item2).ToArray();
-            ChannelXYData result = new ChannelXYData(){xData=xData,yData=yData};
-            return result;
+            return new ChannelXYData(){xData=xData,yData=yData};
         }
 
         public FileTrial Trial => this;

@@ -139,9 +139,7 @@ namespace FileReader.Utility.DataConverters
             var samples = frameData.IsDropped
                     ? Enumerable.Repeat(DROPPED_SAMPLE_VALUE, frameData.Samples.Count())
                     : frameData.Samples;
-            var channelSampleData = _channelInfo[frameData.Guid].ConvertSamples(_startTriggerTimeSeconds, ConvertOffsetTimeToSeconds(frameData.Offset), samples);
-
-            return channelSampleData;
+            return _channelInfo[frameData.Guid].ConvertSamples(_startTriggerTimeSeconds, ConvertOffsetTimeToSeconds(frameData.Offset), samples);
         }
 
         /// <summary>

@@ -40,8 +40,7 @@ namespace Evrelix.FileUtility.File_Writers.Utility
             var maxSampleRate = Math.Max(Math.Round(sampleRate * rSampleSec), 1);
             // A frameConcat of zero makes this a double division by zero, which gives infinity
             // rather than throwing.
-            var divSampleRate = maxSampleRate / rSampleSec;
-            return divSampleRate;
+            return maxSampleRate / rSampleSec;
         }
     }
 }

@@ -70,8 +70,7 @@ namespace FileReader.Shpf.Builder.ModelBuilders
             // Copied to a list so the channel order stays fixed even if the source enumeration
             // changes.
             var dataSectionReader = new ShpfDataSectionReader(factory.FrameReader, _stream, dataStreamChannels.ToList().AsReadOnly(), TotalNumFrames, NumConcatenatedFrames, FrameConcatenationLength);
-            var dataStream = new ShpfDataStream(dataSectionReader, factory.GetFrameIndexer);
-            return dataStream;
+            return new ShpfDataStream(dataSectionReader, factory.GetFrameIndexer);
         }
 
 
