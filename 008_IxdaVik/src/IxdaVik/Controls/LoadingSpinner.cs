@@ -23,14 +23,14 @@ namespace IxdaVik.Controls
                 "MaxOpacity",
                 typeof(double),
                 typeof(LoadingSpinner),
-                new PropertyMetadata(1.0, OnDotsParameterChanged));
+                new PropertyMetadata(DEFAULT_MAX_OPACITY, OnDotsParameterChanged));
 
         public static readonly DependencyProperty MinOpacityProperty =
             DependencyProperty.Register(
                 "MinOpacity",
                 typeof(double),
                 typeof(LoadingSpinner),
-                new PropertyMetadata(0.2, OnDotsParameterChanged));
+                new PropertyMetadata(DEFAULT_MIN_OPACITY, OnDotsParameterChanged));
 
         /// <summary>
         /// The validation callbacks reject negative values, so SetValue throws ArgumentException

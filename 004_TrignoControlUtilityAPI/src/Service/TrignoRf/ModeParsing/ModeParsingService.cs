@@ -278,10 +278,10 @@ internal class ModeParsingService
         };
 
         var opt = optionModel.Option;
-        for (var FC = 0; FC < knownOptions.Length; FC++)
+        for (var i = 0; i < knownOptions.Length; i++)
         {
-            if (opt == knownOptions[FC])
-                return FC;
+            if (opt == knownOptions[i])
+                return i;
         }
 
         return -1;
