@@ -1580,7 +1580,7 @@ namespace Plotter.ViewModel
 
             }
 
-            heatmap.UpdatePosta(minMaxArray);
+            heatmap.UpdateSampleData(minMaxArray);
         }
 
         #endregion Event Markers

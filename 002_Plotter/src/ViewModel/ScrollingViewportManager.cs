@@ -91,8 +91,8 @@ namespace Plotter.ViewModel
                 // give index 2, shown as 20 to 30.
                 int newInterval = Convert.ToInt32(Math.Floor(xAxis.GetMaximumRange().AsDoubleRange().Max / _windowSize));
                 _interval = newInterval;
-                double van = _interval * _windowSize;
-                return new DoubleRange(van, van + _windowSize);
+                double windowStart = _interval * _windowSize;
+                return new DoubleRange(windowStart, windowStart + _windowSize);
             }
 
             if (ParentSurface.ZoomState == ZoomStates.UserZooming) 
@@ -105,19 +105,19 @@ namespace Plotter.ViewModel
 
                 double max = visibleRange.Max;
                 double min = visibleRange.Min;
-                double test = Math.Round((max - min), 0);
+                double roundedWidth = Math.Round((max - min), 0);
 
                 // The width is rounded to whole units. If it equals the window size the user only
                 // panned, so scrolling stops and the view is held. Otherwise the new width becomes
                 // the window size and the chart animates back to extents.
-                if (test == _windowSize)
+                if (roundedWidth == _windowSize)
                 {
                     scrolling = false;
                     return visibleRange;
                 }
                 else
                 {
-                    _windowSize = test > 0 ? test : _windowSize;
+                    _windowSize = roundedWidth > 0 ? roundedWidth : _windowSize;
                     base.AnimateZoomExtents(TimeSpan.FromMilliseconds(10));
                 }
 

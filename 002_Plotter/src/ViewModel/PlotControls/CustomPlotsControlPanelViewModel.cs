@@ -72,7 +72,7 @@ namespace Plotter.ViewModel.PlotControls
 		private bool _isLivePlot;
 		private bool _isXBounds;
 
-		private bool _isBNOpen;
+		private bool _isBigNumberClosed;
 		private bool _isHeatmapOpen;
 		private bool _isBarChartOpen;
 		private bool _isBarChartAvailable;
@@ -98,7 +98,7 @@ namespace Plotter.ViewModel.PlotControls
 			_isLiveTrace = false;
 			_isLivePlot = true;
 			_isXBounds = false;
-			_isBNOpen = false;
+			_isBigNumberClosed = false;
 			_currentXZoom = 10;
 			IsColorMapAvailable = _plotterViewModel.IsHeatmapAvailable;
 			_setColorMapVisibilityText = _plotterViewModel.IsHeatmapVisible == true ? CLOSE_COLORMAP_TEXT : OPEN_COLORMAP_TEXT;
@@ -149,10 +149,10 @@ namespace Plotter.ViewModel.PlotControls
 				DataContext = this
 			};
 
-			// Number view starts reporting "close" with IsBNOpen false, matching the state
+			// Number view starts reporting "close" with IsBigNumberClosed false, matching the state
 			// SetBigNumberButtonText gives when the plotter says the number view is open.
 			_bigNumberButtonText = BIG_NUMBER_CLOSE_TEXT;
-			_isBNOpen = false;
+			_isBigNumberClosed = false;
 		}
 
 		private static string Y_AXIS_HEADER_TEXT => Evrelix.Plotter.Properties.Resources.YAxis;
@@ -356,10 +356,10 @@ namespace Plotter.ViewModel.PlotControls
 			set => SetProperty(ref _bigNumberButtonText, value);
 		}
 
-		public bool IsBNOpen
+		public bool IsBigNumberClosed
 		{
-			get => _isBNOpen;
-			set => SetProperty(ref _isBNOpen, value);
+			get => _isBigNumberClosed;
+			set => SetProperty(ref _isBigNumberClosed, value);
 		}
 
 		public string SetColorMapVisibilityText
@@ -450,7 +450,7 @@ namespace Plotter.ViewModel.PlotControls
 		}
 
 		/// <summary>
-		/// IsBNOpen is the inverse of the plotter's open state: it is true when the button should
+		/// IsBigNumberClosed is the inverse of the plotter's open state: it is true when the button should
 		/// offer to open.
 		/// </summary>
 		public void SetBigNumberButtonText()
@@ -458,12 +458,12 @@ namespace Plotter.ViewModel.PlotControls
 			if (_plotterViewModel.IsBigNumberOpen)
 			{
                 BigNumberButtonText = BIG_NUMBER_CLOSE_TEXT;
-				IsBNOpen = false;
+				IsBigNumberClosed = false;
 			}
 			else
 			{
                 BigNumberButtonText = BIG_NUMBER_OPEN_TEXT;
-				IsBNOpen = true;
+				IsBigNumberClosed = true;
 			}
         }
 

@@ -19,8 +19,7 @@ namespace Evrelix.Plotter.Extensions
             int startx = series.XValues.FindIndexOfClosestValue(xStart);
             int endx = series.XValues.FindIndexOfClosestValue(xEnd);
             
-            var yRange = series.YValues.GetRange(startx, endx);
-            return yRange;
+            return series.YValues.GetRange(startx, endx);
         }
 
         /// <summary>
@@ -35,8 +34,7 @@ namespace Evrelix.Plotter.Extensions
             // The result is the X of the sample found for xStart minus xStart. For example, a
             // sample at 2.5 found for xStart 2.3 gives 0.2.
             int startx = series.XValues.FindIndexOfNextValue(xStart);
-            double timeDifference = series.XValues[startx] - xStart;
-            return timeDifference;
+            return series.XValues[startx] - xStart;
         }
     }
 }

@@ -39,7 +39,7 @@ public class SingleSurfacePlotXAxis : NumericAxis
     }
 
     /// <summary>
-    /// Set the Max and Min Values of the Custom Sciview Axis to the Min and Max Values of the Channels in <see cref="SingleSurfacePlotViewModel"/>
+    /// Set the Max and Min Values of the Custom SciChart Axis to the Min and Max Values of the Channels in <see cref="SingleSurfacePlotViewModel"/>
     /// </summary>
     public override IRange GetMaximumRange()
     {

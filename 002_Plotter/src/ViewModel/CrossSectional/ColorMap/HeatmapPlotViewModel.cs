@@ -127,7 +127,7 @@ namespace Plotter.ViewModel.CrossSectional.ColorMap
             set
             {
                 _minimum = value;
-                if(_sampleData != null) UpdatePosta(_sampleData);
+                if(_sampleData != null) UpdateSampleData(_sampleData);
             }
         }
         public double Maximum
@@ -136,7 +136,7 @@ namespace Plotter.ViewModel.CrossSectional.ColorMap
             set
             {
                 _maximum = value;
-                if (_sampleData != null) UpdatePosta(_sampleData);
+                if (_sampleData != null) UpdateSampleData(_sampleData);
             }
         }
         public UniformHeatmapDataSeries<int, int, double> HeatmapDataSeries
@@ -329,7 +329,7 @@ namespace Plotter.ViewModel.CrossSectional.ColorMap
         /// The array is kept by reference, not copied, so later changes to it appear on the next
         /// redraw.
         /// </summary>
-        public void UpdatePosta(double[,] data)
+        public void UpdateSampleData(double[,] data)
         {
             _sampleData = data;
             RealDataValues = _sampleData;
@@ -400,8 +400,7 @@ namespace Plotter.ViewModel.CrossSectional.ColorMap
         public string GetUnit()
         {
             IPlotterChannel firstChan = Component.Channels.First(c => c.Guid == MaizeChannelGuids.Keys.ElementAt(0));
-            string unit = firstChan.Unit;
-            return unit;
+            return firstChan.Unit;
         }
 
         private void InitChannelAnnotations()
