@@ -15,6 +15,7 @@ using FileReader.Shpf.Builder.ModelBuilders.Utility.FileWrapper;
 using FileReader.Shpf.Enums;
 using FileReader.Shpf.Models;
 using Plotter.Model;
+using TrignoControlUtility_API.Utility.TrignoRf.Enums;
 
 namespace EldaDex.Models
 {
@@ -87,9 +88,9 @@ namespace EldaDex.Models
                 builder.Units = _unitConverter.ToEnum(channel.Unit);
                 (builder.RangeMin, builder.RangeMax) = GetYRange(channel, sensorType);
 
-                // Sensor type 20 overrides the minimum of the range to 0, whatever GetYRange
+                // FSR sensors override the minimum of the range to 0, whatever GetYRange
                 // returned.
-                if (sensorType == 20) // Avanti
+                if (sensorType == (int)TrignoSensorType.FSR)
                 {
                     builder.RangeMin = 0.0;
                 }
@@ -148,17 +149,16 @@ namespace EldaDex.Models
             {
                 case ChannelTypes.EMG:
                 case ChannelTypes.ANALOG:
-                    // Sensor type 29 gets a fixed range of -100 to 100 instead of the channel's
+                    // Maize sensors get a fixed range of -100 to 100 instead of the channel's
                     // own limits.
-                    return sensorType == 29 // Maize 
+                    return sensorType == (int)TrignoSensorType.Maize
                              ? (-MAIZE_EMG_RANGE, MAIZE_EMG_RANGE)
                              : (channel.MinValue, channel.MaxValue);
 
                 case ChannelTypes.EMG_RMS:
-                    var (minY1, maxY1) = sensorType == 29 // Maize 
-                                           ? (0.0, MAIZE_EMG_RANGE)
-                                           : (0.0, channel.MaxValue);
-                    return (minY1, maxY1);
+                    return sensorType == (int)TrignoSensorType.Maize
+                             ? (0.0, MAIZE_EMG_RANGE)
+                             : (0.0, channel.MaxValue);
 
                 case ChannelTypes.ACC:
                     // ACC and GYRO channels that are not the Trigno IM types fall through to the

@@ -1617,8 +1617,7 @@ public class PlotterBridge : IPlotterModel, IRaiseEventMarkerEvents, IHandleEven
 
         //Differing sensors do not always start at .00(length of period), so we need to round up
         int discardedSampleRate = (integralAccumulatedSampleRate - 1) / 16000;
-        int approximateTotalSampleRate = (discardedSampleRate + 1) * 16000;
-        return approximateTotalSampleRate;
+        return (discardedSampleRate + 1) * 16000;
     }
 
     private int GetDataRangeSeconds(int approxTotalSampleRate)
@@ -1630,8 +1629,7 @@ public class PlotterBridge : IPlotterModel, IRaiseEventMarkerEvents, IHandleEven
         // Only half the configured plot memory is budgeted (MEMORY_SCALE_FACTOR = 2). With a 1024
         // MB setting and 0.512 MB/s this gives 512 / 0.512 = 1000 seconds of data range.
         int maxPlotMemory = _plotterSettings.MaxPlotMemoryMegabytes / MEMORY_SCALE_FACTOR;
-        int dataRangeSeconds = (int)Math.Round(maxPlotMemory / dataMbPerSecond);
-        return dataRangeSeconds;
+        return (int)Math.Round(maxPlotMemory / dataMbPerSecond);
     }
 
     public void DefaultPlotConfiguration(int initialWindowSize = INITIAL_WINDOW_SIZE)

@@ -299,14 +299,14 @@ namespace EldaDex.Events.EventMarkers
                                                       .Concat(eventMarkerGroupDictionary.Keys);
 
             // Number of unique Guids should match.
-            static Dictionary<Guid, int> GroupByNonUnnecessaryKeyName(IEnumerable<Guid> xs)
+            static Dictionary<Guid, int> CountOccurrences(IEnumerable<Guid> xs)
             {
                 // Maps each id to how often it appears, e.g. [a, a, b] gives {a: 2, b: 1}.
                 return xs.GroupBy(id => id).ToDictionary(x => x.Key, x => x.Count());
             }
             
-            var guidDictionary = GroupByNonUnnecessaryKeyName(allIdKeys);
-            var treeStructureDictionary = GroupByNonUnnecessaryKeyName(treeStructure);
+            var guidDictionary = CountOccurrences(allIdKeys);
+            var treeStructureDictionary = CountOccurrences(treeStructure);
 
             // The "Except" function looks like it takes any distinct values from the left operand...
             // which from my interpretation is:

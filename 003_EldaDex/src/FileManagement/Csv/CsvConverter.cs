@@ -140,9 +140,7 @@ namespace EldaDex.FileManagement.Csv
         /// </summary>
         private static string GetUnitName(FileReader.Shpf.Enums.Unit unit)
         {
-            var temp = SolmeLix.Channels.Channel.GetUnitName(_unitConverter.ToOther(unit));
-            
-            return temp;
+            return SolmeLix.Channels.Channel.GetUnitName(_unitConverter.ToOther(unit));
         }
     }
 }

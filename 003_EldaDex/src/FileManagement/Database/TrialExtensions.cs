@@ -24,8 +24,7 @@ namespace EldaDex.FileManagement.Database
             }
             // The channel list is flattened from the built components, so channels follow
             // component order.
-            var file = trial.AddShpfFile(fileName, applicationVersion, modelComponents, modelComponents.SelectMany(comp => comp.Channels));
-            return file;
+            return trial.AddShpfFile(fileName, applicationVersion, modelComponents, modelComponents.SelectMany(comp => comp.Channels));
         }
 
         public static GenericFile AddGenericFile(this Trial trial, string fileName, Evrelix.FileManager.FileManagement.Enums.FileType fileType)

@@ -362,16 +362,16 @@ namespace EldaDex.FileManagement.WritingContexts
         {
             var trialDir = "PostChannels";
             
-            var fp = sourceChannels.Any() ? sourceChannels.First().InternalName : chan.InternalName;
-            var fileWriteFileName = $"{comp.Guid}_{fp}_Normalized";
+            var channelName = sourceChannels.Any() ? sourceChannels.First().InternalName : chan.InternalName;
+            var fileWriteFileName = $"{comp.Guid}_{channelName}_Normalized";
             
-            var fileWriteFileName2 = string.Join(string.Empty, fileWriteFileName.Where(c => !Path.GetInvalidFileNameChars().Contains(c))) + ".shpf";
+            var cleanFileName = string.Join(string.Empty, fileWriteFileName.Where(c => !Path.GetInvalidFileNameChars().Contains(c))) + ".shpf";
             var trialDirPath = Path.Combine(_folderContents!.TrialDirectoryPath, trialDir);
 
             if (!Directory.Exists(trialDirPath))
                 Directory.CreateDirectory(trialDirPath);
 
-            var filePath = Path.Combine(trialDirPath, $"Temp{fileWriteFileName2}");
+            var filePath = Path.Combine(trialDirPath, $"Temp{cleanFileName}");
             
             // Create the new components using a builder
             var compBuilder = new TrialComponentBuilder();
@@ -403,7 +403,7 @@ namespace EldaDex.FileManagement.WritingContexts
             
             shpfFile.Initialize(modComps);
             
-            return new(Path.Combine(trialDir, fileWriteFileName2), fileParams, modComps, filePath, shpfFile);
+            return new(Path.Combine(trialDir, cleanFileName), fileParams, modComps, filePath, shpfFile);
         }
         
         /// <summary>

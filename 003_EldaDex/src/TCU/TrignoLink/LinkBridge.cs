@@ -128,8 +128,7 @@ public class LinkBridge : ILinkBridge, IControlUtilityBridge
                 }
             }
         }
-        Task<List<TransformSet>> task = Task.FromResult(transformSets);
-        return task;
+        return Task.FromResult(transformSets);
     }
 
     #endregion

@@ -37,6 +37,8 @@ using TrignoControlUtility_API.Bridge.TrignoRf.Calibration;
 
 using TrignoControlUtility_API.ViewModel;
 
+using TrignoControlUtility_API.Utility.TrignoRf.Enums;
+
 
 
 namespace EldaDex.TCU.TrignoRf
@@ -113,7 +115,7 @@ namespace EldaDex.TCU.TrignoRf
 
             ResetAvailableModes();
 
-            // Falls back when the current mode is hidden or unknown: type 29 prefers the named
+            // Falls back when the current mode is hidden or unknown: Maize prefers the named
             // mode if offered, otherwise the first available mode, or null when none remain.
             if (!_availableModes.Contains(SelectedSampleMode))
 
@@ -121,7 +123,7 @@ namespace EldaDex.TCU.TrignoRf
 
                 var appropriateModeStr = "16ch, 1000Hz, 17bit, local EC, RLD off, G=6, 20-450Hz, sinc";
 
-                SelectedSampleMode = SensorType != 29 || !_availableModes.Contains(appropriateModeStr) ? _availableModes.FirstOrDefault() : appropriateModeStr;
+                SelectedSampleMode = SensorType != (int)TrignoSensorType.Maize || !_availableModes.Contains(appropriateModeStr) ? _availableModes.FirstOrDefault() : appropriateModeStr;
 
             }
 
