@@ -27,8 +27,7 @@ public class MetricCalculatorService
     {
         return await Task.Run(() =>
         {
-            var metricCalculation = StaticTransform.RunCycleMetricTransform(cycles, type, unit, sampleRate);
-            return metricCalculation;
+            return StaticTransform.RunCycleMetricTransform(cycles, type, unit, sampleRate);
         });
     }
 
@@ -36,8 +35,7 @@ public class MetricCalculatorService
     {
         return await Task.Run(() =>
         {
-            var metricCalculation = StaticTransform.RunCyclePointTransform(cycles, type, unit);
-            return metricCalculation;
+            return StaticTransform.RunCyclePointTransform(cycles, type, unit);
         });
     }
 
@@ -48,8 +46,7 @@ public class MetricCalculatorService
     {
         return await Task.Run(() =>
         {
-            var uniformCycles = StaticTransform.RunCyclicStandardizationTransform(cycles, resampleTo, type);
-            return uniformCycles;
+            return StaticTransform.RunCyclicStandardizationTransform(cycles, resampleTo, type);
         });
     }
 

@@ -117,8 +117,8 @@ public class ExportAdvancedViewModel : PropertyChangedBase, IDisposable, IOverla
             // Rounding to two decimals before the ceiling stops a tiny fraction from adding a
             // whole second. For example, 12.001 becomes 12.00 and then 12, while 12.341 becomes
             // 12.34 and then 13.
-            var _rtime = Math.Ceiling(Math.Round(allTrials[0].CollectionTime, 2));
-            _endSeconds = (int)_rtime;
+            var roundedCollectionTime = Math.Ceiling(Math.Round(allTrials[0].CollectionTime, 2));
+            _endSeconds = (int)roundedCollectionTime;
         }
         _exportAdvanced = new AsyncCommand(OnExportAdvanced, HandleExportException);
         CloseExport = new DelegateCommand(OnClose);

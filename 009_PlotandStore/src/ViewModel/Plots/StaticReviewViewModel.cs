@@ -353,8 +353,7 @@ public class StaticReviewViewModel : PlotViewModelBase, IContent
 
         if (masterBridgeTrial != null)
         {
-            var hasEmg = masterBridgeTrial.Trial.Components.Any(x => x.Channels.Any(y => y.ChannelType == SolmeLix.Utils.ChannelTypes.EMG));
-            return hasEmg;
+            return masterBridgeTrial.Trial.Components.Any(x => x.Channels.Any(y => y.ChannelType == SolmeLix.Utils.ChannelTypes.EMG));
         }
         return false;
     }

@@ -34,12 +34,12 @@ namespace Plot_and_Store.ViewModel.Analytics.TemplateGenerators
                     new ReportInputChannelModel(),
             };
 
-            // Displays are stored in a flat array indexed with GetIndex(column, row, rows). With 3
-            // rows, cell (4, 2) lands at index 14, the last of the 15 slots. Cells covered by a
-            // span, or not assigned, stay null.
-            int rows = 3;
-            int cols = 5;
-            IReportDisplay[] displays = new IReportDisplay[rows * cols];
+            // Displays are stored in a flat array indexed with GetIndex(row, column, numColumns).
+            // With 3 columns, cell (4, 2) lands at index 14, the last of the 15 slots. Cells
+            // covered by a span, or not assigned, stay null.
+            int numColumns = 3;
+            int numRows = 5;
+            IReportDisplay[] displays = new IReportDisplay[numColumns * numRows];
 
             // Sources 0 and 1 are the two channels in the first two theme colours. Source 2
             // compares them as asymmetry and is drawn in gray, so it never shares a colour with a
@@ -51,7 +51,7 @@ namespace Plot_and_Store.ViewModel.Analytics.TemplateGenerators
 
             // The asymmetry headline turns off the channel name and the N value, since it belongs
             // to neither channel.
-            displays[ReportLayoutGridViewModel.GetIndex(0, 0, rows)] = new BigNumberDisplay()
+            displays[ReportLayoutGridViewModel.GetIndex(0, 0, numColumns)] = new BigNumberDisplay()
             {
                 MetricSourceBinding = new MetricSourceBinding(sources[2]),
                 MetricSetting = new SingleValueMetricSetting()
@@ -64,7 +64,7 @@ namespace Plot_and_Store.ViewModel.Analytics.TemplateGenerators
                 MetricTooltip = Properties.Resources.Channel1Channel2MaxOfChannel1Channel2100,
                 Title = { NameOverride = Properties.Resources.Asymmetry },
             };
-            displays[ReportLayoutGridViewModel.GetIndex(0, 1, rows)] = new BigNumberDisplay()
+            displays[ReportLayoutGridViewModel.GetIndex(0, 1, numColumns)] = new BigNumberDisplay()
             {
                 MetricSourceBinding = new MetricSourceBinding(sources[0]),
                 MetricSetting = new SingleValueMetricSetting()
@@ -77,7 +77,7 @@ namespace Plot_and_Store.ViewModel.Analytics.TemplateGenerators
                 UseChannelColor = true,
                 MetricTooltip = Properties.Resources.TheAverageOfTheMaxValueOfEachRep
             };
-            displays[ReportLayoutGridViewModel.GetIndex(0, 2, rows)] = new BigNumberDisplay()
+            displays[ReportLayoutGridViewModel.GetIndex(0, 2, numColumns)] = new BigNumberDisplay()
             {
                 MetricSourceBinding = new MetricSourceBinding(sources[1]),
                 MetricSetting = new SingleValueMetricSetting()
@@ -91,10 +91,10 @@ namespace Plot_and_Store.ViewModel.Analytics.TemplateGenerators
                 MetricTooltip = Properties.Resources.TheAverageOfTheMaxValueOfEachRep
             };
 
-            // This plot spans 2 rows and 3 columns, filling columns 1 to 3 of rows 0 to 2, so
+            // This plot spans 2 rows and 3 columns, filling columns 0 to 2 of rows 1 and 2, so
             // those cells get no display of their own. Take(2) keeps the asymmetry source out of
             // the plot.
-            displays[ReportLayoutGridViewModel.GetIndex(1, 0, rows)] = new LinePlotDisplay(plotService)
+            displays[ReportLayoutGridViewModel.GetIndex(1, 0, numColumns)] = new LinePlotDisplay(plotService)
             {
                 RowSpan = 2,
                 ColumnSpan = 3,
@@ -104,8 +104,8 @@ namespace Plot_and_Store.ViewModel.Analytics.TemplateGenerators
 
             };
             // Every bar chart compares the two channel sources and differs only in the per-rep
-            // calculation: integral, max, and time to peak. The charts fill column 3.
-            displays[ReportLayoutGridViewModel.GetIndex(3, 0, rows)] = new ComparisonBarChartDisplay(plotService, new MetricSourceBinding(sources[0]), new MetricSourceBinding(sources[1]))
+            // calculation: integral, max, and time to peak. The charts fill row 3.
+            displays[ReportLayoutGridViewModel.GetIndex(3, 0, numColumns)] = new ComparisonBarChartDisplay(plotService, new MetricSourceBinding(sources[0]), new MetricSourceBinding(sources[1]))
             {
                 MetricSetting = new SingleValueMetricSetting()
                 {
@@ -114,7 +114,7 @@ namespace Plot_and_Store.ViewModel.Analytics.TemplateGenerators
                 },
                 PlotTitle = { NameOverride = Properties.Resources.TotalActivation },
             };
-            displays[ReportLayoutGridViewModel.GetIndex(3, 1, rows)] = new ComparisonBarChartDisplay(plotService, new MetricSourceBinding(sources[0]), new MetricSourceBinding(sources[1]))
+            displays[ReportLayoutGridViewModel.GetIndex(3, 1, numColumns)] = new ComparisonBarChartDisplay(plotService, new MetricSourceBinding(sources[0]), new MetricSourceBinding(sources[1]))
             {
                 MetricSetting = new SingleValueMetricSetting()
                 {
@@ -124,7 +124,7 @@ namespace Plot_and_Store.ViewModel.Analytics.TemplateGenerators
                 PlotTitle = { NameOverride = Properties.Resources.AverageMaxActivation },
 
             };
-            displays[ReportLayoutGridViewModel.GetIndex(3, 2, rows)] = new ComparisonBarChartDisplay(plotService, new MetricSourceBinding(sources[0]), new MetricSourceBinding(sources[1]))
+            displays[ReportLayoutGridViewModel.GetIndex(3, 2, numColumns)] = new ComparisonBarChartDisplay(plotService, new MetricSourceBinding(sources[0]), new MetricSourceBinding(sources[1]))
             {
                 MetricSetting = new SingleValueMetricSetting()
                 {
@@ -151,7 +151,7 @@ namespace Plot_and_Store.ViewModel.Analytics.TemplateGenerators
             // The trailing newline is part of the label text. The time-to-peak column does the
             // same.
             activationColumn.LabelSetting.NameOverride = $"{Properties.Resources.TotalActivation}\n";
-            displays[ReportLayoutGridViewModel.GetIndex(4, 0, rows)] = new TableDisplay()
+            displays[ReportLayoutGridViewModel.GetIndex(4, 0, numColumns)] = new TableDisplay()
             {
                 Columns = new ObservableCollection<ITableColumnModel>()
                     {
@@ -171,7 +171,7 @@ namespace Plot_and_Store.ViewModel.Analytics.TemplateGenerators
             };
             // This column sets no name override, unlike the other two.
             maxActivationColumn.LabelSetting.Tooltip = Properties.Resources.TheAverageOfTheMaxValueOfEachRep;
-            displays[ReportLayoutGridViewModel.GetIndex(4, 1, rows)] = new TableDisplay()
+            displays[ReportLayoutGridViewModel.GetIndex(4, 1, numColumns)] = new TableDisplay()
             {
                 Columns = new ObservableCollection<ITableColumnModel>()
                     {
@@ -192,7 +192,7 @@ namespace Plot_and_Store.ViewModel.Analytics.TemplateGenerators
             };
             timeToPeakColumn.LabelSetting.NameOverride = $"{Properties.Resources.TimeToPeak}\n";
             timeToPeakColumn.LabelSetting.Tooltip = Properties.Resources.TheAverageTimeForAChannelToReachThePeakValueFromOnset;
-            displays[ReportLayoutGridViewModel.GetIndex(4, 2, rows)] = new TableDisplay()
+            displays[ReportLayoutGridViewModel.GetIndex(4, 2, numColumns)] = new TableDisplay()
             {
                 Columns = new ObservableCollection<ITableColumnModel>()
                     {
@@ -206,7 +206,7 @@ namespace Plot_and_Store.ViewModel.Analytics.TemplateGenerators
             // from those defaults.
             ReportInputConfiguration inputConfig = new ReportInputConfiguration();
 
-            return new ReportLayoutGridViewModel(Properties.Resources.SymmetryAnalysis, rows, cols, channels, displays, inputConfig);
+            return new ReportLayoutGridViewModel(Properties.Resources.SymmetryAnalysis, numColumns, numRows, channels, displays, inputConfig);
         }
     }
 }

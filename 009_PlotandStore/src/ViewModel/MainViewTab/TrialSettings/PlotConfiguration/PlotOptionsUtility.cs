@@ -4,6 +4,7 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using Plot_and_Store.Model.Configuration;
+using Plot_and_Store.Utility;
 using Plotter.Enums;
 using Plotter.Models;
 namespace Plot_and_Store.ViewModel.MainViewTab.TrialSettings.PlotConfiguration
@@ -72,7 +73,7 @@ namespace Plot_and_Store.ViewModel.MainViewTab.TrialSettings.PlotConfiguration
             {
                 if (!component.IsEnabled) continue;
                 // Special Case for IM EMG Plots
-                if (component.Type.Contains("EMG") && !component.Type.Contains("RMS") && sensor is RfComponentDto && ((RfComponentDto)sensor).SensorType != 29)
+                if (component.Type.Contains("EMG") && !component.Type.Contains("RMS") && sensor is RfComponentDto && ((RfComponentDto)sensor).SensorType != (int)SENSOR_TYPE.MAIZE)
                 {
                     plotTypes.Add(component.InternalName, new List<string>());
                     plotTypes[component.InternalName].Add(component.Name);
@@ -100,7 +101,7 @@ namespace Plot_and_Store.ViewModel.MainViewTab.TrialSettings.PlotConfiguration
             {
                 // For type 29 sensors, the raw EMG line plot is dropped whenever any RMS plot key
                 // exists.
-                if (type.Contains("EMG") && !type.Contains("RMS") && (sensor as RfComponentDto)?.SensorType == 29)
+                if (type.Contains("EMG") && !type.Contains("RMS") && (sensor as RfComponentDto)?.SensorType == (int)SENSOR_TYPE.MAIZE)
                 {
                     //If there is an rms
                     if (plotTypes.Keys.Any(ct => ct.Contains("RMS")))
@@ -114,7 +115,7 @@ namespace Plot_and_Store.ViewModel.MainViewTab.TrialSettings.PlotConfiguration
                 foreach (var component in sensor.Channels)
                 {
                     // Special Case for IM EMG Plots
-                    if (component.Type.Contains("EMG") && !component.Type.Contains("RMS") && sensor is RfComponentDto && ((RfComponentDto)sensor).SensorType != 29)
+                    if (component.Type.Contains("EMG") && !component.Type.Contains("RMS") && sensor is RfComponentDto && ((RfComponentDto)sensor).SensorType != (int)SENSOR_TYPE.MAIZE)
                     {
                         if (type == component.InternalName && component.IsEnabled)
                         {
@@ -198,7 +199,7 @@ namespace Plot_and_Store.ViewModel.MainViewTab.TrialSettings.PlotConfiguration
         {
             if (sensor is RfComponentDto rfComponent)
             {
-                if (rfComponent.SensorType == 29)
+                if (rfComponent.SensorType == (int)SENSOR_TYPE.MAIZE)
                 {
                     if(rfComponent.Channels.Where(c => c.Type.Contains("RMS")).Count() == 16)
                     {
@@ -279,7 +280,7 @@ namespace Plot_and_Store.ViewModel.MainViewTab.TrialSettings.PlotConfiguration
             IEnumerable<ChannelDto> suppliedChannels;
             // Any 16-channel set from a type 29 sensor is put into grid order, whatever the plot
             // type.
-            if (sensor is RfComponentDto rfComponent && rfComponent.SensorType == 29 && channels.Count() == 16)
+            if (sensor is RfComponentDto rfComponent && rfComponent.SensorType == (int)SENSOR_TYPE.MAIZE && channels.Count() == 16)
             {
                 suppliedChannels = ConvertMaizeChannelsToCorrectOrder(channels);
             }
