@@ -146,8 +146,6 @@ namespace Signals
         /// </summary>
         public static bool NearlyEqual(int a, int b, int epsilon)
         {
-            double absA = Math.Abs(a);
-            double absB = Math.Abs(b);
             var diff = Math.Abs(a - b);
 
             if (a == b)
