@@ -91,6 +91,38 @@ public class PagingTests
         Assert.Equal(depot.GetDataSeries(Channel).XValues.OrderBy(x => x), depot.GetDataSeries(Channel).XValues);
     }
 
+    // Frame i holds one sample of value i in the middle of the frame.
+    private static List<Dictionary<Guid, List<(double time, double val)>>> MidFrameSamples(int first, int count) =>
+        Enumerable.Range(first, count)
+            .Select(i => new Dictionary<Guid, List<(double time, double val)>> { [Channel] = new() { ((i + 0.5) * FrameTime, i) } })
+            .ToList();
+
+    [Fact]
+    public void Unloading_keeps_the_last_sample_inside_the_range()
+    {
+        var (depot, manager, _) = NewPlot();
+        manager.AppendFrames(MidFrameSamples(0, 10));             // frames 0..9
+
+        manager.UnloadFramesOutsideOfRange(2, 6);
+
+        Assert.Equal(new double[] { 2, 3, 4, 5, 6 }, Values(depot));
+    }
+
+    [Fact]
+    public void Unloading_removes_every_sample_when_all_lie_outside_the_range()
+    {
+        var (before, beforeManager, _) = NewPlot();
+        beforeManager.AppendFrames(MidFrameSamples(0, 5));        // frames 0..4
+        var (after, afterManager, _) = NewPlot();
+        afterManager.AppendFrames(MidFrameSamples(30, 5));        // frames 30..34
+
+        beforeManager.UnloadFramesOutsideOfRange(10, 20);
+        afterManager.UnloadFramesOutsideOfRange(10, 20);
+
+        Assert.Empty(Values(before));
+        Assert.Empty(Values(after));
+    }
+
     [Fact]
     public void Depot_reads_values_by_time_only_inside_the_data()
     {
