@@ -3,6 +3,8 @@ using FileReader.Interface;
 using FileReader.MetricsTable;
 using FileReader.PlotConfiguration;
 using Evrelix.FileReader.MetricsTable.Enums;
+using Evrelix.FileReader.ReportLayout;
+using Evrelix.FileReader.ReportLayout.Models;
 using static FileReader.Tests.TestFiles;
 
 namespace FileReader.Tests;
@@ -95,5 +97,21 @@ public class JsonSideFileTests
             Assert.Empty(view.YThresholds);
             Assert.Empty(view.YAxisBounds);
         });
+    }
+
+    [Fact]
+    public void ReadsReportLayoutPageWithInputConfigurationAndTitledTimeline()
+    {
+        var path = WriteJson("""
+            {"Version":1,"Pages":[{"Version":1,"Name":"p","VariantName":"v","NumRows":1,"NumColumns":1,"InputConfiguration":{"Version":1,"UsesThreshold":true,"GlobalGroupSelector":true},
+             "Channels":[],"MetricSources":[],"Displays":[{"Version":1,"RowSpan":1,"ColumnSpan":1,"RowIndex":0,"ColumnIndex":0,
+             "Data":{"Version":1,"Discriminator":7,"Title":{"Version":1,"NameOverride":"T","Tooltip":"tip"},"MetricSourceBindings":[],"ShowLegend":true}}]}]}
+            """);
+
+        var page = Assert.Single(new ReportLayoutFileReader().ReadFile(path).Pages);
+
+        Assert.True(page.InputConfiguration.GlobalGroupSelector);
+        var title = Assert.IsType<TimelineBarChartDisplayData>(Assert.Single(page.Displays).Data).Title;
+        Assert.Equal(("T", "tip"), (title.NameOverride, title.Tooltip));
     }
 }

@@ -25,4 +25,31 @@ public class C3DWriterTests
         var frame19 = Enumerable.Range(0, 4).Select(i => BitConverter.ToSingle(bytes, data + 19 * 16 + 4 * i));
         Assert.Equal([38f, 190f, 39f, 195f], frame19); // EMG and ACC interleaved per sample
     }
+
+    [Fact]
+    public void HeaderLastFrameIsTheFrameCount()
+    {
+        using var trial = TestTrial.Read(TestTrial.WriteShpf(accSamplesPerFrame: 2));
+        var path = Path.Combine(Path.GetTempPath(), $"{Guid.NewGuid()}.c3d");
+
+        new C3DWriter(_ => { }, path, new C3DParameters(200, [], trial));
+
+        var bytes = File.ReadAllBytes(path);
+        Assert.Equal(1, BitConverter.ToUInt16(bytes, 6));                // first frame
+        Assert.Equal(TestTrial.Frames, BitConverter.ToUInt16(bytes, 8)); // last frame
+    }
+
+    [Fact]
+    public void StopEventOfARecordingPast65535FramesIsAtItsLastFrame()
+    {
+        const int frames = 65537;
+        var trial = TestTrial.InMemory(frames, [new TestChannel(TestTrial.Emg, "EMG 1", 200, 2)],
+            _ => new() { [TestTrial.Emg] = (0, [0, 0]) }, stopTrigger: true);
+        var path = Path.Combine(Path.GetTempPath(), $"{Guid.NewGuid()}.c3d");
+
+        new C3DWriter(_ => { }, path, new C3DParameters(200, [], trial));
+
+        var bytes = File.ReadAllBytes(path);
+        Assert.Equal((frames - 1) * 0.0135f, BitConverter.ToSingle(bytes, 304), 2); // first event time
+    }
 }

@@ -31,4 +31,24 @@ public class HpfWriterTests
         var emg = BuilderUtility.ReadAllFrames(hpf).SelectMany(f => f[channels[0].Guid].samples);
         Assert.Equal(Enumerable.Range(0, 39).Select(i => (double)i), emg);
     }
+
+    record LinkTestChannel(Guid Guid) : TestChannel(Guid, "Link", 74, 1), IFileChannel
+    {
+        ChannelTiming IFileChannel.ChannelTiming => ChannelTiming.LinkTiming;
+    }
+
+    [Fact]
+    public void CustomLinkRateWritesSecondsTimesRateSamples()
+    {
+        var link = Guid.NewGuid();
+        var trial = TestTrial.InMemory(TestTrial.Frames, [new LinkTestChannel(link)], f => new() { [link] = (0, [f]) });
+        var path = Path.Combine(Path.GetTempPath(), $"{Guid.NewGuid()}.hpf");
+
+        new HPFWriter(_ => { }, path, new HpfParameters(7, trial), HPFWriter.LinkResampling.Linear_Custom, 200);
+
+        using var hpf = new HpfReader(new FileReadingStream(path)).ReadFile(false).First()
+            .InformationTransfer(new FileTrial.TrialBuilder()).Build();
+        // 0.27 s at 200 Hz is 54 samples, read back at 3 samples per 0.0135 s frame as 18 frames.
+        Assert.Equal(18, hpf.DataStream.TotalNumFrames);
+    }
 }

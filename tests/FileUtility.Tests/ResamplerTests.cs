@@ -1,7 +1,6 @@
 using Evrelix.FileUtility.File_Writers.Utility;
 using FileReader.Interface;
 using FileReader.Shpf.Builder.ModelBuilders.Utility;
-using FileReader.Shpf.DataStream;
 using FileReader.Shpf.Enums;
 
 namespace FileUtility.Tests;
@@ -57,7 +56,7 @@ public class ResamplerTests
     [Fact]
     public async Task ChannelWithoutFixedRateDoesNotHoldBackFrames()
     {
-        var trial = BuildTrial(5, [new TestChannel(TestTrial.Emg, "EMG 1", 200, 2), new VariableTestChannel(Variable)],
+        var trial = TestTrial.InMemory(5, [new TestChannel(TestTrial.Emg, "EMG 1", 200, 2), new VariableTestChannel(Variable)],
             f => new() { [TestTrial.Emg] = (0, [2 * f, 2 * f + 1]), [Variable] = (0, [f]) });
         var resampler = new Resampler();
         resampler.LoadFile(trial, isSyncSamplingRates: false, resampleVariableChannels: false);
@@ -73,7 +72,7 @@ public class ResamplerTests
     [Fact]
     public async Task PadsEachFrameBeforeTheFirstVariableSample()
     {
-        var trial = BuildTrial(5, [new VariableTestChannel(Variable)],
+        var trial = TestTrial.InMemory(5, [new VariableTestChannel(Variable)],
             f => new() { [Variable] = (0, f switch { 2 => [5], 4 => [7], _ => [] }) });
         var resampler = new Resampler();
         resampler.LoadFile(trial, isSyncSamplingRates: false, resampleVariableChannels: true);
@@ -86,7 +85,7 @@ public class ResamplerTests
     [Fact]
     public async Task StartTriggerDropsTheLastFrameOfEveryChannel()
     {
-        var trial = BuildTrial(5, [new TestChannel(TestTrial.Emg, "EMG 1", 200, 2), new VariableTestChannel(Variable)],
+        var trial = TestTrial.InMemory(5, [new TestChannel(TestTrial.Emg, "EMG 1", 200, 2), new VariableTestChannel(Variable)],
             f => new() { [TestTrial.Emg] = (0, [2 * f, 2 * f + 1]), [Variable] = (0, [f]) }, startTrigger: 500);
         var resampler = new Resampler();
         resampler.LoadFile(trial, isSyncSamplingRates: false, resampleVariableChannels: true);
@@ -104,18 +103,4 @@ public class ResamplerTests
     {
         ChannelTiming IFileChannel.ChannelTiming => ChannelTiming.Variable;
     }
-
-    record MemoryTrial(IDataStream DataStream, IEnumerable<IFileComponent> FileComponents, bool IsStartTriggerEnabled, ushort StartTriggerOffset) : IFileTrial
-    {
-        public bool IsStopTriggerEnabled => false;
-        public DateTime RecordDate => default;
-        public ushort StopTriggerOffset => 0;
-        public double CollectionLength => DataStream.TotalNumFrames * 0.0135;
-        public void Dispose() { }
-    }
-
-    static MemoryTrial BuildTrial(int frames, IEnumerable<IFileChannel> channels,
-        Func<int, Dictionary<Guid, (ushort, List<double>)>> frame, ushort startTrigger = 0) =>
-        new(new MemoryDataStream(Enumerable.Range(0, frames).Select(frame).ToArray(), frames, frames, 1),
-            [new TestComponent("Sensor 1", channels)], startTrigger > 0, startTrigger);
 }

@@ -1,6 +1,7 @@
 using FileReader;
 using FileReader.Interface;
 using FileReader.Shpf;
+using FileReader.Shpf.DataStream;
 using FileReader.Shpf.Builder.ModelBuilders.Utility;
 using FileReader.Shpf.Enums;
 using FileReader.Shpf.Models;
@@ -36,6 +37,15 @@ record TestComponent(string Name, IEnumerable<IFileChannel> FileChannels) : IFil
     public string Firmware => "1.0";
 }
 
+/// <summary>A trial held in memory, at 0.0135 s a frame.</summary>
+record MemoryTrial(IDataStream DataStream, IEnumerable<IFileComponent> FileComponents, bool IsStartTriggerEnabled, ushort StartTriggerOffset, bool IsStopTriggerEnabled) : IFileTrial
+{
+    public DateTime RecordDate => default;
+    public ushort StopTriggerOffset => 0;
+    public double CollectionLength => DataStream.TotalNumFrames * 0.0135;
+    public void Dispose() { }
+}
+
 /// <summary>
 /// A trial of one sensor with an EMG channel at 2 samples per frame (200 Hz) and an ACC channel at
 /// accSamplesPerFrame (100 Hz each): frame f holds EMG 2f, 2f + 1 and ACC 10f, 10f + 5. Written as
@@ -67,4 +77,10 @@ static class TestTrial
     public static FileTrial Read(string path) =>
         new ShpfReader(new FileReadingStream(path)).ReadFile(false).First()
             .InformationTransfer(new FileTrial.TrialBuilder()).Build();
+
+    /// <summary>A trial of one sensor with these channels, whose frames are built by frame.</summary>
+    public static MemoryTrial InMemory(int frames, IEnumerable<IFileChannel> channels,
+        Func<int, Dictionary<Guid, (ushort, List<double>)>> frame, ushort startTrigger = 0, bool stopTrigger = false) =>
+        new(new MemoryDataStream(Enumerable.Range(0, frames).Select(frame).ToArray(), frames, frames, 1),
+            [new TestComponent("Sensor 1", channels)], startTrigger > 0, startTrigger, stopTrigger);
 }

@@ -54,4 +54,33 @@ public class SignalsResultTests
         Assert.Equal(0.47265625, w[2], 12);
         Assert.Equal(0.47265625, w[5], 12);
     }
+
+    [Fact]
+    public void FFT_LeavesAPowerOfTwoSignalUnchanged()
+    {
+        double[] signal = { 1, 2, 3, 4 };
+
+        FrequencyDomain.FFT(signal, 0.5);
+
+        Assert.Equal(new double[] { 1, 2, 3, 4 }, signal);
+    }
+
+    [Fact]
+    public void FFTMedianFreq_OfAZeroSpectrumIsNaN()
+    {
+        double[] freq = { 0, 1, 2, 3 };
+
+        Assert.True(double.IsNaN(FrequencyDomain.FFTMedianFreq(new double[4], freq)));
+        Assert.True(double.IsNaN(FrequencyDomain.FFTMedianFreq(new double[] { 1, 2, 1, 0 }, freq, threshold: 5)));
+    }
+
+    [Fact]
+    public void FFTMedianFreq_LeavesTheCallersMagnitudesUnchanged()
+    {
+        double[] mag = { 1, 0.4, 1, 0 };
+
+        FrequencyDomain.FFTMedianFreq(mag, new double[] { 0, 1, 2, 3 }, threshold: 0.5);
+
+        Assert.Equal(new double[] { 1, 0.4, 1, 0 }, mag);
+    }
 }

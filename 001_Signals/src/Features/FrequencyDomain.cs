@@ -16,7 +16,7 @@ namespace Signals.Features
         {
             // zero pad
             int size = signal.Length;
-            double[] signalPad = signal;
+            double[] signalPad = (double[])signal.Clone();
             // The test (size & (size-1)) != 0 is true when size is not a power of two. The zero
             // padding raises the length to one, for example from 1000 to 1024.
             if ((size & (size - 1)) != 0)
@@ -37,8 +37,8 @@ namespace Signals.Features
                 }
             }
             FFT fft = new();
-            // The transform works in place on signalPad. When no padding was needed, signalPad is
-            // the caller's own array, so the input signal is overwritten.
+            // The transform works in place on signalPad, which is always a copy, so the caller's
+            // input signal is left unchanged.
             fft.RealFFT(signalPad, true);
 
             double[] mag = FFTMag(signalPad);
@@ -88,12 +88,13 @@ namespace Signals.Features
         /// <returns></returns>
         public static double FFTMedianFreq(double[] fft_mag, double[] fft_freq, double threshold = 0)
         {
-            // ZeroBelowThreshold writes into the array it is given, so the caller's magnitude
-            // array is changed whenever a threshold is used.
+            // ZeroBelowThreshold works on a copy, so the caller's magnitude array is left unchanged.
             if (threshold != 0)
             {
                 fft_mag = ZeroBelowThreshold(fft_mag, threshold);
             }
+            // With no power at all there is no median frequency; the loop below would run past the end.
+            if (fft_mag.Sum() == 0) { return double.NaN; }
 
             double mag_i = 0;
             int index = -1;
@@ -156,10 +157,11 @@ namespace Signals.Features
         }
 
             /// <summary>
-            /// This edits the array in place and returns the same reference.
+            /// This returns a copy of the array with the values below the threshold set to 0.
             /// </summary>
             private static double[] ZeroBelowThreshold(double[] signal, double threshold)
         {
+            signal = (double[])signal.Clone();
             for (int i = 0; i < signal.Length; i++)
             {
                 if (signal[i] < threshold)

@@ -200,9 +200,8 @@ namespace EldaDex.Models
         public MasterBridgeEventMarker GetMasterBridgeEventMarker(double timeStamp, Guid eventId, string eventName, string label, EventType eventType,
                                                                   string description, bool editable, bool isHidden, bool isGlobal, string color, IEnumerable<Guid> channels)
         {
-            // Called before the null checks, so a label is taken from the counter even when both
-            // name and label are given, and numbers can skip.
-            string defaultLabel = GetDefaultLabel(eventType);
+            // Taken from the counter only when the name or the label is missing.
+            string defaultLabel = eventName == null || label == null ? GetDefaultLabel(eventType) : null;
 
             MasterBridgeEventMarker eventMarker = new MasterBridgeEventMarker(
                 timeStamp,
@@ -262,8 +261,8 @@ namespace EldaDex.Models
                     break;
 
                 default:
-                    // Only point markers have a default label; any other type throws, even when a
-                    // name and label are given.
+                    // Only point markers have a default label; any other type missing a name or
+                    // label throws.
                     throw new NotImplementedException($"Cannot generate a default label for a {eventType} event marker");
             }
             return defaultLabel;

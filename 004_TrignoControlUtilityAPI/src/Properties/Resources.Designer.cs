@@ -521,6 +521,15 @@ namespace TrignoControlUtility_API.Properties {
         }
         
         /// <summary>
+        ///   Looks up a localized string similar to Failed to identify sensor..
+        /// </summary>
+        public static string FailedToIdentifySensor {
+            get {
+                return ResourceManager.GetString("FailedToIdentifySensor", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to Failed to power off sensors..
         /// </summary>
         public static string FailedToPowerOffSensors {

@@ -126,8 +126,8 @@ namespace FileUtility
             {
                 // The stop marker sits at the start time of the last frame plus stopTime, which is
                 // converted from microseconds to seconds. This relies on InitializeHeader having
-                // already set STOP_FRAME and TRIGNO_FRAME_RATE.
-                var eventTime = (STOP_FRAME - 1) / TRIGNO_FRAME_RATE +stopTime/1000000; //microsecond(Threshold) to second
+                // already set STOP_FRAME_LONG and TRIGNO_FRAME_RATE.
+                var eventTime = (STOP_FRAME_LONG - 1) / TRIGNO_FRAME_RATE +stopTime/1000000; //microsecond(Threshold) to second
                 MAIN_EVENT_TIMES.Add((float)eventTime);
                 MAIN_EVENT_NAMES.Add("STOP");
             }
@@ -172,8 +172,9 @@ namespace FileUtility
             // number of channels.
             buffer.Add((ushort)((SAMPLES_PER_FRAME) * TOTAL_CHANNELS)); //number of channels x number of samples per frame
             buffer.Add(START_FRAME);
-            // This word holds STOP_FRAME + 1.
-            buffer.Add((ushort)(STOP_FRAME + 1));
+            // The last frame is 1-based like START_FRAME, so with START_FRAME 1 it equals the
+            // frame count.
+            buffer.Add(STOP_FRAME);
             buffer.Add(MAX_INTERPOLATION);
             buffer.Add(SCALE);
             buffer.Add(DATA_START);

@@ -135,6 +135,8 @@ namespace Evrelix.FileManager.RepoManagement
             // with the shell's dialogs shown.
             if (Directory.Exists(dto.DirectoryPath))
             {
+                // Pooled connections keep the database file open, as in UpdateRepositoryAsync.
+                SqliteConnection.ClearAllPools();
                 Microsoft.VisualBasic.FileIO.FileSystem.DeleteDirectory(dto.DirectoryPath,
                     UIOption.AllDialogs,
                     RecycleOption.SendToRecycleBin);

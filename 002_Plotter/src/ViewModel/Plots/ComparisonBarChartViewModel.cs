@@ -99,11 +99,11 @@ namespace Plotter.ViewModel.Plots
         #endregion
 
         /// <summary>
-        /// Builds fresh series on each call, but marker line annotations are only added and never
-        /// cleared here, so repeated calls stack extra lines.
+        /// Builds fresh series and marker line annotations on each call.
         /// </summary>
         public void ReplaceDataInPlot(IEnumerable<(double, double)> data)
         {
+            PlotViewModel.Annotations.Clear();
             UniformXyDataSeries<double> columnSeries1 = new UniformXyDataSeries<double>();
             UniformXyDataSeries<double> columnSeries2 = new UniformXyDataSeries<double>();
 

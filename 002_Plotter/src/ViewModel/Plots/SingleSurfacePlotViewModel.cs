@@ -259,10 +259,8 @@ public class SingleSurfacePlotViewModel : BaseSinglePlotViewModel
 
     private void OnDebounceTimerTick(object? sender, EventArgs e)
     {
-        // One-shot: the timer stops and the handler is detached, so after this tick later range
-        // changes restart the timer but no longer reach this method.
+        // The timer stops until the next range change restarts it.
         this._debounceTimer.Stop();
-        this._debounceTimer.Tick -= this.OnDebounceTimerTick;
         this.FireYAxisConfigurationChange();
     }
 

@@ -22,7 +22,6 @@ namespace Plotter.ViewModel.RenderableSeries
             get => _zeroLine;
             set
             {
-                _zeroLine = value;
                 SetValue(ref _zeroLine, value, nameof(ZeroLine));
             }
         }

@@ -50,11 +50,11 @@ namespace EldaDex.API.AnalogInputs
             else
             {
                 Name = $"Analog_In_{ChannelNumber}";
-                // SelectedInputRange must be one of the InputRangeGains keys. InputGain here does
-                // not equal the "10" entry's pair.
+                // SelectedInputRange must be one of the InputRangeGains keys, and the gains are
+                // the "10" entry's pair.
                 SelectedInputRange = "10";
                 InputMux = InputMux.Channel1;
-                InputGain = InputGain.V1_8;
+                InputGain = InputGain.V5;
                 OutputGain = OutputGain.V1_375;
                 InputRangeGains = new()
                 {

@@ -245,9 +245,13 @@ namespace TrignoControlUtility_API.Model.TrignoRf
                 return new CalibrationDTO(CalibrationType.DEFAULT, calibrationId, "Default Calibration", new List<ChannelCalibrationDTO>());
             }
 
-            // SingleOrDefault throws if two calibrations share the id; an unknown id gives null,
-            // which the loop below does not handle.
-            CalibrationModel calibration = (await _calibrationService.GetCalibrationsAsync(SensorId)).SingleOrDefault(c => c.CalibrationId == calibrationId);
+            // SingleOrDefault throws if two calibrations share the id; an unknown id, or a sensor
+            // with no stored calibrations, falls back to the default as id -1 does.
+            CalibrationModel calibration = (await _calibrationService.GetCalibrationsAsync(SensorId))?.SingleOrDefault(c => c.CalibrationId == calibrationId);
+            if (calibration == null)
+            {
+                return new CalibrationDTO(CalibrationType.DEFAULT, -1, "Default Calibration", new List<ChannelCalibrationDTO>());
+            }
             List<ChannelCalibrationDTO> channels = new List<ChannelCalibrationDTO>();
             UnitHelper unitHelper = new UnitHelper();
             foreach (ChannelModel channel in calibration.Channels)

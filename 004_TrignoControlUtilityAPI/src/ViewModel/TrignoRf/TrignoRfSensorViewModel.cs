@@ -13,6 +13,7 @@ namespace TrignoControlUtility_API.ViewModel.TrignoRf
     using TrignoControlUtility_API.Utility.TrignoRf.Enums;
     using TrignoControlUtility_API.ViewModel.TrignoRf.Configuration;
     using IxdaVik.Commands;
+    using IxdaVik.Resources;
 
     /// <summary>Class <c>TrignoRfSensorViewModel</c> models a view-model for a Trigno RF sensor.</summary>
     internal class TrignoRfSensorViewModel : TrignoRfSensorViewModelBase
@@ -225,10 +226,9 @@ namespace TrignoControlUtility_API.ViewModel.TrignoRf
         {
             get
             {
-                // Hours are not wrapped into days by the format, so uptime past 24 hours shows
-                // only the hour part of the day, e.g. 90000 s gives "1h 0m 0s".
+                // Whole hours are counted past 24, e.g. 90000 s gives "25h 0m 0s".
                 var ts = new TimeSpan(0, 0, this.Model.PowerOnTimeSeconds);
-                return $"{ts:%h}h {ts:%m}m {ts:%s}s";
+                return $"{(int)ts.TotalHours}h {ts:%m}m {ts:%s}s";
             }
         }
 
@@ -341,6 +341,10 @@ namespace TrignoControlUtility_API.ViewModel.TrignoRf
         /// <param name="ex">The exception object.</param>
         protected void HandleIdentificationException(Exception ex)
         {
+            // The bridge clears the flag only after a successful run, so a failed sensor would
+            // otherwise be identified again ahead of the next one.
+            this.Model.SensorData.IsIdentified = false;
+            CustomMessageBox.Show(Evrelix.WpfToolkit.Properties.Resources.IdentifySensor, Resources.FailedToIdentifySensor);
         }
     }
 }

@@ -224,7 +224,7 @@ namespace FileUtility.File_Writers
 								break;
 							case LinkResampling.PCHIP_Custom:
 							case LinkResampling.Linear_Custom:
-								maxLength = file.DataStream.TotalNumFrames * linkFreq > maxLength ? file.DataStream.TotalNumFrames * linkFreq : maxLength;
+								maxLength = Math.Floor(file.CollectionLength * linkFreq) > maxLength ? Math.Floor(file.CollectionLength * linkFreq) : maxLength;
 								break;
 						}
 						continue;

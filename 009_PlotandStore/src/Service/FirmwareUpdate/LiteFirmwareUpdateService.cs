@@ -61,12 +61,15 @@ namespace Plot_and_Store.Service.FirmwareUpdate
             catch (NoDFUModeException e)
             {
                 _logger.LogError(e, "Failed to enter DFU mode without dongle");
-                // The message box has to run on the UI thread. Its Yes/No result is returned but
-                // never read, so the retry happens whatever the user answers.
-                Application.Current.Dispatcher.Invoke(() =>
+                // The message box has to run on the UI thread. Only Yes retries with the dongle; No
+                // rethrows, so the update is reported as failed instead of attempted.
+                if (Application.Current.Dispatcher.Invoke(() =>
                 {
                     return CustomMessageBox.Show(Resources.EnterFirmwareUpdateMode, Resources.PromptDongleForLiteDfuMode, MessageBoxButton.YesNo);
-                });
+                }) != MessageBoxResult.Yes)
+                {
+                    throw;
+                }
 
                 // A second NoDFUModeException or any other failure from this retry is not caught
                 // here and reaches the caller.

@@ -202,7 +202,6 @@ namespace Plotter.ViewModel.CrossSectional.ColorMap
 
                 if (setVal != _minMax) 
                 {
-                    _minMax = setVal;
                     SetProperty(ref _minMax, setVal);
                     Minimum = setVal.Min;
                     Maximum = setVal.Max;

@@ -70,9 +70,6 @@ namespace Plotter.ViewModel.CrossSectional.ColorMap
 
                 if (newRange != _minMax)
                 {
-                    _minMax = newRange;
-                    // The field is assigned just above, so SetProperty sees no change and may not
-                    // raise a notification for MinMax itself.
                     SetProperty(ref _minMax, newRange, nameof(MinMax));
                     Minimum = newRange.Min;
                     Maximum = newRange.Max;

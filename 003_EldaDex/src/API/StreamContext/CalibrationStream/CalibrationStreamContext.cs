@@ -63,7 +63,6 @@ internal class CalibrationStreamContext : IInternalStreamContext
         {
             // Throws KeyNotFoundException when a requested id has no enabled channel.
             ChannelTrigno inputChannel = channels[channelId];
-            _displayedChannels.Add(inputChannel.Id);
             List<Transform> transformPath =
                 CalibrationTransformPathFactory.GetCalibrationTransformPath(_trialConfig.CalibrationType,
                     inputChannel);
@@ -78,6 +77,7 @@ internal class CalibrationStreamContext : IInternalStreamContext
 
             // Add throws on a duplicate id, so each channel id may be requested only once.
             _trialConfig.CalibrationChannelMap.GuidChannelIdMap.Add(inputChannel.Id, channelId);
+            _displayedChannels.Add(inputChannel.Id);
         }
 
         OutputConfig outConfig = _pipeline.ConfigureTransforms(transformSets);

@@ -41,9 +41,8 @@ namespace EldaDex.TCU.TrignoRf.AnalogInput
                 // range are looked up by that text.
                 InputRange = "0.09";
                 InputMux = InputMux.MIGHT_INPUT;
-                // The starting gains differ from the pair the 0.09 range maps to (X8 here, X32 in
-                // the table), so they only line up once a range is picked through the table.
-                InputGain = InputGain.INPUT_GAIN_X8;
+                // The starting gains are the pair the 0.09 range maps to.
+                InputGain = InputGain.INPUT_GAIN_X32;
                 OutputGain = OutputGain.OUTPUT_GAIN_X1;
                 InputRangeGains = new Dictionary<string, System.Tuple<InputGain, OutputGain>>
                 {
@@ -55,9 +54,8 @@ namespace EldaDex.TCU.TrignoRf.AnalogInput
                 Name = string.Format(Properties.Resources.Analog_In_0, ChannelNumber);
                 InputRange = "10";
                 InputMux = InputMux.NORMAL_DIFF;
-                // The starting X2 input gain is not the X4 pair listed for range "10"; InputGain
-                // and InputRange are stored independently.
-                InputGain = InputGain.INPUT_GAIN_X2;
+                // The starting gains are the pair listed for range "10".
+                InputGain = InputGain.INPUT_GAIN_X4;
                 OutputGain = OutputGain.OUTPUT_GAIN_X1;
                 InputRangeGains = new Dictionary<string, System.Tuple<InputGain, OutputGain>>
                 {

@@ -35,6 +35,7 @@ namespace Evrelix.FileReader.ReportLayout
             options.Converters.Add(new ReportLayoutFileJsonConverter());
             options.Converters.Add(new ReportChannelJsonConverter());
             options.Converters.Add(new PageLayoutJsonConverter());
+            options.Converters.Add(new InputConfigurationConverter());
             options.Converters.Add(new DisplayJsonConverter());
             options.Converters.Add(new DisplayDataJsonConverter());
             options.Converters.Add(new TableColumnJsonConverter());

@@ -252,11 +252,9 @@ namespace BrariRel.ViewModel.Calibrations.Abstract
 
         private void OnSaveAndExit(object obj)
         {
-            // The save is started but not awaited, so CloseModule is raised with the model before
-            // SaveChangesAsync has finished.
+            // SaveAndExitAsync raises CloseModule with the model only once the save has finished;
+            // a failing save leaves the calibration open.
             SaveAndExitAsync().ExecuteSafeAsync(e => { throw new InvalidOperationException("Exception thrown while saving.", e); });
-            CloseModuleEventArgs eventArgs = new CloseModuleEventArgs(Model);
-            CloseModule?.Invoke(this, eventArgs);            
         }
         
         private void OnSaveName(object obj)
@@ -286,7 +284,9 @@ namespace BrariRel.ViewModel.Calibrations.Abstract
             Channels.ForEach(c => c.SaveChanges());
             Model.DateEdited = DateTime.Now;
             await _context.SaveChangesAsync();
-            CloseAsync();
+            await CloseAsync();
+            CloseModuleEventArgs eventArgs = new CloseModuleEventArgs(Model);
+            CloseModule?.Invoke(this, eventArgs);
         }
 
         #endregion Command events

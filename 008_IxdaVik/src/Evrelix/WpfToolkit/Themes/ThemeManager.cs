@@ -1,4 +1,5 @@
 using IxdaVik.BaseClasses;
+using IxdaVik.Resources;
 using TrignoControlUtility_API.Utility.Exceptions;
 using Microsoft.Xaml.Behaviors;
 using System;
@@ -99,11 +100,11 @@ public class ThemeManager : PropertyChangedBase
         {
             // Ignore any missing resources and continue as normal
         }
-        catch (MissingResourceException) when (MissingResourceBehavior == MissingResourceBehavior.Warn)
+        catch (MissingResourceException ex) when (MissingResourceBehavior == MissingResourceBehavior.Warn)
         {
-            // With Warn the theme is left unchanged; Crash is not matched by any filter and falls
-            // through to the general catch, which rethrows.
-            return;
+            // With Warn the missing keys are shown and the theme is still applied; Crash is not
+            // matched by any filter and falls through to the general catch, which rethrows.
+            CustomMessageBox.Show("Warning", ex.Message);
         }
         catch (Exception)
         {
