@@ -51,4 +51,32 @@ public class HpfWriterTests
         // 0.27 s at 200 Hz is 54 samples, read back at 3 samples per 0.0135 s frame as 18 frames.
         Assert.Equal(18, hpf.DataStream.TotalNumFrames);
     }
+
+    record MicrovoltTestChannel(Guid Guid, ChannelType Type) : TestChannel(Guid, Type.ToString(), 74, 1), IFileChannel
+    {
+        ChannelType IFileChannel.ChannelType => Type;
+        Unit IFileChannel.Units => Unit.Microvolt;
+    }
+
+    [Fact]
+    public void MicrovoltSamplesAreWrittenInTheUnitTheyAreLabelledWith()
+    {
+        var emg16 = Guid.NewGuid();
+        var emg32 = Guid.NewGuid();
+        var trial = TestTrial.InMemory(TestTrial.Frames,
+            [new MicrovoltTestChannel(emg16, ChannelType.EvrelixChannel16bit), new MicrovoltTestChannel(emg32, ChannelType.EvrelixChannel32bit)],
+            f => new() { [emg16] = (0, [1000000]), [emg32] = (0, [1000000]) });
+        var path = Path.Combine(Path.GetTempPath(), $"{Guid.NewGuid()}.hpf");
+
+        new HPFWriter(_ => { }, path, new HpfParameters(7, trial), HPFWriter.LinkResampling.LegacyMaintainSampleRates);
+
+        using var hpf = new HpfReader(new FileReadingStream(path)).ReadFile(false).First()
+            .InformationTransfer(new FileTrial.TrialBuilder()).Build();
+        var channels = hpf.FileComponents.Single().FileChannels.ToList();
+        var first = BuilderUtility.ReadAllFrames(hpf).First();
+        // The 16-bit channel is labelled V, the 32-bit channel keeps its microvolts.
+        Assert.Equal(1d, first[channels[0].Guid].samples.Single());
+        Assert.Equal(Unit.Microvolt, channels[1].Units);
+        Assert.Equal(1000000d, first[channels[1].Guid].samples.Single());
+    }
 }

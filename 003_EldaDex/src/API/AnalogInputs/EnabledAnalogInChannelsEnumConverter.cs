@@ -7,7 +7,7 @@ using TrignoCentroEnum = SolmeLix.Utils.TrignoCentro.WiredAnalogInputSettings.Nu
 namespace EldaDex.API.AnalogInputs
 {
     /// <summary>
-    /// Maps each enabled-channel choice to the device setting. AnalogIn_1 and AnalogIn_2 share a
+    /// Maps each enabled-channel choice to the device setting. One and Mic share a
     /// setting, so the reverse mapping is ambiguous.
     /// </summary>
     internal class EnabledAnalogInChannelsEnumConverter : EnumHelper<EnabledAnalogInChannels, TrignoCentroEnum>

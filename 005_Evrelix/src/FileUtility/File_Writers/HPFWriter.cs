@@ -682,11 +682,12 @@ namespace FileUtility.File_Writers
 				{
 					// Values are appended frame by frame, so each list holds the channel's samples
 					// in recording order.
-					if (chan.Units == Unit.Microvolt)
+					// Microvolt channels labelled V by GetChannelUnit are written in volts.
+					if (chan.Units == Unit.Microvolt && chan.ChannelType == ChannelType.EvrelixChannel16bit)
 					{
 						foreach (var value in _data[f][chan.Guid].data)
 						{
-							formatted[index].Add(value / 1000d);
+							formatted[index].Add(value / 1000000d);
 						}
 						continue;
 					}
