@@ -13,16 +13,20 @@ public class HpfWriterTests
 {
     record HpfParameters(int ShpfVersion, IFileTrial Trial) : IHpfFileParameters;
 
+    /// <summary>Writes the trial as HPF and reads the file back.</summary>
+    static FileTrial WriteAndRead(IFileTrial trial, HPFWriter.LinkResampling linkSampling, double linkFreq = 0)
+    {
+        var path = Path.Combine(Path.GetTempPath(), $"{Guid.NewGuid()}.hpf");
+        new HPFWriter(_ => { }, path, new HpfParameters(7, trial), linkSampling, linkFreq);
+        return new HpfReader(new FileReadingStream(path)).ReadFile(false).First()
+            .InformationTransfer(new FileTrial.TrialBuilder()).Build();
+    }
+
     [Fact]
     public void WrittenHpfReadsBackWithChannelsUnitsAndSamples()
     {
         using var trial = TestTrial.Read(TestTrial.WriteShpf());
-        var path = Path.Combine(Path.GetTempPath(), $"{Guid.NewGuid()}.hpf");
-
-        new HPFWriter(_ => { }, path, new HpfParameters(7, trial), HPFWriter.LinkResampling.LegacyMaintainSampleRates);
-
-        using var hpf = new HpfReader(new FileReadingStream(path)).ReadFile(false).First()
-            .InformationTransfer(new FileTrial.TrialBuilder()).Build();
+        using var hpf = WriteAndRead(trial, HPFWriter.LinkResampling.LegacyMaintainSampleRates);
         var channels = hpf.FileComponents.Single().FileChannels.ToList();
         Assert.Equal(["EMG 1", "ACC X"], channels.Select(c => c.Name));
         Assert.Equal([200d, 100d], channels.Select(c => c.SampleRate));
@@ -42,12 +46,8 @@ public class HpfWriterTests
     {
         var link = Guid.NewGuid();
         var trial = TestTrial.InMemory(TestTrial.Frames, [new LinkTestChannel(link)], f => new() { [link] = (0, [f]) });
-        var path = Path.Combine(Path.GetTempPath(), $"{Guid.NewGuid()}.hpf");
 
-        new HPFWriter(_ => { }, path, new HpfParameters(7, trial), HPFWriter.LinkResampling.Linear_Custom, 200);
-
-        using var hpf = new HpfReader(new FileReadingStream(path)).ReadFile(false).First()
-            .InformationTransfer(new FileTrial.TrialBuilder()).Build();
+        using var hpf = WriteAndRead(trial, HPFWriter.LinkResampling.Linear_Custom, 200);
         // 0.27 s at 200 Hz is 54 samples, read back at 3 samples per 0.0135 s frame as 18 frames.
         Assert.Equal(18, hpf.DataStream.TotalNumFrames);
     }
@@ -66,12 +66,8 @@ public class HpfWriterTests
         var trial = TestTrial.InMemory(TestTrial.Frames,
             [new MicrovoltTestChannel(emg16, ChannelType.EvrelixChannel16bit), new MicrovoltTestChannel(emg32, ChannelType.EvrelixChannel32bit)],
             f => new() { [emg16] = (0, [1000000]), [emg32] = (0, [1000000]) });
-        var path = Path.Combine(Path.GetTempPath(), $"{Guid.NewGuid()}.hpf");
 
-        new HPFWriter(_ => { }, path, new HpfParameters(7, trial), HPFWriter.LinkResampling.LegacyMaintainSampleRates);
-
-        using var hpf = new HpfReader(new FileReadingStream(path)).ReadFile(false).First()
-            .InformationTransfer(new FileTrial.TrialBuilder()).Build();
+        using var hpf = WriteAndRead(trial, HPFWriter.LinkResampling.LegacyMaintainSampleRates);
         var channels = hpf.FileComponents.Single().FileChannels.ToList();
         var first = BuilderUtility.ReadAllFrames(hpf).First();
         // The 16-bit channel is labelled V, the 32-bit channel keeps its microvolts.
